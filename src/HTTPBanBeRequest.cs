@@ -1,0 +1,6 @@
+public class HTTPBanBeRequest
+{
+	public int aid;
+	public string token;
+	public int friendId;
+}

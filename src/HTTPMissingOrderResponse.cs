@@ -1,0 +1,9 @@
+public class HTTPMissingOrderResponse
+{
+	public HTTPMissingOrderResponse()
+	{
+	}
+	
+	public string status { get; set; }
+	public string msg { get; set; }	
+}

@@ -1,0 +1,10 @@
+public class HTTPNienThuRequest
+{
+    public HTTPNienThuRequest()
+    {
+
+    }
+
+    public int Aid { get; set; }
+    public string Token { get; set; }
+}

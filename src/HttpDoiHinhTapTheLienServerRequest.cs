@@ -1,0 +1,16 @@
+using System;
+
+public class HTTPDoiHinhTapTheLienServerRequest
+{
+    public HTTPDoiHinhTapTheLienServerRequest()
+    {
+    }
+
+    public int Aid { get; set; }
+
+    public String Token { get; set; }
+
+    public int ServerID { get; set; }
+
+    public int TranDauID { get; set; }
+}

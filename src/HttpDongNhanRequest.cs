@@ -1,0 +1,11 @@
+using System;
+
+public class HTTPDongNhanRequest {
+    public HTTPDongNhanRequest()
+    {
+    }
+
+    public int Aid { get; set; }
+
+    public String Token { get; set; }
+}

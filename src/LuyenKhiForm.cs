@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class LuyenKhiForm : BaseForm {
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}

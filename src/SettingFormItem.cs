@@ -1,0 +1,12 @@
+/*
+ * Component with no behaviour.
+ */
+using UnityEngine;
+
+public class SettingFormItem : MonoBehaviour {
+    void Start() {
+    }
+
+    void Update() {
+    }
+}
