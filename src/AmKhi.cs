@@ -1,4 +1,3 @@
-using pbgc;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 public class AmKhi
@@ -11,6 +10,7 @@ public class AmKhi
         EAK_THO,
         EAK_HOA,
         EAK_MOC,
+        EAK_NONE,
     }
     public EAmKhiType AmKhiType;
     public enum EEffectAmKhi

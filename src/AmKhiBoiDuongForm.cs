@@ -6,7 +6,7 @@
  * Accepting sends the end request; declining only redraws the start view.
  */
 using UnityEngine;
-using OtherCfg;
+using static OtherCfg;
 
 public class AmKhiBoiDuongForm : BaseForm
 {

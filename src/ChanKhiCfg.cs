@@ -5,7 +5,6 @@
  */
 using System;
 using Object = UnityEngine.Object;
-using Utils;
 
 public class ChanKhiCfg
 {

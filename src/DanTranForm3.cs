@@ -10,6 +10,7 @@ public enum DanTranEquipMode
 	TRANHCHAP = 0,
 	TRANGBI = 1,
 	KHAM_NGOC = 2,
+	KinhMach = 2,
 }
 public class DanTranForm : BaseForm
 {

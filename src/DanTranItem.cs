@@ -439,7 +439,7 @@ public class DanTranItem : MonoBehaviour {
 	
 	public void ChangeEquipMode(DanTranEquipMode mode)
 	{
-		if(mode==DanTranEquipMode.TrangBi)
+		if(mode==DanTranEquipMode.TRANGBI)
 		{
 			NGUITools.SetActive(trangbiGroup, true);
 			NGUITools.SetActive(chanKhiGroup, false);

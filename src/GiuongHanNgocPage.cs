@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using HTTPGetUserInfoResponse;
 
 public class GiuongHanNgocPage : MonoBehaviour
 {

@@ -7,34 +7,6 @@ using LitJson;
 
 public partial class HTTP : MonoBehaviour
 {
-    #region Member Fields
-
-    private static HTTP instance;
-
-    private Aes aes;
-
-    private HTTPUpGradeTrangBiRequest    upgradeTrangBiRequest;   /* To update enhance display */
-    private HTTPGetUserInfoResponse      equipTrangBiResponse;    /* To update enhance display */
-
-    #endregion
-
-    #region Member Properties
-
-    public string LobbyURL
-    { get; set; }
-
-    public static HTTP Instance
-    {
-        get { return instance; }
-    }
-
-    public GameManager GameMg
-    { get { return GameManager.Instance; } }
-
-    public HTTPUserInfo UserInfo
-    { get; set; }
-
-    #endregion
 
     #region Form
     #region Touch Quest

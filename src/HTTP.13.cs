@@ -276,7 +276,7 @@ public partial class HTTP : MonoBehaviour
 					UserInfo.UpdateData(response);
 					ChanKhiForm form = (ChanKhiForm)GameMg.FormDictionary[FormName.ChanKhiForm];
 					form.OnDoiChanNguyenSuccess();
-					ChanKhiPopup.Create("Luyện thành công", response.ErrorMsg, 1);
+					MessagePopup.Create("Luyện thành công");
 					OnRequestSuccess(request_code);
 				}
 				else {

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.iOS;
-using UnityEngine.SocialPlatforms;
 using LitJson;
 using System.Security.Cryptography;
 

@@ -6,7 +6,6 @@ using System.IO;
 using LitJson;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using GameCore;
 
 public partial class HTTP : MonoBehaviour 
 {

@@ -75,7 +75,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = LobbyURL + "/GetEventOanTuTi";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);        
+        SendRequest(apiUrl, json, waitFunc);        
     }
 
     public IEnumerator WaitForGetEventOanTuTi(WWW www)
@@ -141,7 +141,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = LobbyURL + "/EventAnGa";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForRequestAnGa(WWW www)
@@ -208,7 +208,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = LobbyURL + "/GetEventDapDau";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForGetDapDauInfo(WWW www)
@@ -274,7 +274,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = LobbyURL + "/EventDapDau";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForRequestDapDau(WWW www)
@@ -349,7 +349,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/GiangHo";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForDanhGiangHo(WWW www)
@@ -410,7 +410,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/AnGaGiangHo";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitAnGaGiangHo(WWW www)
@@ -470,7 +470,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/DanhNhanhGiangHo";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
     public IEnumerator WaitForDanhNhanhGiangHo(WWW www)
     {
@@ -529,7 +529,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/ResetTurnNhiemVuGH";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForResetTurnNhiemVuGiangHo(WWW www)
@@ -763,7 +763,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/GhepTanChuong";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForGhepTanChuong(WWW www)
@@ -820,7 +820,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/DoiThuTanChuong";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);        
+        SendRequest(apiUrl, json, waitFunc);        
     }
 
     // tranh co
@@ -836,7 +836,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/TranhDoatTanChuong";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForDoiThuTanChuong(WWW www)
@@ -946,7 +946,7 @@ public partial class HTTP : MonoBehaviour
         string json = JsonMapper.ToJson(call);
 
         string apiUrl = BattleURL + "/DoiHinhDoiThu";
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
     public IEnumerator WaitForDoiHinhDoiThu(WWW www)
@@ -1006,7 +1006,7 @@ public partial class HTTP : MonoBehaviour
 
         string json = JsonMapper.ToJson(call);
         string apiUrl = BattleURL + string.Format("/LinhThuongLuanKiemTop1000");
-        SendRequest(apiUrl, json, waitFunc, isRequireSecured: true);
+        SendRequest(apiUrl, json, waitFunc);
     }
 
 

@@ -15,7 +15,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop1000 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -63,7 +63,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPLuanKiemBangResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse = response;
 					this.GameMg.ActiveForm = FormName.LuanKiemForm;
@@ -106,7 +106,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop500 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -155,7 +155,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop200 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -204,7 +204,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop100 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -253,7 +253,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop50 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -302,7 +302,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop10 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -351,7 +351,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDanhSachPhanThuongResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.GetRewardTop1 = 2;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -401,7 +401,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPLuanKiemResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					if (response.UpdateBangLuanKiemInfo != null)
 					{
@@ -452,7 +452,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPLuanKiemBangResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.LuanKiemBangLienCumResponse = response;
 					this.GameMg.ActiveForm = FormName.LuanKiemLienCumForm;
@@ -499,7 +499,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPLuanKiemResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					if (response.UpdateBangLuanKiemInfo != null)
 					{
@@ -549,7 +549,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPDoiThuongLuanKiemResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.DiemTichLuy = response.DiemTichLuy;
 					LuanKiemForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemForm] as LuanKiemForm;
@@ -601,7 +601,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPRefreshDiemLuanKiemResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.luanKiemBangResponse.DiemTichLuy = response.DiemTichLuy;
 					this.luanKiemBangResponse.lastTimeGetDiem = response.LastTimeGetDiem;
@@ -650,7 +650,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPRefreshDiemLuanKiemResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.LuanKiemBangLienCumResponse.DiemTichLuy = response.DiemTichLuy;
 					this.LuanKiemBangLienCumResponse.lastTimeGetDiem = response.LastTimeGetDiem;
@@ -699,7 +699,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPBXHLuanKiemResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					this.BXHLuanKiemLienCum = response;
 					LuanKiemLienCumForm item = (UnityEngine.Object)this.GameMg.FormDictionary[FormName.LuanKiemLienCumForm] as LuanKiemLienCumForm;
@@ -745,7 +745,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPGetUserInfoResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					enemy = response.BanBe.Find((HTTPGetUserInfoResponse.banbe e) => (e.ChuY == 0 ? false : this.UserInfo.Data.BanBe.Find((HTTPGetUserInfoResponse.banbe e2) => e2.FriendId == e.FriendId).ChuY == 0));
 					this.UserInfo.UpdateData(response);
@@ -794,7 +794,7 @@ public partial class HTTP : MonoBehaviour
 			response = JsonMapper.ToObject<HTTPGetUserInfoResponse>(this.aes.Decrypt(www.text));
 			if (response != null)
 			{
-				if (response.ErrorCode == HTTP.HTTP_ERROR_CODE.OK)
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
 					enemy = response.BanBe.Find((HTTPGetUserInfoResponse.banbe e) => (e.Status == HTTPGetUserInfoResponse.banbe.FriendStatus.BangHuu || e.ChuY != 0 ? false : this.UserInfo.Data.BanBe.Find((HTTPGetUserInfoResponse.banbe e2) => e2.FriendId == e.FriendId).ChuY != 0));
 					this.UserInfo.UpdateData(response);

@@ -3,7 +3,6 @@ using System.Collections;
 using LitJson;
 using System.Security.Cryptography;
 
-using RPGNetwork;
 
 public partial class HTTP : MonoBehaviour 
 {
@@ -35,7 +34,7 @@ public partial class HTTP : MonoBehaviour
 						BattleForm battleForm = GameMg.FormDictionary[FormName.BattleForm] as BattleForm;
 						battleForm.environment = BattleForm.EnvironmentBattle.KhauTac;
 						GameMg.ActiveForm = FormName.BattleForm;
-						battleForm.PlayGame(response.BattleReplay, isAttacker: false);
+						battleForm.PlayGame(response.BattleReplay, false);
                     }
                     // neu het khau tac roi tao popup ket qua, roi` vao form xem ket qua
                     else if (response.IsKetThuc == true)
@@ -220,7 +219,7 @@ public partial class HTTP : MonoBehaviour
 						GameMg.ActiveForm = FormName.BattleForm;
 						BattleForm battleForm = GameMg.FormDictionary[FormName.BattleForm] as BattleForm;
 						battleForm.environment = BattleForm.EnvironmentBattle.MiniBoss;
-						battleForm.PlayGame(response.BattleReplay, isAttacker: false);
+						battleForm.PlayGame(response.BattleReplay, false);
 					}
 					else // load form 
 					{

@@ -15,6 +15,7 @@ public class HTTPDanhSachPhanThuongResponse
 		KIM_CHAM,
 		LONG_CHAU,
 		AM_KHI,
+		NGOC,
 		LOAI_PHAN_THUONG_COUNT
 	};
 	

@@ -1,8 +1,6 @@
 using System;
-using Elrozo;
 using System.Collections.Generic;
 using LitJson;
-using Elrozo.Com.Veldelin.Api;
 using System.IO;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using LitJson;
 using UnityEngine;
-using MiniJSON;
 
 public class HTTPEpPhamResponse
 {

@@ -2,7 +2,6 @@ using System;
 using LitJson;
 using UnityEngine;
 using System.Collections.Generic;
-using MiniJSON;
 
 public class HTTPEventBauCua
 {

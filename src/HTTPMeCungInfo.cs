@@ -4,7 +4,8 @@ public class HTTPMeCungInfo
     {
         NOT_STARTED = 0,
         STARTED = 1,
-        FINISH = 2
+        FINISH = 2,
+        UNREGISTERED = 3
     }
 
     public static int Mecungsize = 36;

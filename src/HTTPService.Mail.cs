@@ -105,6 +105,7 @@ public class HTTPMail
         Unread,
         Read,
         Empty,
+        None,
     }
 
     public enum MAIL_TYPE

@@ -1787,6 +1787,9 @@ public class KyNgoForm : BaseForm
     }
 
     #region Check
+    // bit indexes of a maze tile (MeCungPage): open, its left/right/top/bottom walls, then what lies on it
+    public enum TILE_STYLE { ACTIVE = 0, WALL_LEFT = 1, WALL_RIGHT = 2, WALL_TOP = 3, WALL_DOWN = 4, S_GIFT = 5, M_GIFT = 6, H_GIFT = 7, HP_S_CUP = 8, HP_M_CUP = 9,
+        HP_H_CUP = 10, S_TRAP = 11, M_TRAP = 12, H_TRAP = 13, AMBUSH_S = 14, AMBUSH_M = 15, AMBUSH_H = 16, STEP_S_CUP = 17, STEP_M_CUP = 18 }
     static public bool CheckFlag(int giatri, int flag_idx)
     {
         return (((giatri & (1 << flag_idx)) != 0));

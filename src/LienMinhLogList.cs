@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using SimpleJSON;
 
 public class LienMinhLogList : MonoBehaviour
 {

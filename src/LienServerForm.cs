@@ -1,10 +1,5 @@
 using UnityEngine;
 using System;
-using Exceed.Ascent;
-using Exceed.Ascent.GUIFUSE;
-using Exceed.Common;
-using Lobby.DesktopClient;
-using Exceed.Ascent.GUIFUSE.Channel;
 /*
  * LienServerForm là cái form hiển thị lịch sử giải đấu sau khi kết thúc
  */
@@ -215,13 +210,13 @@ public class LienServerForm : BaseForm
 	
 	public void SyncAccountInfo ()
 	{
-		AccountInfoGUI account_info = ((GFGUIForm)this).gameObject.GetComponent<AccountInfoGUI>();
+		AccountInfoGUI account_info = this.gameObject.GetComponent<AccountInfoGUI>();
 		account_info.SyncWithNetworkData();
 	}
 
 	public void SyncWithNetworkData()
 	{
-		AccountInfoGUI account_info = ((GFGUIForm)this).gameObject.GetComponent<AccountInfoGUI>();
+		AccountInfoGUI account_info = this.gameObject.GetComponent<AccountInfoGUI>();
 		account_info.SyncWithNetworkData();
 		
 		if (m_Tab == 0) {

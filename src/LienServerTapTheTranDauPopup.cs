@@ -59,7 +59,7 @@ public class LienServerTapTheTranDauPopup : MonoBehaviour {
 			CapDauTapThe tranDauCapDau = response.ListKetQua[index];
 			//Win status
 			int winStatus = 0;
-			if (tranDauCapDau.DoiThang == EDoiThang.EC__DoiThang_Team1) {
+			if (tranDauCapDau.DoiThang == KetQuaTranDau.TeamEnum.Team1) {
                 winStatus = 1;
             } else {
                 winStatus = 2;

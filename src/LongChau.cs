@@ -77,6 +77,7 @@ public class LongChau
         ELC_THUY,
         ELC_HOA,
         ELC_THO,
+        ELC_NONE,
     }
     public enum EEffectLongChau
     {

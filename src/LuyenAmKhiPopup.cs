@@ -6,7 +6,6 @@
  * ten-stone refine requests. UpdateLuyenKhi later shows the gained amount and re-reads the weapon
  * and stone entries from the same cached data.
  */
-using Utilities;
 using UnityEngine;
 
 public class LuyenAmKhiPopup : MonoBehaviour {

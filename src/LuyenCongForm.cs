@@ -1,13 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using AllaVex;
 using UnityEngine;
-using EGGUI;
 using LitJson;
 using System;
-using AllaVex.GameLogic.HTTP;
-using AllaVex.GameLogic;
-using AllaVex.GameLogic.MiniBoss;
 
 public class LuyenCongForm : BaseForm
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Facebook.MiniJSON;
 
 public class MeCungPage : MonoBehaviour {
 
@@ -200,7 +199,7 @@ public class MeCungPage : MonoBehaviour {
 	}
 
 	public void UpdateEndBattleMeCung() {
-		if(m_moveResponse.KetQuaTranDau.DoiThang != HTTPKetQuaTranDau.WIN.ME) {
+		if(m_moveResponse.KetQuaTranDau.DoiThang != KetQuaTranDau.TeamEnum.Team1) {
 			MessagePopup.Create(Localization.instance.Get("KNMeCungTamMaPopup"));
 			UpdateGUI(m_meCungInfo);
 		} else {

@@ -34,7 +34,7 @@ public class MessageOKPopup : MonoBehaviour
 		Release();
 	}
 	
-	public static void Create(string str, GameObject target, string callback)
+	public static void Create(string str, GameObject target = null, string callback = null)
 	{
 		Release();
 		instance = ((GameObject)GameObject.Instantiate(Resources.Load("Prefab/GUI/MessageOKPopup"))).GetComponent<MessageOKPopup>();

@@ -29,7 +29,7 @@ public class MessageYNPopup : MonoBehaviour
 		}
 	}
 	
-	public static void Create(string message, string yesBtnText, string noBtnText, Action yesAction, Action noAction)
+	public static void Create(string message, string yesBtnText, string noBtnText, Action yesAction, Action noAction = null)
 	{
 		Release();
 		instance = ((GameObject)GameObject.Instantiate(Resources.Load("Prefab/GUI/Popup/MessageYNPopup"))).GetComponent<MessageYNPopup>();

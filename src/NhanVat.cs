@@ -482,7 +482,7 @@ public class NhanVat
             case ChiSoCoBan.Cong:
                 foreach (var trangBi in _danhsachTrangBi)
                 {
-                    if (trangBi != null && trangBi.Config().Loai == LoaiTrangBi.Vukhi)
+                    if (trangBi != null && trangBi.Config().Loai == LoaiTrangBi.VuKhi)
                     {
                         result += trangBi.ChiSoTrangBi();
                     }

@@ -1,4 +1,3 @@
-using System.Reflection.Emit;
 using LitJson;
 
 using UnityEngine;

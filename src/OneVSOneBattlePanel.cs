@@ -825,7 +825,7 @@ public class OneVSOneBattlePanel : MonoBehaviour
 					BattleNhanVat attacker = teamTanCong[luotdau.NguoiTanCong];
 					BattleNhanVat victim = teamPhongNgu[luotdau.NguoiTanCong];
 					bool team2 = luotdau.DoiTanCong == KetQuaTranDau.TeamEnum.Team2;
-				    if (cfg.LoaiVoCong == LoaiVoCong.ĐonThe)
+				    if (cfg.LoaiVoCong == LoaiVoCong.DonThe)
 				    {
 						yield return StartCoroutine(playCutSceneVoCongDonThe(attacker, victim, cfg, luotdau.DanhSachThuongTon[0].Value, team2));
 				    }

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Hiker.GUI;
-using Hiker.Http;
-using Hiker;
 
 public class OtherAvatar : MonoBehaviour {
     private enum ITEM_TYPE {
@@ -142,7 +139,7 @@ public class OtherAvatar : MonoBehaviour {
         }
     }
          
-    public void Set(string nv_code, bool ignore_border, int level, int enhance_level, int owner_NhanVatID, int slot_VoCongIdx, int _itemID, int itemCount, int dungluyen1Lvl = 0, int dungluyen2Lvl = 0, int hoang_kim = 0,int chiSoThoiTrang = 0)
+    public void Set(string nv_code, bool ignore_border = false, int level = 0, int enhance_level = 0, int owner_NhanVatID = -1, int slot_VoCongIdx = -1, int _itemID = -1, int itemCount = 0, int dungluyen1Lvl = 0, int dungluyen2Lvl = 0, int hoang_kim = 0,int chiSoThoiTrang = 0)
     {
         this.itemID = _itemID;
 

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Hiker;
-using Hiker.Http;
-using Hiker.GUI;
 
 public class SelectServerItem : MonoBehaviour
 {

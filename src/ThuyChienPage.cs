@@ -1050,7 +1050,7 @@ public class ThuyChienPage : MonoBehaviour
 		
 		if(response.Info.State == HTTPBanTauInfo.BanTauState.FINISH)
 		{
-			if(response.TrangThai == NetworkingErrorCode.SUCCESS)
+			if(response.TrangThai == HTTPBanTauFireResponse.trangThaiNguoiChoi.thang)
 			{
 				if(response.DSPT != null && response.DSPT.PhanThuongList.Count > 0)
 				{

@@ -41,7 +41,7 @@ public class TichLuyPage : MonoBehaviour
 				if( timeSpan.TotalSeconds <= 0.0f )
 				{
 					m_delayEndEvent = DELAY_END_EVENT;
-					MessagePopup msg = MessagePopup.Create("Sự kiện tích lũy kết thúc");
+					MessagePopup.Create("Sự kiện tích lũy kết thúc");
 				}
 				m_timeLabel.text = string.Format("{0} ngày {1} giờ {2} phút", timeSpan.Days, timeSpan.Hours, timeSpan.Minutes);
 				m_secondLabel.text = timeSpan.Seconds.ToString();

@@ -84,7 +84,7 @@ public class TomCuaCaItem : MonoBehaviour
 		}
 		else
 		{
-			MessagePopup msg = MessagePopup.Create("Cửa này đã đặt cược tối đa");
+			MessagePopup.Create("Cửa này đã đặt cược tối đa");
 		}
 	}
 	

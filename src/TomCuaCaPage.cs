@@ -213,7 +213,7 @@ public class TomCuaCaPage : MonoBehaviour
 		}
 		else
 		{
-			MessagePopup msg = MessagePopup.Create("Chưa chọn cửa đặt cược");
+			MessagePopup.Create("Chưa chọn cửa đặt cược");
 		}
 	}
 	
@@ -225,7 +225,7 @@ public class TomCuaCaPage : MonoBehaviour
 		}
 		else
 		{
-			MessagePopup msg = MessagePopup.Create("Chưa chọn cửa đặt cược");
+			MessagePopup.Create("Chưa chọn cửa đặt cược");
 		}
 	}
 	
@@ -286,7 +286,7 @@ public class TomCuaCaPage : MonoBehaviour
 						m_listItem[j].TurnLight(false);
 					}
 					
-					MessagePopup msgPopup = MessagePopup.Create("Chỉ được đặt tối đa 3 cửa");
+					MessagePopup.Create("Chỉ được đặt tối đa 3 cửa");
 					return;
 				}
 				else if(m_currentSelectItem == m_listItem[i].GetItemType())
@@ -295,7 +295,7 @@ public class TomCuaCaPage : MonoBehaviour
 				}
 				else if(selectItem == m_listItem[i].GetItemType() && m_listItem[i].GetTienDat() >= MAX_TIEN_CUOC)
 				{
-					MessagePopup msg = MessagePopup.Create("Cửa này đã đặt cược tối đa");
+					MessagePopup.Create("Cửa này đã đặt cược tối đa");
 					return;
 				}
 			}

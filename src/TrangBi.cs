@@ -7,7 +7,6 @@
  * SetChiSoThoiTrang unpacks it into ChiSoThoiTrang1 and ChiSoThoiTrang2, which both constructors
  * create.
  */
-using Utils;
 
 public class TrangBi
 {
@@ -276,7 +275,7 @@ public class TrangBi
 
         if (this.capHoangKim > 0)
         {
-            if (_config.Loai == LoaiTrangBi.Vu_Khi)
+            if (_config.Loai == LoaiTrangBi.VuKhi)
             {
                 c += 160;
                 tt1 += 7.5f;
@@ -311,7 +310,7 @@ public class TrangBi
         // config. First-line bonuses use DungLuyen1Level and second-line bonuses use
         // DungLuyen2Level, and all of them pass whether config Hang equals 1.
         TrangBiCfg config = this.Config();
-        if (config != null && config.Loai == LoaiTrangBi.Vu_Khi)
+        if (config != null && config.Loai == LoaiTrangBi.VuKhi)
         {
             return ConfigManager.instance.GetHapHuyetHeSoByLevel(DungLuyen1Level, config.Hang == 1);
         }
@@ -327,7 +326,7 @@ public class TrangBi
     public float GetPhaChan()
     {
         TrangBiCfg config = this.Config();
-        if (config != null && config.Loai == LoaiTrangBi.Vu_Khi)
+        if (config != null && config.Loai == LoaiTrangBi.VuKhi)
         {
             return ConfigManager.instance.GetPhaChanHeSoByLevel(DungLuyen2Level, config.Hang == 1);
         }

@@ -177,7 +177,7 @@ public class TyVoPage : MonoBehaviour
             NhanVat lastVG1 = null;
             NhanVat lastVG2 = null;
 
-            if (_battleReplay[gamePlaying - 1].DoiThang == KetQuaTranDau.Winner.Client)
+            if (_battleReplay[gamePlaying - 1].DoiThang == KetQuaTranDau.TeamEnum.Team1)
             {
                 m_voGiaTeam2WaitIndex++;
             }
@@ -226,7 +226,7 @@ public class TyVoPage : MonoBehaviour
         }
         else
         {
-            if (m_tyVoResponse.ListBattleReplay[m_tyVoResponse.ListBattleReplay.Count - 1].DoiThang == KetQuaTranDau.Winner.Client)
+            if (m_tyVoResponse.ListBattleReplay[m_tyVoResponse.ListBattleReplay.Count - 1].DoiThang == KetQuaTranDau.TeamEnum.Team1)
             {
                 MessagePopup.Create("Tỷ võ chiến thắng");
             }

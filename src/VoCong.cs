@@ -6,7 +6,6 @@
  * and derives each stat from base, growth and a golden bonus by type.
  */
 using System.Collections.Generic;
-using Utils;
 
 public class HuyetChienCfg
 {

@@ -83,6 +83,7 @@ public class HTTPBanTauInfo
 		STARTED = 2,
 		//Trận chiến ngày hôm nay đã kết thúc
 		FINISH = 3,
+		NONE = 4,
 	}
 
 	BanTauState state;

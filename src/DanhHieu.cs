@@ -1,0 +1,10 @@
+public enum DanhHieu
+{
+	DucHuyetPhanChien = 0,
+	DungSiXungTran,
+	GiangHoHaoKiet,
+	KyKiemThienHa,
+	QuyTanThanPhan,
+	TamLongThamNguyet,
+	TuyTamVoHoc,
+}

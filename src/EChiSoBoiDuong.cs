@@ -1,0 +1,5 @@
+public enum EChiSoBoiDuong
+{
+	EChiSoCoBan = 0,
+	EChiSoNangCao,
+}

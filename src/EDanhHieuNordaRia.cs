@@ -1,0 +1,7 @@
+public enum EDanhHieuNordaRia
+{
+	EGV_Bac = 0,
+	EGV_Vang,
+	EGV_BachKim,
+	EGV_KimCuong,
+}

@@ -1,0 +1,5 @@
+public enum ELoaiBoiDuong
+{
+	EBoiDuongThuong = 0,
+	EBoiDuongCaoCap = 1,
+}

@@ -1,0 +1,5 @@
+public enum EnumKieuKhacThacBanTau
+{
+	EKKT_Thuong = 0,
+	EKKT_Nhanh = 1,
+}

@@ -1,0 +1,5 @@
+public enum HelpFormType
+{
+	HelpForm = 0,
+	ContactForm,
+}

@@ -1,0 +1,5 @@
+public enum KetQuaHiepDauBangChien
+{
+	PLAYER1_WIN = 1,
+	PLAYER2_WIN = 2,
+}

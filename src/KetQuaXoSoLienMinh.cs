@@ -1,0 +1,4 @@
+public enum KetQuaXoSoLienMinh
+{
+	QuaySuccess = 1,
+}

@@ -1,0 +1,7 @@
+public enum KinhMach
+{
+	NhamMach = 0,
+	DocMach,
+	XungMach,
+	AmKieuMach,
+}

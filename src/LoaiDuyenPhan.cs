@@ -1,0 +1,8 @@
+public enum LoaiDuyenPhan
+{
+	CungDoi = 0,
+	TrangBiDo,
+	TrangBiVoCong,
+	TrangBiTrangBi,
+	TrangBiPhuThuong,
+}

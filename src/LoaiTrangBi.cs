@@ -1,0 +1,7 @@
+public enum LoaiTrangBi
+{
+	VuKhi = 0,
+	AoGiap,
+	TrangSuc,
+	ThoiTrang,
+}

@@ -1,0 +1,80 @@
+/*
+ * Stand-in for the publisher's SDK (sign-in, payment, share). Sign-in logs in through the game's
+ * own HTTP.Login with the account LoginForm saved; payment never completes (unpaid); sharing
+ * shares nothing.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class DranetecSDKManager : MonoBehaviour
+{
+    private static DranetecSDKManager _instance;
+
+    private string serverId;
+    private string serverName;
+    private string userName;
+    private string displayName;
+    private string level;
+
+    public static DranetecSDKManager instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("DranetecSDKManager").AddComponent<DranetecSDKManager>();
+            }
+            return _instance;
+        }
+    }
+
+    public void Login()
+    {
+        string user = PlayerPrefs.GetString("UserAccount", string.Empty);
+        string pass = PlayerPrefs.GetString("UserPassword", string.Empty);
+        if (user == string.Empty || pass == string.Empty)
+        {
+            MessagePopup.Create("Vui lòng nhập tài khoản và mật khẩu");
+            return;
+        }
+        HTTP.Instance.Login(WaitForLogin, user, pass);
+    }
+
+    private IEnumerator WaitForLogin(WWW www)
+    {
+        yield return StartCoroutine(HTTP.Instance.WaitForLogin(www));
+        if (HTTP.Instance.UserInfo.AccessToken != string.Empty)
+        {
+            HTTP.Instance.UserInfo.DranetecToken = HTTP.Instance.LoginResponse.DranetecToken;
+            ((LoginForm)GameManager.Instance.FormDictionary[FormName.LoginForm]).OnLoginSuccess();
+        }
+    }
+
+    public void Logout()
+    {
+        GameManager.Instance.Logout();
+    }
+
+    public void Payment()
+    {
+        MessagePopup.Create("Giao dịch không thành công: chưa thanh toán.");
+    }
+
+    public bool IsLoggedFacebook()
+    {
+        return false;
+    }
+
+    public void ShareFacebook()
+    {
+    }
+
+    public void SetUserInfo(string serverId, string serverName, string userName, string displayName, string level)
+    {
+        this.serverId = serverId;
+        this.serverName = serverName;
+        this.userName = userName;
+        this.displayName = displayName;
+        this.level = level;
+    }
+}

@@ -1,0 +1,114 @@
+// Stand-in for the Unity engine: tables for the scene wiring (see Wiring.cs), worked out from src/.
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	static class FieldLengths
+	{
+		// "Class.field" -> length for the serialised array/List fields of GameObject or component element
+		// type. Worked out by a script over src/: for each such field, the largest constant index
+		// field[N] (N + 1), the bound of each for loop with a constant limit (or a limit that is the
+		// Length of an array literal) whose body indexes field[i +/- k], an index variable assigned
+		// constants outside loop headers, and 1 where Random.Range(0, field.Length) picks an element.
+		// The rows marked "by hand" were read from callers the script cannot follow. A field the
+		// table does not name gets length 0; fields indexed only by server data (DeTuTongKimPopup
+		// m_listDeTuAvatar/m_listSlider, ThangKhiForm.ListNguyenLieuDacBiet,
+		// LuyenChauForm.m_listNguyenLieuDacBiet) have no length the code fixes and stay at 0.
+		static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
+		{
+			{ "AmTranItem.m_levelThatTinhLabel", 10 },
+			{ "AmTranItem.nhanVatSlot", 10 },
+			{ "AmTranItem.nhanVatSprite", 10 },
+			{ "BattleGiangHoResultPanel.stars", 3 },
+			{ "CaoNhanSinglePage.caoNhanAvatarList", 6 },
+			{ "ChanKhiForm.LuyenKhiCanhGioiGroup", 5 },
+			{ "DanhSonForm.tilingMay1", 3 },
+			{ "DanhSonForm.tilingMay2", 3 },
+			{ "DanhSonForm.tilingMay3", 3 },
+			{ "DanhSonForm.tilingMayMo", 3 },
+			{ "DanhSonResultPanel.stars", 3 },
+			{ "DongNhanForm.startAvatarPos", 1 },
+			{ "HuaNguyenPage.m_animAvatar", 4 },
+			{ "HuyetChienResultPanel.stars", 3 },
+			{ "KhauTacResultPanel.saoSprites", 3 },
+			{ "LatTheBaiPopup.theBai", 9 },
+			{ "LuanKiemResultPanel.stars", 3 },
+			{ "MeCungLatTheBaiPopup.theBai", 9 },
+			{ "MenuGroup.maskList", 8 },
+			{ "MiniBossPage.topsList", 5 },
+			{ "TanChuongResultPanel.stars", 3 },
+			{ "ThamNgoForm.thamngoVoCongAvatar", 5 },
+			{ "ThuongTetPage.m_listPTAvatar", 1 },
+			{ "ThuyChienPage.m_listTauChienDich", 3 },
+			{ "ThuyChienPage.m_listTauChienTa", 3 },
+			{ "ThuyChienPage.m_listTauChienXDH", 3 },
+			{ "ThuyChienPage.m_vpHoTroAvatar", 5 },
+			{ "TichTieuItem.ListBG", 1 },
+			{ "TichTieuItem.ListVatPham", 1 },
+			{ "TinhLuyenTrangBiForm.tinhLuyenItemAvatar", 9 },
+			{ "MeCungLatTheBaiPopup.m_light", 9 }, // by hand: OnLatThe1..9 pass itemIdx 1..9, indexed itemIdx - 1
+			{ "ThuongTetPopup.m_listNamePTHomNay", 2 }, // by hand: SetPhanThuong indexes its list arguments [0] and [1]
+			{ "ThuongTetPopup.m_listNamePTNgayMai", 2 }, // by hand: as above
+			{ "ThuongTetPopup.m_listPhanThuongHomNay", 2 }, // by hand: as above
+			{ "ThuongTetPopup.m_listPhanThuongNgayMai", 2 }, // by hand: as above
+			{ "UongTraPage.m_cacLoaiTra", 5 }, // by hand: indexed by the tea kind, like the 5 names of m_tenTra
+		};
+
+		// Serialised fields of GameObject or component type that the class passes to Instantiate
+		// (Instantiate(field) or Instantiate(field[i]) in the class's file): prefabs, so they are
+		// wired as templates kept out of the scene. Found by the same script.
+		static readonly HashSet<string> prefabs = new HashSet<string>
+		{
+			"AmKhiForm.m_itemPrefab", "BanTrangBiForm.itemPrefab", "BangChienBoTranPopup.BoTranDoiHinhItem",
+			"BangChienForm.BoTranDoiHinhItem", "BangChienForm.KetQuaItemPrefab", "BangChienForm.TranDauItemDescPrefab",
+			"BangChienForm.TranDauItemPrefab", "BangChienForm.VongDauItemPrefab",
+			"BangChienQuanLenhPopup.m_bangChienQuanLenhItemPrefab", "BigNhanVatSlider.prefab",
+			"ChanKhiForm.ChanNguyenItemPrefab", "ChanKhiForm.KhiHaiItemPrefab", "ChanKhiForm.LuyenKhiItemPrefab",
+			"ChanKhiForm.LuyenKhiTongHopPrefab", "ChonDuyenPage.m_duyenPhanEpDuyenItem",
+			"ChuaDaoPage.m_thuyenChuaDaoItem", "CuaHangForm.goiVatPhamPrefab", "CuaHangForm.longDaoItemPrefab",
+			"CuaHangForm.vatPhamPrefab", "DanTranForm.AmTranPrefab", "DanTranForm.DanhHieuPrefab",
+			"DanTranForm.HauCungPrefab", "DanTranForm.ItemPrefab", "DanTranForm.LongTranPrefab",
+			"DanTranForm.ThatTinhPrefab", "DanhSachPhanThuongPopup.ItemPrefab", "DoiHinhMonPhaiPopup.AmTranPrefab",
+			"DoiHinhMonPhaiPopup.DanhHieuPrefab", "DoiHinhMonPhaiPopup.HauCungPrefab",
+			"DoiHinhMonPhaiPopup.ItemPrefab", "DoiHinhMonPhaiPopup.LongTranPrefab",
+			"DoiHinhMonPhaiPopup.ThatTinhPrefab", "DoiHinhTapTheLienServerPopup.ItemPrefab",
+			"DongNhanForm.AvatarThieuThanPrefab", "EquipChanKhiForm.itemPrefab", "EquipKimChamForm.ItemPrefab",
+			"EquipTrangBiForm.itemPrefab", "EquipVoCongForm.itemPrefab", "KhauQuyetForm.ItemPrefab",
+			"LienMinhGiaNhapList.lienMinhItemPref", "LienMinhList.lienMinhItemPref",
+			"LienMinhLogList.lienMinhLogItemPref", "LienMinhThanhVienList.lienMinhItemPref",
+			"LienServerForm.KetQuaCaNhanItemPrefab", "LienServerForm.KetQuaTapTheItemPrefab",
+			"LienServerForm.TranDauItemPrefab", "LienServerForm.VongDauItemPrefab", "LongChauForm.m_itemPrefab",
+			"LuyenCongForm.BatMonPagePrefab", "LuyenCongForm.DanhSonPagePrefab", "LuyenCongForm.DongNhanPagePrefab",
+			"LuyenCongForm.FlappyPagePrefab", "LuyenCongForm.HuyetChienPagePrefab", "LuyenCongForm.MiniBossPagePrefab",
+			"LuyenCongForm.NguNhacPagePrefab", "LuyenCongForm.NhiemVuHangNgayPagePrefab",
+			"LuyenCongForm.NienThuPagePrefab", "LuyenCongForm.TanChuongPagePrefab", "LuyenCongForm.TongKimPagePrefab",
+			"MailForm.ItemPrefab", "NangCapChanKhiForm.ItemPrefab", "NhanVatForm.ItemPrefab",
+			"NhanVatForm.honItemPrefab", "NhanVatSlider.prefab", "PhanRaTrangBiForm.itemPrefab",
+			"SelectDoiHinhThieuLamPopup.ItemPrefab", "SelectDungLuyenForm.ItemPrefab",
+			"SelectIntoDoiHinhForm.selectNhanVatItem", "SelectKimChamPopup.ItemPrefab",
+			"SelectServerForm.AllItemPrefab", "SelectServerForm.AllLabelPrefab", "SelectThamNgoVoCongForm.itemPrefab",
+			"SwapDoiHinhPopup.ItemPrefab", "ThieuLamForm.DuyenPhamItemPrefab", "ThieuLamForm.ThieuLamItemPrefab",
+			"ThuongHoiPage.m_dangLeItemObj", "ThuyChienPage.m_oThuyChienPrefab", "TichLuyPage.m_tichLuyItemPrefab",
+			"TichTieuPage.m_tichTieuItemPrefab", "TrangBiForm.ItemPrefab", "TroChuyenForm.ItemPrefab",
+			"VanTieuPage.m_chatLienServerItem", "VanTieuPage.m_logItemPrefab", "VatPhamTieuThuForm.ItemPrefab",
+			"VoCongForm.itemPrefab", "VoLamPhoForm.ItemPrefab", "VoLamPhoForm.nhanVatPrefab",
+			"WorldCupPage.capDauItemDetailPrefab", "WorldCupPage.capDauItemPrefab",
+			"XepHangChuaDaoPopup.m_xepHangHaiTactemPrefab", "XepHangDHThuyChienPopup.m_xepHangDHItemPrefab",
+			"XepHangLienMinhList.lienMinhItemPref", "XepHangThieuLamPopup.LienMinhItem",
+			"XepHangThieuLamPopup.ThanhVienItem", "XepHangTongKimPopup.m_xepHangTongKimItemPrefab",
+			"XepHangTrungThuPopup.m_xepHangTrungThutemPrefab",
+		};
+
+		internal static int Of(FieldInfo f)
+		{
+			int n;
+			return lengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n) ? n : 0;
+		}
+
+		internal static bool IsPrefab(FieldInfo f)
+		{
+			return prefabs.Contains(f.DeclaringType.Name + "." + f.Name);
+		}
+	}
+}

@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine: scene wiring in place of the inspector. A new behaviour's serialised
+// fields of GameObject or component type that are still null get a new child object named after the field.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	static class Wiring
+	{
+		static readonly Dictionary<Type, FieldInfo[]> instanceFields = new Dictionary<Type, FieldInfo[]>();
+
+		// Every instance field of a behaviour class and its bases down to MonoBehaviour.
+		internal static FieldInfo[] InstanceFields(Type type)
+		{
+			FieldInfo[] fields;
+			if (instanceFields.TryGetValue(type, out fields)) return fields;
+			var list = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+			fields = list.ToArray();
+			instanceFields[type] = fields;
+			return fields;
+		}
+
+		// Fields Unity serialises: public or [SerializeField], not readonly, not [NonSerialized].
+		static bool Serialised(FieldInfo f)
+		{
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false);
+		}
+
+		static bool Wireable(Type t)
+		{
+			return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+		}
+
+		internal static void Wire(MonoBehaviour mb)
+		{
+			foreach (FieldInfo f in InstanceFields(mb.GetType()))
+			{
+				if (!Serialised(f)) continue;
+				Type t = f.FieldType;
+				object value = f.GetValue(mb);
+				if (Wireable(t))
+				{
+					if (value == null) f.SetValue(mb, Make(mb, t, f.Name, FieldLengths.IsPrefab(f)));
+				}
+				else if (t.IsArray && t.GetArrayRank() == 1 && Wireable(t.GetElementType()))
+				{
+					// An array the field initialiser made keeps its length; its empty slots are filled.
+					Array array = (Array)value ?? Array.CreateInstance(t.GetElementType(), FieldLengths.Of(f));
+					for (int i = 0; i < array.Length; i++)
+						if (array.GetValue(i) == null) array.SetValue(Make(mb, t.GetElementType(), f.Name + i, FieldLengths.IsPrefab(f)), i);
+					f.SetValue(mb, array);
+				}
+				else if (value == null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Wireable(t.GetGenericArguments()[0]))
+				{
+					int n = FieldLengths.Of(f);
+					IList list = (IList)Activator.CreateInstance(t);
+					for (int i = 0; i < n; i++) list.Add(Make(mb, t.GetGenericArguments()[0], f.Name + i, FieldLengths.IsPrefab(f)));
+					f.SetValue(mb, list);
+				}
+			}
+		}
+
+		// A child of mb's object carrying the component; for a field the code instantiates, a template
+		// (kept out of the scene, as a prefab is) whose clones are live. A behaviour-typed field whose type is already on
+		// mb's object or above it (so also any type being wired higher up the chain) points at that
+		// behaviour instead, or stays null if that is mb itself.
+		static object Make(MonoBehaviour mb, Type t, string name, bool prefab)
+		{
+			if (!prefab && typeof(MonoBehaviour).IsAssignableFrom(t))
+				for (Transform p = mb.transform; p != null; p = p.parentTransform)
+					foreach (Component c in p.gameObject.components)
+						if (t.IsInstanceOfType(c)) return ReferenceEquals(c, mb) ? null : c;
+			if (t == typeof(Collider)) t = typeof(BoxCollider);
+			if (t.IsAbstract || t.IsInterface) return null;
+			var go = new GameObject(name);
+			go.autoComponents = true;
+			go.template = prefab;
+			go.transform.parent = mb.transform;
+			if (t == typeof(GameObject)) return go;
+			return go.AddComponent(t);
+		}
+	}
+}
