@@ -7,8 +7,9 @@ using UnityEngine;
 /// </summary>
 public class DangLeItem : MonoBehaviour
 {
-    public List<AvatarStar> ListCan;
-    public List<AvatarStar> ListNhan;
+    // room for four items given and four received
+    public AvatarStar[] ListCan = new AvatarStar[4];
+    public AvatarStar[] ListNhan = new AvatarStar[4];
     public UILabel soLanLabel;
 
     private int m_index;
@@ -21,15 +22,15 @@ public class DangLeItem : MonoBehaviour
         soLanLabel.text = string.Format("{0}/{1}", daDoi, max);
     }
 
-    void Fill(List<AvatarStar> avatars, List<HTTPDanhSachPhanThuongResponse.PhanThuong> listPT, bool showMyQuantity)
+    void Fill(AvatarStar[] avatars, List<HTTPDanhSachPhanThuongResponse.PhanThuong> listPT, bool showMyQuantity)
     {
         int i = 0;
-        for (; i < listPT.Count && i < avatars.Count; i++)
+        for (; i < listPT.Count && i < avatars.Length; i++)
         {
             avatars[i].gameObject.SetActive(true);
             avatars[i].Set(listPT[i], string.Empty, showMyQuantity, true);
         }
-        for (; i < avatars.Count; i++)
+        for (; i < avatars.Length; i++)
         {
             avatars[i].gameObject.SetActive(false);
         }

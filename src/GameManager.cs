@@ -58,9 +58,10 @@ public class GameManager : MonoBehaviour
 
         foreach (FormName name in Enum.GetValues(typeof(FormName)))
         {
-            GameObject obj = new GameObject(name.ToString());
-            obj.transform.parent = transform;
+            GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/GUI/Form/" + name));
+            obj.name = name.ToString();
             obj.SetActive(false);
+            obj.transform.parent = transform;
             BaseForm form = (BaseForm)obj.AddComponent(Type.GetType(name.ToString()));
             form.Gm = this;
             form.FormEnum = name;

@@ -1,8 +1,8 @@
 /*
- * The story campaign. The player steps through the chapters they have opened and the missions
- * of each (stars won, turns used today), fights the chosen mission, sweeps it (quick fight),
- * eats the chapter's chicken to restore stamina, or resets the mission's turns. A fight plays in
- * BattleForm, which comes back here when its result panel closes.
+ * The story campaign. The player steps through the chapters of the config they have opened and
+ * the missions of each (stars won, turns used today), fights the chosen mission, sweeps it
+ * (quick fight), eats the chapter's chicken to restore stamina, or resets the mission's turns.
+ * A fight plays in BattleForm, which comes back here when its result panel closes.
  */
 using UnityEngine;
 using System;
@@ -15,7 +15,7 @@ public class GiangHoForm : BaseForm
 	public UILabel giangHoLabel;
 	public UILabel nhiemVuLabel;
 
-	private int giangHoPos;
+	private int giangHoIdx;
 	private int nhiemVuIdx;
 
 	public override void OnActive()
@@ -29,58 +29,67 @@ public class GiangHoForm : BaseForm
 		base.OnDeactive();
 	}
 
-	private List<HTTPGetUserInfoResponse.giangho> GetGiangHoList()
+	/// <summary>
+	/// Chapters come from the config. The first is always open and each further one opens when
+	/// the one before it is completed.
+	/// </summary>
+	private int GetOpenGiangHoCount()
 	{
-		List<HTTPGetUserInfoResponse.giangho> list = new List<HTTPGetUserInfoResponse.giangho>(HTTP.Instance.UserInfo.Data.GiangHo);
-		list.Sort((x, y) => x.GiangHoIndx.CompareTo(y.GiangHoIndx));
-		return list;
+		int count = 1;
+		while (count < ConfigManager.instance.giangHoCfgs.Count)
+		{
+			HTTPGetUserInfoResponse.giangho prev = HTTP.Instance.UserInfo.GetGiangHoInfo(count - 1);
+			if (prev == null || prev.HoanThanh <= 0)
+			{
+				break;
+			}
+			count++;
+		}
+		return count;
 	}
 
-	private HTTPGetUserInfoResponse.giangho CurrentGiangHo()
+	/// <summary>
+	/// The missions the player has fought in this chapter, in order; none for a chapter not yet
+	/// entered.
+	/// </summary>
+	private List<HTTPNhiemVuGiangHoRecord> GetNhiemVuList()
 	{
-		List<HTTPGetUserInfoResponse.giangho> list = GetGiangHoList();
-		return list.Count > 0 ? list[giangHoPos] : null;
-	}
-
-	private List<HTTPNhiemVuGiangHoRecord> GetNhiemVuList(HTTPGetUserInfoResponse.giangho giangho)
-	{
-		if (string.IsNullOrEmpty(giangho.Nhiemvu))
+		HTTPGetUserInfoResponse.giangho giangho = HTTP.Instance.UserInfo.GetGiangHoInfo(giangHoIdx);
+		if (giangho == null || string.IsNullOrEmpty(giangho.Nhiemvu))
 		{
 			return new List<HTTPNhiemVuGiangHoRecord>();
 		}
 		return JsonMapper.ToObject<List<HTTPNhiemVuGiangHoRecord>>(giangho.Nhiemvu);
 	}
 
+	/// <summary>
+	/// The missions fought so far can be chosen again, and so can the next one.
+	/// </summary>
 	public void SyncWithNetworkData()
 	{
 		accountInfo.SyncWithNetworkData();
 
-		List<HTTPGetUserInfoResponse.giangho> list = GetGiangHoList();
-		if (list.Count == 0)
-		{
-			giangHoLabel.text = string.Empty;
-			nhiemVuLabel.text = string.Empty;
-			return;
-		}
-		giangHoPos = Math.Min(giangHoPos, list.Count - 1);
-		HTTPGetUserInfoResponse.giangho giangho = list[giangHoPos];
-		List<HTTPNhiemVuGiangHoRecord> nhiemVus = GetNhiemVuList(giangho);
-		nhiemVuIdx = Math.Max(Math.Min(nhiemVuIdx, nhiemVus.Count - 1), 0);
+		giangHoIdx = Math.Min(giangHoIdx, GetOpenGiangHoCount() - 1);
+		List<HTTPNhiemVuGiangHoRecord> nhiemVus = GetNhiemVuList();
+		nhiemVuIdx = Math.Min(nhiemVuIdx, nhiemVus.Count);
 
-		string tenGiangHo = string.Format("Giang hồ {0}", giangho.GiangHoIndx + 1);
-		if (giangho.GiangHoIndx < ConfigManager.instance.giangHoCfgs.Count)
+		HTTPGetUserInfoResponse.giangho giangho = HTTP.Instance.UserInfo.GetGiangHoInfo(giangHoIdx);
+		string tenGiangHo = string.Format("Giang hồ {0}", giangHoIdx + 1);
+		if (giangHoIdx < ConfigManager.instance.giangHoCfgs.Count)
 		{
-			tenGiangHo = ConfigManager.instance.giangHoCfgs[giangho.GiangHoIndx].TenHienThi;
+			tenGiangHo = ConfigManager.instance.giangHoCfgs[giangHoIdx].TenHienThi;
 		}
-		giangHoLabel.text = giangho.HoanThanh > 0 ? tenGiangHo + " (đã hoàn thành)" : tenGiangHo;
+		giangHoLabel.text = giangho != null && giangho.HoanThanh > 0 ? tenGiangHo + " (đã hoàn thành)" : tenGiangHo;
 
-		if (nhiemVus.Count == 0)
+		if (nhiemVuIdx < nhiemVus.Count)
 		{
-			nhiemVuLabel.text = string.Empty;
-			return;
+			HTTPNhiemVuGiangHoRecord nhiemVu = nhiemVus[nhiemVuIdx];
+			nhiemVuLabel.text = string.Format("Nhiệm vụ {0} - {1} sao - đã đánh {2} lượt", nhiemVuIdx + 1, nhiemVu.S, nhiemVu.T);
 		}
-		HTTPNhiemVuGiangHoRecord nhiemVu = nhiemVus[nhiemVuIdx];
-		nhiemVuLabel.text = string.Format("Nhiệm vụ {0}/{1} - {2} sao - đã đánh {3} lượt", nhiemVuIdx + 1, nhiemVus.Count, nhiemVu.S, nhiemVu.T);
+		else
+		{
+			nhiemVuLabel.text = string.Format("Nhiệm vụ {0} - chưa đánh", nhiemVuIdx + 1);
+		}
 	}
 
 	public void OnReceiveBattleResult(KetQuaTranDau kq)
@@ -93,9 +102,9 @@ public class GiangHoForm : BaseForm
 
 	private void OnPrevGiangHoClick()
 	{
-		if (giangHoPos > 0)
+		if (giangHoIdx > 0)
 		{
-			giangHoPos--;
+			giangHoIdx--;
 			nhiemVuIdx = 0;
 			SyncWithNetworkData();
 		}
@@ -103,9 +112,9 @@ public class GiangHoForm : BaseForm
 
 	private void OnNextGiangHoClick()
 	{
-		if (giangHoPos < GetGiangHoList().Count - 1)
+		if (giangHoIdx < GetOpenGiangHoCount() - 1)
 		{
-			giangHoPos++;
+			giangHoIdx++;
 			nhiemVuIdx = 0;
 			SyncWithNetworkData();
 		}
@@ -122,8 +131,7 @@ public class GiangHoForm : BaseForm
 
 	private void OnNextNhiemVuClick()
 	{
-		HTTPGetUserInfoResponse.giangho giangho = CurrentGiangHo();
-		if (giangho != null && nhiemVuIdx < GetNhiemVuList(giangho).Count - 1)
+		if (nhiemVuIdx < GetNhiemVuList().Count)
 		{
 			nhiemVuIdx++;
 			SyncWithNetworkData();
@@ -135,14 +143,9 @@ public class GiangHoForm : BaseForm
 	/// </summary>
 	private void OnDanhClick()
 	{
-		HTTPGetUserInfoResponse.giangho giangho = CurrentGiangHo();
-		if (giangho == null)
-		{
-			return;
-		}
 		if (HTTP.Instance.UserInfo.CheckLuotNV())
 		{
-			HTTP.Instance.DanhGiangHo(HTTP.Instance.WaitForDanhGiangHo, (byte)giangho.GiangHoIndx, (byte)nhiemVuIdx);
+			HTTP.Instance.DanhGiangHo(HTTP.Instance.WaitForDanhGiangHo, (byte)giangHoIdx, (byte)nhiemVuIdx);
 		}
 	}
 
@@ -152,19 +155,14 @@ public class GiangHoForm : BaseForm
 	/// </summary>
 	private void OnDanhNhanhClick()
 	{
-		HTTPGetUserInfoResponse.giangho giangho = CurrentGiangHo();
-		if (giangho == null)
-		{
-			return;
-		}
 		int vip = HTTP.Instance.UserInfo.Data.Account.Vip;
 		TimeSpan duration = HTTP.Instance.UserInfo.GetServerTimeNow() - HTTP.Instance.UserInfo.Data.GiaTriThoiGian.LastTimeDanhNhanhGH;
 		int cost = ConfigManager.GetCostDanhNhanhGiangHo(vip, duration);
-		byte giangHoIdx = (byte)giangho.GiangHoIndx;
+		byte giangHo = (byte)giangHoIdx;
 		byte nhiemVu = (byte)nhiemVuIdx;
 		if (cost <= 0)
 		{
-			HTTP.Instance.DanhNhanhGiangHo(HTTP.Instance.WaitForDanhNhanhGiangHo, giangHoIdx, nhiemVu);
+			HTTP.Instance.DanhNhanhGiangHo(HTTP.Instance.WaitForDanhNhanhGiangHo, giangHo, nhiemVu);
 			return;
 		}
 		if (vip < ConfigManager.GetVipEnableDanhNhanhGiangHo())
@@ -176,18 +174,14 @@ public class GiangHoForm : BaseForm
 		{
 			if (HTTP.Instance.UserInfo.CheckVang(cost))
 			{
-				HTTP.Instance.DanhNhanhGiangHo(HTTP.Instance.WaitForDanhNhanhGiangHo, giangHoIdx, nhiemVu);
+				HTTP.Instance.DanhNhanhGiangHo(HTTP.Instance.WaitForDanhNhanhGiangHo, giangHo, nhiemVu);
 			}
 		}), null);
 	}
 
 	private void OnAnGaClick()
 	{
-		HTTPGetUserInfoResponse.giangho giangho = CurrentGiangHo();
-		if (giangho != null)
-		{
-			HTTP.Instance.AnGaGiangHo(HTTP.Instance.WaitAnGaGiangHo, (byte)giangho.GiangHoIndx);
-		}
+		HTTP.Instance.AnGaGiangHo(HTTP.Instance.WaitAnGaGiangHo, (byte)giangHoIdx);
 	}
 
 	/// <summary>
@@ -195,24 +189,19 @@ public class GiangHoForm : BaseForm
 	/// </summary>
 	private void OnResetClick()
 	{
-		HTTPGetUserInfoResponse.giangho giangho = CurrentGiangHo();
-		if (giangho == null)
-		{
-			return;
-		}
 		if (HTTP.Instance.UserInfo.Data.Account.Vip < ConfigManager.GetVipEnableResetTurnNhiemVuGiangHoByVang())
 		{
 			MessagePopup.Create(string.Format("VIP{0} trở lên mới có thể reset lượt nhiệm vụ", ConfigManager.GetVipEnableResetTurnNhiemVuGiangHoByVang()));
 			return;
 		}
 		int cost = ConfigManager.GetCostResetTurnNhiemVuGH();
-		byte giangHoIdx = (byte)giangho.GiangHoIndx;
+		byte giangHo = (byte)giangHoIdx;
 		byte nhiemVu = (byte)nhiemVuIdx;
 		MessageYNPopup.Create(string.Format("Dùng {0} vàng để reset lượt nhiệm vụ?", cost), "Có", "Không", new Action(delegate
 		{
 			if (HTTP.Instance.UserInfo.CheckVang(cost))
 			{
-				HTTP.Instance.ResetTurnNhiemVuGiangHo(HTTP.Instance.WaitForResetTurnNhiemVuGiangHo, giangHoIdx, nhiemVu);
+				HTTP.Instance.ResetTurnNhiemVuGiangHo(HTTP.Instance.WaitForResetTurnNhiemVuGiangHo, giangHo, nhiemVu);
 			}
 		}), null);
 	}

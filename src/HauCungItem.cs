@@ -22,9 +22,9 @@ public class HauCungItem : MonoBehaviour {
 		int[] ids = GetSlotIds(_userInfo.DoiHinh);
 		if (ids[slot] >= 0)
 		{
-			GameManager.Instance.ActiveForm = FormName.SelectIntoDoiHinhForm;
 			SelectIntoDoiHinhForm form = (SelectIntoDoiHinhForm)GameManager.Instance.FormDictionary[FormName.SelectIntoDoiHinhForm];
 			form.TargetSlotIdx = 4000 + slot;
+			GameManager.Instance.ActiveForm = FormName.SelectIntoDoiHinhForm;
 			return;
 		}
 

@@ -12,20 +12,10 @@ public class KinhMachGroup : MonoBehaviour
 
     public KimChamAvatar[] huyetDaoAvatar = new KimChamAvatar[8];
 
-    string m_shownNhanVat;
-
-    void OnEnable()
-    {
-        m_shownNhanVat = null;
-    }
-
+    // the hero, and the needles the server placed, can change while the view is shown
     void Update()
     {
-        if (nhanVat != m_shownNhanVat)
-        {
-            m_shownNhanVat = nhanVat;
-            Refresh();
-        }
+        Refresh();
     }
 
     HTTPGetUserInfoResponse.nhanvat NhanVatData

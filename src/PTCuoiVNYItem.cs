@@ -10,7 +10,8 @@ public class PTCuoiVNYItem : MonoBehaviour
     public UILabel hangLabel;
     public UILabel nameLabel;
     public UILabel soHoaTraLabel;
-    public List<AvatarStar> ListVatPham;
+    // room for four rewards a row
+    public AvatarStar[] ListVatPham = new AvatarStar[4];
 
     public void Set(int hang, string name, int soHoaTra, List<HTTPDanhSachPhanThuongResponse.PhanThuong> listPT)
     {
@@ -19,12 +20,12 @@ public class PTCuoiVNYItem : MonoBehaviour
         soHoaTraLabel.text = soHoaTra.ToString();
 
         int i = 0;
-        for (; i < listPT.Count && i < ListVatPham.Count; i++)
+        for (; i < listPT.Count && i < ListVatPham.Length; i++)
         {
             ListVatPham[i].gameObject.SetActive(true);
             ListVatPham[i].Set(listPT[i], string.Empty, false, true);
         }
-        for (; i < ListVatPham.Count; i++)
+        for (; i < ListVatPham.Length; i++)
         {
             ListVatPham[i].gameObject.SetActive(false);
         }

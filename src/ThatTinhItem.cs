@@ -49,9 +49,9 @@ public class ThatTinhItem : MonoBehaviour {
 
 		if (idThatTinh[slot] == 0)
 		{
-			GameManager.Instance.ActiveForm = FormName.SelectIntoDoiHinhForm;
 			SelectIntoDoiHinhForm form = (SelectIntoDoiHinhForm)GameManager.Instance.FormDictionary[FormName.SelectIntoDoiHinhForm];
 			form.TargetSlotIdx = 1000 + slot;
+			GameManager.Instance.ActiveForm = FormName.SelectIntoDoiHinhForm;
 		}
 		else if (idThatTinh[slot] > 0)
 		{

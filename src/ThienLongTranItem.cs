@@ -28,9 +28,9 @@ public class ThienLongTranItem : MonoBehaviour {
 		int[] ids = GetNhanVatIds(_userInfo.DoiHinh);
 		if (ids[slot] >= 0)
 		{
-			GameManager.Instance.ActiveForm = FormName.SelectIntoDoiHinhForm;
 			SelectIntoDoiHinhForm form = (SelectIntoDoiHinhForm)GameManager.Instance.FormDictionary[FormName.SelectIntoDoiHinhForm];
 			form.TargetSlotIdx = 3000 + slot;
+			GameManager.Instance.ActiveForm = FormName.SelectIntoDoiHinhForm;
 			return;
 		}
 

@@ -19,6 +19,7 @@ namespace GameServer
         private Aes aes = new Aes();
         private string configDir;
 
+        // Requests are served one at a time under lock(World); a reader from another thread takes the same lock.
         public World World { get; private set; }
 
         public void Start(int port, string dataDir)

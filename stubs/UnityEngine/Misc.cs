@@ -18,11 +18,12 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 	}
 
+	// The log goes to standard error, as a player's log goes to its log file, apart from the screen.
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message) { Console.Error.WriteLine(message); }
 
-		public static void LogWarning(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine(message); }
 
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The game started as the Player starts it, against a game server stand-in on a free loopback
+// port, driven with the commands a person types.
+public sealed class GameSession : IDisposable
+{
+    public readonly GameServer.Server Server = new GameServer.Server();
+    readonly Player.Commands commands = new Player.Commands();
+
+    public GameSession()
+    {
+        Engine.Reset();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Server.Start(port, Path.Combine(AppContext.BaseDirectory, "data"));
+        Player.Scene.Build("http://127.0.0.1:" + port);
+    }
+
+    public string Do(string command)
+    {
+        string output = commands.Run(command);
+        Engine.Frame();
+        return output;
+    }
+
+    public string Show()
+    {
+        return commands.Run("show");
+    }
+
+    // Runs frames until the screen shows the text; returns what it shows then.
+    public string WaitFor(string text, float seconds = 20)
+    {
+        Assert.True(Engine.RunUntil(() => Show().Contains(text), seconds), "never showed \"" + text + "\":\n" + Show());
+        return Show();
+    }
+
+    public FormName Form
+    {
+        get { return GameManager.Instance.ActiveForm; }
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+        Engine.Reset();
+    }
+}
