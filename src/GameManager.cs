@@ -55,6 +55,8 @@ public class GameManager : MonoBehaviour
         systemMessage.transform.parent = menuGroup.transform;
         systemMessage.AddComponent<SystemMessage>();
         menuGroup.AddComponent<MenuGroup>();
+        // The menu bar belongs to the game's screens: it shows from the main screen on.
+        menuGroup.SetActive(false);
 
         foreach (FormName name in Enum.GetValues(typeof(FormName)))
         {
@@ -112,6 +114,10 @@ public class GameManager : MonoBehaviour
         activeForm = form;
         currentForm = FormDictionary[form];
         currentForm.OnActive();
+        if (form == FormName.HomeForm)
+        {
+            NGUITools.SetActive(menuGroup, true);
+        }
         menuGroup.GetComponent<MenuGroup>().SetActiveForm(form);
     }
 
@@ -166,6 +172,7 @@ public class GameManager : MonoBehaviour
             }
         }
         NetworkLoadingPopup.Release();
+        menuGroup.SetActive(false);
         ActiveForm = FormName.LoginForm;
     }
 

@@ -37,11 +37,11 @@ public class KhauQuyetForm : BaseForm
 		accountInfo.SyncWithNetworkData();
 		HTTPGetUserInfoResponse.account account = HTTP.Instance.UserInfo.Data.Account;
 
-		khauQuyetLabel.text = KhauQuyetLine("Công", ChiSoCoBan.Cong, account.CongKhauQuyetLvl, account.CongKhauQuyetExp)
-			+ "\n" + KhauQuyetLine("Thủ", ChiSoCoBan.Thu, account.ThuKhauQuyetLvl, account.ThuKhauQuyetExp)
-			+ "\n" + KhauQuyetLine("Máu", ChiSoCoBan.Mau, account.MauKhauQuyetLvl, account.MauKhauQuyetExp)
-			+ "\n" + KhauQuyetLine("Nội lực", ChiSoCoBan.NoiLuc, account.NoiLucKhauQuyetLvl, account.NoiLucKhauQuyetExp);
-		loaiLabel.text = m_Loai.ToString();
+		khauQuyetLabel.text = KhauQuyetLine(ChiSoCoBan.Cong, account.CongKhauQuyetLvl, account.CongKhauQuyetExp)
+			+ "\n" + KhauQuyetLine(ChiSoCoBan.Thu, account.ThuKhauQuyetLvl, account.ThuKhauQuyetExp)
+			+ "\n" + KhauQuyetLine(ChiSoCoBan.Mau, account.MauKhauQuyetLvl, account.MauKhauQuyetExp)
+			+ "\n" + KhauQuyetLine(ChiSoCoBan.NoiLuc, account.NoiLucKhauQuyetLvl, account.NoiLucKhauQuyetExp);
+		loaiLabel.text = TenKhauQuyet(m_Loai);
 		expThemLabel.text = "+" + GetExpThem();
 
 		foreach (Transform child in ItemRoot.transform)
@@ -64,9 +64,20 @@ public class KhauQuyetForm : BaseForm
 		}
 	}
 
-	private static string KhauQuyetLine(string ten, ChiSoCoBan loai, int lvl, int exp)
+	private static string TenKhauQuyet(ChiSoCoBan loai)
 	{
-		return string.Format("{0} cấp {1} ({2}/{3}) +{4}", ten, lvl, exp, ConfigManager.GetKhauQuyetExp(lvl + 1), ConfigManager.GetKhauQuyetChiSo(loai, lvl));
+		switch (loai)
+		{
+		case ChiSoCoBan.Cong: return "Công";
+		case ChiSoCoBan.Thu: return "Thủ";
+		case ChiSoCoBan.Mau: return "Máu";
+		default: return "Nội lực";
+		}
+	}
+
+	private static string KhauQuyetLine(ChiSoCoBan loai, int lvl, int exp)
+	{
+		return string.Format("{0} cấp {1} ({2}/{3}) +{4}", TenKhauQuyet(loai), lvl, exp, ConfigManager.GetKhauQuyetExp(lvl + 1), ConfigManager.GetKhauQuyetChiSo(loai, lvl));
 	}
 
 	private int GetExpThem()
@@ -97,7 +108,7 @@ public class KhauQuyetForm : BaseForm
 	private void SelectLoai(ChiSoCoBan loai)
 	{
 		m_Loai = loai;
-		loaiLabel.text = m_Loai.ToString();
+		loaiLabel.text = TenKhauQuyet(m_Loai);
 	}
 
 	private void OnCongClick() { SelectLoai(ChiSoCoBan.Cong); }

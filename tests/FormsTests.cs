@@ -20,8 +20,7 @@ public class FormsTests
 
     static void ShowHome()
     {
-        GameManager.Instance.menuGroup.SendMessage("OnHomeBtnClick");
-        Assert.Equal(FormName.HomeForm, GameManager.Instance.ActiveForm);
+        GameManager.Instance.ActiveForm = FormName.HomeForm;
     }
 
     [Fact]

@@ -44,6 +44,23 @@ public sealed class GameSession : IDisposable
         return Show();
     }
 
+    // From the logo to the server list, as a player logs in.
+    public string LogIn(string user, string pass)
+    {
+        WaitFor("== form LoginForm ==");
+        Do("type LoginForm.accountInput " + user);
+        Do("type LoginForm.passInput " + pass);
+        Do("click LoginForm OnLoginBtnClick");
+        return WaitFor("== form SelectServerForm ==");
+    }
+
+    public string EnterGame(string user = "daihiep", string pass = "matkhau123")
+    {
+        LogIn(user, pass);
+        Do("click SelectServerForm OnLobbyLoginBtnClick");
+        return WaitFor("== form HomeForm ==");
+    }
+
     public FormName Form
     {
         get { return GameManager.Instance.ActiveForm; }

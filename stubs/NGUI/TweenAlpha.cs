@@ -1,4 +1,5 @@
 // Stand-in for NGUI 2.x: TweenAlpha moves the alpha of the object's UIPanel, or else of its widget.
+using System.Linq;
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -14,8 +15,9 @@ public class TweenAlpha : UITweener
 	{
 		if (mFound) return;
 		mFound = true;
-		mPanel = GetComponent<UIPanel>();
-		if (mPanel == null) mWidget = GetComponentInChildren<UIWidget>();
+		// Looks without GetComponent, which on a placeholder object would add the component it asks for.
+		mPanel = gameObject.GetComponents<UIPanel>().FirstOrDefault();
+		if (mPanel == null) mWidget = GetComponentsInChildren<UIWidget>(true).FirstOrDefault();
 	}
 
 	public float alpha

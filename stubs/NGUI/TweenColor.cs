@@ -1,4 +1,5 @@
 // Stand-in for NGUI 2.x: TweenColor moves the colour of the widget on the object (or under it).
+using System.Linq;
 using UnityEngine;
 
 public class TweenColor : UITweener
@@ -8,7 +9,7 @@ public class TweenColor : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		UIWidget widget = GetComponentInChildren<UIWidget>();
+		UIWidget widget = GetComponentsInChildren<UIWidget>(true).FirstOrDefault();
 		if (widget == null) return;
 		widget.color = new Color(
 			Mathf.Lerp(from.r, to.r, factor),

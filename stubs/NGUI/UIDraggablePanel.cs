@@ -1,5 +1,6 @@
 // Stand-in for NGUI 2.x: UIDraggablePanel. Moving the contents moves the panel's object and shifts
 // its clipping area the other way, as dragging does; nothing is drawn, so no content lies out of bounds.
+using System.Linq;
 using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
@@ -11,7 +12,7 @@ public class UIDraggablePanel : MonoBehaviour
 	public void MoveRelative(Vector3 relative)
 	{
 		transform.localPosition += relative;
-		UIPanel panel = GetComponent<UIPanel>();
+		UIPanel panel = gameObject.GetComponents<UIPanel>().FirstOrDefault();
 		if (panel != null)
 		{
 			Vector4 clip = panel.clipRange;

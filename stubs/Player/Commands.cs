@@ -99,7 +99,7 @@ namespace Player
         {
             if (m.DeclaringType == typeof(object) || m.GetParameters().Length > 1) return false;
             string n = m.Name;
-            return (n.StartsWith("On") && n.EndsWith("Click")) || n.EndsWith("ButtonClick") || n.StartsWith("OnSelect") || n == "OnClick";
+            return n.EndsWith("Click") || n.StartsWith("OnSelect");
         }
 
         string Type(string target, string value)

@@ -65,7 +65,7 @@ namespace UnityEngine
 		}
 
 		// A child of mb's object carrying the component; for a field the code instantiates, a template
-		// (kept out of the scene, as a prefab is) whose clones are live. A behaviour-typed field whose type is already on
+		// (kept out of the scene and the hierarchy, as a prefab is) whose clones are live. A behaviour-typed field whose type is already on
 		// mb's object or above it (so also any type being wired higher up the chain) points at that
 		// behaviour instead, or stays null if that is mb itself.
 		static object Make(MonoBehaviour mb, Type t, string name, bool prefab)
@@ -79,7 +79,9 @@ namespace UnityEngine
 			var go = new GameObject(name);
 			go.autoComponents = true;
 			go.template = prefab;
-			go.transform.parent = mb.transform;
+			// A template stays outside the hierarchy, as a prefab asset does, so code that clears a
+			// list's children doesn't destroy it.
+			if (!prefab) go.transform.parent = mb.transform;
 			if (t == typeof(GameObject)) return go;
 			return go.AddComponent(t);
 		}
