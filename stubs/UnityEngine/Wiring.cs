@@ -61,6 +61,15 @@ namespace UnityEngine
 					for (int i = 0; i < n; i++) list.Add(Make(mb, t.GetGenericArguments()[0], f.Name + i, FieldLengths.IsPrefab(f)));
 					f.SetValue(mb, list);
 				}
+				else if (value == null)
+				{
+					// Unity's serialiser never leaves a serialised string, array, list or [Serializable]
+					// object null: it reads them back empty.
+					if (t == typeof(string)) f.SetValue(mb, string.Empty);
+					else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(mb, Array.CreateInstance(t.GetElementType(), 0));
+					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(t));
+					else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(mb, Activator.CreateInstance(t));
+				}
 			}
 		}
 
