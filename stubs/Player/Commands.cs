@@ -97,7 +97,7 @@ namespace Player
 
         static bool IsHandler(MethodInfo m)
         {
-            if (m.DeclaringType == typeof(object) || m.GetParameters().Length > 1) return false;
+            if (m.DeclaringType == typeof(object) || m.IsSpecialName || m.GetParameters().Length > 1) return false;
             string n = m.Name;
             return n.EndsWith("Click") || n.StartsWith("OnSelect");
         }
