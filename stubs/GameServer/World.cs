@@ -92,7 +92,7 @@ namespace GameServer
                 int aid = request.Keys.Contains("Aid") && request["Aid"].IsInt ? (int)request["Aid"] : 0;
                 string token = request["Token"] != null && request["Token"].IsString ? (string)request["Token"] : string.Empty;
                 account = Accounts.Find(a => a.Aid == aid);
-                if (account == null || account.Token.Length == 0 || account.Token != token)
+                if (!HasSession(account, token))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_TOKEN, "Token không chính xác");
                 }
@@ -200,10 +200,16 @@ namespace GameServer
             return JsonMapper.ToJson(response);
         }
 
+        // The token is the one the account's latest login issued.
+        private static bool HasSession(Account account, string token)
+        {
+            return account != null && account.Token.Length > 0 && account.Token == token;
+        }
+
         private string CheckUser(HTTPCheckUserRequest request, int serverId)
         {
             Account account = FindAccount(request.User);
-            if (account == null || account.Token.Length == 0 || account.Token != request.Token)
+            if (!HasSession(account, request.Token))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_TOKEN, "Token không chính xác");
             }

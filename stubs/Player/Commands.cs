@@ -85,7 +85,7 @@ namespace Player
                     string name = b.GetType().Name;
                     int n = Matching(name).IndexOf(obj) + 1;
                     if (n > 1) name += "#" + n;
-                    foreach (MethodInfo m in b.GetType().GetMethods(Members).Where(IsHandler).Select(m => m.Name).Distinct().Select(x => b.GetType().GetMethod(x, Members)))
+                    foreach (MethodInfo m in b.GetType().GetMethods(Members).Where(IsHandler).GroupBy(m => m.Name).Select(g => g.First()))
                     {
                         string press = name + " " + m.Name + (m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(bool) ? " [true|false]" : "");
                         if (!handlers.Contains(press)) handlers.Add(press);
@@ -123,7 +123,7 @@ namespace Player
             string method = words[0];
             UIButton button = b.gameObject.GetComponents<UIButton>().FirstOrDefault();
             if (button != null && !button.isEnabled) return "the button is disabled";
-            if (b.gameObject.GetComponents<MonoBehaviour>().All(c => c.GetType().GetMethod(method, Members) == null))
+            if (b.gameObject.GetComponents<MonoBehaviour>().All(c => c.GetType().GetMethods(Members).All(m => m.Name != method)))
                 return "no method " + method + " on " + b.gameObject.name;
             if (words.Length > 1) b.gameObject.SendMessage(method, words[1] == "true");
             else b.gameObject.SendMessage(method, b.gameObject);
