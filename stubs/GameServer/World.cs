@@ -36,7 +36,7 @@ namespace GameServer
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> LatTheBai = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
     }
 
-    public class World
+    public partial class World
     {
         public Settings Settings;
         public List<Account> Accounts;
@@ -76,7 +76,7 @@ namespace GameServer
                     case "Register": return Register(JsonMapper.ToObject<HTTPRegisterRequest>(json));
                     case "UserAppendServer": return UserAppendServer(JsonMapper.ToObject<HTTPUserAppedServerRequest>(json));
                 }
-                return NotOffered(name);
+                // Anything else on the login service is the cross-server battle service (G/), served below.
             }
 
             if (name == "CheckUser")
@@ -111,6 +111,12 @@ namespace GameServer
                 // Billing: no card is ever accepted and no payment is ever found.
                 case "VerifyCardDranetec": return Error(HTTP_ERROR_CODE.INVALID_INFO, "Thẻ không hợp lệ, giao dịch không thành công.");
                 case "GetPaymentLog": return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không tìm thấy giao dịch nạp tiền nào.");
+            }
+            // A job group's endpoint: a method of that name, string Name(Account, string json), in its own file.
+            MethodInfo endpoint = typeof(World).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(Account), typeof(string) }, null);
+            if (endpoint != null)
+            {
+                return (string)endpoint.Invoke(this, new object[] { account, json });
             }
             return NotOffered(name);
         }
