@@ -42,6 +42,7 @@ namespace GameServer
         public List<Account> Accounts;
 
         private string newAccountJson;
+        private string dataDir;
         private Random random = new Random(1);
 
         public World(string dataDir, int port)
@@ -49,9 +50,11 @@ namespace GameServer
             Settings = JsonMapper.ToObject<Settings>(File.ReadAllText(Path.Combine(dataDir, "settings.json")));
             Accounts = JsonMapper.ToObject<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")));
             newAccountJson = File.ReadAllText(Path.Combine(dataDir, "newaccount.json"));
+            this.dataDir = dataDir;
             for (int i = 0; i < Accounts.Count; i++)
             {
                 Accounts[i].Aid = i + 1;
+                GuildDataOf(Accounts[i]);
             }
             // Every server of the list is this stand-in.
             foreach (HTTPLoginResponse.ServerInfo server in Settings.Servers)
@@ -180,6 +183,7 @@ namespace GameServer
             account.Data.Account.DisplayName = request.Username;
             account.Data.Account.RegisterTime = DateTime.Now;
             Accounts.Add(account);
+            GuildDataOf(account);
 
             HTTPRegisterRespone response = new HTTPRegisterRespone();
             response.ErrorCode = HTTP_ERROR_CODE.OK;

@@ -28,7 +28,7 @@ namespace Player
                 {
                     case "show": return Show();
                     case "type": return words.Length < 2 ? "usage: type <Component>[#n].<field> <text>" : Type(words[1], words.Length > 2 ? words[2] : "");
-                    case "click": return words.Length < 3 ? "usage: click <Component>[#n] <method> [true|false]" : Click(words[1], words[2]);
+                    case "click": return words.Length < 3 ? "usage: click <Component>[#n][/child] <method> [true|false]" : Click(words[1], words[2]);
                     case "wait":
                         if (words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out WaitLeft)) return "usage: wait <seconds>";
                         return "";
@@ -118,16 +118,32 @@ namespace Player
         string Click(string target, string rest)
         {
             string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            MonoBehaviour b = Find(target, out string error);
+            string[] path = target.Split('/', 2);
+            MonoBehaviour b = Find(path[0], out string error);
             if (b == null) return error;
             string method = words[0];
-            UIButton button = b.gameObject.GetComponents<UIButton>().FirstOrDefault();
+            Transform child = path.Length > 1 ? b.transform.FindChild(path[1]) : b.transform;
+            if (child == null) return "no child " + path[1] + " on " + b.gameObject.name;
+            GameObject pressed = child.gameObject;
+            UIButton button = pressed.GetComponents<UIButton>().FirstOrDefault();
             if (button != null && !button.isEnabled) return "the button is disabled";
-            if (b.gameObject.GetComponents<MonoBehaviour>().All(c => c.GetType().GetMethods(Members).All(m => m.Name != method)))
-                return "no method " + method + " on " + b.gameObject.name;
-            if (words.Length > 1) b.gameObject.SendMessage(method, words[1] == "true");
-            else b.gameObject.SendMessage(method, b.gameObject);
+            // As a prefab wires a button's message: to its target, else the nearest object up the tree
+            // that has the method, with the pressed object as the argument.
+            GameObject receiver = pressed;
+            UIButtonMessage message = pressed.GetComponent<UIButtonMessage>();
+            if (Lacks(receiver, method) && message != null && message.target != null) receiver = message.target;
+            while (receiver != null && Lacks(receiver, method))
+                receiver = receiver.transform.parent == null ? null : receiver.transform.parent.gameObject;
+            if (receiver == null)
+                return "no method " + method + " on " + pressed.name;
+            if (words.Length > 1) receiver.SendMessage(method, words[1] == "true");
+            else receiver.SendMessage(method, pressed);
             return "";
+        }
+
+        static bool Lacks(GameObject obj, string method)
+        {
+            return obj.GetComponents<MonoBehaviour>().All(c => c.GetType().GetMethods(Members).All(m => m.Name != method));
         }
 
         MonoBehaviour Find(string target, out string error)

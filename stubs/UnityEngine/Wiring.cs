@@ -91,8 +91,32 @@ namespace UnityEngine
 			// A template stays outside the hierarchy, as a prefab asset does, so code that clears a
 			// list's children doesn't destroy it.
 			if (!prefab) go.transform.parent = mb.transform;
-			if (t == typeof(GameObject)) return go;
-			return go.AddComponent(t);
+			if (t != typeof(GameObject)) return go.AddComponent(t);
+			Type held = HeldBehaviour(mb.GetType(), name);
+			if (!prefab && held != null) go.AddComponent(held);
+			return go;
+		}
+
+		static readonly Dictionary<string, Type> heldBehaviours = new Dictionary<string, Type>();
+
+		// The behaviour a GameObject field's object holds in the scene: the one class of the game named
+		// as the field (or ending so: congHienGroup, LienMinhCongHienGroup) with a serialised field that
+		// points back at the owner's class, as a panel script points at its form.
+		static Type HeldBehaviour(Type owner, string field)
+		{
+			string key = owner.FullName + "." + field;
+			Type held;
+			if (heldBehaviours.TryGetValue(key, out held)) return held;
+			var found = new List<Type>();
+			foreach (Type c in owner.Assembly.GetTypes())
+			{
+				if (!typeof(MonoBehaviour).IsAssignableFrom(c) || c.IsAbstract || !c.Name.EndsWith(field, StringComparison.OrdinalIgnoreCase)) continue;
+				foreach (FieldInfo f in InstanceFields(c))
+					if (Serialised(f) && f.FieldType == owner) { found.Add(c); break; }
+			}
+			held = found.Count == 1 ? found[0] : null;
+			heldBehaviours[key] = held;
+			return held;
 		}
 	}
 }
