@@ -20,7 +20,7 @@ public partial class HTTP : MonoBehaviour
                 StopAllCoroutines();
                 MessagePopup.Create("Không kết nối được với server ( quá 30s ) - Vui lòng xem lại mạng");
 
-				if ( m_LastURL.Contains("PaymentConfirm") )
+				if ( m_LastURL.Contains("/GetPaymentLog") )
 				{
 					MessageYNPopup.Create("Lỗi mạng - giao dịch không thành công, vui lòng xem lại kết nối mạng",  "Thử lại", "Đóng" , 
 					                      new Action(ReSendPayment) , new Action(ReSendPayment));

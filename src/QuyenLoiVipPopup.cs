@@ -1,7 +1,7 @@
 /*
  * Lists what each VIP level gives, starting at the player's own level; the arrows step through
- * levels 1 to 15. Each page shows the deposit the level needs and the VIP-dependent limits the
- * config sets.
+ * levels 1 to 15. Each page shows the deposit the level needs, what is still to deposit for it,
+ * and the VIP-dependent limits the config sets.
  */
 using UnityEngine;
 
@@ -45,7 +45,8 @@ public class QuyenLoiVipPopup : MonoBehaviour
 	{
 		m_vip = vip;
 		vipLabel.text = "VIP" + vip;
-		napLabel.text = string.Format("Tổng nạp {0} Kim nguyên bảo", ConfigManager.instance.GetSoVangNapLenVip(vip));
+		long need = ConfigManager.instance.GetSoVangNapLenVip(vip);
+		napLabel.text = string.Format("Tổng nạp {0} Kim nguyên bảo - còn {1} nữa", need, System.Math.Max(0, need - HTTP.Instance.UserInfo.Data.Account.SoTienDaNap));
 		quyenLoiLabel.text = string.Format(
 			"Bằng hữu tối đa: {0}\nChú ý kẻ thù tối đa: {1}\nLượt luận kiếm mỗi ngày: {2}\nLượt hứa nguyện: {3}\nChờ đánh nhanh giang hồ: {4} phút",
 			ConfigManager.GetMaxBangHuuByVip(vip),

@@ -55,9 +55,11 @@ public class DranetecSDKManager : MonoBehaviour
         GameManager.Instance.Logout();
     }
 
+    // No purchase is made: the store answers unpaid with no order, and the game's own confirm asks
+    // its server for that order, which finds no payment.
     public void Payment()
     {
-        MessagePopup.Create("Giao dịch không thành công: chưa thanh toán.");
+        HTTP.Instance.PaymentConfirm(HTTP.Instance.WaitForPaymentConfirm, string.Empty);
     }
 
     public bool IsLoggedFacebook()

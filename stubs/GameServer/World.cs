@@ -42,6 +42,7 @@ namespace GameServer
         public List<Account> Accounts;
 
         private string newAccountJson;
+        private string dataDir;
         private Random random = new Random(1);
 
         public World(string dataDir, int port)
@@ -49,6 +50,7 @@ namespace GameServer
             Settings = JsonMapper.ToObject<Settings>(File.ReadAllText(Path.Combine(dataDir, "settings.json")));
             Accounts = JsonMapper.ToObject<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")));
             newAccountJson = File.ReadAllText(Path.Combine(dataDir, "newaccount.json"));
+            this.dataDir = dataDir;
             for (int i = 0; i < Accounts.Count; i++)
             {
                 Accounts[i].Aid = i + 1;
@@ -108,15 +110,15 @@ namespace GameServer
                 case "SelectStartNhanVat": return SelectStartNhanVat(account, JsonMapper.ToObject<HTTPSelectStartNVRequest>(json));
                 case "LatTheBai": return LatTheBai(account);
                 case "GetSystemHighLight": return JsonMapper.ToJson(new HTTPSystemHighLightRespone());
-                // Billing: no card is ever accepted and no payment is ever found.
-                case "VerifyCardDranetec": return Error(HTTP_ERROR_CODE.INVALID_INFO, "Thẻ không hợp lệ, giao dịch không thành công.");
-                case "GetPaymentLog": return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không tìm thấy giao dịch nạp tiền nào.");
             }
             // A job group's endpoint: a method of that name, string Name(Account, string json), in its own file.
             MethodInfo endpoint = typeof(World).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(Account), typeof(string) }, null);
             if (endpoint != null)
             {
-                return (string)endpoint.Invoke(this, new object[] { account, json });
+                int vang = account.Data.Account.Vang;
+                string answer = (string)endpoint.Invoke(this, new object[] { account, json });
+                CountSpent(account, vang);
+                return answer;
             }
             return NotOffered(name);
         }

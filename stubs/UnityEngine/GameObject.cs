@@ -189,6 +189,8 @@ namespace UnityEngine
 		{
 			var list = new List<T>();
 			Collect(this, includeInactive, list);
+			// A placeholder that holds none grows one, as GetComponentInChildren does.
+			if (list.Count == 0 && AutoAdd<T>() is T grown) list.Add(grown);
 			return list.ToArray();
 		}
 
