@@ -103,6 +103,7 @@ public class NhanVatForm : BaseForm
 			
 			topItem.transform.localPosition = endItem.transform.localPosition + positionSpace;
 			topItem.Set(honData[index]);
+			topItem.avatar.SliderIdx = honData[index].Id;
 			startItemGUI_Idx += 1;
 		}
 	}
@@ -161,6 +162,7 @@ public class NhanVatForm : BaseForm
 			
 			endItem.transform.localPosition = topItem.transform.localPosition - positionSpace;
 			endItem.Set(honData[index]);
+			endItem.avatar.SliderIdx = honData[index].Id;
 		}
 	}
 		
@@ -236,6 +238,8 @@ public class NhanVatForm : BaseForm
 				item.transform.localPosition = firstPosition;	
 				firstPosition += positionSpace;
 				item.Set(hon);				
+				item.avatar.SliderIdx = hon.Id;
+				item.avatar.OnClick += OnHonNhanVatClick;
 				itemList.Add(item);
 				
 				i++;
@@ -287,5 +291,11 @@ public class NhanVatForm : BaseForm
 		int nhanVatId = avatar.SliderIdx;
         HTTPGetUserInfoResponse.nhanvat nv = HTTP.Instance.UserInfo.GetNhanVatByID(nhanVatId);
         NhanVatPopup.CreateByNhanVat(nv);
+	}
+
+	// A soul-shard stack: combine it into its hero.
+	public void OnHonNhanVatClick(NhanVatAvatar avatar)
+	{
+		HTTP.Instance.GhepTanHon(HTTP.Instance.WaitForGhepTanHon, avatar.SliderIdx);
 	}
 }
