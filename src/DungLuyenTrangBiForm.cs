@@ -57,7 +57,8 @@ public class DungLuyenTrangBiForm : BaseForm
 
     void Awake()
     {
-        
+        // The assist count starts at 0, as the prefab's label does.
+        HoTroCountLabel.text = "0";
     }
 
     public override void OnActive()

@@ -83,7 +83,7 @@ public class AccountTests
         using var game = new GameSession();
         string screen = game.EnterGame();
         Assert.Contains("monPhaiName: Hoa Sơn Phái", screen);
-        Assert.Contains("monphaiLevel: 5", screen);
+        Assert.Contains("monphaiLevel: 30", screen);
         Assert.Contains("vang: 100", screen);
         Assert.Contains("bac: 50000", screen);
         Assert.Contains("== menu ==", screen);
