@@ -49,7 +49,7 @@ namespace GameServer
             {
                 if (guildSettings == null)
                 {
-                    guildSettings = JsonMapper.ToObject<GuildSettings>(File.ReadAllText(Path.Combine(dataDir, "guilds.json")));
+                    guildSettings = JsonMapper.ToObject<GuildSettings>(File.ReadAllText(Path.Combine(DataDir, "guilds.json")));
                     foreach (Guild guild in guildSettings.Guilds)
                     {
                         foreach (string member in guild.Members)

@@ -25,8 +25,6 @@ namespace GameServer
     public partial class World
     {
         private HeroesData heroes;
-        private Dictionary<string, NhanVatCfg> nhanVatCfgs;
-        private OtherCfg otherCfg;
         // A roll of training or bond forging, waiting for the player to keep it, by "aid/hero id".
         private Dictionary<string, HTTPStartBoiDuongNVResponse> boiDuongRolls = new Dictionary<string, HTTPStartBoiDuongNVResponse>();
         private Dictionary<string, NhanVatCfg.NhanVatDuyenPhanCfg> epDuyenRolls = new Dictionary<string, NhanVatCfg.NhanVatDuyenPhanCfg>();
@@ -38,8 +36,6 @@ namespace GameServer
                 if (heroes == null)
                 {
                     heroes = JsonMapper.ToObject<HeroesData>(File.ReadAllText(Path.Combine(DataDir, "heroes.json")));
-                    nhanVatCfgs = JsonMapper.ToObject<Dictionary<string, NhanVatCfg>>(File.ReadAllText(Path.Combine(DataDir, "config", "NhanVat.txt")));
-                    otherCfg = JsonMapper.ToObject<OtherCfg>(File.ReadAllText(Path.Combine(DataDir, "config", "Other.txt")));
                 }
                 return heroes;
             }
@@ -48,7 +44,7 @@ namespace GameServer
         private int Hang(string nhanVatCode)
         {
             NhanVatCfg cfg;
-            return Heroes != null && nhanVatCfgs.TryGetValue(nhanVatCode, out cfg) ? cfg.Hang : 4;
+            return Heroes != null && Config.nhanVatCfgs.TryGetValue(nhanVatCode, out cfg) ? cfg.Hang : 4;
         }
 
         // Free draws: kind 1 every 10 minutes and 5 times a day, kind 2 every day, kind 3 every 3 days;
@@ -76,7 +72,7 @@ namespace GameServer
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưa đến lúc được thu thập đệ tử miễn phí.");
                 }
             }
-            int price = request.Loai == 1 ? otherCfg.LayNhanVat1_Gia : request.Loai == 2 ? otherCfg.LayNhanVat2_Gia : otherCfg.LayNhanVat3_Gia;
+            int price = request.Loai == 1 ? Config.otherCfg.LayNhanVat1_Gia : request.Loai == 2 ? Config.otherCfg.LayNhanVat2_Gia : Config.otherCfg.LayNhanVat3_Gia;
             if (!request.Free && account.Data.Account.Vang < price)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ vàng.");
@@ -360,11 +356,11 @@ namespace GameServer
         {
             HTTPHoangKimNhanVatRequest request = JsonMapper.ToObject<HTTPHoangKimNhanVatRequest>(json);
             HTTPGetUserInfoResponse.nhanvat nv = account.Data.NhanVat.Find(n => n.Id == request.NhanVatId);
-            if (nv == null || Heroes == null || nv.CapHoangKimNhanVat >= otherCfg.ListHoangKimNVCfg.Count)
+            if (nv == null || Heroes == null || nv.CapHoangKimNhanVat >= Config.otherCfg.ListHoangKimNVCfg.Count)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đệ tử không thể nâng cấp hoàng kim.");
             }
-            List<HTTPDanhSachPhanThuongResponse.PhanThuong> need = otherCfg.ListHoangKimNVCfg[nv.CapHoangKimNhanVat].ListVatPhamNeed;
+            List<HTTPDanhSachPhanThuongResponse.PhanThuong> need = Config.otherCfg.ListHoangKimNVCfg[nv.CapHoangKimNhanVat].ListVatPhamNeed;
             List<HTTPGetUserInfoResponse.trangbi> trangBi = new List<HTTPGetUserInfoResponse.trangbi>();
             List<HTTPGetUserInfoResponse.vocong> voCong = new List<HTTPGetUserInfoResponse.vocong>();
             for (int i = 0; i < need.Count; i++)
@@ -420,7 +416,7 @@ namespace GameServer
 
             HTTPUseVatPhamResponse response = new HTTPUseVatPhamResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.MoTa = "Đệ tử " + nhanVatCfgs[nv.Name].TenHienThi + " lên cấp " + nv.Level;
+            response.MoTa = "Đệ tử " + Config.nhanVatCfgs[nv.Name].TenHienThi + " lên cấp " + nv.Level;
             response.DSPT = new HTTPDanhSachPhanThuongResponse();
             response.DSPT.ErrorCode = HTTP_ERROR_CODE.OK;
             account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
@@ -496,7 +492,7 @@ namespace GameServer
         private NhanVatCfg.NhanVatDuyenPhanCfg Duyen(HTTPGetUserInfoResponse.nhanvat nv, string name)
         {
             NhanVatCfg cfg;
-            return Heroes != null && nhanVatCfgs.TryGetValue(nv.Name, out cfg) ? cfg.DuyenPhan.Find(d => d.TenHienThi == name) : null;
+            return Heroes != null && Config.nhanVatCfgs.TryGetValue(nv.Name, out cfg) ? cfg.DuyenPhan.Find(d => d.TenHienThi == name) : null;
         }
 
         private static int Stat(HTTPGetUserInfoResponse.nhanvat nv, ChiSoCoBan stat)
@@ -526,8 +522,8 @@ namespace GameServer
         private long ExpMax(string code, int level)
         {
             NhanVatCfg cfg;
-            float heSo = Heroes != null && nhanVatCfgs.TryGetValue(code, out cfg) ? cfg.HeSoExp : 1f;
-            List<float> table = otherCfg.NhanVatMaxExp;
+            float heSo = Heroes != null && Config.nhanVatCfgs.TryGetValue(code, out cfg) ? cfg.HeSoExp : 1f;
+            List<float> table = Config.otherCfg.NhanVatMaxExp;
             return (long)(table[Math.Min(level, table.Count) - 1] * heSo);
         }
 
@@ -544,7 +540,7 @@ namespace GameServer
         private void SetTotalExp(HTTPGetUserInfoResponse.nhanvat nv, long exp)
         {
             int level = 1;
-            while (level < otherCfg.NhanVatMaxExp.Count && exp >= ExpMax(nv.Name, level))
+            while (level < Config.otherCfg.NhanVatMaxExp.Count && exp >= ExpMax(nv.Name, level))
             {
                 exp -= ExpMax(nv.Name, level);
                 level++;

@@ -32,7 +32,7 @@ namespace GameServer
             {
                 if (paymentData == null)
                 {
-                    paymentData = JsonMapper.ToObject<PaymentData>(File.ReadAllText(Path.Combine(dataDir, "payment.json")));
+                    paymentData = JsonMapper.ToObject<PaymentData>(File.ReadAllText(Path.Combine(DataDir, "payment.json")));
                 }
                 return paymentData;
             }

@@ -15,22 +15,6 @@ namespace GameServer
 {
     public partial class World
     {
-        private Dictionary<string, VoCongCfg> voCongCfgs;
-        private Dictionary<string, NhanVatCfg> nhanVatCfgs;
-        private OtherCfg otherCfg;
-
-        private void ReadSkillConfig()
-        {
-            if (voCongCfgs != null)
-            {
-                return;
-            }
-            string dir = Path.Combine(AppContext.BaseDirectory, "data", "config");
-            voCongCfgs = JsonMapper.ToObject<Dictionary<string, VoCongCfg>>(File.ReadAllText(Path.Combine(dir, "VoCong.txt")));
-            nhanVatCfgs = JsonMapper.ToObject<Dictionary<string, NhanVatCfg>>(File.ReadAllText(Path.Combine(dir, "NhanVat.txt")));
-            otherCfg = JsonMapper.ToObject<OtherCfg>(File.ReadAllText(Path.Combine(dir, "Other.txt")));
-        }
-
         // The whole account, as the handlers that merge it with UpdateData read it.
         private string UserData(Account account)
         {
@@ -41,7 +25,6 @@ namespace GameServer
         // target's level needs are the chance that its level rises. The sacrifices leave either way.
         private string UpgradeVoCong(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPUpgradeVoCongRequest request = JsonMapper.ToObject<HTTPUpgradeVoCongRequest>(json);
             HTTPGetUserInfoResponse data = account.Data;
             HTTPGetUserInfoResponse.vocong voCong = null;
@@ -61,15 +44,15 @@ namespace GameServer
             else
             {
                 nhanVat = data.NhanVat.Find(n => n.Id == request.NhanVatID);
-                if (nhanVat == null || !nhanVatCfgs.ContainsKey(nhanVat.Name))
+                if (nhanVat == null || !Config.nhanVatCfgs.ContainsKey(nhanVat.Name))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Nhân vật không tồn tại.");
                 }
-                name = nhanVatCfgs[nhanVat.Name].VoCongMacDinh;
+                name = Config.nhanVatCfgs[nhanVat.Name].VoCongMacDinh;
                 level = nhanVat.VoCong1Level;
             }
             VoCongCfg target;
-            if (!voCongCfgs.TryGetValue(name, out target) || level >= otherCfg.ThamNgoDiemCan.Count)
+            if (!Config.voCongCfgs.TryGetValue(name, out target) || level >= Config.otherCfg.ThamNgoDiemCan.Count)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công đã đạt cấp tối đa.");
             }
@@ -84,7 +67,7 @@ namespace GameServer
                 }
                 HTTPGetUserInfoResponse.vocong sacrifice = data.VoCong.Find(v => v.ID == id);
                 VoCongCfg cfg;
-                if (sacrifice == null || sacrifice == voCong || sacrifices.Contains(sacrifice) || !voCongCfgs.TryGetValue(sacrifice.Name, out cfg))
+                if (sacrifice == null || sacrifice == voCong || sacrifices.Contains(sacrifice) || !Config.voCongCfgs.TryGetValue(sacrifice.Name, out cfg))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công tiêu hao không tồn tại.");
                 }
@@ -93,14 +76,14 @@ namespace GameServer
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công đang được sử dụng, không thể tiêu hao.");
                 }
                 sacrifices.Add(sacrifice);
-                diem += otherCfg.ThamNgoDiemHang[cfg.Hang - 1] * sacrifice.Level;
+                diem += Config.otherCfg.ThamNgoDiemHang[cfg.Hang - 1] * sacrifice.Level;
             }
             if (sacrifices.Count == 0)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Mời chọn võ công tiêu hao.");
             }
 
-            float xacSuat = diem * 100f / (otherCfg.ThamNgoDiemCan[level - 1] * otherCfg.ThamNgoDiemHang[target.Hang - 1]);
+            float xacSuat = diem * 100f / (Config.otherCfg.ThamNgoDiemCan[level - 1] * Config.otherCfg.ThamNgoDiemHang[target.Hang - 1]);
             if (random.Next(100) < xacSuat)
             {
                 if (voCong != null)
@@ -120,18 +103,17 @@ namespace GameServer
         // each level takes its experience and the rest is carried over.
         private string UpgradeKhauQuyet(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPUpgradeKhauQuyetRequest request = JsonMapper.ToObject<HTTPUpgradeKhauQuyetRequest>(json);
             HTTPGetUserInfoResponse data = account.Data;
             int exp = 0;
             foreach (KeyValuePair<string, int> pair in request.ListHonNhanVat)
             {
                 HTTPGetUserInfoResponse.honNV hon = data.HonNhanVat.Find(h => h.Name == pair.Key);
-                if (pair.Value <= 0 || hon == null || hon.Quantity < pair.Value || !nhanVatCfgs.ContainsKey(pair.Key))
+                if (pair.Value <= 0 || hon == null || hon.Quantity < pair.Value || !Config.nhanVatCfgs.ContainsKey(pair.Key))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ tàn hồn để luyện khẩu quyết.");
                 }
-                exp += ConfigManager.GetKhauQuyetExpFrom(nhanVatCfgs[pair.Key].Hang, true) * pair.Value;
+                exp += ConfigManager.GetKhauQuyetExpFrom(Config.nhanVatCfgs[pair.Key].Hang, true) * pair.Value;
             }
             if (exp == 0)
             {
@@ -170,11 +152,10 @@ namespace GameServer
         // Ghép tàn chương: a full set of a skill's fragments becomes that skill at level 1.
         private string GhepTanChuong(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPGhepTanChuongRequest request = JsonMapper.ToObject<HTTPGhepTanChuongRequest>(json);
             HTTPGetUserInfoResponse.tanchuong tanChuong = account.Data.TanChuong.Find(t => t.VoCongName == request.VoCongName);
             VoCongCfg cfg;
-            if (tanChuong == null || !voCongCfgs.TryGetValue(request.VoCongName, out cfg))
+            if (tanChuong == null || !Config.voCongCfgs.TryGetValue(request.VoCongName, out cfg))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Tàn chương không tồn tại.");
             }
@@ -209,9 +190,8 @@ namespace GameServer
         // The other accounts that hold a fragment of that skill, three at most.
         private string DoiThuTanChuong(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPTanChuongEnemyRequest request = JsonMapper.ToObject<HTTPTanChuongEnemyRequest>(json);
-            if (request.tenBiKip == null || !voCongCfgs.ContainsKey(request.tenBiKip))
+            if (request.tenBiKip == null || !Config.voCongCfgs.ContainsKey(request.tenBiKip))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Tàn chương không tồn tại.");
             }

@@ -44,7 +44,6 @@ namespace GameServer
         public string DataDir;
 
         private string newAccountJson;
-        private string dataDir;
         private Random random = new Random(1);
 
         public World(string dataDir, int port)
@@ -53,7 +52,6 @@ namespace GameServer
             Settings = JsonMapper.ToObject<Settings>(File.ReadAllText(Path.Combine(dataDir, "settings.json")));
             Accounts = JsonMapper.ToObject<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")));
             newAccountJson = File.ReadAllText(Path.Combine(dataDir, "newaccount.json"));
-            this.dataDir = dataDir;
             for (int i = 0; i < Accounts.Count; i++)
             {
                 Accounts[i].Aid = i + 1;
