@@ -61,6 +61,12 @@ public sealed class GameSession : IDisposable
         return WaitFor("== form HomeForm ==");
     }
 
+    // The n of `Component#n` that names the first active one that matches, as the Player counts them.
+    public static int Nth<T>(Func<T, bool> match) where T : MonoBehaviour
+    {
+        return Player.Commands.Matching(typeof(T).Name).FindIndex(o => match(o.GetComponent<T>())) + 1;
+    }
+
     public FormName Form
     {
         get { return GameManager.Instance.ActiveForm; }

@@ -147,7 +147,7 @@ public class PaymentTests
         game.EnterGame();
         game.Do("wait 0.5");
         game.Do("click MenuGroup OnKyNgoBtnClick");
-        game.Do("click KyNgoButton#5 OnClick");
+        game.Do("click KyNgoButton#" + GameSession.Nth<KyNgoButton>(b => b.Type == KyNgoButton.EKyNgoBtnType.EKN_TICH_LUY) + " OnClick");
         string screen = game.WaitFor("m_tichLuyLabel: 0");
         Assert.Contains("m_tichLuyLabel: 100", screen);
         Assert.Contains("m_tichLuyLabel: 500", screen);
@@ -162,7 +162,7 @@ public class PaymentTests
         game.EnterGame();
         game.Do("wait 0.5");
         game.Do("click MenuGroup OnKyNgoBtnClick");
-        game.Do("click KyNgoButton#6 OnClick");
+        game.Do("click KyNgoButton#" + GameSession.Nth<KyNgoButton>(b => b.Type == KyNgoButton.EKyNgoBtnType.EKN_TICH_TIEU) + " OnClick");
         string screen = game.WaitFor("MocLabel: Mốc 2:");
         Assert.Contains("KNBLabel: 10", screen);
         Assert.Contains("KNBLabel: 200", screen);

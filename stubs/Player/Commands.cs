@@ -165,7 +165,7 @@ namespace Player
             return found[n - 1].GetComponents<MonoBehaviour>().First(c => c.GetType().Name == target);
         }
 
-        static List<GameObject> Matching(string component)
+        public static List<GameObject> Matching(string component)
         {
             return Everything().Where(o => o.activeInHierarchy && o.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == component)).ToList();
         }
