@@ -94,15 +94,7 @@ public class AccountTests
     public void ANewAccountPicksAStarterHeroAndWatchesTheIntro()
     {
         using var game = new GameSession();
-        game.WaitFor("== form LoginForm ==");
-        game.Do("click LoginForm OnRegisterBtnClick");
-        game.Do("type RegisterForm.userName tanthu");
-        game.Do("type RegisterForm.password abc123");
-        game.Do("type RegisterForm.password2 abc123");
-        game.Do("click RegisterForm OnRegisterBtnClick");
-        game.WaitFor("== form SelectServerForm ==");
-        game.Do("click SelectServerForm OnLobbyLoginBtnClick");
-        string screen = game.WaitFor("== form BeginCutsceneForm ==");
+        string screen = game.EnterAsNewAccount("tanthu");
         Assert.Contains("nhanvat2Name: Lệnh Hồ Xung", screen);
 
         game.Do("click BeginCutsceneForm OnNhanVat2Click");

@@ -61,6 +61,20 @@ public sealed class GameSession : IDisposable
         return WaitFor("== form HomeForm ==");
     }
 
+    // From the logo, a new account registered and entered: the intro that starts a new sect.
+    public string EnterAsNewAccount(string user, string pass = "abc123")
+    {
+        WaitFor("== form LoginForm ==");
+        Do("click LoginForm OnRegisterBtnClick");
+        Do("type RegisterForm.userName " + user);
+        Do("type RegisterForm.password " + pass);
+        Do("type RegisterForm.password2 " + pass);
+        Do("click RegisterForm OnRegisterBtnClick");
+        WaitFor("== form SelectServerForm ==");
+        Do("click SelectServerForm OnLobbyLoginBtnClick");
+        return WaitFor("== form BeginCutsceneForm ==");
+    }
+
     public FormName Form
     {
         get { return GameManager.Instance.ActiveForm; }

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the publisher's SDK (sign-in, payment, share). Sign-in logs in through the game's
  * own HTTP.Login with the account LoginForm saved; payment never completes (unpaid); sharing
- * shares nothing.
+ * shares nothing, then asks for the game's share reward as the share callback would.
  */
 using UnityEngine;
 using System.Collections;
@@ -65,8 +65,10 @@ public class DranetecSDKManager : MonoBehaviour
         return false;
     }
 
+    // Nothing is posted; the share callback hands on to the game's share reward, as after a share.
     public void ShareFacebook()
     {
+        HTTP.Instance.NhanThuongShareFB(HTTP.Instance.WaitForNhanThuongShareFB);
     }
 
     public void SetUserInfo(string serverId, string serverName, string userName, string displayName, string level)

@@ -42,6 +42,7 @@ namespace GameServer
         public List<Account> Accounts;
 
         private string newAccountJson;
+        private string dataDir;
         private Random random = new Random(1);
 
         public World(string dataDir, int port)
@@ -49,6 +50,7 @@ namespace GameServer
             Settings = JsonMapper.ToObject<Settings>(File.ReadAllText(Path.Combine(dataDir, "settings.json")));
             Accounts = JsonMapper.ToObject<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")));
             newAccountJson = File.ReadAllText(Path.Combine(dataDir, "newaccount.json"));
+            this.dataDir = dataDir;
             for (int i = 0; i < Accounts.Count; i++)
             {
                 Accounts[i].Aid = i + 1;
@@ -107,7 +109,6 @@ namespace GameServer
                 case "GetUserInfo": return GetUserInfo(account, JsonMapper.ToObject<HTTPGetUserInfoRequest>(json));
                 case "SelectStartNhanVat": return SelectStartNhanVat(account, JsonMapper.ToObject<HTTPSelectStartNVRequest>(json));
                 case "LatTheBai": return LatTheBai(account);
-                case "GetSystemHighLight": return JsonMapper.ToJson(new HTTPSystemHighLightRespone());
                 // Billing: no card is ever accepted and no payment is ever found.
                 case "VerifyCardDranetec": return Error(HTTP_ERROR_CODE.INVALID_INFO, "Thẻ không hợp lệ, giao dịch không thành công.");
                 case "GetPaymentLog": return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không tìm thấy giao dịch nạp tiền nào.");
@@ -227,6 +228,7 @@ namespace GameServer
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.Aid = account.Aid;
             response.ServerID = serverId;
+            response.LoginMessage = Home.LoginMessage;
             return JsonMapper.ToJson(response);
         }
 

@@ -3,7 +3,12 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static float soundVolume = 1f;
+	// Kept in PlayerPrefs ("Sound"), as NGUI keeps it, in hundredths.
+	public static float soundVolume
+	{
+		get { return PlayerPrefs.GetInt("Sound", 100) / 100f; }
+		set { PlayerPrefs.SetInt("Sound", Mathf.RoundToInt(value * 100f)); }
+	}
 
 	public static AudioSource PlaySound(AudioClip clip)
 	{
