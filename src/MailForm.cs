@@ -1,7 +1,7 @@
 /*
  * The mailbox: one MailItem row per mail, newest first; each row carries its own buttons (claim
  * a gift, take back stolen fragments, answer a friend invitation, reply, counter-attack).
- * Opening the box fetches the mails again and marks them all read.
+ * Opening the box fetches the mails again; the read-all button marks them all read.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -17,6 +17,10 @@ public class MailForm : BaseForm
 		base.OnActive();
 		SyncWithNetworkData(true);
 		HTTP.Instance.GetUserInfo(HTTP.Instance.WaitForGetMail, new string[] { "mails" });
+	}
+
+	private void OnReadAllClick()
+	{
 		HTTP.Instance.ReadAllMail(HTTP.Instance.WaitForReadAllMail);
 	}
 

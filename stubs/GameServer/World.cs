@@ -55,6 +55,7 @@ namespace GameServer
             {
                 Accounts[i].Aid = i + 1;
             }
+            SeedSocial();
             // Every server of the list is this stand-in.
             foreach (HTTPLoginResponse.ServerInfo server in Settings.Servers)
             {
@@ -86,13 +87,26 @@ namespace GameServer
                 return CheckUser(JsonMapper.ToObject<HTTPCheckUserRequest>(json), serverId);
             }
 
-            // Every lobby call carries the session's Aid and Token.
+            // The chat polls carry no session: the lobby's world chat, or the login service's cross-server chat.
+            if (name == "ChatGet")
+            {
+                return ChatGet(serverId);
+            }
+
+            // Every lobby call carries the session's Aid and Token (some requests spell them aid, AId, token).
             JsonData request = JsonMapper.ToObject(json);
             Account account = null;
-            if (request.IsObject && request.Keys.Contains("Token"))
+            string aidKey = null;
+            string tokenKey = null;
+            foreach (string key in request.IsObject ? request.Keys : new string[0])
             {
-                int aid = request.Keys.Contains("Aid") && request["Aid"].IsInt ? (int)request["Aid"] : 0;
-                string token = request["Token"] != null && request["Token"].IsString ? (string)request["Token"] : string.Empty;
+                if (key.ToLower() == "aid") aidKey = key;
+                if (key.ToLower() == "token") tokenKey = key;
+            }
+            if (tokenKey != null)
+            {
+                int aid = aidKey != null && request[aidKey].IsInt ? (int)request[aidKey] : 0;
+                string token = request[tokenKey] != null && request[tokenKey].IsString ? (string)request[tokenKey] : string.Empty;
                 account = Accounts.Find(a => a.Aid == aid);
                 if (!HasSession(account, token))
                 {

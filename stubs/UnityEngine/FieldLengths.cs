@@ -98,6 +98,12 @@ namespace UnityEngine
 			"XepHangLienMinhList.lienMinhItemPref", "XepHangThieuLamPopup.LienMinhItem",
 			"XepHangThieuLamPopup.ThanhVienItem", "XepHangTongKimPopup.m_xepHangTongKimItemPrefab",
 			"XepHangTrungThuPopup.m_xepHangTrungThutemPrefab",
+			// Fields of type Object that the class instantiates, wired as GameObject templates.
+			"BanBeForm.friendInfoPrefab", "HacMocNhaiHistory.HacMocNhaiThanhVienPrefab",
+			"HacMocNhaiXepTranForm.hacMocNhaiMonPhaiPrefab", "KetQuaDanhNhanhGiangHoPopup.LuotDanhNhanhPrefab",
+			"KetQuaHacMocNhaiPopup.LienMinhHistoryPrefab", "KetQuaHacMocNhaiPopup.LienMinhTopPrefab",
+			"KetQuaKhauTacPopup.KhauTacLienMinhInfoPrefab", "KetQuaKhauTacPopup.KhauTacMonPhaiInfoPrefab",
+			"LuanKiemBang.anhHungPrefab", "ThemBanForm.friendInfoPrefab",
 		};
 
 		internal static int Of(FieldInfo f)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: scene wiring in place of the inspector. A new behaviour's serialised
-// fields of GameObject or component type that are still null get a new child object named after the field.
+// fields of GameObject or component type (or Object, as a prefab) that are still null get a new child object named after the field.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,7 +32,7 @@ namespace UnityEngine
 
 		static bool Wireable(Type t)
 		{
-			return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+			return t == typeof(GameObject) || t == typeof(Object) || typeof(Component).IsAssignableFrom(t);
 		}
 
 		internal static void Wire(MonoBehaviour mb)
@@ -91,7 +91,7 @@ namespace UnityEngine
 			// A template stays outside the hierarchy, as a prefab asset does, so code that clears a
 			// list's children doesn't destroy it.
 			if (!prefab) go.transform.parent = mb.transform;
-			if (t == typeof(GameObject)) return go;
+			if (t == typeof(GameObject) || t == typeof(Object)) return go;
 			return go.AddComponent(t);
 		}
 	}
