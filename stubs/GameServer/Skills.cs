@@ -15,12 +15,6 @@ namespace GameServer
 {
     public partial class World
     {
-        // The whole account, as the handlers that merge it with UpdateData read it.
-        private string UserData(Account account)
-        {
-            return GetUserInfo(account, new HTTPGetUserInfoRequest());
-        }
-
         // Tham ngộ: the sacrificed skills give points by grade and level; the points over what the
         // target's level needs are the chance that its level rises. The sacrifices leave either way.
         private string UpgradeVoCong(Account account, string json)

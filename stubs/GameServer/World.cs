@@ -57,6 +57,7 @@ namespace GameServer
                 Accounts[i].Aid = i + 1;
                 GuildDataOf(Accounts[i]);
             }
+            SeedSocial();
             // Every server of the list is this stand-in.
             foreach (HTTPLoginResponse.ServerInfo server in Settings.Servers)
             {
@@ -88,7 +89,13 @@ namespace GameServer
                 return CheckUser(JsonMapper.ToObject<HTTPCheckUserRequest>(json), serverId);
             }
 
-            // Every lobby call carries the session's Aid and Token.
+            // The chat polls carry no session: the lobby's world chat, or the login service's cross-server chat.
+            if (name == "ChatGet")
+            {
+                return ChatGet(serverId);
+            }
+
+            // Every lobby call carries the session's Aid and Token (some requests spell them aid, AId, token).
             JsonData request = JsonMapper.ToObject(json);
             Account account = null;
             // Some requests spell them AId or aid/token.
@@ -114,7 +121,6 @@ namespace GameServer
                 case "GetUserInfo": return GetUserInfo(account, JsonMapper.ToObject<HTTPGetUserInfoRequest>(json));
                 case "SelectStartNhanVat": return SelectStartNhanVat(account, JsonMapper.ToObject<HTTPSelectStartNVRequest>(json));
                 case "LatTheBai": return LatTheBai(account);
-                case "GetSystemHighLight": return JsonMapper.ToJson(new HTTPSystemHighLightRespone());
             }
             // A job group's endpoint: a method of that name, string Name(Account, string json), in its own file.
             MethodInfo endpoint = typeof(World).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(Account), typeof(string) }, null);
@@ -235,6 +241,7 @@ namespace GameServer
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.Aid = account.Aid;
             response.ServerID = serverId;
+            response.LoginMessage = Home.LoginMessage;
             return JsonMapper.ToJson(response);
         }
 
@@ -257,6 +264,12 @@ namespace GameServer
             }
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             return JsonMapper.ToJson(response);
+        }
+
+        // The whole account, as the handlers that merge it with UpdateData read it.
+        private string UserData(Account account)
+        {
+            return GetUserInfo(account, new HTTPGetUserInfoRequest());
         }
 
         private string SelectStartNhanVat(Account account, HTTPSelectStartNVRequest request)
