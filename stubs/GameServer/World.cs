@@ -90,10 +90,13 @@ namespace GameServer
             // Every lobby call carries the session's Aid and Token.
             JsonData request = JsonMapper.ToObject(json);
             Account account = null;
-            if (request.IsObject && request.Keys.Contains("Token"))
+            // Some requests spell them aid/token or AId.
+            string tokenKey = request.IsObject ? new List<string>(request.Keys).Find(k => k.ToLower() == "token") : null;
+            string aidKey = request.IsObject ? new List<string>(request.Keys).Find(k => k.ToLower() == "aid") : null;
+            if (tokenKey != null)
             {
-                int aid = request.Keys.Contains("Aid") && request["Aid"].IsInt ? (int)request["Aid"] : 0;
-                string token = request["Token"] != null && request["Token"].IsString ? (string)request["Token"] : string.Empty;
+                int aid = aidKey != null && request[aidKey].IsInt ? (int)request[aidKey] : 0;
+                string token = request[tokenKey] != null && request[tokenKey].IsString ? (string)request[tokenKey] : string.Empty;
                 account = Accounts.Find(a => a.Aid == aid);
                 if (!HasSession(account, token))
                 {

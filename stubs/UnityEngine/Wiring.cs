@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: scene wiring in place of the inspector. A new behaviour's serialised
-// fields of GameObject or component type that are still null get a new child object named after the field.
+// fields of GameObject or component type that are still null get a new child object named after the field;
+// a field of type Object holds a prefab the code instantiates, so it gets a template object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,7 +33,7 @@ namespace UnityEngine
 
 		static bool Wireable(Type t)
 		{
-			return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+			return t == typeof(GameObject) || t == typeof(Object) || typeof(Component).IsAssignableFrom(t);
 		}
 
 		internal static void Wire(MonoBehaviour mb)
@@ -44,7 +45,7 @@ namespace UnityEngine
 				object value = f.GetValue(mb);
 				if (Wireable(t))
 				{
-					if (value == null) f.SetValue(mb, Make(mb, t, f.Name, FieldLengths.IsPrefab(f)));
+					if (value == null) f.SetValue(mb, Make(mb, t, f.Name, FieldLengths.IsPrefab(f) || t == typeof(Object)));
 				}
 				else if (t.IsArray && t.GetArrayRank() == 1 && Wireable(t.GetElementType()))
 				{
@@ -91,7 +92,7 @@ namespace UnityEngine
 			// A template stays outside the hierarchy, as a prefab asset does, so code that clears a
 			// list's children doesn't destroy it.
 			if (!prefab) go.transform.parent = mb.transform;
-			if (t == typeof(GameObject)) return go;
+			if (t == typeof(GameObject) || t == typeof(Object)) return go;
 			return go.AddComponent(t);
 		}
 	}
