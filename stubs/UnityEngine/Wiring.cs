@@ -44,7 +44,7 @@ namespace UnityEngine
 				object value = f.GetValue(mb);
 				if (Wireable(t))
 				{
-					if (value == null) f.SetValue(mb, Make(mb, t, f.Name, FieldLengths.IsPrefab(f)));
+					if (value == null) f.SetValue(mb, Make(mb, t, f.Name, FieldLengths.IsPrefab(f) || t == typeof(Object)));
 				}
 				else if (t.IsArray && t.GetArrayRank() == 1 && Wireable(t.GetElementType()))
 				{
