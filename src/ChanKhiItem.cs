@@ -85,4 +85,26 @@ public class ChanKhiItem : MonoBehaviour
             ChanKhiPopup.Create("Thông tin Chân khí", chanKhiData, -1, true);
         }
     }
+
+    // The exchange button of a row on ChanKhiForm's true-essence tab: essence buys this orb.
+    public void OnDoiChanNguyenClick()
+    {
+        HTTPGetUserInfoResponse.vatphamtieuthu nguyen = HTTP.Instance.UserInfo.Data.VatPhamTieuThu.Find(e => e.Name == "VP_ChanNguyen");
+        HTTP.Instance.DoiChanNguyen(HTTP.Instance.WaitForDoiChanNguyen, chanKhiData.Name, nguyen != null ? nguyen.ID : 0);
+    }
+
+    // The upgrade and re-roll buttons of an owned orb.
+    public void OnNangCapClick()
+    {
+        NangCapChanKhiForm form = (NangCapChanKhiForm)GameManager.Instance.FormDictionary[FormName.NangCapChanKhiForm];
+        form.TargetChanKhiID = chanKhiData.ID;
+        GameManager.Instance.ActiveForm = FormName.NangCapChanKhiForm;
+    }
+
+    public void OnEpPhamClick()
+    {
+        OrbEpPhamForm form = (OrbEpPhamForm)GameManager.Instance.FormDictionary[FormName.OrbEpPhamForm];
+        form.Set(chanKhiData.ID);
+        GameManager.Instance.ActiveForm = FormName.OrbEpPhamForm;
+    }
 }

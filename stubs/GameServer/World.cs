@@ -40,12 +40,14 @@ namespace GameServer
     {
         public Settings Settings;
         public List<Account> Accounts;
+        public string DataDir;
 
         private string newAccountJson;
         private Random random = new Random(1);
 
         public World(string dataDir, int port)
         {
+            DataDir = dataDir;
             Settings = JsonMapper.ToObject<Settings>(File.ReadAllText(Path.Combine(dataDir, "settings.json")));
             Accounts = JsonMapper.ToObject<List<Account>>(File.ReadAllText(Path.Combine(dataDir, "accounts.json")));
             newAccountJson = File.ReadAllText(Path.Combine(dataDir, "newaccount.json"));
