@@ -230,4 +230,26 @@ public class TeamTests
         Assert.Equal(2, data.NhanVat.Find(n => n.Id == 1).VoCong2ID);
         Assert.Equal(0, data.VoCong.Find(v => v.ID == 1).EquipNhanVatID);
     }
+
+    [Fact]
+    public void AMeridianTrialOpensThePointOnAWinAndLeavesItClosedOnALoss()
+    {
+        using var game = EnterDanTran();
+        game.Do("click DanTranItem OnChangeEquipMode");
+        game.Do("click DanTranItem OnChangeEquipMode");
+        game.Do("click KinhMachGroup OnHuyetDao1Click");
+        Assert.Contains("MonPhai2Name: Thủ hộ kinh mạch", Back(game, FormName.BattleForm));
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        Assert.Contains("Khai thông huyệt đạo thành công!", Popup(game, "MessagePopup"));
+        Assert.Equal(FormName.DanTranForm, game.Form);
+        Assert.Equal(0, World(game).NhanVat.Find(n => n.Id == 1).KimCham1ID);
+
+        game.Do("click MessagePopup OnCloseClick");
+        game.Server.World.Team.KinhMachGuardianLevel = 100;
+        game.Do("click KinhMachGroup OnHuyetDao2Click");
+        Back(game, FormName.BattleForm);
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        Assert.Contains("Khai thông huyệt đạo thất bại!", Popup(game, "MessagePopup"));
+        Assert.Equal(-1, World(game).NhanVat.Find(n => n.Id == 1).KimCham2ID);
+    }
 }

@@ -24,13 +24,13 @@ namespace GameServer
     {
         private TeamSettings team;
 
-        private TeamSettings Team
+        public TeamSettings Team
         {
             get
             {
                 if (team == null)
                 {
-                    team = JsonMapper.ToObject<TeamSettings>(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "team.json")));
+                    team = JsonMapper.ToObject<TeamSettings>(File.ReadAllText(Path.Combine(DataDir, "team.json")));
                 }
                 return team;
             }
@@ -281,6 +281,49 @@ namespace GameServer
             HTTPEquipVoCongRequest request = JsonMapper.ToObject<HTTPEquipVoCongRequest>(json);
             return Wear(account, request.NhanVatId, account.Data.VoCong, new Dictionary<string, int> {
                 { "VoCong2ID", request.VoCong2ID }, { "VoCong3ID", request.VoCong3ID }, { "VoCong4ID", request.VoCong4ID } });
+        }
+
+        // A closed meridian point (below 0) of a hero: the hero alone fights the point's guardian, and
+        // a win opens the point (0, open and empty).
+        private string KhaiThongHuyetDao(Account account, string json)
+        {
+            HTTPKhaiThongHuyetDaoRequest request = JsonMapper.ToObject<HTTPKhaiThongHuyetDaoRequest>(json);
+            HTTPGetUserInfoResponse.nhanvat nhanVat = NhanVatOf(account, request.NhanVatId);
+            int point = (int)request.HuyetDao;
+            if (nhanVat == null)
+            {
+                return Refuse("Đệ tử không thuộc môn phái của bạn.");
+            }
+            if (point < 0 || point >= 8)
+            {
+                return Refuse("Huyệt đạo không tồn tại.");
+            }
+            PropertyInfo kimCham = typeof(HTTPGetUserInfoResponse.nhanvat).GetProperty("KimCham" + (point + 1) + "ID");
+            if ((int)kimCham.GetValue(nhanVat) >= 0)
+            {
+                return Refuse("Huyệt đạo này đã được khai thông.");
+            }
+
+            Side side = SideOf(account);
+            side.Fighters.RemoveAll(f => f.Name != nhanVat.Name);
+            if (side.Fighters.Count == 0)
+            {
+                side.Fighters.Add(FighterOf(nhanVat.Name, nhanVat.Level));
+            }
+            Side guardian = new Side();
+            guardian.Name = "Thủ hộ kinh mạch";
+            guardian.Fighters.Add(FighterOf(Team.KinhMachGuardian[point], Team.KinhMachGuardianLevel));
+            KetQuaTranDau kq = Fight(side, guardian, random.Next());
+            if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                kimCham.SetValue(nhanVat, 0);
+            }
+
+            HTTPKhaiThongHuyetDaoRespone response = new HTTPKhaiThongHuyetDaoRespone();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.UserInfo = UserData(account);
+            response.KetQuaTranDau = kq;
+            return JsonMapper.ToJson(response);
         }
     }
 }
