@@ -84,6 +84,9 @@ public class TeamTests
         game.Do("click DanTranItem LongChauItemClick");
         Assert.Contains("m_nameLabel: Bạch Ngọc Châu", Popup(game, "LongChauPopup"));
         game.Do("click LongChauPopup OnCloseClick");
+        game.Do("click DanTranItem AmKhiItemClick");
+        Assert.Contains("NameLabel: Phi Tiêu", Popup(game, "AmKhiPopup"));
+        game.Do("click AmKhiPopup OnCloseClick");
         game.Do("click DanTranItem#2 OnShowNhanVatPopup");
         Assert.Contains("descLabel: Chưởng môn nghiêm nghị", Popup(game, "NhanVatPopup"));
     }
