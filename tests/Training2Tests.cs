@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+// Training hub (Luyện công), second half: the Eight Gates.
+public class Training2Tests
+{
+    static GameSession EnterLuyenCong()
+    {
+        var game = new GameSession();
+        game.EnterGame();
+        game.WaitFor("== popup LatTheBaiPopup");
+        game.Do("click LatTheBaiPopup OnCloseClick");
+        game.Do("click MenuGroup OnLuyenCongBtnClick");
+        game.WaitFor("BatMonPage OnTamMaClick");
+        return game;
+    }
+
+    static string BatMon(GameSession game)
+    {
+        return game.Server.World.FindAccount("daihiep").Data.Account.DanhHieuBatMon;
+    }
+
+    [Fact]
+    public void BeatingAGatesGuardianLetsTheKeyOpenTheNextGate()
+    {
+        using var game = EnterLuyenCong();
+        game.WaitFor("m_monKhaiLabel: Khai");
+        game.Do("click BatMonPage OnTamMaClick");
+        Assert.Contains("MonPhai2Name: Tâm ma Khai môn", game.WaitFor("== form BattleForm =="));
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("== form LuyenCongForm ==");
+        Assert.Contains("\"KhaiMonState\":1", BatMon(game));
+
+        game.Do("click BatMonPage OnMoKhoaClick");
+        string screen = game.WaitFor("m_monKhaiLabel: Hưu");
+        Assert.Contains("m_danhHieuLabel: [Khai]", screen);
+        Assert.Contains("m_chiaKhoaLabel: 0", screen);
+    }
+
+    [Fact]
+    public void UnlockingAnUnbeatenGateIsRefused()
+    {
+        using var game = EnterLuyenCong();
+        game.Do("click BatMonPage OnMoKhoaClick");
+        Assert.Contains("Cần đánh bại tâm ma của Khai môn trước.", game.WaitFor("== popup MessagePopup"));
+        Assert.Contains("m_monKhaiLabel: Khai", game.Show());
+        Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_ChiaKhoaBatMon").Quantity);
+    }
+}
