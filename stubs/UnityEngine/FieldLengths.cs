@@ -53,6 +53,7 @@ namespace UnityEngine
 			{ "ThuongTetPopup.m_listPhanThuongHomNay", 2 }, // by hand: as above
 			{ "ThuongTetPopup.m_listPhanThuongNgayMai", 2 }, // by hand: as above
 			{ "UongTraPage.m_cacLoaiTra", 5 }, // by hand: indexed by the tea kind, like the 5 names of m_tenTra
+			{ "HoangKimNhanVatForm.ListNL", 2 }, // by hand: one slot a material of a golden grade; the config's grades list two
 		};
 
 		// Serialised fields of GameObject or component type that the class passes to Instantiate
