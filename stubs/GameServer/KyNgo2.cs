@@ -1,0 +1,128 @@
+/*
+ * Part of the stand-in for the game's server: the adventure events of the second part that it
+ * serves, the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng):
+ * their state for each account and their once-only rewards. The rewards are in data/kyngo2.json;
+ * the events' windows are the ServerInfo fields of the accounts' data.
+ */
+using System.Collections.Generic;
+using System.IO;
+using LitJson;
+
+namespace GameServer
+{
+    // data/kyngo2.json
+    public class KyNgo2Data
+    {
+        // One reward for each of the eight trigrams, by its bit of the account's TanThuFlag.
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> BatQuai = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> RuongThachSanh = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> NhatTamNhiDung = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+    }
+
+    public partial class World
+    {
+        private KyNgo2Data kyNgo2;
+        // The level-110 adventures' state, by account id.
+        private Dictionary<int, HTTPKyNgo110Response> kyNgo110 = new Dictionary<int, HTTPKyNgo110Response>();
+
+        private KyNgo2Data KyNgo2
+        {
+            get
+            {
+                if (kyNgo2 == null)
+                {
+                    kyNgo2 = JsonMapper.ToObject<KyNgo2Data>(File.ReadAllText(Path.Combine(DataDir, "kyngo2.json")));
+                }
+                return kyNgo2;
+            }
+        }
+
+        private HTTPKyNgo110Response KyNgo110Of(Account account)
+        {
+            HTTPKyNgo110Response info;
+            if (!kyNgo110.TryGetValue(account.Aid, out info))
+            {
+                info = new HTTPKyNgo110Response();
+                info.RuongThachSanhLevel = 1;
+                kyNgo110[account.Aid] = info;
+            }
+            info.ErrorCode = HTTP_ERROR_CODE.OK;
+            return info;
+        }
+
+        private string GetKyNgo110Info(Account account, string json)
+        {
+            return JsonMapper.ToJson(KyNgo110Of(account));
+        }
+
+        // One trigram a day: the first whose bit is still clear gives its reward and sets the bit.
+        private string NhanThuongBatQuai(Account account, string json)
+        {
+            HTTPKyNgo110Response info = KyNgo110Of(account);
+            if (info.ThuongBatQuaiCount > 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đã nhận thưởng của ngày hôm nay");
+            }
+            int bit = 0;
+            while (bit < KyNgo2.BatQuai.Count && KyNgoForm.CheckFlag(account.Data.Account.TanThuFlag, bit))
+            {
+                bit++;
+            }
+            if (bit >= KyNgo2.BatQuai.Count)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đã nhận hết thưởng bát quái.");
+            }
+            account.Data.Account.TanThuFlag |= 1 << bit;
+            info.ThuongBatQuaiCount++;
+            return Claimed<HTTPNhanThuongBatQuaiResponse>(account, info, new List<HTTPDanhSachPhanThuongResponse.PhanThuong> { KyNgo2.BatQuai[bit] });
+        }
+
+        private string NhanThuongRuongThachSanh(Account account, string json)
+        {
+            HTTPKyNgo110Response info = KyNgo110Of(account);
+            if (info.ThuongRuongThachSanhCount > 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã nhận rương Thạch Sanh rồi.");
+            }
+            info.ThuongRuongThachSanhCount++;
+            return Claimed<HTTPNhanThuongRuongThachSanhResponse>(account, info, KyNgo2.RuongThachSanh);
+        }
+
+        private string NhanThuongNhatTamNhiDung(Account account, string json)
+        {
+            HTTPKyNgo110Response info = KyNgo110Of(account);
+            if (info.NhatTamNhiDungCount > 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã nhận thưởng Nhất tâm nhị dụng rồi.");
+            }
+            info.NhatTamNhiDungCount++;
+            return Claimed<HTTPNhanThuongNhatTamNhiDungResponse>(account, info, KyNgo2.NhatTamNhiDung);
+        }
+
+        // A claim's answer (the three claim responses read the same fields): the rewards given and the
+        // adventures' state.
+        private string Claimed<T>(Account account, HTTPKyNgo110Response info, List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards) where T : new()
+        {
+            dynamic response = new T();
+            response.DanhSachPhanThuong = Rewards(account, rewards);
+            response.UpdateKyNgo110Info = info;
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson((T)response);
+        }
+
+        // Gives the rewards (silver and items only) and lists them with the updated account.
+        private HTTPDanhSachPhanThuongResponse Rewards(Account account, List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards)
+        {
+            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong reward in rewards)
+            {
+                Give(account, reward);
+            }
+            HTTPDanhSachPhanThuongResponse list = new HTTPDanhSachPhanThuongResponse();
+            list.ErrorCode = HTTP_ERROR_CODE.OK;
+            list.PhanThuongList = rewards;
+            account.Data.GiaTriThoiGian.TimeServer = System.DateTime.Now;
+            list.UpdateUserInfo = account.Data;
+            return list;
+        }
+    }
+}

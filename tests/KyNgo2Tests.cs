@@ -1,0 +1,69 @@
+using UnityEngine;
+using Xunit;
+
+// Adventure events, second part (jobs Q11–Q19): the ones the server stand-in serves, driven as a
+// player drives them from the Kỳ ngộ button.
+public class KyNgo2Tests
+{
+    // Into the game and onto the n-th event page of KyNgoForm.
+    static void OpenPage(GameSession game, int n)
+    {
+        game.EnterGame();
+        game.WaitFor("== popup LatTheBaiPopup");
+        game.Do("click MenuGroup OnKyNgoBtnClick");
+        game.WaitFor("== form KyNgoForm ==");
+        game.Do("click KyNgoButton#" + n + " OnClick");
+    }
+
+    static HTTPGetUserInfoResponse.account Account(GameSession game)
+    {
+        return game.Server.World.FindAccount("daihiep").Data.Account;
+    }
+
+    [Fact]
+    public void TheEightTrigramsGiveOneTrigramsRewardADayKeptInTheFlags()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 4);
+        game.Do("click BatQuaiPage VongBatQuaiClick");
+        game.Do("click BatQuaiAvatar#3 OnBtnClick");
+        game.WaitFor("m_nameLabel: 5000 Bạc");
+        Assert.Equal(1, Account(game).TanThuFlag);
+        Assert.Equal(55000, Account(game).Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click BatQuaiPage VongBatQuaiClick");
+        game.WaitFor("Đã nhận thưởng của ngày hôm nay");
+        Assert.Equal(1, Account(game).TanThuFlag);
+    }
+
+    // Claims a once-only reward from its page, then again.
+    static void ClaimTwice(GameSession game, string page, string reward, string refusal, long bac)
+    {
+        game.Do("click " + page + " OnNhanThuongClick");
+        game.WaitFor(reward);
+        Assert.Equal(bac, Account(game).Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click " + page + " OnNhanThuongClick");
+        game.WaitFor(refusal);
+        Assert.Equal(bac, Account(game).Bac);
+    }
+
+    [Fact]
+    public void TheThachSanhChestGivesItsRewardOnce()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 5);
+        game.WaitFor("m_levelLabel: 1");
+        ClaimTwice(game, "ThachSanhPage", "m_nameLabel: 30000 Bạc", "Chưởng môn đã nhận rương Thạch Sanh rồi.", 80000);
+    }
+
+    [Fact]
+    public void NhatTamNhiDungGivesItsRewardOnce()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 6);
+        ClaimTwice(game, "NhatTamNhiDungPage", "m_nameLabel: 20000 Bạc", "Chưởng môn đã nhận thưởng Nhất tâm nhị dụng rồi.", 70000);
+    }
+}
