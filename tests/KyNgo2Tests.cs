@@ -66,4 +66,34 @@ public class KyNgo2Tests
         OpenPage(game, 6);
         ClaimTwice(game, "NhatTamNhiDungPage", "m_nameLabel: 20000 Bạc", "Chưởng môn đã nhận thưởng Nhất tâm nhị dụng rồi.", 70000);
     }
+
+    [Fact]
+    public void TheGuildHallTradesItemsForGoods()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 8);
+        game.WaitFor("soLanLabel: 0/3");
+        game.Do("click DangLeItem OnDoiClick");
+        game.WaitFor("m_nameLabel: 20000 Bạc");
+        game.WaitFor("soLanLabel: 1/3");
+        HTTPGetUserInfoResponse data = game.Server.World.FindAccount("daihiep").Data;
+        Assert.Equal(70000, data.Account.Bac);
+        Assert.Equal(1, data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity);
+    }
+
+    [Fact]
+    public void AGuildHallTradeWithTooFewItemsIsRefused()
+    {
+        using var game = new GameSession();
+        lock (game.Server.World)
+        {
+            game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity = 1;
+        }
+        OpenPage(game, 8);
+        game.WaitFor("soLanLabel: 0/3");
+        game.Do("click DangLeItem OnDoiClick");
+        game.WaitFor("Chưởng môn không đủ vật phẩm để đổi.");
+        Assert.Equal(50000, Account(game).Bac);
+        Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity);
+    }
 }

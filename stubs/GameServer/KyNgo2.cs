@@ -1,8 +1,9 @@
 /*
  * Part of the stand-in for the game's server: the adventure events of the second part that it
- * serves, the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng):
- * their state for each account and their once-only rewards. The rewards are in data/kyngo2.json;
- * the events' windows are the ServerInfo fields of the accounts' data.
+ * serves: the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng),
+ * their state for each account and their once-only rewards, and the guild-hall exchange. The
+ * rewards are in data/kyngo2.json; the events' windows, and the exchange's offers, are the
+ * ServerInfo fields of the accounts' data, which the client reads too.
  */
 using System.Collections.Generic;
 using System.IO;
@@ -97,6 +98,47 @@ namespace GameServer
             }
             info.NhatTamNhiDungCount++;
             return Claimed<HTTPNhanThuongNhatTamNhiDungResponse>(account, info, KyNgo2.NhatTamNhiDung);
+        }
+
+        // The guild-hall exchange: the offer's items for its goods, up to its number of times.
+        private string KyNgoDoiVatPham2(Account account, string json)
+        {
+            HTTPDoiVatPhamRequest2 request = JsonMapper.ToObject<HTTPDoiVatPhamRequest2>(json);
+            HTTPKyNgoDoiVatPham2 offers = JsonMapper.ToObject<HTTPKyNgoDoiVatPham2>(account.Data.ServerInfo.KyNgoDoiVatPham);
+            HTTPGetUserInfoResponse.moiruou done = account.Data.MoiRuou;
+            List<HTTPDanhSachPhanThuongResponse.PhanThuong>[] gives = { offers.Ds1, offers.Ds2, offers.Ds3, offers.Ds4 };
+            List<HTTPDanhSachPhanThuongResponse.PhanThuong>[] gets = { offers.Pt1, offers.Pt2, offers.Pt3, offers.Pt4 };
+            int[] max = { offers.Max1, offers.Max2, offers.Max3, offers.Max4 };
+            int[] used = { done.DoiVp1, done.DoiVp2, done.DoiVp3, done.DoiVp4 };
+            int i = request.Index - 1;
+            if (i < 0 || i >= gives.Length || gives[i].Count == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Món đổi không tồn tại.");
+            }
+            if (used[i] >= max[i])
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đã hết lượt đổi món này.");
+            }
+            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong pt in gives[i])
+            {
+                HTTPGetUserInfoResponse.vatphamtieuthu item = account.Data.VatPhamTieuThu.Find(v => v.Name == pt.Name);
+                if (item == null || item.Quantity < pt.Count)
+                {
+                    return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn không đủ vật phẩm để đổi.");
+                }
+            }
+            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong pt in gives[i])
+            {
+                account.Data.VatPhamTieuThu.Find(v => v.Name == pt.Name).Quantity -= pt.Count;
+            }
+            switch (i)
+            {
+                case 0: done.DoiVp1++; break;
+                case 1: done.DoiVp2++; break;
+                case 2: done.DoiVp3++; break;
+                default: done.DoiVp4++; break;
+            }
+            return JsonMapper.ToJson(Rewards(account, gets[i]));
         }
 
         // A claim's answer (the three claim responses read the same fields): the rewards given and the
