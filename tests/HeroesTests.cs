@@ -81,7 +81,7 @@ public class HeroesTests
         Assert.Equal(100, Data(game).Account.Vang);
 
         game.Do("click NhanVatPopup OnCloseClick");
-        string screen = game.WaitFor("vangCost1: 20");
+        string screen = game.WaitFor("Child0: 20");
         Assert.Contains("nữa sẽ được dùng miễn phí", screen);
         game.Do("click CuaHangForm OnLayNhanVat10");
         game.WaitFor("vang: 80");
@@ -109,7 +109,7 @@ public class HeroesTests
             d.Account.Vang = 10;
             d.GiaTriThoiGian.LayNhanVat1Time = DateTime.Now;
         });
-        OpenShop(game, "vangCost1: 20");
+        OpenShop(game, "Child0: 20");
         game.Do("click CuaHangForm OnLayNhanVat10");
         game.WaitFor("== popup NapXuPopup");
         Assert.Equal(10, Data(game).Account.Vang);

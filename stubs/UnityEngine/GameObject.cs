@@ -189,8 +189,8 @@ namespace UnityEngine
 		{
 			var list = new List<T>();
 			Collect(this, includeInactive, list);
-			// A placeholder with none grows one, as for GetComponentInChildren.
-			if (list.Count == 0 && AutoAdd<T>() is T grown) list.Add(grown);
+			// A placeholder with none grows a child carrying one, as prefabs hold their parts in children.
+			if (list.Count == 0 && autoComponents && !destroyed && trans.GetChild(trans.childCount).gameObject.GetComponent<T>() is T grown) list.Add(grown);
 			return list.ToArray();
 		}
 
