@@ -43,7 +43,7 @@ namespace GameServer
             equipmentData = JsonMapper.ToObject<EquipmentData>(File.ReadAllText(Path.Combine(dir, "equipment.json")));
         }
 
-        private ConfigManager EquipmentConfig
+        private ConfigManager Config
         {
             get { LoadEquipment(); return equipmentConfig; }
         }
@@ -83,11 +83,11 @@ namespace GameServer
         private int UpgradeCost(string name, int level)
         {
             TrangBiCfg cfg;
-            if (!EquipmentConfig.trangBiCfgs.TryGetValue(name, out cfg) || cfg.Hang > EquipmentConfig.otherCfg.UpgradeTrangBiCost.Count)
+            if (!Config.trangBiCfgs.TryGetValue(name, out cfg) || cfg.Hang > Config.otherCfg.UpgradeTrangBiCost.Count)
             {
                 return -1;
             }
-            List<int> costs = EquipmentConfig.otherCfg.UpgradeTrangBiCost[cfg.Hang - 1];
+            List<int> costs = Config.otherCfg.UpgradeTrangBiCost[cfg.Hang - 1];
             return level < 1 || level > costs.Count ? -1 : costs[level - 1];
         }
 
@@ -96,11 +96,11 @@ namespace GameServer
         {
             HTTPTinhLuyenTrangBiRequest request = JsonMapper.ToObject<HTTPTinhLuyenTrangBiRequest>(json);
             HTTPGetUserInfoResponse.trangbi tb = account.Data.TrangBi.Find(t => t.ID == request.TrangBiId);
-            if (tb == null || !EquipmentConfig.trangBiCfgs.ContainsKey(tb.Name))
+            if (tb == null || !Config.trangBiCfgs.ContainsKey(tb.Name))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Trang bị không tồn tại.");
             }
-            int hang = EquipmentConfig.trangBiCfgs[tb.Name].Hang;
+            int hang = Config.trangBiCfgs[tb.Name].Hang;
             if (ConfigManager.GetTinhLuyenChiSoNeed(tb.EnhanceLevel, hang) < 0)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Trang bị này không thể tinh luyện thêm.");
@@ -178,7 +178,7 @@ namespace GameServer
             response.ChiSoThoiTrang2 = request.CoDinhDong2 ? old.ChiSoThoiTrang2 : RollChiSoThoiTrang(request.EpCaoCap);
             epPhamRolls[account.User + "/" + tb.ID] = TrangBi.GenerateChiSoThoiTrang(response.ChiSoThoiTrang1, response.ChiSoThoiTrang2);
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.UpdateUserInfo = account.Data;
+            response.UpdateUserInfo = UserData(account);
             return JsonMapper.ToJson(response);
         }
 
@@ -203,7 +203,7 @@ namespace GameServer
             HTTPChapNhanEpPhamResponse response = new HTTPChapNhanEpPhamResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.TrangBiID = tb.ID;
-            response.UpdateUserInfo = account.Data;
+            response.UpdateUserInfo = UserData(account);
             return JsonMapper.ToJson(response);
         }
 
@@ -218,7 +218,7 @@ namespace GameServer
         {
             HTTPDungLuyenRequest request = JsonMapper.ToObject<HTTPDungLuyenRequest>(json);
             HTTPGetUserInfoResponse.trangbi tb = account.Data.TrangBi.Find(t => t.ID == request.TrangBiId);
-            if (tb == null || tb.Name.StartsWith("TT_") || !EquipmentConfig.trangBiCfgs.ContainsKey(tb.Name))
+            if (tb == null || tb.Name.StartsWith("TT_") || !Config.trangBiCfgs.ContainsKey(tb.Name))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Trang bị không thể dung luyện.");
             }
@@ -231,8 +231,8 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Thuộc tính đã đạt cấp tối đa.");
             }
-            bool giapCap = EquipmentConfig.trangBiCfgs[tb.Name].Hang == 1;
-            int need = EquipmentConfig.GetNguyenLieuDungLuyenByLevel(level + 1, giapCap);
+            bool giapCap = Config.trangBiCfgs[tb.Name].Hang == 1;
+            int need = Config.GetNguyenLieuDungLuyenByLevel(level + 1, giapCap);
             HTTPGetUserInfoResponse.vatphamtieuthu nguyenLieu = account.Data.VatPhamTieuThu.Find(v => v.ID == request.NguyenLieuId);
             if (nguyenLieu == null || nguyenLieu.Name != NguyenLieuDungLuyen(tb.Name, request.LoaiThuocTinh) || nguyenLieu.Quantity < need)
             {
@@ -243,7 +243,7 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ vật phẩm hỗ trợ dung luyện.");
             }
-            int rate = EquipmentConfig.GetXacSuatDungLuyenByLevelHaveHoTro(level + 1, Math.Max(request.HoaDiemCount, 0), giapCap);
+            int rate = Config.GetXacSuatDungLuyenByLevelHaveHoTro(level + 1, Math.Max(request.HoaDiemCount, 0), giapCap);
             Take(account, nguyenLieu, need);
             if (request.HoaDiemCount > 0)
             {
@@ -305,7 +305,7 @@ namespace GameServer
                 }
             }
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.UpdateUserInfo = account.Data;
+            response.UpdateUserInfo = UserData(account);
             return JsonMapper.ToJson(response);
         }
 
@@ -356,7 +356,7 @@ namespace GameServer
         private int BacBan(string name, int level)
         {
             TrangBiCfg cfg;
-            if (!EquipmentConfig.trangBiCfgs.TryGetValue(name, out cfg))
+            if (!Config.trangBiCfgs.TryGetValue(name, out cfg))
             {
                 return 0;
             }
@@ -390,7 +390,7 @@ namespace GameServer
                 name = vc.Name;
                 golden = () => vc.CapHoangKim = 1;
             }
-            int need = EquipmentConfig.GetHoangKimNeed(name);
+            int need = Config.GetHoangKimNeed(name);
             HTTPGetUserInfoResponse.vatphamtieuthu vp = account.Data.VatPhamTieuThu.Find(v => v.Name == "VP_HoangKim");
             if (vp == null || vp.Quantity < need)
             {
