@@ -22,30 +22,18 @@ namespace GameServer
 
     public partial class World
     {
-        private ConfigManager equipmentConfig;
         private EquipmentData equipmentData;
         // A re-roll waiting for EndEpPham: the packed stats, by account and piece.
         private Dictionary<string, int> epPhamRolls = new Dictionary<string, int>();
 
-        // Read once, from the data folder the server runs from (the one Program and the tests give).
+        // Read once, from the data folder.
         private void LoadEquipment()
         {
-            if (equipmentConfig != null)
+            if (equipmentData != null)
             {
                 return;
             }
-            string dir = Path.Combine(AppContext.BaseDirectory, "data");
-            Func<string, string> text = name => File.ReadAllText(Path.Combine(dir, "config", name + ".txt"));
-            equipmentConfig = new ConfigManager();
-            equipmentConfig.ReadAllCfg(text("TrangBi"), text("VoCong"), text("NhanVat"), text("GiangHo"), text("Other"),
-                text("ChanKhi"), text("VatPhamTieuThu"), text("HuyetChien"), text("GoiVatPham"), text("DanhSonTamBao"),
-                text("KimCham"), text("LongChau"), text("TextFilter"));
-            equipmentData = JsonMapper.ToObject<EquipmentData>(File.ReadAllText(Path.Combine(dir, "equipment.json")));
-        }
-
-        private ConfigManager Config
-        {
-            get { LoadEquipment(); return equipmentConfig; }
+            equipmentData = JsonMapper.ToObject<EquipmentData>(File.ReadAllText(Path.Combine(DataDir, "equipment.json")));
         }
 
         private EquipmentData Equipment
@@ -178,7 +166,7 @@ namespace GameServer
             response.ChiSoThoiTrang2 = request.CoDinhDong2 ? old.ChiSoThoiTrang2 : RollChiSoThoiTrang(request.EpCaoCap);
             epPhamRolls[account.User + "/" + tb.ID] = TrangBi.GenerateChiSoThoiTrang(response.ChiSoThoiTrang1, response.ChiSoThoiTrang2);
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.UpdateUserInfo = UserData(account);
+            response.UpdateUserInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
         }
 
@@ -203,7 +191,7 @@ namespace GameServer
             HTTPChapNhanEpPhamResponse response = new HTTPChapNhanEpPhamResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.TrangBiID = tb.ID;
-            response.UpdateUserInfo = UserData(account);
+            response.UpdateUserInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
         }
 
@@ -305,7 +293,7 @@ namespace GameServer
                 }
             }
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.UpdateUserInfo = UserData(account);
+            response.UpdateUserInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
         }
 

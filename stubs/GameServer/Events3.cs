@@ -50,7 +50,7 @@ namespace GameServer
             {
                 if (events3Data == null)
                 {
-                    events3Data = JsonMapper.ToObject<Events3Data>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "events3.json")));
+                    events3Data = JsonMapper.ToObject<Events3Data>(File.ReadAllText(Path.Combine(DataDir, "events3.json")));
                 }
                 return events3Data;
             }
@@ -142,13 +142,6 @@ namespace GameServer
             }
         }
    
-        // The account as GetUserInfo answers it, with the server's time, for the answers that carry it.
-        private HTTPGetUserInfoResponse UserData(Account account)
-        {
-            account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
-            return account.Data;
-        }
-
         // Gives the rewards and lists them for DanhSachPhanThuongPopup.
         private HTTPDanhSachPhanThuongResponse GiveAll(Account account, List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards)
         {
@@ -159,7 +152,7 @@ namespace GameServer
                 dspt.PhanThuongList.Add(reward);
             }
             dspt.ErrorCode = HTTP_ERROR_CODE.OK;
-            dspt.UpdateUserInfo = UserData(account);
+            dspt.UpdateUserInfo = CurrentData(account);
             return dspt;
         }
 
@@ -372,7 +365,7 @@ namespace GameServer
             account.Data.Account.DanhSachDatCuocWorldCup.Add(datCuoc);
             HTTPDatCuocWorldCupResponse response = new HTTPDatCuocWorldCupResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.UpdateInfo = UserData(account);
+            response.UpdateInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
         }
 
@@ -415,7 +408,7 @@ namespace GameServer
             }
             response.DanhSachPhanThuong = GiveAll(account, prizes);
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.UserInfo = UserData(account);
+            response.UserInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
         }
     }
