@@ -3,34 +3,17 @@
  * Serves the skill upgrade by sacrifice (UpgradeVoCong), the mantra upgrade (UpgradeKhauQuyet),
  * combining and robbing skill fragments (GhepTanChuong, DoiThuTanChuong, TranhDoatTanChuong) and
  * placing, removing and fusing needles (LapKimCham, ThaoKimCham, GhepKimCham, GhepAllKimCham).
- * Skill grades, hero grades and the sacrifice points are read from the config texts in data/config
- * that the client also downloads.
+ * Skill grades, hero grades and the sacrifice points come from the config texts (World.Config).
  */
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
 {
     public partial class World
     {
-        private Dictionary<string, VoCongCfg> voCongCfgs;
-        private Dictionary<string, NhanVatCfg> nhanVatCfgs;
-        private OtherCfg otherCfg;
-
-        private void ReadSkillConfig()
-        {
-            if (voCongCfgs != null)
-            {
-                return;
-            }
-            string dir = Path.Combine(AppContext.BaseDirectory, "data", "config");
-            voCongCfgs = JsonMapper.ToObject<Dictionary<string, VoCongCfg>>(File.ReadAllText(Path.Combine(dir, "VoCong.txt")));
-            nhanVatCfgs = JsonMapper.ToObject<Dictionary<string, NhanVatCfg>>(File.ReadAllText(Path.Combine(dir, "NhanVat.txt")));
-            otherCfg = JsonMapper.ToObject<OtherCfg>(File.ReadAllText(Path.Combine(dir, "Other.txt")));
-        }
-
         // The whole account, as the handlers that merge it with UpdateData read it.
         private string UserData(Account account)
         {
@@ -41,7 +24,6 @@ namespace GameServer
         // target's level needs are the chance that its level rises. The sacrifices leave either way.
         private string UpgradeVoCong(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPUpgradeVoCongRequest request = JsonMapper.ToObject<HTTPUpgradeVoCongRequest>(json);
             HTTPGetUserInfoResponse data = account.Data;
             HTTPGetUserInfoResponse.vocong voCong = null;
@@ -61,15 +43,15 @@ namespace GameServer
             else
             {
                 nhanVat = data.NhanVat.Find(n => n.Id == request.NhanVatID);
-                if (nhanVat == null || !nhanVatCfgs.ContainsKey(nhanVat.Name))
+                if (nhanVat == null || !Config.nhanVatCfgs.ContainsKey(nhanVat.Name))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Nhân vật không tồn tại.");
                 }
-                name = nhanVatCfgs[nhanVat.Name].VoCongMacDinh;
+                name = Config.nhanVatCfgs[nhanVat.Name].VoCongMacDinh;
                 level = nhanVat.VoCong1Level;
             }
             VoCongCfg target;
-            if (!voCongCfgs.TryGetValue(name, out target) || level >= otherCfg.ThamNgoDiemCan.Count)
+            if (!Config.voCongCfgs.TryGetValue(name, out target) || level > Config.otherCfg.ThamNgoDiemCan.Count)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công đã đạt cấp tối đa.");
             }
@@ -84,7 +66,7 @@ namespace GameServer
                 }
                 HTTPGetUserInfoResponse.vocong sacrifice = data.VoCong.Find(v => v.ID == id);
                 VoCongCfg cfg;
-                if (sacrifice == null || sacrifice == voCong || sacrifices.Contains(sacrifice) || !voCongCfgs.TryGetValue(sacrifice.Name, out cfg))
+                if (sacrifice == null || sacrifice == voCong || sacrifices.Contains(sacrifice) || !Config.voCongCfgs.TryGetValue(sacrifice.Name, out cfg))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công tiêu hao không tồn tại.");
                 }
@@ -93,14 +75,14 @@ namespace GameServer
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công đang được sử dụng, không thể tiêu hao.");
                 }
                 sacrifices.Add(sacrifice);
-                diem += otherCfg.ThamNgoDiemHang[cfg.Hang - 1] * sacrifice.Level;
+                diem += Config.otherCfg.ThamNgoDiemHang[cfg.Hang - 1] * sacrifice.Level;
             }
             if (sacrifices.Count == 0)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Mời chọn võ công tiêu hao.");
             }
 
-            float xacSuat = diem * 100f / (otherCfg.ThamNgoDiemCan[level - 1] * otherCfg.ThamNgoDiemHang[target.Hang - 1]);
+            float xacSuat = diem * 100f / (Config.otherCfg.ThamNgoDiemCan[level - 1] * Config.otherCfg.ThamNgoDiemHang[target.Hang - 1]);
             if (random.Next(100) < xacSuat)
             {
                 if (voCong != null)
@@ -120,18 +102,17 @@ namespace GameServer
         // each level takes its experience and the rest is carried over.
         private string UpgradeKhauQuyet(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPUpgradeKhauQuyetRequest request = JsonMapper.ToObject<HTTPUpgradeKhauQuyetRequest>(json);
             HTTPGetUserInfoResponse data = account.Data;
             int exp = 0;
             foreach (KeyValuePair<string, int> pair in request.ListHonNhanVat)
             {
                 HTTPGetUserInfoResponse.honNV hon = data.HonNhanVat.Find(h => h.Name == pair.Key);
-                if (pair.Value <= 0 || hon == null || hon.Quantity < pair.Value || !nhanVatCfgs.ContainsKey(pair.Key))
+                if (pair.Value <= 0 || hon == null || hon.Quantity < pair.Value || !Config.nhanVatCfgs.ContainsKey(pair.Key))
                 {
                     return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ tàn hồn để luyện khẩu quyết.");
                 }
-                exp += ConfigManager.GetKhauQuyetExpFrom(nhanVatCfgs[pair.Key].Hang, true) * pair.Value;
+                exp += ConfigManager.GetKhauQuyetExpFrom(Config.nhanVatCfgs[pair.Key].Hang, true) * pair.Value;
             }
             if (exp == 0)
             {
@@ -170,11 +151,10 @@ namespace GameServer
         // Ghép tàn chương: a full set of a skill's fragments becomes that skill at level 1.
         private string GhepTanChuong(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPGhepTanChuongRequest request = JsonMapper.ToObject<HTTPGhepTanChuongRequest>(json);
             HTTPGetUserInfoResponse.tanchuong tanChuong = account.Data.TanChuong.Find(t => t.VoCongName == request.VoCongName);
             VoCongCfg cfg;
-            if (tanChuong == null || !voCongCfgs.TryGetValue(request.VoCongName, out cfg))
+            if (tanChuong == null || !Config.voCongCfgs.TryGetValue(request.VoCongName, out cfg))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Tàn chương không tồn tại.");
             }
@@ -209,9 +189,8 @@ namespace GameServer
         // The other accounts that hold a fragment of that skill, three at most.
         private string DoiThuTanChuong(Account account, string json)
         {
-            ReadSkillConfig();
             HTTPTanChuongEnemyRequest request = JsonMapper.ToObject<HTTPTanChuongEnemyRequest>(json);
-            if (request.tenBiKip == null || !voCongCfgs.ContainsKey(request.tenBiKip))
+            if (request.tenBiKip == null || !Config.voCongCfgs.ContainsKey(request.tenBiKip))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Tàn chương không tồn tại.");
             }
@@ -231,6 +210,63 @@ namespace GameServer
                 doiThu.NhanVatDaiDien = other.Data.NhanVat.ConvertAll(n => n.Name);
                 response.DanhSachDoiThu.Add(doiThu);
             }
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        // Tranh đoạt: one turn buys a fight with the holder's line-up; a win moves one fragment
+        // over, and the holder gets a mail naming the robber, to fight back from.
+        private string TranhDoatTanChuong(Account account, string json)
+        {
+            HTTPBattleTranhCuopTanChuongRequest request = JsonMapper.ToObject<HTTPBattleTranhCuopTanChuongRequest>(json);
+            Account enemy = Accounts.Find(a => a.Aid == request.enemyId && a != account);
+            HTTPGetUserInfoResponse.tanchuong loot = enemy == null || enemy.Data == null ? null : TanChuongOf(enemy, request.tenBiKip);
+            if (loot == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đối thủ không còn giữ tàn chương này.");
+            }
+            if (account.Data.GiaTriThoiGian.LuotTD <= 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Bạn đã hết lượt tranh đoạt.");
+            }
+            account.Data.GiaTriThoiGian.LuotTD--;
+
+            HTTPBattleTranhCuopTanChuongResponse response = new HTTPBattleTranhCuopTanChuongResponse();
+            response.BattleReplay = Fight(SideOf(account), SideOf(enemy), random.Next());
+            response.enemyId = enemy.Aid;
+            response.botId = request.botId;
+            response.tenHienThi = enemy.Data.Account.DisplayName;
+            response.tenBiKip = request.tenBiKip;
+            response.Reward = new BattleReward();
+            if (response.BattleReplay.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                response.star = 3;
+                loot.SoLuongTanChuong--;
+                HTTPGetUserInfoResponse.tanchuong mine = account.Data.TanChuong.Find(t => t.VoCongName == request.tenBiKip);
+                if (mine == null)
+                {
+                    mine = new HTTPGetUserInfoResponse.tanchuong();
+                    mine.ID = account.Data.TanChuong.Count + 1;
+                    mine.VoCongName = request.tenBiKip;
+                    mine.SoLuongBanGoc = 1;
+                    account.Data.TanChuong.Add(mine);
+                }
+                mine.SoLuongTanChuong++;
+
+                HTTPMailBiDoatTanChuongContent content = new HTTPMailBiDoatTanChuongContent();
+                content.Id = account.Aid;
+                content.Name = account.Data.Account.DisplayName;
+                content.Code = request.tenBiKip;
+                HTTPMail mail = new HTTPMail();
+                mail.Id = enemy.Data.Mails.Count == 0 ? 1 : enemy.Data.Mails.Max(m => m.Id) + 1;
+                mail.Type = HTTPMail.MAIL_TYPE.BiDoatTanChuong;
+                mail.Status = HTTPMail.MAIL_STATUS.Unread;
+                mail.Content = JsonMapper.ToJson(content);
+                mail.RemoveTime = DateTime.Now.AddDays(7);
+                enemy.Data.Mails.Add(mail);
+            }
+            account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
+            response.UpdateUserInfo = account.Data;
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             return JsonMapper.ToJson(response);
         }
@@ -267,8 +303,7 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Huyệt đạo không có kim châm.");
             }
-            // ConfigManager.GetBacNeedToRutCham
-            long cost = Math.Min((long)(80000.0 * Math.Pow(2.0, kimCham.Level - 1)), 2000000000L) / 4;
+            long cost = Config.GetBacNeedToRutCham(kimCham.Level);
             if (account.Data.Account.Bac < cost)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ bạc để rút châm.");
