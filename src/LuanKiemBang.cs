@@ -16,6 +16,11 @@ public class LuanKiemBang : MonoBehaviour
 
 	public HTTPLuanKiemBangResponse LKBResponse;
 
+    void Awake() {
+        // the ladder row's prefab, where no scene hands one over
+        if (anhHungPrefab == null) anhHungPrefab = Resources.Load("Prefab/GUI/AnhHungLuanKiemInfo");
+    }
+
     public void SyncWithNetworkData() {
         if (GameManager.Instance.ActiveForm == FormName.LuanKiemForm) {
 			LKBResponse = HTTP.Instance.LuanKiemBangResponse;

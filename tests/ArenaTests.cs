@@ -1,0 +1,97 @@
+using System;
+using Xunit;
+
+// The arena, the cross-cluster arena and the cross-server tournament (jobs P1–P3, U1–U3), played as daihiep.
+public class ArenaTests
+{
+    static HTTPGetUserInfoResponse Daihiep(GameSession game)
+    {
+        return game.Server.World.FindAccount("daihiep").Data;
+    }
+
+    // Into the game, past the daily card flip that comes last, with the account changed first.
+    static void Enter(GameSession game, Action<HTTPGetUserInfoResponse> change = null)
+    {
+        if (change != null)
+        {
+            lock (game.Server.World)
+            {
+                change(Daihiep(game));
+            }
+        }
+        game.EnterGame();
+        game.WaitFor("== popup LatTheBaiPopup");
+        game.Do("click LatTheBaiPopup OnCloseClick");
+    }
+
+    [Fact]
+    public void AWonChallengeTakesTheBetterRankForATurn()
+    {
+        using var game = new GameSession();
+        Enter(game);
+        game.Do("click MenuGroup OnLuanKiemClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.Do("click UICheckbox OnClick");
+        string screen = game.WaitFor("ThuHangHienTaiLabel: 4200");
+        Assert.Contains("LuotKhieuChienLabel: 10", screen);
+        Assert.Contains("NameLabel: Kiếm Thánh Cốc", screen);
+        Assert.Contains("ThuHangLabel: 4100", screen);
+
+        game.Do("click AnhHungLuanKiemInfo#5 OnDauKiemBtnClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.Do("click LuanKiemResultPanel OnCloseBtnClick");
+        screen = game.WaitFor("ThuHangHienTaiLabel: 4100");
+        Assert.Contains("LuotKhieuChienLabel: 9", screen);
+        Assert.Equal(4200, game.Server.World.FindAccount("tieuhiep").Data.LuanKiem.Hang);
+    }
+
+    [Fact]
+    public void AReachedRankBandGivesItsRewardOnceAndPointsBuyTheNpcsPills()
+    {
+        using var game = new GameSession();
+        Enter(game, d => { d.LuanKiem.Hang = 900; d.LuanKiem.LastTimeGetDiem = DateTime.Now.AddHours(-19); });
+        game.Do("click MenuGroup OnLuanKiemClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.Do("click UICheckbox#2 OnClick");
+        game.Do("click LinhThuongQuay OnLinhThuongTop1000");
+        game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.Equal(100, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
+
+        game.Do("click LinhThuongQuay OnRefreshDiemBtnClick");
+        game.WaitFor("ThoiGianCapNhatTiepTheo: 0");
+        Assert.Equal(120, Daihiep(game).LuanKiem.DiemTichLuy);
+        game.Do("click LinhThuongQuay OnDoiThuongNPC1");
+        game.WaitFor("Xong rồi! Bồi dưỡng đan của ngươi đây.");
+        Assert.Equal(20, Daihiep(game).LuanKiem.DiemTichLuy);
+        Assert.Equal(105, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
+    }
+
+    [Fact]
+    public void ARankRewardNotReachedOrClaimedTwiceIsRefused()
+    {
+        using var game = new GameSession();
+        Enter(game, d => d.LuanKiem.GetRewardTop1000 = 2);
+        game.Do("click MenuGroup OnLuanKiemClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.Do("click UICheckbox#2 OnClick");
+        game.Do("click LinhThuongQuay OnLinhThuongTop500");
+        game.WaitFor("Bạn chưa đạt thứ hạng 500.");
+        game.Do("click MessagePopup OnCloseClick");
+        game.Do("click LinhThuongQuay OnLinhThuongTop1000");
+        game.WaitFor("Bạn đã nhận phần thưởng này rồi.");
+    }
+
+    [Fact]
+    public void TheNpcRefusesTooFewPoints()
+    {
+        using var game = new GameSession();
+        Enter(game);
+        game.Do("click MenuGroup OnLuanKiemClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.Do("click UICheckbox#2 OnClick");
+        game.Do("click LinhThuongQuay OnDoiThuongNPC1");
+        game.WaitFor("Tích đủ 100 điểm, lão phu sẽ giúp ngươi luyện đan.");
+    }
+}
