@@ -94,4 +94,34 @@ public class ArenaTests
         game.Do("click LinhThuongQuay OnDoiThuongNPC1");
         game.WaitFor("Tích đủ 100 điểm, lão phu sẽ giúp ngươi luyện đan.");
     }
+    [Fact]
+    public void TheCrossClusterArenaFightsItsOwnLadderAndListsItsTop()
+    {
+        using var game = new GameSession();
+        Enter(game, d => d.Account.Level = 30);
+        game.Do("click MenuGroup OnLuanKiemLienCumClick");
+        string screen = game.WaitFor("== form LuanKiemLienCumForm ==");
+        Assert.Contains("ThuHangHienTaiLabel: 4200", screen);
+        game.Do("click AnhHungLuanKiemInfo#5 OnDauKiemBtnClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.Do("click LuanKiemResultPanel OnCloseBtnClick");
+        game.WaitFor("ThuHangHienTaiLabel: 4100");
+        Assert.Equal(4200, Daihiep(game).LuanKiem.Hang);
+
+        game.Do("click LuanKiemLienCumForm OnXepHangClick");
+        screen = game.WaitFor("bxhLabel: 1. Kiếm Thánh Cốc (S1)");
+        Assert.Contains("5. Hoa Sơn Phái (S1)", screen);
+    }
+
+    [Fact]
+    public void TheCrossClusterArenaIsRefusedBelowLevel30()
+    {
+        using var game = new GameSession();
+        Enter(game);
+        game.Do("click MenuGroup OnLuanKiemLienCumClick");
+        game.WaitFor("Môn phái cần đạt cấp 30 để tham gia Luận kiếm liên cụm");
+        Assert.Equal(FormName.HomeForm, game.Form);
+    }
 }
