@@ -3,12 +3,11 @@
  * Serves the skill upgrade by sacrifice (UpgradeVoCong), the mantra upgrade (UpgradeKhauQuyet),
  * combining and robbing skill fragments (GhepTanChuong, DoiThuTanChuong, TranhDoatTanChuong) and
  * placing, removing and fusing needles (LapKimCham, ThaoKimCham, GhepKimCham, GhepAllKimCham).
- * Skill grades, hero grades and the sacrifice points are read from the config texts in data/config
- * that the client also downloads.
+ * Skill grades, hero grades and the sacrifice points come from the config texts (World.Config).
  */
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -46,7 +45,7 @@ namespace GameServer
                 level = nhanVat.VoCong1Level;
             }
             VoCongCfg target;
-            if (!Config.voCongCfgs.TryGetValue(name, out target) || level >= Config.otherCfg.ThamNgoDiemCan.Count)
+            if (!Config.voCongCfgs.TryGetValue(name, out target) || level > Config.otherCfg.ThamNgoDiemCan.Count)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Võ công đã đạt cấp tối đa.");
             }
@@ -209,6 +208,63 @@ namespace GameServer
             return JsonMapper.ToJson(response);
         }
 
+        // Tranh đoạt: one turn buys a fight with the holder's line-up; a win moves one fragment
+        // over, and the holder gets a mail naming the robber, to fight back from.
+        private string TranhDoatTanChuong(Account account, string json)
+        {
+            HTTPBattleTranhCuopTanChuongRequest request = JsonMapper.ToObject<HTTPBattleTranhCuopTanChuongRequest>(json);
+            Account enemy = Accounts.Find(a => a.Aid == request.enemyId && a != account);
+            HTTPGetUserInfoResponse.tanchuong loot = enemy == null || enemy.Data == null ? null : TanChuongOf(enemy, request.tenBiKip);
+            if (loot == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đối thủ không còn giữ tàn chương này.");
+            }
+            if (account.Data.GiaTriThoiGian.LuotTD <= 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Bạn đã hết lượt tranh đoạt.");
+            }
+            account.Data.GiaTriThoiGian.LuotTD--;
+
+            HTTPBattleTranhCuopTanChuongResponse response = new HTTPBattleTranhCuopTanChuongResponse();
+            response.BattleReplay = Fight(SideOf(account), SideOf(enemy), random.Next());
+            response.enemyId = enemy.Aid;
+            response.botId = request.botId;
+            response.tenHienThi = enemy.Data.Account.DisplayName;
+            response.tenBiKip = request.tenBiKip;
+            response.Reward = new BattleReward();
+            if (response.BattleReplay.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                response.star = 3;
+                loot.SoLuongTanChuong--;
+                HTTPGetUserInfoResponse.tanchuong mine = account.Data.TanChuong.Find(t => t.VoCongName == request.tenBiKip);
+                if (mine == null)
+                {
+                    mine = new HTTPGetUserInfoResponse.tanchuong();
+                    mine.ID = account.Data.TanChuong.Count + 1;
+                    mine.VoCongName = request.tenBiKip;
+                    mine.SoLuongBanGoc = 1;
+                    account.Data.TanChuong.Add(mine);
+                }
+                mine.SoLuongTanChuong++;
+
+                HTTPMailBiDoatTanChuongContent content = new HTTPMailBiDoatTanChuongContent();
+                content.Id = account.Aid;
+                content.Name = account.Data.Account.DisplayName;
+                content.Code = request.tenBiKip;
+                HTTPMail mail = new HTTPMail();
+                mail.Id = enemy.Data.Mails.Count == 0 ? 1 : enemy.Data.Mails.Max(m => m.Id) + 1;
+                mail.Type = HTTPMail.MAIL_TYPE.BiDoatTanChuong;
+                mail.Status = HTTPMail.MAIL_STATUS.Unread;
+                mail.Content = JsonMapper.ToJson(content);
+                mail.RemoveTime = DateTime.Now.AddDays(7);
+                enemy.Data.Mails.Add(mail);
+            }
+            account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
+            response.UpdateUserInfo = account.Data;
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
         // Placing a needle: the point must be open and empty, the needle in the bag.
         private string LapKimCham(Account account, string json)
         {
@@ -241,8 +297,7 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Huyệt đạo không có kim châm.");
             }
-            // ConfigManager.GetBacNeedToRutCham
-            long cost = Math.Min((long)(80000.0 * Math.Pow(2.0, kimCham.Level - 1)), 2000000000L) / 4;
+            long cost = Config.GetBacNeedToRutCham(kimCham.Level);
             if (account.Data.Account.Bac < cost)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ bạc để rút châm.");
