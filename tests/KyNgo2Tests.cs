@@ -6,13 +6,13 @@ using Xunit;
 public class KyNgo2Tests
 {
     // Into the game and onto the n-th event page of KyNgoForm.
-    static void OpenPage(GameSession game, int n)
+    static void OpenPage(GameSession game, KyNgoButton.EKyNgoBtnType page)
     {
         game.EnterGame();
         game.WaitFor("== popup LatTheBaiPopup");
         game.Do("click MenuGroup OnKyNgoBtnClick");
         game.WaitFor("== form KyNgoForm ==");
-        game.Do("click KyNgoButton#" + n + " OnClick");
+        game.Do("click KyNgoButton#" + GameSession.Nth<KyNgoButton>(b => b.Type == page) + " OnClick");
     }
 
     static HTTPGetUserInfoResponse.account Account(GameSession game)
@@ -24,7 +24,7 @@ public class KyNgo2Tests
     public void TheEightTrigramsGiveOneTrigramsRewardADayKeptInTheFlags()
     {
         using var game = new GameSession();
-        OpenPage(game, 4);
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_BAT_QUAI);
         game.Do("click BatQuaiPage VongBatQuaiClick");
         game.Do("click BatQuaiAvatar#3 OnBtnClick");
         game.WaitFor("m_nameLabel: 5000 Bạc");
@@ -54,7 +54,7 @@ public class KyNgo2Tests
     public void TheThachSanhChestGivesItsRewardOnce()
     {
         using var game = new GameSession();
-        OpenPage(game, 5);
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_THU_LOI);
         game.WaitFor("m_levelLabel: 1");
         ClaimTwice(game, "ThachSanhPage", "m_nameLabel: 30000 Bạc", "Chưởng môn đã nhận rương Thạch Sanh rồi.", 80000);
     }
@@ -63,7 +63,7 @@ public class KyNgo2Tests
     public void NhatTamNhiDungGivesItsRewardOnce()
     {
         using var game = new GameSession();
-        OpenPage(game, 6);
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_NHAT_TAM_NHI_DUNG);
         ClaimTwice(game, "NhatTamNhiDungPage", "m_nameLabel: 20000 Bạc", "Chưởng môn đã nhận thưởng Nhất tâm nhị dụng rồi.", 70000);
     }
 
@@ -71,7 +71,7 @@ public class KyNgo2Tests
     public void TheGuildHallTradesItemsForGoods()
     {
         using var game = new GameSession();
-        OpenPage(game, 8);
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_THUONG_HOI);
         game.WaitFor("soLanLabel: 0/3");
         game.Do("click DangLeItem OnDoiClick");
         game.WaitFor("m_nameLabel: 20000 Bạc");
@@ -89,7 +89,7 @@ public class KyNgo2Tests
         {
             game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity = 1;
         }
-        OpenPage(game, 8);
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_THUONG_HOI);
         game.WaitFor("soLanLabel: 0/3");
         game.Do("click DangLeItem OnDoiClick");
         game.WaitFor("Chưởng môn không đủ vật phẩm để đổi.");
