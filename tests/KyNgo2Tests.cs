@@ -96,4 +96,36 @@ public class KyNgo2Tests
         Assert.Equal(50000, Account(game).Bac);
         Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity);
     }
+
+    [Fact]
+    public void DocCoCauBaiIsFoughtAndTheWinSealed()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 7);
+        game.WaitFor("m_bossLabel: Độc Cô Cầu Bại");
+        game.Do("click DocCoPage OnKhieuChienClick");
+        game.WaitFor("MonPhai2Name: Độc Cô Cầu Bại");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("m_tichLuyLabel: 10");
+        game.WaitFor("m_nameLabel: 10000 Bạc");
+        HTTPGetUserInfoResponse data = game.Server.World.FindAccount("daihiep").Data;
+        Assert.Equal(60000, data.Account.Bac);
+        int khiDan = data.VatPhamTieuThu.Find(v => v.Name == "VP_KhiDan").Quantity;
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click DocCoPage OnTranApClick");
+        game.WaitFor("== popup MessagePopup");
+        Assert.Equal(khiDan + 2, data.VatPhamTieuThu.Find(v => v.Name == "VP_KhiDan").Quantity);
+    }
+
+    [Fact]
+    public void SealingDocCoCauBaiWithoutAWinIsRefused()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 7);
+        game.WaitFor("m_bossLabel: Độc Cô Cầu Bại");
+        game.Do("click DocCoPage OnTranApClick");
+        game.WaitFor("Chưởng môn chưa thắng Độc Cô Cầu Bại, chưa thể trấn áp.");
+        Assert.Equal(50000, Account(game).Bac);
+    }
 }

@@ -1,7 +1,8 @@
 /*
  * Part of the stand-in for the game's server: the adventure events of the second part that it
- * serves: the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng),
- * their state for each account and their once-only rewards, and the guild-hall exchange. The
+ * serves: the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng,
+ * the Độc Cô Cầu Bại challenge fought by the one fight), their state for each account and their
+ * once-only rewards, and the guild-hall exchange. The
  * rewards are in data/kyngo2.json; the events' windows, and the exchange's offers, are the
  * ServerInfo fields of the accounts' data, which the client reads too.
  */
@@ -18,6 +19,13 @@ namespace GameServer
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> BatQuai = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> RuongThachSanh = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> NhatTamNhiDung = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        // The Độc Cô Cầu Bại challenge: the boss's level, the gold a paid challenge takes (one a day is
+        // free), the points and rewards of a win, and the rewards of sealing it.
+        public int DocCoLevel;
+        public int DocCoVang;
+        public int DocCoTichLuy;
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DocCoThang = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DocCoTranAp = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
     }
 
     public partial class World
@@ -25,6 +33,8 @@ namespace GameServer
         private KyNgo2Data kyNgo2;
         // The level-110 adventures' state, by account id.
         private Dictionary<int, HTTPKyNgo110Response> kyNgo110 = new Dictionary<int, HTTPKyNgo110Response>();
+        // The accounts whose last win over Độc Cô Cầu Bại is not sealed yet.
+        private HashSet<int> docCoWins = new HashSet<int>();
 
         private KyNgo2Data KyNgo2
         {
@@ -98,6 +108,64 @@ namespace GameServer
             }
             info.NhatTamNhiDungCount++;
             return Claimed<HTTPNhanThuongNhatTamNhiDungResponse>(account, info, KyNgo2.NhatTamNhiDung);
+        }
+
+        // A challenge of the event's boss: the account's line-up against him, free once, then for gold.
+        private string DanhDocCoCauBai(Account account, string json)
+        {
+            HTTPDanhDocCoCauBaiRequest request = JsonMapper.ToObject<HTTPDanhDocCoCauBaiRequest>(json);
+            HTTPKyNgo110Response info = KyNgo110Of(account);
+            if (request.IsFree && info.DanhDocCoCauBai > 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã dùng lượt khiêu chiến miễn phí.");
+            }
+            if (!request.IsFree && account.Data.Account.Vang < KyNgo2.DocCoVang)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ vàng.");
+            }
+            Side side = SideOf(account);
+            if (side.Fighters.Count == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đội hình chưa có đệ tử nào.");
+            }
+            if (!request.IsFree)
+            {
+                account.Data.Account.Vang -= KyNgo2.DocCoVang;
+            }
+            HTTPEventKhieuChienInfo boss = JsonMapper.ToObject<HTTPEventKhieuChienInfo>(account.Data.ServerInfo.EventKhieuChienInfo);
+            Side bossSide = new Side();
+            bossSide.Name = Config.nhanVatCfgs[boss.CodeName].TenHienThi;
+            bossSide.Fighters.Add(FighterOf(boss.CodeName, KyNgo2.DocCoLevel));
+            KetQuaTranDau kq = Fight(side, bossSide, random.Next());
+            info.DanhDocCoCauBai++;
+
+            List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+            if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                docCoWins.Add(account.Aid);
+                info.TichLuyDocCo += KyNgo2.DocCoTichLuy;
+                rewards = KyNgo2.DocCoThang;
+            }
+            HTTPDanhDocCoCauBaiResponse response = new HTTPDanhDocCoCauBaiResponse();
+            response.KetQuaTranDau = kq;
+            response.DanhSachPhanThuong = Rewards(account, rewards);
+            response.UpdateKyNgo110Info = info;
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        // Sealing the boss after a win gives its rewards; without a win it is refused.
+        private string TranApDocCoCauBai(Account account, string json)
+        {
+            if (!docCoWins.Remove(account.Aid))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn chưa thắng Độc Cô Cầu Bại, chưa thể trấn áp.");
+            }
+            HTTPTranApDocCoCauBaiResponse response = new HTTPTranApDocCoCauBaiResponse();
+            response.UpdateUserInfo = Rewards(account, KyNgo2.DocCoTranAp).UpdateUserInfo;
+            response.UpdateKyNgo110Info = KyNgo110Of(account);
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
         }
 
         // The guild-hall exchange: the offer's items for its goods, up to its number of times.
