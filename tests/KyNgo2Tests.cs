@@ -128,4 +128,25 @@ public class KyNgo2Tests
         game.WaitFor("Chưởng môn chưa thắng Độc Cô Cầu Bại, chưa thể trấn áp.");
         Assert.Equal(50000, Account(game).Bac);
     }
+
+    [Fact]
+    public void BeatingThePlatformsHolderMakesTheChallengerTheHolder()
+    {
+        using var game = new GameSession();
+        lock (game.Server.World)
+        {
+            HTTPGetUserInfoResponse holder = game.Server.World.FindAccount("caothu").Data;
+            holder.NhanVat[0].Level = 1;
+            holder.DoiHinh.Slot2 = 0;
+        }
+        OpenPage(game, 9);
+        game.WaitFor("m_voDichNameLabel: Nga My Phái");
+        game.Do("click TyVoPage TyVoButtonClick");
+        game.WaitFor("MonPhai2Lbl: Nga My Phái");
+        game.Do("click OneVSOneBattlePanel OnSkipButtonClick");
+        game.WaitFor("m_nameLabel: 15000 Bạc");
+        Assert.Contains("m_voDichNameLabel: Hoa Sơn Phái", game.Show());
+        Assert.Contains("Còn 2 lượt nhận thưởng", game.Show());
+        Assert.Equal(65000, Account(game).Bac);
+    }
 }

@@ -2,7 +2,8 @@
  * Part of the stand-in for the game's server: the adventure events of the second part that it
  * serves: the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng,
  * the Độc Cô Cầu Bại challenge fought by the one fight), their state for each account and their
- * once-only rewards, and the guild-hall exchange. The
+ * once-only rewards, the guild-hall exchange, and the arena tournament (the platform's holder, whom
+ * a challenger fights with the one fight). The
  * rewards are in data/kyngo2.json; the events' windows, and the exchange's offers, are the
  * ServerInfo fields of the accounts' data, which the client reads too.
  */
@@ -26,6 +27,11 @@ namespace GameServer
         public int DocCoTichLuy;
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DocCoThang = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DocCoTranAp = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        // The arena tournament: the account holding the platform at the start, how many wins a day
+        // are rewarded, and a rewarded win's prize.
+        public string TyVoVoDich;
+        public int TyVoFreeCount;
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> TyVoThang = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
     }
 
     public partial class World
@@ -35,6 +41,9 @@ namespace GameServer
         private Dictionary<int, HTTPKyNgo110Response> kyNgo110 = new Dictionary<int, HTTPKyNgo110Response>();
         // The accounts whose last win over Độc Cô Cầu Bại is not sealed yet.
         private HashSet<int> docCoWins = new HashSet<int>();
+        // The platform's holder (an account's user name), and the rewarded wins each account has used.
+        private string tyVoVoDich;
+        private Dictionary<int, int> tyVoWins = new Dictionary<int, int>();
 
         private KyNgo2Data KyNgo2
         {
@@ -164,6 +173,61 @@ namespace GameServer
             HTTPTranApDocCoCauBaiResponse response = new HTTPTranApDocCoCauBaiResponse();
             response.UpdateUserInfo = Rewards(account, KyNgo2.DocCoTranAp).UpdateUserInfo;
             response.UpdateKyNgo110Info = KyNgo110Of(account);
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        private Account TyVoVoDich()
+        {
+            return FindAccount(tyVoVoDich ?? KyNgo2.TyVoVoDich);
+        }
+
+        private int TyVoFreeCount(Account account)
+        {
+            int used;
+            tyVoWins.TryGetValue(account.Aid, out used);
+            return KyNgo2.TyVoFreeCount - used;
+        }
+
+        private string GetTyVoInfo(Account account, string json)
+        {
+            HTTPTyVoGetInfoResponse response = new HTTPTyVoGetInfoResponse();
+            response.VoDichName = TyVoVoDich().Data.Account.DisplayName;
+            response.FreeCount = TyVoFreeCount(account);
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        // The challenger's line-up against the holder's: a win makes the challenger the holder, with
+        // a prize while the day's rewarded wins last.
+        private string TyVoLoiDai(Account account, string json)
+        {
+            Account voDich = TyVoVoDich();
+            if (voDich == account)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đang giữ lôi đài.");
+            }
+            Side side = SideOf(account);
+            if (side.Fighters.Count == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đội hình chưa có đệ tử nào.");
+            }
+            KetQuaTranDau kq = Fight(side, SideOf(voDich), random.Next());
+            List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+            if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                tyVoVoDich = account.User;
+                if (TyVoFreeCount(account) > 0)
+                {
+                    tyVoWins[account.Aid] = KyNgo2.TyVoFreeCount - TyVoFreeCount(account) + 1;
+                    rewards = KyNgo2.TyVoThang;
+                }
+            }
+            HTTPTyVoResponse response = new HTTPTyVoResponse();
+            response.ListBattleReplay.Add(kq);
+            response.DanhSachPhanThuong = Rewards(account, rewards);
+            response.VoDichName = TyVoVoDich().Data.Account.DisplayName;
+            response.FreeCount = TyVoFreeCount(account);
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             return JsonMapper.ToJson(response);
         }
