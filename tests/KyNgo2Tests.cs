@@ -71,7 +71,7 @@ public class KyNgo2Tests
     public void TheGuildHallTradesItemsForGoods()
     {
         using var game = new GameSession();
-        OpenPage(game, 8);
+        OpenPage(game, 9);
         game.WaitFor("soLanLabel: 0/3");
         game.Do("click DangLeItem OnDoiClick");
         game.WaitFor("m_nameLabel: 20000 Bạc");
@@ -89,7 +89,7 @@ public class KyNgo2Tests
         {
             game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity = 1;
         }
-        OpenPage(game, 8);
+        OpenPage(game, 9);
         game.WaitFor("soLanLabel: 0/3");
         game.Do("click DangLeItem OnDoiClick");
         game.WaitFor("Chưởng môn không đủ vật phẩm để đổi.");
@@ -139,7 +139,7 @@ public class KyNgo2Tests
             holder.NhanVat[0].Level = 1;
             holder.DoiHinh.Slot2 = 0;
         }
-        OpenPage(game, 9);
+        OpenPage(game, 10);
         game.WaitFor("m_voDichNameLabel: Nga My Phái");
         game.Do("click TyVoPage TyVoButtonClick");
         game.WaitFor("MonPhai2Lbl: Nga My Phái");
@@ -148,5 +148,18 @@ public class KyNgo2Tests
         Assert.Contains("m_voDichNameLabel: Hoa Sơn Phái", game.Show());
         Assert.Contains("Còn 2 lượt nhận thưởng", game.Show());
         Assert.Equal(65000, Account(game).Bac);
+    }
+
+    [Fact]
+    public void TheSmileOfVuongNguYenShowsTheFlowersAndTheRanking()
+    {
+        using var game = new GameSession();
+        OpenPage(game, 8);
+        game.WaitFor("m_hoaTra1Label: 12");
+        Assert.Contains("m_hoaTra2Label: 5", game.Show());
+        game.Do("click CuoiVNYPage OnXepHangClick");
+        string screen = game.WaitFor("== popup LuatCuoiVNYPopup");
+        Assert.Contains("nameLabel: Nga My Phái\n  soHoaTraLabel: 20\n  m_nameLabel: 50000 Bạc", screen.Replace("\r", ""));
+        Assert.Contains("nameLabel: Hoa Sơn Phái\n  soHoaTraLabel: 12", screen.Replace("\r", ""));
     }
 }

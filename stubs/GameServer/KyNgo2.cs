@@ -2,8 +2,9 @@
  * Part of the stand-in for the game's server: the adventure events of the second part that it
  * serves: the level-110 adventures (the eight trigrams, the Thạch Sanh chest, Nhất tâm nhị dụng,
  * the Độc Cô Cầu Bại challenge fought by the one fight), their state for each account and their
- * once-only rewards, the guild-hall exchange, and the arena tournament (the platform's holder, whom
- * a challenger fights with the one fight). The
+ * once-only rewards, the guild-hall exchange, the arena tournament (the platform's holder, whom
+ * a challenger fights with the one fight), and the smile of Vương Ngữ Yên (each account's flowers
+ * and their ranking). The
  * rewards are in data/kyngo2.json; the events' windows, and the exchange's offers, are the
  * ServerInfo fields of the accounts' data, which the client reads too.
  */
@@ -32,6 +33,8 @@ namespace GameServer
         public string TyVoVoDich;
         public int TyVoFreeCount;
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> TyVoThang = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        // The smile of Vương Ngữ Yên: the flowers each account gave on the event's three days.
+        public Dictionary<string, List<int>> CuoiVNYHoaTra = new Dictionary<string, List<int>>();
     }
 
     public partial class World
@@ -228,6 +231,61 @@ namespace GameServer
             response.DanhSachPhanThuong = Rewards(account, rewards);
             response.VoDichName = TyVoVoDich().Data.Account.DisplayName;
             response.FreeCount = TyVoFreeCount(account);
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        private List<int> HoaTra(Account account)
+        {
+            List<int> hoaTra;
+            if (!KyNgo2.CuoiVNYHoaTra.TryGetValue(account.User, out hoaTra))
+            {
+                hoaTra = new List<int> { 0, 0, 0 };
+                KyNgo2.CuoiVNYHoaTra[account.User] = hoaTra;
+            }
+            return hoaTra;
+        }
+
+        private string GetCuoiVuongNguYenInfo(Account account, string json)
+        {
+            List<int> hoaTra = HoaTra(account);
+            HTTPGetCuoiVuongNguYenResponse response = new HTTPGetCuoiVuongNguYenResponse();
+            response.HoaTra1 = hoaTra[0];
+            response.HoaTra2 = hoaTra[1];
+            response.HoaTra3 = hoaTra[2];
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        // Each day's ranking by flowers given (10, 5 and 3 places), with the prizes and rules the
+        // client's event data lists.
+        private string GetTopCuoiVuongNguYen(Account account, string json)
+        {
+            HTTPCuoiVuongNguYen info = JsonMapper.ToObject<HTTPCuoiVuongNguYen>(account.Data.ServerInfo.VuongNguYen);
+            HTTPGetTopCuoiVuongNguYenResponse response = new HTTPGetTopCuoiVuongNguYenResponse();
+            response.QuyTacNgay1 = info.QuyTacNgay1;
+            response.QuyTacNgay2 = info.QuyTacNgay2;
+            response.QuyTacNgay3 = info.QuyTacNgay3;
+            int[] places = { 10, 5, 3 };
+            for (int day = 0; day < places.Length; day++)
+            {
+                List<Account> ranked = Accounts.FindAll(a => HoaTra(a)[day] > 0);
+                ranked.Sort((a, b) => HoaTra(b)[day].CompareTo(HoaTra(a)[day]));
+                for (int i = 0; i < places[day] && i < ranked.Count; i++)
+                {
+                    HTTPGetTopCuoiVuongNguYenResponse.account top = new HTTPGetTopCuoiVuongNguYenResponse.account();
+                    top.DisplayName = ranked[i].Data.Account.DisplayName;
+                    top.SoHoaTra = HoaTra(ranked[i])[day];
+                    typeof(HTTPGetTopCuoiVuongNguYenResponse).GetProperty("AccountTop" + (i + 1) + "Ngay" + (day + 1)).SetValue(response, top);
+                    // The event data lists fewer prizes than places on the first day.
+                    string prize = "PtTop" + (i + 1) + "Ngay" + (day + 1);
+                    System.Reflection.PropertyInfo listed = typeof(HTTPCuoiVuongNguYen).GetProperty(prize);
+                    if (listed != null)
+                    {
+                        typeof(HTTPGetTopCuoiVuongNguYenResponse).GetProperty(prize).SetValue(response, listed.GetValue(info));
+                    }
+                }
+            }
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             return JsonMapper.ToJson(response);
         }
