@@ -96,4 +96,70 @@ public class KyNgo2Tests
         Assert.Equal(50000, Account(game).Bac);
         Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_GaQuay").Quantity);
     }
+
+    [Fact]
+    public void DocCoCauBaiIsFoughtAndTheWinSealed()
+    {
+        using var game = new GameSession();
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_DOC_CO);
+        game.WaitFor("m_bossLabel: Độc Cô Cầu Bại");
+        game.Do("click DocCoPage OnKhieuChienClick");
+        game.WaitFor("MonPhai2Name: Độc Cô Cầu Bại");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("m_tichLuyLabel: 10");
+        game.WaitFor("m_nameLabel: 10000 Bạc");
+        HTTPGetUserInfoResponse data = game.Server.World.FindAccount("daihiep").Data;
+        Assert.Equal(60000, data.Account.Bac);
+        int khiDan = data.VatPhamTieuThu.Find(v => v.Name == "VP_KhiDan").Quantity;
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click DocCoPage OnTranApClick");
+        game.WaitFor("== popup MessagePopup");
+        Assert.Equal(khiDan + 2, data.VatPhamTieuThu.Find(v => v.Name == "VP_KhiDan").Quantity);
+    }
+
+    [Fact]
+    public void SealingDocCoCauBaiWithoutAWinIsRefused()
+    {
+        using var game = new GameSession();
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_DOC_CO);
+        game.WaitFor("m_bossLabel: Độc Cô Cầu Bại");
+        game.Do("click DocCoPage OnTranApClick");
+        game.WaitFor("Chưởng môn chưa thắng Độc Cô Cầu Bại, chưa thể trấn áp.");
+        Assert.Equal(50000, Account(game).Bac);
+    }
+
+    [Fact]
+    public void BeatingThePlatformsHolderMakesTheChallengerTheHolder()
+    {
+        using var game = new GameSession();
+        lock (game.Server.World)
+        {
+            HTTPGetUserInfoResponse holder = game.Server.World.FindAccount("caothu").Data;
+            holder.NhanVat[0].Level = 1;
+            holder.DoiHinh.Slot2 = 0;
+        }
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_TY_VO);
+        game.WaitFor("m_voDichNameLabel: Nga My Phái");
+        game.Do("click TyVoPage TyVoButtonClick");
+        game.WaitFor("MonPhai2Lbl: Nga My Phái");
+        game.Do("click OneVSOneBattlePanel OnSkipButtonClick");
+        game.WaitFor("m_nameLabel: 15000 Bạc");
+        Assert.Contains("m_voDichNameLabel: Hoa Sơn Phái", game.Show());
+        Assert.Contains("Còn 2 lượt nhận thưởng", game.Show());
+        Assert.Equal(65000, Account(game).Bac);
+    }
+
+    [Fact]
+    public void TheSmileOfVuongNguYenShowsTheFlowersAndTheRanking()
+    {
+        using var game = new GameSession();
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_CUOI_VNY);
+        game.WaitFor("m_hoaTra1Label: 12");
+        Assert.Contains("m_hoaTra2Label: 5", game.Show());
+        game.Do("click CuoiVNYPage OnXepHangClick");
+        string screen = game.WaitFor("== popup LuatCuoiVNYPopup");
+        Assert.Contains("nameLabel: Nga My Phái\n  soHoaTraLabel: 20\n  m_nameLabel: 50000 Bạc", screen.Replace("\r", ""));
+        Assert.Contains("nameLabel: Hoa Sơn Phái\n  soHoaTraLabel: 12", screen.Replace("\r", ""));
+    }
 }
