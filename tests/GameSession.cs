@@ -37,11 +37,16 @@ public sealed class GameSession : IDisposable
         return commands.Run("show");
     }
 
-    // Runs frames until the screen shows the text; returns what it shows then.
+    // Runs frames until the screen shows the text; returns what it shows then. The screen is read
+    // every fifth frame, as reading a large one costs more than a frame.
     public string WaitFor(string text, float seconds = 20)
     {
-        Assert.True(Engine.RunUntil(() => Show().Contains(text), seconds), "never showed \"" + text + "\":\n" + Show());
-        return Show();
+        int frame = 0;
+        string screen = Show();
+        Engine.RunUntil(() => screen.Contains(text) || (frame++ % 5 == 4 && (screen = Show()).Contains(text)), seconds);
+        screen = Show();
+        Assert.True(screen.Contains(text), "never showed \"" + text + "\":\n" + screen);
+        return screen;
     }
 
     // From the logo to the server list, as a player logs in.
