@@ -632,7 +632,14 @@ public partial class HTTP : MonoBehaviour
 					UserInfo.UpdateData (response.DSPT.UpdateUserInfo);
                     VatPhamTieuThuForm form = (VatPhamTieuThuForm)GameMg.FormDictionary[FormName.VatPhamTieuThuForm];
                     form.MiniSync();
-                    DanhSachPhanThuongPopup.Create ("Phần thưởng bảo rương", "Chúc mừng chưởng môn đã nhận được phần thưởng:", response.DSPT);
+                    if (VongQuayBaoRuongPopup.instance != null)
+                    {
+                        VongQuayBaoRuongPopup.instance.HandleQuayThuong(response);
+                    }
+                    else
+                    {
+                        DanhSachPhanThuongPopup.Create ("Phần thưởng bảo rương", "Chúc mừng chưởng môn đã nhận được phần thưởng:", response.DSPT);
+                    }
 					OnRequestSuccess (request_code);
 				}
 				else

@@ -695,6 +695,12 @@ public class VatPhamTieuThuItem : MonoBehaviour {
                 MessagePopup.Create("Không đủ " + m_cfg.TenHienThi);
                 return;
             }
+            // One chest spins the treasure wheel; ten are opened at once.
+            if (!isX10)
+            {
+                VongQuayBaoRuongPopup.Create();
+                return;
+            }
             HTTPUseRuongHaiTacRequest request = new HTTPUseRuongHaiTacRequest();
             request.VatPhamID = m_VatPham.ID;
             request.IsX10 = isX10;

@@ -164,8 +164,26 @@ public class PaymentTests
         game.Do("click MenuGroup OnKyNgoBtnClick");
         game.Do("click KyNgoButton#6 OnClick");
         string screen = game.WaitFor("MocLabel: Mốc 2:");
+        Assert.Contains("m_tichLuyLabel: 0", screen);
         Assert.Contains("KNBLabel: 10", screen);
         Assert.Contains("KNBLabel: 200", screen);
         Assert.Contains("m_nameLabel: Bổ Huyết Đan", screen);
+    }
+
+    [Fact]
+    public void GoldSpentOnAnyJobCountsInTheSpendEvent()
+    {
+        using var game = new GameSession();
+        game.EnterGame();
+        game.Do("wait 0.5");
+        game.Do("click MenuGroup OnCuaHangClick");
+        game.Do("click CuaHangForm OnShowVatPhamTab true");
+        game.Do("click VatPhamTieuThuItem OnMuaClick");
+        game.Do("click MuaVatPhamPopup OnMuaClick");
+        Assert.True(Engine.RunUntil(() => Daihiep(game).Data.Account.Vang < 100, 10));
+        int spent = 100 - Daihiep(game).Data.Account.Vang;
+        game.Do("click MenuGroup OnKyNgoBtnClick");
+        game.Do("click KyNgoButton#6 OnClick");
+        game.WaitFor("m_tichLuyLabel: " + spent + "\n");
     }
 }

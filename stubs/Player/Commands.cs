@@ -1,6 +1,6 @@
 /*
  * Stand-in for the host's input: the typed commands a person uses in place of touching the
- * screen (show, type, click, wait, pause, resume).
+ * screen (show, type, click, drag, wait, pause, resume).
  */
 using System;
 using System.Collections.Generic;
@@ -29,6 +29,7 @@ namespace Player
                     case "show": return Show();
                     case "type": return words.Length < 2 ? "usage: type <Component>[#n].<field> <text>" : Type(words[1], words.Length > 2 ? words[2] : "");
                     case "click": return words.Length < 3 ? "usage: click <Component>[#n] <method> [true|false]" : Click(words[1], words[2]);
+                    case "drag": return words.Length < 3 ? "usage: drag <Component>[#n].<field> <dy>" : Drag(words[1], words[2]);
                     case "wait":
                         if (words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out WaitLeft)) return "usage: wait <seconds>";
                         return "";
@@ -127,6 +128,22 @@ namespace Player
                 return "no method " + method + " on " + b.gameObject.name;
             if (words.Length > 1) b.gameObject.SendMessage(method, words[1] == "true");
             else b.gameObject.SendMessage(method, b.gameObject);
+            return "";
+        }
+
+        // Drags the scrolling panel that field holds up by dy (a negative dy drags it down).
+        string Drag(string target, string amount)
+        {
+            int dot = target.LastIndexOf('.');
+            if (dot < 0 || !float.TryParse(amount, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dy)) return "usage: drag <Component>[#n].<field> <dy>";
+            MonoBehaviour b = Find(target.Substring(0, dot), out string error);
+            if (b == null) return error;
+            string fieldName = target.Substring(dot + 1);
+            object value = FieldOf(b.GetType(), fieldName)?.GetValue(b);
+            GameObject go = value as GameObject ?? (value as Component)?.gameObject;
+            UIDraggablePanel panel = go?.GetComponents<UIDraggablePanel>().FirstOrDefault();
+            if (panel == null) return "no draggable panel in " + fieldName + " on " + b.GetType().Name;
+            panel.MoveRelative(new Vector3(0f, dy, 0f));
             return "";
         }
 

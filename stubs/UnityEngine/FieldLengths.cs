@@ -53,6 +53,8 @@ namespace UnityEngine
 			{ "ThuongTetPopup.m_listPhanThuongHomNay", 2 }, // by hand: as above
 			{ "ThuongTetPopup.m_listPhanThuongNgayMai", 2 }, // by hand: as above
 			{ "UongTraPage.m_cacLoaiTra", 5 }, // by hand: indexed by the tea kind, like the 5 names of m_tenTra
+			{ "VongQuayBaoRuongPopup.m_listVongQuayItem", 8 }, // by hand: one slot a prize; the game server stand-in's wheels have 8
+			{ "VongQuayPopup.m_listItemQuayThuong", 8 }, // by hand: as above
 		};
 
 		// Serialised fields of GameObject or component type that the class passes to Instantiate
