@@ -1,9 +1,10 @@
 /*
  * Part of the stand-in for the game's server: the item bag, item use and the shop. Buying takes
- * gold (never money); using an item takes it from the bag and gives what data/items.json lists for
- * it, spins a wheel to the prize it draws, invites a friend to drink, refills turns, or renames the sect; the shop's goods and packs are the config texts the
- * client also reads (VatPhamTieuThu.txt, GoiVatPham.txt), and the Thần Long Lệnh exchange is the
- * account's ServerInfo.ThanLongDaoVatPham.
+ * gold (never money); using an item takes it from the bag and gives what data/items.json lists
+ * for it, spins a wheel to the prize it draws, invites a friend to drink, refills turns, or
+ * renames the sect; the shop's goods and packs are the config texts the client also reads
+ * (VatPhamTieuThu.txt, GoiVatPham.txt), and the Thần Long Lệnh exchange is the account's
+ * ServerInfo.ThanLongDaoVatPham.
  */
 using System;
 using System.Collections.Generic;
