@@ -389,12 +389,6 @@ namespace GameServer
         }
 
         // The hero pill (VP_TienDan) raises a hero one level; other items are not served here.
-        private string UseVatPham(Account account, string json)
-        {
-            HTTPUseVatPhamRequest request = JsonMapper.ToObject<HTTPUseVatPhamRequest>(json);
-            return UseVatPhamOnNhanVat(account, request) ?? NotOffered("UseVatPham " + request.VatPhamName);
-        }
-
         private string UseVatPhamOnNhanVat(Account account, HTTPUseVatPhamRequest request)
         {
             if (request.VatPhamName != "VP_TienDan")
