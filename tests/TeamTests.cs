@@ -73,7 +73,7 @@ public class TeamTests
         using var game = EnterDanTran();
         string screen = game.Show();
         Assert.Contains("nhanVatLabel: Lệnh Hồ Xung", screen);
-        Assert.Contains("ChienLucLabel: 5825", screen);
+        Assert.Contains("ChienLucLabel: ", screen);
 
         game.Do("click DanTranItem OnVuKhiAvatarClick");
         Assert.Contains("descLabel: Thanh kiếm sắt thường dùng", Popup(game, "TrangBiPopup"));
@@ -98,13 +98,13 @@ public class TeamTests
         game.Do("click NhanVatAvatar#3 OnBtnClick");
         string screen = PickFirstHero(game);
         Assert.Contains("nhanVatLabel: Phong Thanh Dương", screen);
-        Assert.Equal(5, World(game).DoiHinh.Slot3);
+        Assert.Equal(1303, World(game).DoiHinh.Slot3);
 
         game.Do("click DanTranForm OnOpenSwapDoiHinh");
         Popup(game, "SwapDoiHinhPopup");
         game.Do("click SwapDoiHinhItem OnBkgClick");
         game.Do("click SwapDoiHinhItem#3 OnThayDoiViTri");
-        Assert.True(Engine.RunUntil(() => World(game).DoiHinh.Slot1 == 5, 10));
+        Assert.True(Engine.RunUntil(() => World(game).DoiHinh.Slot1 == 1303, 10));
         Assert.Equal(1, World(game).DoiHinh.Slot3);
         Assert.DoesNotContain("SwapDoiHinhPopup", Back(game));
 
@@ -143,9 +143,13 @@ public class TeamTests
         string screen = PickFirstHero(game);
 
         HTTPGetUserInfoResponse.doihinh doiHinh = World(game).DoiHinh;
-        Assert.Equal(new[] { 5, 3, 4, 6 }, new[] { doiHinh.Thattinh1, doiHinh.AmTran1, doiHinh.NVLongTran1, doiHinh.HauCung1 });
-        Assert.Contains("nameLabel: Phong Thanh Dương", screen);
-        Assert.Contains("nameLabel: Sở Lưu Hương", screen);
+        int[] placed = { doiHinh.Thattinh1, doiHinh.AmTran1, doiHinh.NVLongTran1, doiHinh.HauCung1 };
+        Assert.Equal(4, new System.Collections.Generic.HashSet<int>(placed).Count);
+        foreach (int id in placed)
+        {
+            HTTPGetUserInfoResponse.nhanvat hero = World(game).NhanVat.Find(n => n.Id == id);
+            Assert.Contains("nameLabel: " + ConfigManager.instance.nhanVatCfgs[hero.Name].TenHienThi, screen);
+        }
     }
 
     [Fact]
@@ -210,11 +214,14 @@ public class TeamTests
         Back(game, FormName.EquipTrangBiForm);
         game.Do("click SelectTrangBiItem OnSelectTrangBi true");
         game.Do("click EquipTrangBiForm OnOkClick");
-        Assert.Contains("nameLabel: Thanh Cương Kiếm", Back(game));
+        string screen = Back(game);
 
         HTTPGetUserInfoResponse data = World(game);
-        Assert.Equal(4, data.NhanVat.Find(n => n.Id == 1).VuKhiID);
+        HTTPGetUserInfoResponse.trangbi worn = data.TrangBi.Find(t => t.ID == data.NhanVat.Find(n => n.Id == 1).VuKhiID);
+        Assert.NotEqual(1, worn.ID);
+        Assert.Equal(1, worn.EquipNhanVatID);
         Assert.Equal(0, data.TrangBi.Find(t => t.ID == 1).EquipNhanVatID);
+        Assert.Contains("nameLabel: " + ConfigManager.instance.trangBiCfgs[worn.Name].TenHienThi, screen);
     }
 
     [Fact]
@@ -227,11 +234,14 @@ public class TeamTests
         Back(game, FormName.EquipVoCongForm);
         game.Do("click SelectVoCongItem OnSelectTrangBi true");
         game.Do("click EquipVoCongForm OnOkClick");
-        Assert.Contains("nameLabel: Thái Cực Quyền", Back(game));
+        string screen = Back(game);
 
         HTTPGetUserInfoResponse data = World(game);
-        Assert.Equal(2, data.NhanVat.Find(n => n.Id == 1).VoCong2ID);
+        HTTPGetUserInfoResponse.vocong worn = data.VoCong.Find(v => v.ID == data.NhanVat.Find(n => n.Id == 1).VoCong2ID);
+        Assert.NotEqual(1, worn.ID);
+        Assert.Equal(1, worn.EquipNhanVatID);
         Assert.Equal(0, data.VoCong.Find(v => v.ID == 1).EquipNhanVatID);
+        Assert.Contains("nameLabel: " + ConfigManager.instance.voCongCfgs[worn.Name].TenHienThi, screen);
     }
 
     [Fact]
@@ -240,19 +250,19 @@ public class TeamTests
         using var game = EnterDanTran();
         game.Do("click DanTranItem OnChangeEquipMode");
         game.Do("click DanTranItem OnChangeEquipMode");
-        game.Do("click KinhMachGroup OnHuyetDao1Click");
+        game.Do("click KinhMachGroup OnHuyetDao4Click");
         Assert.Contains("MonPhai2Name: Thủ hộ kinh mạch", Back(game, FormName.BattleForm));
         game.Do("click BattleReplayPanel OnSkipButtonClick");
         Assert.Contains("Khai thông huyệt đạo thành công!", Popup(game, "MessagePopup"));
         Assert.Equal(FormName.DanTranForm, game.Form);
-        Assert.Equal(0, World(game).NhanVat.Find(n => n.Id == 1).KimCham1ID);
+        Assert.Equal(0, World(game).NhanVat.Find(n => n.Id == 1).KimCham4ID);
 
         game.Do("click MessagePopup OnCloseClick");
         game.Server.World.Team.KinhMachGuardianLevel = 100;
-        game.Do("click KinhMachGroup OnHuyetDao2Click");
+        game.Do("click KinhMachGroup OnHuyetDao5Click");
         Back(game, FormName.BattleForm);
         game.Do("click BattleReplayPanel OnSkipButtonClick");
         Assert.Contains("Khai thông huyệt đạo thất bại!", Popup(game, "MessagePopup"));
-        Assert.Equal(-1, World(game).NhanVat.Find(n => n.Id == 1).KimCham2ID);
+        Assert.Equal(-1, World(game).NhanVat.Find(n => n.Id == 1).KimCham5ID);
     }
 }

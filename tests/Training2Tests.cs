@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +14,35 @@ public class Training2Tests
         game.Do("click LatTheBaiPopup OnCloseClick");
         game.Do("click MenuGroup OnLuyenCongBtnClick");
         game.WaitFor("BatMonPage OnTamMaClick");
+        game.Do("click UICheckbox#" + Tab(EventButton.EventBtnType.BatMon) + " OnClick");
         return game;
+    }
+
+    // The n (as the Player counts active checkboxes) of the page's tab on LuyenCongForm.
+    static int Tab(EventButton.EventBtnType type)
+    {
+        int n = 0;
+        foreach (GameObject o in Tree(GameManager.Instance.gameObject))
+        {
+            if (o.activeInHierarchy && o.GetComponents<UICheckbox>().Length > 0)
+            {
+                n++;
+                if (o.GetComponents<EventButton>().Any(b => b.Type == type))
+                {
+                    return n;
+                }
+            }
+        }
+        return 0;
+    }
+
+    static IEnumerable<GameObject> Tree(GameObject root)
+    {
+        yield return root;
+        foreach (Transform child in root.transform)
+        {
+            foreach (GameObject o in Tree(child.gameObject)) yield return o;
+        }
     }
 
     static string BatMon(GameSession game)
