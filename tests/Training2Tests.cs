@@ -6,7 +6,7 @@ using Xunit;
 // Training hub (Luyện công), second half: the Eight Gates.
 public class Training2Tests
 {
-    static GameSession EnterLuyenCong()
+    static GameSession EnterLuyenCong(EventButton.EventBtnType page = EventButton.EventBtnType.BatMon)
     {
         var game = new GameSession();
         game.EnterGame();
@@ -14,7 +14,10 @@ public class Training2Tests
         game.Do("click LatTheBaiPopup OnCloseClick");
         game.Do("click MenuGroup OnLuyenCongBtnClick");
         game.WaitFor("BatMonPage OnTamMaClick");
-        game.Do("click UICheckbox#" + Tab(EventButton.EventBtnType.BatMon) + " OnClick");
+        game.Do("click UICheckbox#" + Tab(page) + " OnClick");
+        // Once the hub's own requests are answered, a message they left is closed.
+        Engine.RunUntil(() => NetworkLoadingPopup.instance == null, 5);
+        game.Do("click MessagePopup OnCloseClick");
         return game;
     }
 
@@ -72,8 +75,42 @@ public class Training2Tests
     {
         using var game = EnterLuyenCong();
         game.Do("click BatMonPage OnMoKhoaClick");
-        Assert.Contains("Cần đánh bại tâm ma của Khai môn trước.", game.WaitFor("== popup MessagePopup"));
+        game.WaitFor("label: Cần đánh bại tâm ma của Khai môn trước.");
         Assert.Contains("m_monKhaiLabel: Khai", game.Show());
         Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_ChiaKhoaBatMon").Quantity);
+    }
+
+    static HTTPGetUserInfoResponse.account Account(GameSession game)
+    {
+        return game.Server.World.FindAccount("daihiep").Data.Account;
+    }
+
+    [Fact]
+    public void AFinishedDailyMissionIsClaimedAndAnotherFinishedForGold()
+    {
+        using var game = EnterLuyenCong(EventButton.EventBtnType.NhiemVuHangNgay);
+        Assert.Contains("m_tienDoValue: 3 / 3", game.WaitFor("m_nhiemVuName: Giang Hồ"));
+        long bac = Account(game).Bac;
+        game.Do("click NhiemVuHangNgayItem HoanThanhBtnClick");
+        Assert.Contains("m_nameLabel: 3000 Bạc", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        Assert.DoesNotContain("m_nhiemVuName: Giang Hồ", game.Show());
+        Assert.Equal(bac + 3000, Account(game).Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click NhiemVuHangNgayItem XongNgayBtnClick");
+        game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.DoesNotContain("m_nhiemVuName: Luận Kiếm", game.Show());
+        Assert.Equal(80, Account(game).Vang);
+        Assert.Equal("[]", Account(game).NhiemVuHangNgay);
+    }
+
+    [Fact]
+    public void AnUnfinishedDailyMissionIsNotClaimed()
+    {
+        using var game = EnterLuyenCong(EventButton.EventBtnType.NhiemVuHangNgay);
+        Assert.Contains("m_tienDoValue: 1 / 5", game.WaitFor("m_nhiemVuName: Luận Kiếm"));
+        game.Do("click NhiemVuHangNgayItem#2 HoanThanhBtnClick");
+        game.WaitFor("label: Chưởng môn chưa hoàn thành nhiệm vụ");
+        Assert.Contains("\"LoaiNhiemVu\":8", Account(game).NhiemVuHangNgay);
     }
 }

@@ -1,6 +1,7 @@
 /*
  * Part of the stand-in for the game's server: the second half of the training hub (Luyện công):
- * the Eight Gates (Bát môn). The gates' guardians are in data/training2.json.
+ * the Eight Gates (Bát môn) and the daily missions (Nhiệm vụ hàng ngày). The gates' guardians and
+ * the missions' rewards are in data/training2.json.
  */
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,9 @@ namespace GameServer
         // The guardian (tâm ma) of each gate, from the first (Khai) to the eighth, and its level.
         public List<string> BatMonGuardian = new List<string>();
         public List<int> BatMonGuardianLevel = new List<int>();
+        // What a finished daily mission gives, and the gold "xong ngay" takes to finish one at once.
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> NhiemVuThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        public int NhiemVuXongNgayVang;
     }
 
     public partial class World
@@ -96,6 +100,45 @@ namespace GameServer
             HTTPBatMonMoKhoaResponse response = new HTTPBatMonMoKhoaResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.UpdateUserInfo = UserData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // Claims a daily mission of Account.NhiemVuHangNgay once its turns are done (or at once for
+        // gold with XongNgay): its rewards are given and it leaves the day's list.
+        private string HoanThanhNhiemVu(Account account, string json)
+        {
+            HTTPNhiemVuHangNgayRequest request = JsonMapper.ToObject<HTTPNhiemVuHangNgayRequest>(json);
+            string missions = account.Data.Account.NhiemVuHangNgay;
+            List<NhiemVuInfo> list = missions.Length > 5 ? JsonMapper.ToObject<List<NhiemVuInfo>>(missions) : new List<NhiemVuInfo>();
+            NhiemVuInfo mission = list.Find(n => n.LoaiNhiemVu == request.LoaiNhiemVu);
+            if (mission == null)
+            {
+                return Refuse("Nhiệm vụ không tồn tại.");
+            }
+            if (request.XongNgay)
+            {
+                if (account.Data.Account.Vang < Training2.NhiemVuXongNgayVang)
+                {
+                    return Refuse("Không đủ vàng, cần " + Training2.NhiemVuXongNgayVang + " vàng.");
+                }
+                account.Data.Account.Vang -= Training2.NhiemVuXongNgayVang;
+            }
+            else if (mission.SoLuot < mission.SoLuotMax)
+            {
+                return Refuse("Chưởng môn chưa hoàn thành nhiệm vụ.");
+            }
+            list.Remove(mission);
+            account.Data.Account.NhiemVuHangNgay = JsonMapper.ToJson(list);
+            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong reward in Training2.NhiemVuThuong)
+            {
+                Give(account, reward);
+            }
+
+            HTTPNhiemVuHangNgayResponse response = new HTTPNhiemVuHangNgayResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.DSPT.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.DSPT.PhanThuongList = Training2.NhiemVuThuong;
+            response.DSPT.UpdateUserInfo = UserData(account);
             return JsonMapper.ToJson(response);
         }
     }
