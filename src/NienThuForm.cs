@@ -38,7 +38,11 @@ public class NienThuForm : BaseForm
         {
             SetGameFrame(GameFrame);
         }
-
+        // each row's beast, as the scene sets it
+        m_longItem.m_nienThuType = ENienThuType.ENT_LONG;
+        m_lanItem.m_nienThuType = ENienThuType.ENT_LAN;
+        m_quyItem.m_nienThuType = ENienThuType.ENT_QUY;
+        m_phungItem.m_nienThuType = ENienThuType.ENT_PHUNG;
     }
 
     public void SetGameFrame(UIWidget gameFrame)

@@ -6,9 +6,10 @@ using Xunit;
 // Training hub (Luyện công), second half: the Eight Gates.
 public class Training2Tests
 {
-    static GameSession EnterLuyenCong(EventButton.EventBtnType page = EventButton.EventBtnType.BatMon)
+    static GameSession EnterLuyenCong(EventButton.EventBtnType page = EventButton.EventBtnType.BatMon, int level = 5)
     {
         var game = new GameSession();
+        game.Server.World.FindAccount("daihiep").Data.Account.Level = level;
         game.EnterGame();
         game.WaitFor("== popup LatTheBaiPopup");
         game.Do("click LatTheBaiPopup OnCloseClick");
@@ -112,5 +113,28 @@ public class Training2Tests
         game.Do("click NhiemVuHangNgayItem#2 HoanThanhBtnClick");
         game.WaitFor("label: Chưởng môn chưa hoàn thành nhiệm vụ");
         Assert.Contains("\"LoaiNhiemVu\":8", Account(game).NhiemVuHangNgay);
+    }
+
+    [Fact]
+    public void TheAccountsLineUpWoundsABeastOfTheFour()
+    {
+        using var game = EnterLuyenCong(EventButton.EventBtnType.NienThu, 13);
+        game.Do("click NienThuPage OnThamChienBtnClick");
+        game.WaitFor("== form NienThuForm ==");
+        long bac = Account(game).Bac;
+        game.Do("click NienThuItem OnPhaTranBtnClick");
+        game.WaitFor("NienThuBattlePanel OnSkipButtonClick");
+        game.Do("click NienThuBattlePanel OnSkipButtonClick");
+        string screen = game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.Contains("m_nameLabel: " + (Account(game).Bac - bac) + " Bạc", screen);
+        Assert.Contains("LuotDanh: ", screen);
+        Assert.True(Account(game).Bac > bac);
+    }
+
+    [Fact]
+    public void BelowLevelThirteenTheBeastsPageIsNotOffered()
+    {
+        using var game = EnterLuyenCong();
+        Assert.DoesNotContain("NienThuPage", game.Show());
     }
 }

@@ -1,8 +1,9 @@
 /*
  * Part of the stand-in for the game's server: the second half of the training hub (Luyện công):
- * the Eight Gates (Bát môn) and the daily missions (Nhiệm vụ hàng ngày). The gates' guardians and
- * the missions' rewards are in data/training2.json.
+ * the Eight Gates (Bát môn), the daily missions (Nhiệm vụ hàng ngày) and the four beasts (Niên thú),
+ * which every account fights together. Guardians, rewards and beasts are in data/training2.json.
  */
+using System;
 using System.Collections.Generic;
 using System.IO;
 using LitJson;
@@ -18,6 +19,12 @@ namespace GameServer
         // What a finished daily mission gives, and the gold "xong ngay" takes to finish one at once.
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> NhiemVuThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
         public int NhiemVuXongNgayVang;
+        // The four beasts (long, lân, quy, phụng): their fighter, level and blood.
+        public List<string> NienThu = new List<string>();
+        public int NienThuLevel;
+        public long NienThuMau;
+        // Gold a fight before the wait is over costs (RapidRespawn, RespawnAndBuffUpAttack).
+        public Dictionary<string, int> NienThuCostRespawn = new Dictionary<string, int>();
     }
 
     public partial class World
@@ -139,6 +146,134 @@ namespace GameServer
             response.DSPT.ErrorCode = HTTP_ERROR_CODE.OK;
             response.DSPT.PhanThuongList = Training2.NhiemVuThuong;
             response.DSPT.UpdateUserInfo = UserData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The beasts' blood left, and each account's hits, for the one hunt the world holds.
+        private long[] nienThuMau;
+        private DateTime nienThuStart = DateTime.Now.AddMinutes(-30);
+        private Dictionary<string, HTTPNienThuResponse.MonPhaiTop> nienThuHits = new Dictionary<string, HTTPNienThuResponse.MonPhaiTop>();
+        private Dictionary<string, DateTime> nienThuLastBattle = new Dictionary<string, DateTime>();
+
+        private HTTPNienThuResponse NienThuOf(Account account)
+        {
+            if (nienThuMau == null)
+            {
+                nienThuMau = new long[] { Training2.NienThuMau, Training2.NienThuMau, Training2.NienThuMau, Training2.NienThuMau };
+            }
+            HTTPNienThuResponse info = new HTTPNienThuResponse();
+            info.ErrorCode = HTTP_ERROR_CODE.OK;
+            info.LevelNienThu = Training2.NienThuLevel;
+            info.MauLong = nienThuMau[0];
+            info.MauLan = nienThuMau[1];
+            info.MauQuy = nienThuMau[2];
+            info.MauPhung = nienThuMau[3];
+            info.MauOrigLong = info.MauOrigLan = info.MauOrigQuy = info.MauOrigPhung = Training2.NienThuMau;
+            info.TimeStartNienThu = nienThuStart;
+            info.ServerTime = DateTime.Now;
+            info.CostRespawn = Training2.NienThuCostRespawn;
+            info.lastTop10 = new List<HTTPNienThuResponse.MonPhaiTop>(nienThuHits.Values);
+            info.lastTop10.Sort((a, b) => b.TotalThuongTon.CompareTo(a.TotalThuongTon));
+            info.TopHits = info.lastTop10.Count > 0 ? info.lastTop10[0] : null;
+            HTTPNienThuResponse.MonPhaiTop mine;
+            if (nienThuHits.TryGetValue(account.User, out mine))
+            {
+                info.LuotDanh = mine.HitCount;
+                info.TotalThuongTon = mine.TotalThuongTon;
+            }
+            DateTime last;
+            info.LastBattleTime = nienThuLastBattle.TryGetValue(account.User, out last) ? last : DateTime.MinValue;
+            return info;
+        }
+
+        private string GetNienThuInfo(Account account, string json)
+        {
+            if (account.Data.Account.Level < 13)
+            {
+                return Refuse("Môn phái cần đạt cấp 13 để tham gia Niên thú.");
+            }
+            return JsonMapper.ToJson(NienThuOf(account));
+        }
+
+        // The account's line-up fights one beast with the blood it has left; the blood its blows took
+        // is the damage, counted for the account, and paid in silver.
+        private string DanhNienThu(Account account, string json)
+        {
+            HTTPDanhNienThuRequest request = JsonMapper.ToObject<HTTPDanhNienThuRequest>(json);
+            HTTPNienThuResponse info = NienThuOf(account);
+            int beast = (int)request.NienThuType - 1;
+            if (account.Data.Account.Level < 13)
+            {
+                return Refuse("Môn phái cần đạt cấp 13 để tham gia Niên thú.");
+            }
+            if (beast < 0 || beast >= 4 || nienThuMau[beast] <= 0)
+            {
+                return Refuse("Niên thú này đã bị đánh bại.");
+            }
+            if (request.RespawnInfo == HTTPDanhNienThuRequest.RespawnEnum.Norm && info.LastBattleTime + ConfigManager.TimeBetweenDongNhanBattle > DateTime.Now)
+            {
+                return Refuse("Chưa hết thời gian chờ.");
+            }
+            if (request.RespawnInfo != HTTPDanhNienThuRequest.RespawnEnum.Norm)
+            {
+                int cost = Training2.NienThuCostRespawn[request.RespawnInfo.ToString()];
+                if (account.Data.Account.Vang < cost)
+                {
+                    return Refuse("Không đủ vàng, cần " + cost + " vàng.");
+                }
+                account.Data.Account.Vang -= cost;
+            }
+            Side side = SideOf(account);
+            if (side.Fighters.Count == 0)
+            {
+                return Refuse("Đội hình chưa có đệ tử nào.");
+            }
+            Side beastSide = new Side();
+            beastSide.Name = "Niên thú";
+            Fighter fighter = FighterOf(Training2.NienThu[beast], Training2.NienThuLevel);
+            fighter.Mau = nienThuMau[beast];
+            beastSide.Fighters.Add(fighter);
+            KetQuaTranDau kq = Fight(side, beastSide, random.Next());
+            long damage = 0;
+            foreach (KetQuaTranDau.HiepDau hiep in new KetQuaTranDau.HiepDau[] { kq.Hiep1, kq.Hiep2, kq.Hiep3 })
+            {
+                foreach (KetQuaTranDau.LuotDau luot in hiep != null && hiep.LuotDau != null ? hiep.LuotDau : new List<KetQuaTranDau.LuotDau>())
+                {
+                    if (luot.DoiTanCong == KetQuaTranDau.TeamEnum.Team1)
+                    {
+                        luot.DanhSachThuongTon.ForEach(t => damage += t.Value);
+                    }
+                }
+            }
+            nienThuMau[beast] -= damage;
+            HTTPNienThuResponse.MonPhaiTop mine;
+            if (!nienThuHits.TryGetValue(account.User, out mine))
+            {
+                mine = new HTTPNienThuResponse.MonPhaiTop();
+                mine.Aid = account.Aid;
+                mine.Name = account.Data.Account.DisplayName;
+                nienThuHits[account.User] = mine;
+            }
+            mine.Level = account.Data.Account.Level;
+            mine.HitCount++;
+            mine.TotalThuongTon += (int)damage;
+            nienThuLastBattle[account.User] = DateTime.Now;
+            HTTPDanhSachPhanThuongResponse.PhanThuong bac = new HTTPDanhSachPhanThuongResponse.PhanThuong();
+            bac.Loai = HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.BAC;
+            bac.Name = "Bac";
+            bac.Count = (int)(damage / 10);
+            bac.Level = 1;
+            Give(account, bac);
+
+            HTTPDanhNienThuResponse response = new HTTPDanhNienThuResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.NienThuResponse = NienThuOf(account);
+            response.BattleReplay = new List<KetQuaTranDau> { kq };
+            response.LastThuongTon = (int)damage;
+            response.PhanThuong = new HTTPDanhSachPhanThuongResponse();
+            response.PhanThuong.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.PhanThuong.PhanThuongList = new List<HTTPDanhSachPhanThuongResponse.PhanThuong> { bac };
+            response.PhanThuong.UpdateUserInfo = UserData(account);
             return JsonMapper.ToJson(response);
         }
     }
