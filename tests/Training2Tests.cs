@@ -1,18 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Training hub (Luyện công), second half: the Eight Gates.
 public class Training2Tests
 {
-    static GameSession EnterLuyenCong()
+    static GameSession EnterLuyenCong(EventButton.EventBtnType page = EventButton.EventBtnType.BatMon, int level = 5)
     {
         var game = new GameSession();
+        game.Server.World.FindAccount("daihiep").Data.Account.Level = level;
         game.EnterGame();
         game.WaitFor("== popup LatTheBaiPopup");
         game.Do("click LatTheBaiPopup OnCloseClick");
         game.Do("click MenuGroup OnLuyenCongBtnClick");
         game.WaitFor("BatMonPage OnTamMaClick");
+        game.Do("click UICheckbox#" + Tab(page) + " OnClick");
+        // Once the hub's own requests are answered, a message they left is closed.
+        Engine.RunUntil(() => NetworkLoadingPopup.instance == null, 5);
+        game.Do("click MessagePopup OnCloseClick");
         return game;
+    }
+
+    // The n (as the Player counts active checkboxes) of the page's tab on LuyenCongForm.
+    static int Tab(EventButton.EventBtnType type)
+    {
+        int n = 0;
+        foreach (GameObject o in Tree(GameManager.Instance.gameObject))
+        {
+            if (o.activeInHierarchy && o.GetComponents<UICheckbox>().Length > 0)
+            {
+                n++;
+                if (o.GetComponents<EventButton>().Any(b => b.Type == type))
+                {
+                    return n;
+                }
+            }
+        }
+        return 0;
+    }
+
+    static IEnumerable<GameObject> Tree(GameObject root)
+    {
+        yield return root;
+        foreach (Transform child in root.transform)
+        {
+            foreach (GameObject o in Tree(child.gameObject)) yield return o;
+        }
     }
 
     static string BatMon(GameSession game)
@@ -42,8 +76,65 @@ public class Training2Tests
     {
         using var game = EnterLuyenCong();
         game.Do("click BatMonPage OnMoKhoaClick");
-        Assert.Contains("Cần đánh bại tâm ma của Khai môn trước.", game.WaitFor("== popup MessagePopup"));
+        game.WaitFor("label: Cần đánh bại tâm ma của Khai môn trước.");
         Assert.Contains("m_monKhaiLabel: Khai", game.Show());
         Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_ChiaKhoaBatMon").Quantity);
+    }
+
+    static HTTPGetUserInfoResponse.account Account(GameSession game)
+    {
+        return game.Server.World.FindAccount("daihiep").Data.Account;
+    }
+
+    [Fact]
+    public void AFinishedDailyMissionIsClaimedAndAnotherFinishedForGold()
+    {
+        using var game = EnterLuyenCong(EventButton.EventBtnType.NhiemVuHangNgay);
+        Assert.Contains("m_tienDoValue: 3 / 3", game.WaitFor("m_nhiemVuName: Giang Hồ"));
+        long bac = Account(game).Bac;
+        game.Do("click NhiemVuHangNgayItem HoanThanhBtnClick");
+        Assert.Contains("m_nameLabel: 3000 Bạc", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        Assert.DoesNotContain("m_nhiemVuName: Giang Hồ", game.Show());
+        Assert.Equal(bac + 3000, Account(game).Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click NhiemVuHangNgayItem XongNgayBtnClick");
+        game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.DoesNotContain("m_nhiemVuName: Luận Kiếm", game.Show());
+        Assert.Equal(80, Account(game).Vang);
+        Assert.Equal("[]", Account(game).NhiemVuHangNgay);
+    }
+
+    [Fact]
+    public void AnUnfinishedDailyMissionIsNotClaimed()
+    {
+        using var game = EnterLuyenCong(EventButton.EventBtnType.NhiemVuHangNgay);
+        Assert.Contains("m_tienDoValue: 1 / 5", game.WaitFor("m_nhiemVuName: Luận Kiếm"));
+        game.Do("click NhiemVuHangNgayItem#2 HoanThanhBtnClick");
+        game.WaitFor("label: Chưởng môn chưa hoàn thành nhiệm vụ");
+        Assert.Contains("\"LoaiNhiemVu\":8", Account(game).NhiemVuHangNgay);
+    }
+
+    [Fact]
+    public void TheAccountsLineUpWoundsABeastOfTheFour()
+    {
+        using var game = EnterLuyenCong(EventButton.EventBtnType.NienThu, 13);
+        game.Do("click NienThuPage OnThamChienBtnClick");
+        game.WaitFor("== form NienThuForm ==");
+        long bac = Account(game).Bac;
+        game.Do("click NienThuItem OnPhaTranBtnClick");
+        game.WaitFor("NienThuBattlePanel OnSkipButtonClick");
+        game.Do("click NienThuBattlePanel OnSkipButtonClick");
+        string screen = game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.Contains("m_nameLabel: " + (Account(game).Bac - bac) + " Bạc", screen);
+        Assert.Contains("LuotDanh: ", screen);
+        Assert.True(Account(game).Bac > bac);
+    }
+
+    [Fact]
+    public void BelowLevelThirteenTheBeastsPageIsNotOffered()
+    {
+        using var game = EnterLuyenCong();
+        Assert.DoesNotContain("NienThuPage", game.Show());
     }
 }
