@@ -91,4 +91,51 @@ public class KyNgoTests
         game.WaitFor("Chưởng môn chưa đạt cấp 10.");
         Assert.Equal(0, Daihiep(game).Account.TanThuFlag);
     }
+
+    // A newly registered account (the god of wealth meets new players only), its starter hero chosen, on the adventure events.
+    static HTTPGetUserInfoResponse NewPlayerOnKyNgo(GameSession game)
+    {
+        game.WaitFor("== form LoginForm ==");
+        game.Do("click LoginForm OnRegisterBtnClick");
+        game.Do("type RegisterForm.userName tanthu");
+        game.Do("type RegisterForm.password abc123");
+        game.Do("type RegisterForm.password2 abc123");
+        game.Do("click RegisterForm OnRegisterBtnClick");
+        game.WaitFor("== form SelectServerForm ==");
+        game.Do("click SelectServerForm OnLobbyLoginBtnClick");
+        game.WaitFor("== form BeginCutsceneForm ==");
+        game.Do("click BeginCutsceneForm OnNhanVat2Click");
+        game.WaitFor("MonPhai2Name: Hắc y nhân");
+        game.Do("click BeginCutsceneForm OnBoQuaBtnClick");
+        game.WaitFor("== popup TutorialPopup");
+        game.Do("click TutorialPopup OnCloseClick");
+        game.Do("click MenuGroup OnKyNgoBtnClick");
+        game.WaitFor("== form KyNgoForm ==");
+        return game.Server.World.FindAccount("tanthu").Data;
+    }
+
+    [Fact]
+    public void TheGodOfWealthPaysBackAMultiple()
+    {
+        using var game = new GameSession();
+        HTTPGetUserInfoResponse tanthu = NewPlayerOnKyNgo(game);
+        lock (game.Server.World)
+        {
+            tanthu.Account.Vang = 10;
+        }
+        game.Do("click ThanTaiPage OnThanTai1Click");
+        game.WaitFor("Đã nhận quà Thần tài");
+        Assert.Contains(tanthu.Account.Vang, new[] { 10, 20, 30 });
+        Assert.Equal(1 << (int)TanThuFlagEnum.GapThanTai1, tanthu.Account.TanThuFlag);
+    }
+
+    [Fact]
+    public void TheGodOfWealthRefusesTooLittleGold()
+    {
+        using var game = new GameSession();
+        HTTPGetUserInfoResponse tanthu = NewPlayerOnKyNgo(game);
+        game.Do("click ThanTaiPage OnThanTai1Click");
+        game.WaitFor("Chưởng môn không đủ 10 KNB.");
+        Assert.Equal(0, tanthu.Account.TanThuFlag);
+    }
 }

@@ -1,6 +1,6 @@
 /*
  * Part of the stand-in for the game's server: the adventure events of KyNgoForm, first part
- * (eat chicken, bean stomping, newbie level rewards). Their turns, hours and prizes are in
+ * (eat chicken, bean stomping, god of wealth, newbie level rewards). Their turns, hours and prizes are in
  * data/kyngo.json.
  */
 using System;
@@ -19,6 +19,15 @@ namespace GameServer
         public int DapDauLuot;
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DapDauPhanThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
         public List<KyNgoQua> TanThuLenCap = new List<KyNgoQua>();
+        public List<KyNgoThanTai> ThanTai = new List<KyNgoThanTai>();
+    }
+
+    // A god-of-wealth gift, kept by a TanThuFlag bit: the gold paid in, and the multiples one of which is paid back.
+    public class KyNgoThanTai
+    {
+        public int Flag;
+        public int Vang;
+        public List<int> HeSo = new List<int>();
     }
 
     // A gift kept by a TanThuFlag bit (Flag), for an account of Level or more.
@@ -35,6 +44,8 @@ namespace GameServer
         // Per account: when it last ate, and the day and stomps of the bean board.
         private Dictionary<string, DateTime> anGaLast = new Dictionary<string, DateTime>();
         private Dictionary<string, HTTPGetEventDapDauRespone> dapDau = new Dictionary<string, HTTPGetEventDapDauRespone>();
+        // The god of wealth's recent payouts, newest first, for every account to see.
+        private List<HTTPEventThanTaiUnit> thanTaiQuery = new List<HTTPEventThanTaiUnit>();
 
         private KyNgoSettings KyNgo
         {
@@ -151,6 +162,47 @@ namespace GameServer
             {
                 Give(account, prize);
             }
+
+            HTTPEventTanThuLenCapRespone response = new HTTPEventTanThuLenCapRespone();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.LoaiQua = request.TanThuFlag;
+            response.UserInfo = account.Data;
+            return JsonMapper.ToJson(response);
+        }
+
+        private string GetEventThanTai(Account account, string json)
+        {
+            HTTPGetEventThanTaiResponse response = new HTTPGetEventThanTaiResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.ThanTaiQuery = thanTaiQuery;
+            return JsonMapper.ToJson(response);
+        }
+
+        // Each gift once: the gold goes in and a drawn multiple of it comes back.
+        private string EventThanTai(Account account, string json)
+        {
+            HTTPEventTanThuLenCapRequest request = JsonMapper.ToObject<HTTPEventTanThuLenCapRequest>(json);
+            KyNgoThanTai gift = KyNgo.ThanTai.Find(t => t.Flag == (int)request.TanThuFlag);
+            if (gift == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Quà Thần tài không tồn tại.");
+            }
+            if ((account.Data.Account.TanThuFlag & (1 << gift.Flag)) != 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã nhận quà này rồi.");
+            }
+            if (account.Data.Account.Vang < gift.Vang)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn không đủ " + gift.Vang + " KNB.");
+            }
+            HTTPEventThanTaiUnit unit = new HTTPEventThanTaiUnit();
+            unit.Index = gift.Flag;
+            unit.DisplayName = account.Data.Account.DisplayName;
+            unit.Vang_ban_dau = gift.Vang;
+            unit.Vang_duoc_thuong = gift.Vang * gift.HeSo[random.Next(gift.HeSo.Count)];
+            account.Data.Account.Vang += unit.Vang_duoc_thuong - unit.Vang_ban_dau;
+            account.Data.Account.TanThuFlag |= 1 << gift.Flag;
+            thanTaiQuery.Insert(0, unit);
 
             HTTPEventTanThuLenCapRespone response = new HTTPEventTanThuLenCapRespone();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
