@@ -14,7 +14,6 @@ namespace GameServer
     public class KyNgoSettings
     {
         // The meal windows of a day, as hours: a window runs from one hour to the next.
-        public List<int> AnGaGio = new List<int>();
         public int AnGaTheLuc;
         public int DapDauLuot;
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DapDauPhanThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
@@ -42,7 +41,6 @@ namespace GameServer
     {
         private KyNgoSettings kyNgo;
         // Per account: when it last ate, and the day and stomps of the bean board.
-        private Dictionary<string, DateTime> anGaLast = new Dictionary<string, DateTime>();
         private Dictionary<string, HTTPGetEventDapDauRespone> dapDau = new Dictionary<string, HTTPGetEventDapDauRespone>();
         // The god of wealth's recent payouts, newest first, for every account to see.
         private List<HTTPEventThanTaiUnit> thanTaiQuery = new List<HTTPEventThanTaiUnit>();
@@ -59,30 +57,16 @@ namespace GameServer
             }
         }
 
-        // The start of the meal window the time falls in.
-        private DateTime MealWindow(DateTime time)
-        {
-            int start = 0;
-            foreach (int hour in KyNgo.AnGaGio)
-            {
-                if (hour <= time.Hour)
-                {
-                    start = hour;
-                }
-            }
-            return time.Date.AddHours(start);
-        }
-
-        // A meal refills stamina (the story campaign's turns), once a window.
+        // A meal refills stamina (the story campaign's turns), once a meal window, the one the campaign's meal keeps (Campaign.cs).
         private string EventAnGa(Account account, string json)
         {
             DateTime now = DateTime.Now;
             DateTime last;
-            if (anGaLast.TryGetValue(account.User, out last) && MealWindow(last) == MealWindow(now))
+            if (anGaTime.TryGetValue(account.User, out last) && MealWindow(last) == MealWindow(now))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã ăn gà trong bữa này rồi.");
             }
-            anGaLast[account.User] = now;
+            anGaTime[account.User] = now;
             HTTPGetUserInfoResponse.giatrithoigian time = account.Data.GiaTriThoiGian;
             time.LuotNV += KyNgo.AnGaTheLuc;
             time.AnGaCount++;
