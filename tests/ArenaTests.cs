@@ -124,4 +124,72 @@ public class ArenaTests
         game.WaitFor("Môn phái cần đạt cấp 30 để tham gia Luận kiếm liên cụm");
         Assert.Equal(FormName.HomeForm, game.Form);
     }
+    static void OpenTournament(GameSession game)
+    {
+        Enter(game);
+        game.Do("click MenuGroup OnLienServerClick");
+        game.WaitFor("== form LienServerForm ==");
+    }
+
+    [Fact]
+    public void TheTournamentListsItsRoundsAndPlaysAMatchBack()
+    {
+        using var game = new GameSession();
+        OpenTournament(game);
+        game.Do("click LienServerForm OnSelectCaNhanTab true");
+        string screen = game.WaitFor("VoDichName: s1.Kiếm Thánh Cốc");
+        Assert.Contains("Vong1: Vòng 2", screen);
+        game.Do("click VongDauSliderItem OnBtnClick true");
+        screen = game.WaitFor("player2Name: s1.Hiệp Khách Đảo");
+        Assert.Contains("player1Name: s1.Kiếm Thánh Cốc", screen);
+        game.Do("click TranDauItem OnXemClick");
+        game.WaitFor("== popup LienServerCaNhanTranDauPopup");
+    }
+
+    [Fact]
+    public void ABetOnATeamMatchTakesTheStake()
+    {
+        using var game = new GameSession();
+        OpenTournament(game);
+        game.Do("click VongDauSliderItem OnBtnClick true");
+        game.WaitFor("player2Name: s2.Tung Sơn");
+        game.Do("click TranDauItem OnDatCuocClick");
+        game.WaitFor("DatCuocPlayer1Label: s1.Hoa Sơn");
+        game.Do("click DatCuocPopup OnDatClick");
+        game.WaitFor("Đặt cược thành công!");
+        Assert.Equal(40000, Daihiep(game).Account.Bac);
+    }
+
+    [Fact]
+    public void ABetOnADecidedMatchIsRefused()
+    {
+        using var game = new GameSession();
+        OpenTournament(game);
+        game.Do("click LienServerForm OnSelectCaNhanTab true");
+        game.WaitFor("VoDichName: s1.Kiếm Thánh Cốc");
+        game.Do("click VongDauSliderItem OnBtnClick true");
+        game.WaitFor("player1Name: s1.Kiếm Thánh Cốc");
+        game.Do("click TranDauItem OnDatCuocClick");
+        game.WaitFor("== popup DatCuocPopup");
+        game.Do("click DatCuocPopup OnDatClick");
+        game.WaitFor("Trận đấu đã có kết quả, không thể đặt cược.");
+        Assert.Equal(50000, Daihiep(game).Account.Bac);
+    }
+
+    [Fact]
+    public void RespectsToTheChampionPayOnceADay()
+    {
+        using var game = new GameSession();
+        OpenTournament(game);
+        game.Do("click LienServerForm OnSelectCaNhanTab true");
+        game.WaitFor("VoDichName: s1.Kiếm Thánh Cốc");
+        game.Do("click LienServerKetQuaItem OnThamBaiClick");
+        game.WaitFor("popupLabel: Phần thưởng tham bái");
+        Assert.Equal(55000, Daihiep(game).Account.Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click LienServerKetQuaItem OnThamBaiClick");
+        game.WaitFor("Hôm nay chưởng môn đã tham bái rồi.");
+        Assert.Equal(55000, Daihiep(game).Account.Bac);
+    }
 }

@@ -255,9 +255,15 @@ namespace GameServer
 
         private HTTPDanhSachPhanThuongResponse BoiDuongDan(Account account, int count)
         {
+            return PhanThuong(account, HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.VAT_PHAM_TIEU_THU, "VP_BoiDuongDan", count);
+        }
+
+        // One reward given, answered as the reward list the client shows.
+        private HTTPDanhSachPhanThuongResponse PhanThuong(Account account, HTTPDanhSachPhanThuongResponse.LoaiPhanThuong loai, string name, int count)
+        {
             HTTPDanhSachPhanThuongResponse.PhanThuong phanThuong = new HTTPDanhSachPhanThuongResponse.PhanThuong();
-            phanThuong.Loai = HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.VAT_PHAM_TIEU_THU;
-            phanThuong.Name = "VP_BoiDuongDan";
+            phanThuong.Loai = loai;
+            phanThuong.Name = name;
             phanThuong.Count = count;
             Give(account, phanThuong);
             HTTPDanhSachPhanThuongResponse response = new HTTPDanhSachPhanThuongResponse();
