@@ -155,6 +155,32 @@ namespace GameServer
             return JsonMapper.ToJson(response);
         }
 
+        // A team match is shown once fought; the stand-in's wait to be.
+        private string GetTranDauTapThe(Account account, string json)
+        {
+            HTTPTranDauTapThe tran = TranDauTapThe(JsonMapper.ToObject<HTTPTranDauRequest>(json).TranDauID);
+            return Error(HTTP_ERROR_CODE.INVALID_INFO, tran == null ? "Trận đấu không tồn tại." : "Trận đấu chưa diễn ra.");
+        }
+
+        // The line-ups of a server's accounts.
+        private string DoiHinhTapTheLienServer(Account account, string json)
+        {
+            HTTPDoiHinhTapTheLienServerRequest request = JsonMapper.ToObject<HTTPDoiHinhTapTheLienServerRequest>(json);
+            HTTPDoiHinhTapTheLienServerResponse response = new HTTPDoiHinhTapTheLienServerResponse();
+            response.DanhSachDoiHinh = new List<HTTPDoiHinhDoiThuResponse>();
+            foreach (Account a in Accounts.FindAll(a => a.Data != null && a.Servers.Contains(request.ServerID)))
+            {
+                HTTPDoiHinhDoiThuResponse doiHinh = new HTTPDoiHinhDoiThuResponse();
+                doiHinh.DoiHinhInfo = a.Data;
+                doiHinh.ErrorCode = HTTP_ERROR_CODE.OK;
+                response.DanhSachDoiHinh.Add(doiHinh);
+            }
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            // On success the client reads the server's id from the message field.
+            response.ErrorMsg = request.ServerID.ToString();
+            return JsonMapper.ToJson(response);
+        }
+
         private string InfoDatCuoc(Account account, string json)
         {
             HTTPGetInfoDatCuocRequest request = JsonMapper.ToObject<HTTPGetInfoDatCuocRequest>(json);
