@@ -37,7 +37,10 @@ public class CampaignTests
     public void WinningAStageGivesItsRewardsAndOpensTheNext()
     {
         using var game = new GameSession();
+        Daihiep(game).Account.Level = 5;
         Daihiep(game).Account.Exp = 480;
+        Daihiep(game).Account.ExpMax = 500;
+        long bac = Daihiep(game).Account.Bac;
         OpenCampaign(game);
         int boHuyetDan = Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoHuyetDan").Quantity;
         game.Do("click GiangHoForm OnDanhClick");
@@ -50,7 +53,7 @@ public class CampaignTests
         game.Do("click BattleGiangHoResultPanel OnCloseBtnClick");
         string screen = game.WaitFor("== form GiangHoForm ==");
         Assert.Contains("sao - đã đánh 1 lượt", screen);
-        Assert.Contains("bac: 50500", screen);
+        Assert.Contains("bac: " + (bac + 500), screen);
         Assert.Contains("luotGiangHo: 29/30", screen);
         Assert.Contains("monphaiLevel: 6", screen);
         Assert.Contains("== popup LenLevelPopup", screen);
