@@ -11,6 +11,17 @@ public class HomeTests
         return game.Server.World.FindAccount("daihiep");
     }
 
+    // The sect at level 5, 380 exp short of level 6 (what the lantern gives is 400).
+    static void AtLevel5(GameSession game)
+    {
+        lock (game.Server.World)
+        {
+            Daihiep(game).Data.Account.Level = 5;
+            Daihiep(game).Data.Account.Exp = 120;
+            Daihiep(game).Data.Account.ExpMax = 500;
+        }
+    }
+
     // What the engine stand-in prints for Application.OpenURL while the command runs.
     static string Printed(GameSession game, string command)
     {
@@ -61,6 +72,7 @@ public class HomeTests
     public void TheTickerShowsTheWorldsNewsNewestFirst()
     {
         using var game = new GameSession();
+        AtLevel5(game);
         game.EnterGame();
         game.WaitFor("messageLabel: Hằng Sơn Phái vừa giành hạng 1 Luận Kiếm.");
         game.Do("click HomeForm OnChemDenLongClick");
@@ -93,6 +105,7 @@ public class HomeTests
     public void ExpFromTheLanternRaisesTheLevelWithItsNotice()
     {
         using var game = new GameSession();
+        AtLevel5(game);
         game.EnterGame();
         game.Do("click HomeForm OnChemDenLongClick");
         string screen = game.WaitFor("== popup LenLevelPopup");
@@ -239,6 +252,7 @@ public class HomeTests
     public void FanPageSectInfoAndTheEncyclopedia()
     {
         using var game = new GameSession();
+        AtLevel5(game);
         game.EnterGame();
         Assert.Contains("OpenURL: https://", Printed(game, "click MenuGroup OnFanPageBtnClick"));
 

@@ -86,6 +86,10 @@ public class KyNgoTests
     public void ALevelNotReachedIsRefused()
     {
         using var game = new GameSession();
+        lock (game.Server.World)
+        {
+            Daihiep(game).Account.Level = 5;
+        }
         OpenKyNgo(game);
         game.Do("click TanThuLenCapPage Level10Click");
         game.WaitFor("Chưởng môn chưa đạt cấp 10.");

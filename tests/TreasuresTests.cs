@@ -151,6 +151,7 @@ public class TreasuresTests
     {
         using var game = new GameSession();
         Enter(game);
+        int before = Daihiep(game).AmKhi.Count;
         game.Do("click MenuGroup OnAmKhiBtnClick");
         game.Do("click AmKhiSelectItem#2 OnThangKhiClick");
         Assert.Contains("TinhThachNeedLabel: x 10", game.Show());
@@ -163,7 +164,7 @@ public class TreasuresTests
         game.Do("click ThangKhiForm OnThangKhiBtnClick");
         string screen = game.WaitFor("Chúc mừng chưởng môn thăng hạng Ám khí thành công");
         Assert.Contains("TinhThachHaveLabel: 90", screen);
-        Assert.Equal(2, Daihiep(game).AmKhi.Count);
+        Assert.Equal(before - 2, Daihiep(game).AmKhi.Count);
         Assert.Contains(Daihiep(game).AmKhi, a => a.Hang == 2);
     }
 
@@ -172,11 +173,12 @@ public class TreasuresTests
     {
         using var game = new GameSession();
         Enter(game);
+        int before = Daihiep(game).AmKhi.Count;
         game.Do("click MenuGroup OnAmKhiBtnClick");
         game.Do("click AmKhiSelectItem#2 OnThangKhiClick");
         game.Do("click ThangKhiForm OnThangKhiBtnClick");
         game.WaitFor("Chưa chọn ám khí nguyên liệu");
-        Assert.Equal(4, Daihiep(game).AmKhi.Count);
+        Assert.Equal(before, Daihiep(game).AmKhi.Count);
         Assert.DoesNotContain(Daihiep(game).AmKhi, a => a.Hang > 1);
     }
 
@@ -241,6 +243,7 @@ public class TreasuresTests
     {
         using var game = new GameSession();
         Enter(game);
+        int before = Daihiep(game).LongChau.Count;
         game.Do("click MenuGroup OnLongChauBtnClick");
         game.Do("click LongChauSelectItem OnLuyenChauClick");
         game.Do("click LongChauItem#3 LongChauItemClick");
@@ -251,7 +254,7 @@ public class TreasuresTests
         game.Do("click LongChauForm OkBtnClick");
         game.Do("click LuyenChauForm LuyenChauBtnClick");
         game.WaitFor("Chúc mừng chưởng môn luyện châu thành công");
-        Assert.Equal(2, Daihiep(game).LongChau.Count);
+        Assert.Equal(before - 2, Daihiep(game).LongChau.Count);
         Assert.Contains(Daihiep(game).LongChau, l => l.Hang == 2);
     }
 
