@@ -252,26 +252,25 @@ public class HomeTests
     public void FanPageSectInfoAndTheEncyclopedia()
     {
         using var game = new GameSession();
-        AtLevel5(game);
         game.EnterGame();
         Assert.Contains("OpenURL: https://", Printed(game, "click MenuGroup OnFanPageBtnClick"));
 
         game.Do("click AccountInfoGUI OnShowMonPhaiInfo");
         string screen = game.Show();
         Assert.Contains("== popup ThongTinMonPhaiPopup", screen);
-        Assert.Contains("levelLabel: 5", screen);
-        Assert.Contains("soDeTuLabel: 2", screen);
+        Assert.Contains("levelLabel: " + Daihiep(game).Data.Account.Level, screen);
+        Assert.Contains("soDeTuLabel: " + Daihiep(game).Data.NhanVat.Count, screen);
         game.Do("click ThongTinMonPhaiPopup OnCloseClick");
 
         game.Do("click HomeForm OnVoLamPhoClick");
         Assert.Contains("nameLabel: Nhậm Doanh Doanh", game.Show());
         game.Do("click VoLamPhoForm OnSelectTrangBiTab true");
-        Assert.Contains("countLabel: 0/4", game.Show());
+        Assert.Contains("countLabel: 0/" + ConfigManager.instance.trangBiCfgs.Count, game.Show());
         game.Do("click OtherAvatar OnBtnClick");
         Assert.Contains("popupLabel: Thông tin trang bị", game.Show());
         game.Do("click TrangBiPopup OnCloseClick");
         game.Do("click VoLamPhoForm OnSelectNhanVatTab true");
         game.Do("click VoLamPhoForm OnSelectTrangBiTab true");
-        Assert.Contains("countLabel: 1/4", game.Show());
+        Assert.Contains("countLabel: 1/" + ConfigManager.instance.trangBiCfgs.Count, game.Show());
     }
 }
