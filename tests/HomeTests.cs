@@ -11,6 +11,17 @@ public class HomeTests
         return game.Server.World.FindAccount("daihiep");
     }
 
+    // The sect at level 5, 380 exp short of level 6 (what the lantern gives is 400).
+    static void AtLevel5(GameSession game)
+    {
+        lock (game.Server.World)
+        {
+            Daihiep(game).Data.Account.Level = 5;
+            Daihiep(game).Data.Account.Exp = 120;
+            Daihiep(game).Data.Account.ExpMax = 500;
+        }
+    }
+
     // What the engine stand-in prints for Application.OpenURL while the command runs.
     static string Printed(GameSession game, string command)
     {
@@ -61,6 +72,7 @@ public class HomeTests
     public void TheTickerShowsTheWorldsNewsNewestFirst()
     {
         using var game = new GameSession();
+        AtLevel5(game);
         game.EnterGame();
         game.WaitFor("messageLabel: Hằng Sơn Phái vừa giành hạng 1 Luận Kiếm.");
         game.Do("click HomeForm OnChemDenLongClick");
@@ -93,6 +105,7 @@ public class HomeTests
     public void ExpFromTheLanternRaisesTheLevelWithItsNotice()
     {
         using var game = new GameSession();
+        AtLevel5(game);
         game.EnterGame();
         game.Do("click HomeForm OnChemDenLongClick");
         string screen = game.WaitFor("== popup LenLevelPopup");
@@ -245,19 +258,19 @@ public class HomeTests
         game.Do("click AccountInfoGUI OnShowMonPhaiInfo");
         string screen = game.Show();
         Assert.Contains("== popup ThongTinMonPhaiPopup", screen);
-        Assert.Contains("levelLabel: 5", screen);
-        Assert.Contains("soDeTuLabel: 2", screen);
+        Assert.Contains("levelLabel: " + Daihiep(game).Data.Account.Level, screen);
+        Assert.Contains("soDeTuLabel: " + Daihiep(game).Data.NhanVat.Count, screen);
         game.Do("click ThongTinMonPhaiPopup OnCloseClick");
 
         game.Do("click HomeForm OnVoLamPhoClick");
         Assert.Contains("nameLabel: Nhậm Doanh Doanh", game.Show());
         game.Do("click VoLamPhoForm OnSelectTrangBiTab true");
-        Assert.Contains("countLabel: 0/4", game.Show());
+        Assert.Contains("countLabel: 0/" + ConfigManager.instance.trangBiCfgs.Count, game.Show());
         game.Do("click OtherAvatar OnBtnClick");
         Assert.Contains("popupLabel: Thông tin trang bị", game.Show());
         game.Do("click TrangBiPopup OnCloseClick");
         game.Do("click VoLamPhoForm OnSelectNhanVatTab true");
         game.Do("click VoLamPhoForm OnSelectTrangBiTab true");
-        Assert.Contains("countLabel: 1/4", game.Show());
+        Assert.Contains("countLabel: 1/" + ConfigManager.instance.trangBiCfgs.Count, game.Show());
     }
 }
