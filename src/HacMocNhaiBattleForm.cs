@@ -36,7 +36,14 @@ public class HacMocNhaiBattleForm : BaseForm
 
 	private HacMocNhaiBattlePanel InstantiateBattlePanel()
 	{
-		if (replayPanel != null) { return replayPanel; }
+		// A panel the scene hands over gets the same callbacks as one made here.
+		if (replayPanel != null)
+		{
+			replayPanel.onGameFinished -= OnGameFinished;
+			replayPanel.onGameFinished += OnGameFinished;
+			replayPanel.onSkipVisual = OnSkipVisual;
+			return replayPanel;
+		}
 
 		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/GUI/Battle/HacMocNhaiBattlePanel"));
 		obj.transform.parent = this.transform;

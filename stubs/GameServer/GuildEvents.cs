@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using LitJson;
 
@@ -16,6 +17,7 @@ namespace GameServer
     public class GuildEventSettings
     {
         public KhauTacSettings KhauTac = new KhauTacSettings();
+        public HacMocNhaiSettings HacMocNhai = new HacMocNhaiSettings();
 
         public class KhauTacSettings
         {
@@ -25,6 +27,17 @@ namespace GameServer
             public int CostSkipCoolDown;
             public int BacPerWin;
             public List<Band> Bands = new List<Band>();
+        }
+
+        // The day's times, in hours from midnight: registration closes, the line-up closes, the
+        // battle starts. The guild's line-up fights the waves in turn until one beats it.
+        public class HacMocNhaiSettings
+        {
+            public double DeadlineHour;
+            public double BoTranHour;
+            public double KhaiChienHour;
+            public int MaxHacMocLenh;
+            public List<Band> Waves = new List<Band>();
         }
 
         // A bandit band: Count of them come to each guild, each worth DiemThuong points.
@@ -238,6 +251,275 @@ namespace GameServer
                 response.HangLienMinh = topLienMinh.IndexOf(ownTop) + 1;
                 response.BanMinhThamGia = ownTop.ThanhVienThamGia;
                 response.NumEnemy = ownTop.NumKhauTac;
+            }
+            return JsonMapper.ToJson(response);
+        }
+
+        // Black Wood Cliff, by guild id: the members registered (the line-up, in order), when
+        // each registered, and the day's battles.
+        private Dictionary<int, List<int>> hacMocNhaiTranHinh = new Dictionary<int, List<int>>();
+        private Dictionary<int, DateTime> hacMocNhaiJoined = new Dictionary<int, DateTime>();
+        private Dictionary<int, List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>> hacMocNhaiBattles = new Dictionary<int, List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>>();
+
+        private List<int> TranHinh(Guild guild)
+        {
+            if (!hacMocNhaiTranHinh.ContainsKey(guild.Info.Id))
+            {
+                hacMocNhaiTranHinh[guild.Info.Id] = new List<int>();
+            }
+            // A member who left the guild leaves the line-up.
+            hacMocNhaiTranHinh[guild.Info.Id].RemoveAll(aid => !guild.Members.Exists(u => FindAccount(u).Aid == aid));
+            return hacMocNhaiTranHinh[guild.Info.Id];
+        }
+
+        private DateTime HacMocNhaiTime(double hour)
+        {
+            return DateTime.Now.Date.AddHours(hour);
+        }
+
+        private ThanhVienHacMocNhai HacMocNhaiMember(int aid)
+        {
+            Account account = Accounts.Find(a => a.Aid == aid);
+            ThanhVienHacMocNhai member = new ThanhVienHacMocNhai();
+            member.Aid = aid;
+            member.Name = account.Data.Account.DisplayName;
+            member.Level = account.Data.Account.Level;
+            member.NVDaiDien = account.Data.NhanVat.Find(n => n.Id == account.Data.DoiHinh.Slot1)?.Name;
+            member.LuanKiemHang = account.Data.LuanKiem == null ? 0 : account.Data.LuanKiem.Hang;
+            member.HacMocLenhUsed = GuildDataOf(account).HacMocLenhUsed;
+            member.ThoiGianThamGia = hacMocNhaiJoined[aid];
+            return member;
+        }
+
+        // The schedule, the guild's line-up and its members registered, latest first.
+        private string HacMocNhaiInfo(Account account, HTTP_ERROR_CODE code, string message)
+        {
+            GuildEventSettings.HacMocNhaiSettings settings = GuildEventSettings.HacMocNhai;
+            Guild guild = GuildOf(account);
+            HTTPHacMocNhaiInfoResponse response = new HTTPHacMocNhaiInfoResponse();
+            response.ErrorCode = code;
+            response.ErrorMsg = message;
+            response.DeadLineDangKyHacMocNhai = HacMocNhaiTime(settings.DeadlineHour);
+            response.TimeBoTranHacMocNhai = HacMocNhaiTime(settings.BoTranHour);
+            response.TimeKhaiChienHacMocNhai = HacMocNhaiTime(settings.KhaiChienHour);
+            response.TranHinh = guild == null ? new List<int>() : TranHinh(guild);
+            response.DanhSachDangKy = response.TranHinh.ConvertAll(HacMocNhaiMember);
+            response.DanhSachDangKy.Sort((a, b) => b.ThoiGianThamGia.CompareTo(a.ThoiGianThamGia));
+            response.UpdateUserInfo = GuildUserInfo(account);
+            response.UpdateUserInfo.GiaTriThoiGian = account.Data.GiaTriThoiGian;
+            account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
+            return JsonMapper.ToJson(response);
+        }
+
+        private string GetHacMocNhaiInfo(Account account, string json)
+        {
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        private string DangKiHacMocNhai(Account account, string json)
+        {
+            Guild guild = GuildOf(account);
+            if (guild == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Hắc Mộc Nhai.");
+            }
+            if (DateTime.Now >= HacMocNhaiTime(GuildEventSettings.HacMocNhai.DeadlineHour))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đã hết thời gian ghi danh.");
+            }
+            if (TranHinh(guild).Contains(account.Aid))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã ghi danh.");
+            }
+            TranHinh(guild).Add(account.Aid);
+            hacMocNhaiJoined[account.Aid] = DateTime.Now;
+            GuildDataOf(account).HacMocNhaiEnable = 1;
+            GuildDataOf(account).ThoiGianThamGiaHacMocNhai = DateTime.Now;
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        // The leader orders the registered members; the client shows a refusal with the line-up as it stands.
+        private string UpdateDoiHinhHacMocNhai(Account account, string json)
+        {
+            List<int> doiHinh = JsonMapper.ToObject<HTTPHacMocNhaiDoiHinhRequest>(json).DoiHinh ?? new List<int>();
+            Guild guild = GuildOf(account);
+            string refusal = null;
+            if (guild == null || guild.Leader != account.User)
+            {
+                refusal = "Chỉ minh chủ mới được bố trận.";
+            }
+            else if (DateTime.Now > HacMocNhaiTime(GuildEventSettings.HacMocNhai.BoTranHour))
+            {
+                refusal = "Đã hết thời gian bố trận.";
+            }
+            else if (doiHinh.Count != TranHinh(guild).Count || !doiHinh.TrueForAll(TranHinh(guild).Contains))
+            {
+                refusal = "Đội hình không đúng với danh sách ghi danh.";
+            }
+            if (refusal != null)
+            {
+                return HacMocNhaiInfo(account, HTTP_ERROR_CODE.INVALID_INFO, refusal);
+            }
+            hacMocNhaiTranHinh[guild.Info.Id] = new List<int>(doiHinh);
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        // Spends SoLuong tokens (VP_HacMocLenh), at most MaxHacMocLenh a day.
+        private string SuDungHacMocLenh(Account account, string json)
+        {
+            int soLuong = JsonMapper.ToObject<HTTPDungHacMocLenhRequest>(json).SoLuong;
+            HTTPGetUserInfoResponse.lienminh lienMinh = GuildDataOf(account);
+            HTTPGetUserInfoResponse.vatphamtieuthu lenh = account.Data.VatPhamTieuThu.Find(v => v.Name == "VP_HacMocLenh");
+            if (GuildOf(account) == null || lienMinh.HacMocNhaiEnable == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần ghi danh Hắc Mộc Nhai trước.");
+            }
+            if (soLuong <= 0 || lienMinh.HacMocLenhUsed + soLuong > GuildEventSettings.HacMocNhai.MaxHacMocLenh)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chỉ được dùng tối đa " + GuildEventSettings.HacMocNhai.MaxHacMocLenh + " Hắc Mộc Lệnh trong ngày.");
+            }
+            if (lenh == null || lenh.Quantity < soLuong)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ Hắc Mộc Lệnh.");
+            }
+            lenh.Quantity -= soLuong;
+            lienMinh.HacMocLenhUsed += soLuong;
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        // From the battle's start, the guild's line-up (each token used raises its members' attack)
+        // fights the waves in turn, fought once a day and kept.
+        private List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> HacMocNhaiBattles(Guild guild)
+        {
+            if (hacMocNhaiBattles.ContainsKey(guild.Info.Id))
+            {
+                return hacMocNhaiBattles[guild.Info.Id];
+            }
+            List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = new List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>();
+            Side side = new Side();
+            side.Name = guild.Info.DisplayName;
+            int used = 0;
+            foreach (int aid in TranHinh(guild))
+            {
+                Account member = Accounts.Find(a => a.Aid == aid);
+                int lenh = GuildDataOf(member).HacMocLenhUsed;
+                used += lenh;
+                foreach (Fighter fighter in SideOf(member).Fighters)
+                {
+                    fighter.Cong *= 1 + ConfigManager.GetBuffPropPerHacMocLenh(lenh) / 100f;
+                    side.Fighters.Add(fighter);
+                }
+            }
+            for (int wave = 1; side.Fighters.Count > 0 && wave <= GuildEventSettings.HacMocNhai.Waves.Count; wave++)
+            {
+                GuildEventSettings.Band band = GuildEventSettings.HacMocNhai.Waves[wave - 1];
+                Side enemies = new Side();
+                enemies.Name = "Hắc Mộc Nhai";
+                for (int i = 0; i < band.Count; i++)
+                {
+                    enemies.Fighters.Add(FighterOf(band.NVDaiDien, band.Level));
+                }
+                KetQuaTranDau kq = Fight(side, enemies, random.Next());
+                HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle battle = new HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle();
+                battle.Name = guild.Info.DisplayName;
+                battle.Wave = wave;
+                battle.HacMocLenhUsed = used;
+                battle.KetQua = HacMocNhaiBattleOf(kq, wave);
+                battles.Add(battle);
+                if (kq.DoiThang != KetQuaTranDau.TeamEnum.Team1)
+                {
+                    break;
+                }
+            }
+            hacMocNhaiBattles[guild.Info.Id] = battles;
+            return battles;
+        }
+
+        // The fight as the cliff's replay reads it: the enemies of each round marked with their wave.
+        private static HacMocNhaiBattle HacMocNhaiBattleOf(KetQuaTranDau kq, int wave)
+        {
+            Func<KetQuaTranDau.HiepDau, HacMocNhaiBattle.HiepDauHacMocNhai> hiep = h =>
+            {
+                if (h == null)
+                {
+                    return null;
+                }
+                HacMocNhaiBattle.HiepDauHacMocNhai hiepDau = new HacMocNhaiBattle.HiepDauHacMocNhai();
+                hiepDau.DoiHinh1 = h.DoiHinh1;
+                hiepDau.DoiHinh2 = h.DoiHinh2.ConvertAll(v => new HacMocNhaiBattle.VoGiaHacMocNhai { Name = v.Name, Mau = v.Mau, Wave = wave });
+                hiepDau.WaitingDoiHinh1 = new List<KetQuaTranDau.VoGia>();
+                hiepDau.WaitingDoiHinh2 = new List<HacMocNhaiBattle.VoGiaHacMocNhai>();
+                hiepDau.LuotDau = h.LuotDau;
+                return hiepDau;
+            };
+            HacMocNhaiBattle battle = new HacMocNhaiBattle();
+            battle.DoiThang = kq.DoiThang;
+            battle.Team1 = kq.Team1;
+            battle.Team2 = kq.Team2;
+            battle.Hiep1 = hiep(kq.Hiep1);
+            battle.Hiep2 = hiep(kq.Hiep2);
+            battle.Hiep3 = hiep(kq.Hiep3);
+            return battle;
+        }
+
+        private string GetHacMocNhaiBattle(Account account, string json)
+        {
+            Guild guild = GuildOf(account);
+            if (guild == null || TranHinh(guild).Count == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Liên minh chưa ghi danh Hắc Mộc Nhai.");
+            }
+            if (DateTime.Now < HacMocNhaiTime(GuildEventSettings.HacMocNhai.KhaiChienHour))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưa đến giờ khai chiến.");
+            }
+            HTTPHacMocNhaiBattleResponse response = new HTTPHacMocNhaiBattleResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.BattleHistory = HacMocNhaiBattles(guild);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The waves each guild passed (its last battle won), ranked.
+        private string GetHacMocNhaiLichSu(Account account, string json)
+        {
+            Guild own = GuildOf(account);
+            if (own == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Hắc Mộc Nhai.");
+            }
+            List<HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo> top = new List<HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo>();
+            foreach (Guild guild in GuildSettings.Guilds)
+            {
+                if (!hacMocNhaiBattles.ContainsKey(guild.Info.Id) || hacMocNhaiBattles[guild.Info.Id].Count == 0)
+                {
+                    continue;
+                }
+                List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = hacMocNhaiBattles[guild.Info.Id];
+                HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle last = battles[battles.Count - 1];
+                HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo info = new HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo();
+                info.Id = guild.Info.Id;
+                info.Name = guild.Info.DisplayName;
+                info.Level = guild.Info.Level;
+                info.Wave = last.KetQua.DoiThang == KetQuaTranDau.TeamEnum.Team1 ? last.Wave : last.Wave - 1;
+                info.HacMocLenhUsed = last.HacMocLenhUsed;
+                top.Add(info);
+            }
+            top.Sort((a, b) => b.Wave - a.Wave);
+            for (int i = 0; i < top.Count; i++)
+            {
+                top[i].Hang = i + 1;
+            }
+            HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo ownTop = top.Find(t => t.Id == own.Info.Id);
+            HTTPHacMocNhaiLichSuResponse response = new HTTPHacMocNhaiLichSuResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.TopLienMinh = top;
+            response.DanhSachThamGia = TranHinh(own).ConvertAll(HacMocNhaiMember);
+            response.HacMocLenhUsed = response.DanhSachThamGia.Sum(m => m.HacMocLenhUsed);
+            if (ownTop != null)
+            {
+                response.Wave = ownTop.Wave;
+                response.BestWave = ownTop.Wave;
+                response.Hang = ownTop.Hang;
             }
             return JsonMapper.ToJson(response);
         }
