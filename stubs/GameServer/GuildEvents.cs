@@ -1,0 +1,527 @@
+/*
+ * Stand-in for the game's server: the guild events of LienMinhForm: the bandit raid (Khấu tặc,
+ * Hoàng bảng), Black Wood Cliff (Hắc mộc nhai), Storm Shaolin (Xông phá Thiếu lâm) and the
+ * cross-server guild war (Bang chiến). Their settings are seeded from data/guildevents.json; every
+ * battle is the server's one fight.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using LitJson;
+
+namespace GameServer
+{
+    // data/guildevents.json
+    public class GuildEventSettings
+    {
+        public KhauTacSettings KhauTac = new KhauTacSettings();
+        public HacMocNhaiSettings HacMocNhai = new HacMocNhaiSettings();
+
+        public class KhauTacSettings
+        {
+            // The raid opens each day at this hour.
+            public int OpenHour;
+            public int CooldownSeconds;
+            public int CostSkipCoolDown;
+            public int BacPerWin;
+            public List<Band> Bands = new List<Band>();
+        }
+
+        // The day's times, in hours from midnight: registration closes, the line-up closes, the
+        // battle starts. The guild's line-up fights the waves in turn until one beats it.
+        public class HacMocNhaiSettings
+        {
+            public double DeadlineHour;
+            public double BoTranHour;
+            public double KhaiChienHour;
+            public int MaxHacMocLenh;
+            public List<Band> Waves = new List<Band>();
+        }
+
+        // A bandit band: Count of them come to each guild, each worth DiemThuong points.
+        public class Band
+        {
+            public int Code;
+            public string NVDaiDien;
+            public int Count;
+            public int DiemThuong;
+            public int Level;
+        }
+    }
+
+    public partial class World
+    {
+        private GuildEventSettings guildEventSettings;
+        // Bandit bands left, by guild id and band code.
+        private Dictionary<int, Dictionary<int, int>> khauTacLeft = new Dictionary<int, Dictionary<int, int>>();
+        // Raid points, bandits beaten and the time of the next fight, by account id.
+        private Dictionary<int, int> khauTacDiem = new Dictionary<int, int>();
+        private Dictionary<int, int> khauTacHits = new Dictionary<int, int>();
+        private Dictionary<int, DateTime> khauTacNext = new Dictionary<int, DateTime>();
+
+        public GuildEventSettings GuildEventSettings
+        {
+            get
+            {
+                if (guildEventSettings == null)
+                {
+                    guildEventSettings = JsonMapper.ToObject<GuildEventSettings>(File.ReadAllText(Path.Combine(DataDir, "guildevents.json")));
+                }
+                return guildEventSettings;
+            }
+        }
+
+        private Dictionary<int, int> KhauTacLeft(Guild guild)
+        {
+            if (!khauTacLeft.ContainsKey(guild.Info.Id))
+            {
+                khauTacLeft[guild.Info.Id] = new Dictionary<int, int>();
+                foreach (GuildEventSettings.Band band in GuildEventSettings.KhauTac.Bands)
+                {
+                    khauTacLeft[guild.Info.Id][band.Code] = band.Count;
+                }
+            }
+            return khauTacLeft[guild.Info.Id];
+        }
+
+        private static int Get(Dictionary<int, int> counts, int key)
+        {
+            int value;
+            return counts.TryGetValue(key, out value) ? value : 0;
+        }
+
+        // The raid as the account's guild sees it. The answer's constructor reads the client's
+        // config, which the server does not load, so it is made bare and filled from the server's.
+        private HTTPKhauTacResponse KhauTacInfo(Account account, Guild guild)
+        {
+            GuildEventSettings.KhauTacSettings settings = GuildEventSettings.KhauTac;
+            HTTPKhauTacResponse response = (HTTPKhauTacResponse)RuntimeHelpers.GetUninitializedObject(typeof(HTTPKhauTacResponse));
+            response.KhauTac4Desc = Config.otherCfg.KhauTac4Desc;
+            response.KhauTac6Desc = Config.otherCfg.KhauTac6Desc;
+            response.KhauTac8Desc = Config.otherCfg.KhauTac8Desc;
+            response.TimeDietKhauTac = DateTime.Now.Date.AddHours(settings.OpenHour);
+            response.CostSkipCoolDown = settings.CostSkipCoolDown;
+            response.ServerTime = DateTime.Now;
+            response.NextTimeBattle = khauTacNext.ContainsKey(account.Aid) ? khauTacNext[account.Aid] : DateTime.Now;
+            response.TichDiem = Get(khauTacDiem, account.Aid);
+            if (guild != null)
+            {
+                foreach (GuildEventSettings.Band band in settings.Bands)
+                {
+                    KhauTac khauTac = new KhauTac();
+                    khauTac.NVDaiDien = band.NVDaiDien;
+                    khauTac.SoConLai = KhauTacLeft(guild)[band.Code];
+                    khauTac.DiemThuong = band.DiemThuong;
+                    switch (band.Code)
+                    {
+                        case 4: response.KhauTac4 = khauTac; break;
+                        case 6: response.KhauTac6 = khauTac; break;
+                        case 8: response.KhauTac8 = khauTac; break;
+                    }
+                }
+            }
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return response;
+        }
+
+        private string GetKhauTacInfo(Account account, string json)
+        {
+            return JsonMapper.ToJson(KhauTacInfo(account, GuildOf(account)));
+        }
+
+        // Fights one band of the code asked; a win takes it from the guild and gives its points.
+        // Before the cooldown ends only DungVang (paying CostSkipCoolDown gold) fights.
+        private string DietKhauTac(Account account, string json)
+        {
+            HTTPDietKhauTacRequest request = JsonMapper.ToObject<HTTPDietKhauTacRequest>(json);
+            GuildEventSettings.KhauTacSettings settings = GuildEventSettings.KhauTac;
+            Guild guild = GuildOf(account);
+            GuildEventSettings.Band band = settings.Bands.Find(b => b.Code == request.KhauTacCode);
+            string refusal = null;
+            if (guild == null)
+            {
+                refusal = "Cần gia nhập liên minh để tham gia Hoàng Bảng";
+            }
+            else if (band == null || KhauTacLeft(guild)[band.Code] <= 0)
+            {
+                refusal = "Hết Khấu Tặc";
+            }
+            else if (khauTacNext.ContainsKey(account.Aid) && khauTacNext[account.Aid] > DateTime.Now)
+            {
+                if (request.DungVang == 0)
+                {
+                    refusal = "Chưa hết thời gian chờ.";
+                }
+                else if (account.Data.Account.Vang < settings.CostSkipCoolDown)
+                {
+                    refusal = "Không đủ vàng.";
+                }
+                else
+                {
+                    account.Data.Account.Vang -= settings.CostSkipCoolDown;
+                }
+            }
+            HTTPDietKhauTacResponse response = new HTTPDietKhauTacResponse();
+            if (refusal != null)
+            {
+                // The client reads the raid info of this refusal and shows it afresh.
+                response.ErrorCode = HTTP_ERROR_CODE.INVALID_INFO;
+                response.ErrorMsg = refusal;
+                response.KhauTacResponse = KhauTacInfo(account, guild);
+                return JsonMapper.ToJson(response);
+            }
+
+            Side bandits = new Side();
+            bandits.Name = "Khấu tặc";
+            bandits.Fighters.Add(FighterOf(band.NVDaiDien, band.Level));
+            response.BattleReplay = Fight(SideOf(account), bandits, random.Next());
+            response.Reward = new BattleReward();
+            response.Reward.Items = new List<BattleReward.ItemReward>();
+            if (response.BattleReplay.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                response.Star = 3;
+                KhauTacLeft(guild)[band.Code]--;
+                khauTacDiem[account.Aid] = Get(khauTacDiem, account.Aid) + band.DiemThuong;
+                khauTacHits[account.Aid] = Get(khauTacHits, account.Aid) + 1;
+                response.Reward.Bac = settings.BacPerWin;
+                account.Data.Account.Bac += settings.BacPerWin;
+            }
+            khauTacNext[account.Aid] = DateTime.Now.AddSeconds(settings.CooldownSeconds);
+            response.IsKetThuc = !settings.Bands.Exists(b => KhauTacLeft(guild)[b.Code] > 0);
+            response.KhauTacResponse = KhauTacInfo(account, guild);
+            response.UpdateUserInfo = GuildUserInfo(account);
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        // The raid's results: the account's and its guild's points and ranks among all.
+        private string GetKetQuaKhauTac(Account account, string json)
+        {
+            List<KhauTacMonPhaiTopInfo> topMonPhai = new List<KhauTacMonPhaiTopInfo>();
+            List<KhauTacLienMinhTopInfo> topLienMinh = new List<KhauTacLienMinhTopInfo>();
+            foreach (Guild guild in GuildSettings.Guilds)
+            {
+                KhauTacLienMinhTopInfo lienMinh = new KhauTacLienMinhTopInfo();
+                HTTPLienMinh info = GuildInfo(guild);
+                lienMinh.LienMinhId = info.Id;
+                lienMinh.Name = info.DisplayName;
+                lienMinh.Level = info.Level;
+                lienMinh.MinhChuId = info.MinhChuId;
+                lienMinh.MinhChuName = info.TenMinhChu;
+                foreach (GuildEventSettings.Band band in GuildEventSettings.KhauTac.Bands)
+                {
+                    lienMinh.NumKhauTac += band.Count - KhauTacLeft(guild)[band.Code];
+                }
+                foreach (string user in guild.Members)
+                {
+                    Account member = FindAccount(user);
+                    int diem = Get(khauTacDiem, member.Aid);
+                    lienMinh.DiemHoangBang += diem;
+                    if (Get(khauTacHits, member.Aid) > 0)
+                    {
+                        lienMinh.ThanhVienThamGia++;
+                    }
+                    KhauTacMonPhaiTopInfo monPhai = new KhauTacMonPhaiTopInfo();
+                    monPhai.Aid = member.Aid;
+                    monPhai.Name = member.Data.Account.DisplayName;
+                    monPhai.Level = member.Data.Account.Level;
+                    monPhai.LienMinhId = info.Id;
+                    monPhai.LienMinhName = info.DisplayName;
+                    monPhai.DiemHoangBang = diem;
+                    topMonPhai.Add(monPhai);
+                }
+                topLienMinh.Add(lienMinh);
+            }
+            topMonPhai.Sort((a, b) => b.DiemHoangBang - a.DiemHoangBang);
+            topLienMinh.Sort((a, b) => b.DiemHoangBang - a.DiemHoangBang);
+
+            Guild own = GuildOf(account);
+            HTTPKetQuaKhauTacResponse response = new HTTPKetQuaKhauTacResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.TopMonPhai = topMonPhai;
+            response.TopLienMinh = topLienMinh;
+            response.Diem = Get(khauTacDiem, account.Aid);
+            response.HitCount = Get(khauTacHits, account.Aid);
+            response.HangCaNhan = topMonPhai.FindIndex(m => m.Aid == account.Aid) + 1;
+            if (own != null)
+            {
+                KhauTacLienMinhTopInfo ownTop = topLienMinh.Find(l => l.LienMinhId == own.Info.Id);
+                response.HangLienMinh = topLienMinh.IndexOf(ownTop) + 1;
+                response.BanMinhThamGia = ownTop.ThanhVienThamGia;
+                response.NumEnemy = ownTop.NumKhauTac;
+            }
+            return JsonMapper.ToJson(response);
+        }
+
+        // Black Wood Cliff, by guild id: the members registered (the line-up, in order), when
+        // each registered, and the day's battles.
+        private Dictionary<int, List<int>> hacMocNhaiTranHinh = new Dictionary<int, List<int>>();
+        private Dictionary<int, DateTime> hacMocNhaiJoined = new Dictionary<int, DateTime>();
+        private Dictionary<int, List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>> hacMocNhaiBattles = new Dictionary<int, List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>>();
+
+        private List<int> TranHinh(Guild guild)
+        {
+            if (!hacMocNhaiTranHinh.ContainsKey(guild.Info.Id))
+            {
+                hacMocNhaiTranHinh[guild.Info.Id] = new List<int>();
+            }
+            // A member who left the guild leaves the line-up.
+            hacMocNhaiTranHinh[guild.Info.Id].RemoveAll(aid => !guild.Members.Exists(u => FindAccount(u).Aid == aid));
+            return hacMocNhaiTranHinh[guild.Info.Id];
+        }
+
+        private DateTime HacMocNhaiTime(double hour)
+        {
+            return DateTime.Now.Date.AddHours(hour);
+        }
+
+        private ThanhVienHacMocNhai HacMocNhaiMember(int aid)
+        {
+            Account account = Accounts.Find(a => a.Aid == aid);
+            ThanhVienHacMocNhai member = new ThanhVienHacMocNhai();
+            member.Aid = aid;
+            member.Name = account.Data.Account.DisplayName;
+            member.Level = account.Data.Account.Level;
+            member.NVDaiDien = account.Data.NhanVat.Find(n => n.Id == account.Data.DoiHinh.Slot1)?.Name;
+            member.LuanKiemHang = account.Data.LuanKiem == null ? 0 : account.Data.LuanKiem.Hang;
+            member.HacMocLenhUsed = GuildDataOf(account).HacMocLenhUsed;
+            member.ThoiGianThamGia = hacMocNhaiJoined[aid];
+            return member;
+        }
+
+        // The schedule, the guild's line-up and its members registered, latest first.
+        private string HacMocNhaiInfo(Account account, HTTP_ERROR_CODE code, string message)
+        {
+            GuildEventSettings.HacMocNhaiSettings settings = GuildEventSettings.HacMocNhai;
+            Guild guild = GuildOf(account);
+            HTTPHacMocNhaiInfoResponse response = new HTTPHacMocNhaiInfoResponse();
+            response.ErrorCode = code;
+            response.ErrorMsg = message;
+            response.DeadLineDangKyHacMocNhai = HacMocNhaiTime(settings.DeadlineHour);
+            response.TimeBoTranHacMocNhai = HacMocNhaiTime(settings.BoTranHour);
+            response.TimeKhaiChienHacMocNhai = HacMocNhaiTime(settings.KhaiChienHour);
+            response.TranHinh = guild == null ? new List<int>() : TranHinh(guild);
+            response.DanhSachDangKy = response.TranHinh.ConvertAll(HacMocNhaiMember);
+            response.DanhSachDangKy.Sort((a, b) => b.ThoiGianThamGia.CompareTo(a.ThoiGianThamGia));
+            response.UpdateUserInfo = GuildUserInfo(account);
+            response.UpdateUserInfo.GiaTriThoiGian = account.Data.GiaTriThoiGian;
+            account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
+            return JsonMapper.ToJson(response);
+        }
+
+        private string GetHacMocNhaiInfo(Account account, string json)
+        {
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        private string DangKiHacMocNhai(Account account, string json)
+        {
+            Guild guild = GuildOf(account);
+            if (guild == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Hắc Mộc Nhai.");
+            }
+            if (DateTime.Now >= HacMocNhaiTime(GuildEventSettings.HacMocNhai.DeadlineHour))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đã hết thời gian ghi danh.");
+            }
+            if (TranHinh(guild).Contains(account.Aid))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã ghi danh.");
+            }
+            TranHinh(guild).Add(account.Aid);
+            hacMocNhaiJoined[account.Aid] = DateTime.Now;
+            GuildDataOf(account).HacMocNhaiEnable = 1;
+            GuildDataOf(account).ThoiGianThamGiaHacMocNhai = DateTime.Now;
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        // The leader orders the registered members; the client shows a refusal with the line-up as it stands.
+        private string UpdateDoiHinhHacMocNhai(Account account, string json)
+        {
+            List<int> doiHinh = JsonMapper.ToObject<HTTPHacMocNhaiDoiHinhRequest>(json).DoiHinh ?? new List<int>();
+            Guild guild = GuildOf(account);
+            string refusal = null;
+            if (guild == null || guild.Leader != account.User)
+            {
+                refusal = "Chỉ minh chủ mới được bố trận.";
+            }
+            else if (DateTime.Now > HacMocNhaiTime(GuildEventSettings.HacMocNhai.BoTranHour))
+            {
+                refusal = "Đã hết thời gian bố trận.";
+            }
+            else if (doiHinh.Count != TranHinh(guild).Count || !doiHinh.TrueForAll(TranHinh(guild).Contains))
+            {
+                refusal = "Đội hình không đúng với danh sách ghi danh.";
+            }
+            if (refusal != null)
+            {
+                return HacMocNhaiInfo(account, HTTP_ERROR_CODE.INVALID_INFO, refusal);
+            }
+            hacMocNhaiTranHinh[guild.Info.Id] = new List<int>(doiHinh);
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        // Spends SoLuong tokens (VP_HacMocLenh), at most MaxHacMocLenh a day.
+        private string SuDungHacMocLenh(Account account, string json)
+        {
+            int soLuong = JsonMapper.ToObject<HTTPDungHacMocLenhRequest>(json).SoLuong;
+            HTTPGetUserInfoResponse.lienminh lienMinh = GuildDataOf(account);
+            HTTPGetUserInfoResponse.vatphamtieuthu lenh = account.Data.VatPhamTieuThu.Find(v => v.Name == "VP_HacMocLenh");
+            if (GuildOf(account) == null || lienMinh.HacMocNhaiEnable == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần ghi danh Hắc Mộc Nhai trước.");
+            }
+            if (soLuong <= 0 || lienMinh.HacMocLenhUsed + soLuong > GuildEventSettings.HacMocNhai.MaxHacMocLenh)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chỉ được dùng tối đa " + GuildEventSettings.HacMocNhai.MaxHacMocLenh + " Hắc Mộc Lệnh trong ngày.");
+            }
+            if (lenh == null || lenh.Quantity < soLuong)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ Hắc Mộc Lệnh.");
+            }
+            lenh.Quantity -= soLuong;
+            lienMinh.HacMocLenhUsed += soLuong;
+            return HacMocNhaiInfo(account, HTTP_ERROR_CODE.OK, string.Empty);
+        }
+
+        // From the battle's start, the guild's line-up (each token used raises its members' attack)
+        // fights the waves in turn, fought once a day and kept.
+        private List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> HacMocNhaiBattles(Guild guild)
+        {
+            if (hacMocNhaiBattles.ContainsKey(guild.Info.Id))
+            {
+                return hacMocNhaiBattles[guild.Info.Id];
+            }
+            List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = new List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>();
+            Side side = new Side();
+            side.Name = guild.Info.DisplayName;
+            int used = 0;
+            foreach (int aid in TranHinh(guild))
+            {
+                Account member = Accounts.Find(a => a.Aid == aid);
+                int lenh = GuildDataOf(member).HacMocLenhUsed;
+                used += lenh;
+                foreach (Fighter fighter in SideOf(member).Fighters)
+                {
+                    fighter.Cong *= 1 + ConfigManager.GetBuffPropPerHacMocLenh(lenh) / 100f;
+                    side.Fighters.Add(fighter);
+                }
+            }
+            for (int wave = 1; side.Fighters.Count > 0 && wave <= GuildEventSettings.HacMocNhai.Waves.Count; wave++)
+            {
+                GuildEventSettings.Band band = GuildEventSettings.HacMocNhai.Waves[wave - 1];
+                Side enemies = new Side();
+                enemies.Name = "Hắc Mộc Nhai";
+                for (int i = 0; i < band.Count; i++)
+                {
+                    enemies.Fighters.Add(FighterOf(band.NVDaiDien, band.Level));
+                }
+                KetQuaTranDau kq = Fight(side, enemies, random.Next());
+                HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle battle = new HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle();
+                battle.Name = guild.Info.DisplayName;
+                battle.Wave = wave;
+                battle.HacMocLenhUsed = used;
+                battle.KetQua = HacMocNhaiBattleOf(kq, wave);
+                battles.Add(battle);
+                if (kq.DoiThang != KetQuaTranDau.TeamEnum.Team1)
+                {
+                    break;
+                }
+            }
+            hacMocNhaiBattles[guild.Info.Id] = battles;
+            return battles;
+        }
+
+        // The fight as the cliff's replay reads it: the enemies of each round marked with their wave.
+        private static HacMocNhaiBattle HacMocNhaiBattleOf(KetQuaTranDau kq, int wave)
+        {
+            Func<KetQuaTranDau.HiepDau, HacMocNhaiBattle.HiepDauHacMocNhai> hiep = h =>
+            {
+                if (h == null)
+                {
+                    return null;
+                }
+                HacMocNhaiBattle.HiepDauHacMocNhai hiepDau = new HacMocNhaiBattle.HiepDauHacMocNhai();
+                hiepDau.DoiHinh1 = h.DoiHinh1;
+                hiepDau.DoiHinh2 = h.DoiHinh2.ConvertAll(v => new HacMocNhaiBattle.VoGiaHacMocNhai { Name = v.Name, Mau = v.Mau, Wave = wave });
+                hiepDau.WaitingDoiHinh1 = new List<KetQuaTranDau.VoGia>();
+                hiepDau.WaitingDoiHinh2 = new List<HacMocNhaiBattle.VoGiaHacMocNhai>();
+                hiepDau.LuotDau = h.LuotDau;
+                return hiepDau;
+            };
+            HacMocNhaiBattle battle = new HacMocNhaiBattle();
+            battle.DoiThang = kq.DoiThang;
+            battle.Team1 = kq.Team1;
+            battle.Team2 = kq.Team2;
+            battle.Hiep1 = hiep(kq.Hiep1);
+            battle.Hiep2 = hiep(kq.Hiep2);
+            battle.Hiep3 = hiep(kq.Hiep3);
+            return battle;
+        }
+
+        private string GetHacMocNhaiBattle(Account account, string json)
+        {
+            Guild guild = GuildOf(account);
+            if (guild == null || TranHinh(guild).Count == 0)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Liên minh chưa ghi danh Hắc Mộc Nhai.");
+            }
+            if (DateTime.Now < HacMocNhaiTime(GuildEventSettings.HacMocNhai.KhaiChienHour))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưa đến giờ khai chiến.");
+            }
+            HTTPHacMocNhaiBattleResponse response = new HTTPHacMocNhaiBattleResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.BattleHistory = HacMocNhaiBattles(guild);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The waves each guild passed (its last battle won), ranked.
+        private string GetHacMocNhaiLichSu(Account account, string json)
+        {
+            Guild own = GuildOf(account);
+            if (own == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Hắc Mộc Nhai.");
+            }
+            List<HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo> top = new List<HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo>();
+            foreach (Guild guild in GuildSettings.Guilds)
+            {
+                if (!hacMocNhaiBattles.ContainsKey(guild.Info.Id) || hacMocNhaiBattles[guild.Info.Id].Count == 0)
+                {
+                    continue;
+                }
+                List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = hacMocNhaiBattles[guild.Info.Id];
+                HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle last = battles[battles.Count - 1];
+                HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo info = new HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo();
+                info.Id = guild.Info.Id;
+                info.Name = guild.Info.DisplayName;
+                info.Level = guild.Info.Level;
+                info.Wave = last.KetQua.DoiThang == KetQuaTranDau.TeamEnum.Team1 ? last.Wave : last.Wave - 1;
+                info.HacMocLenhUsed = last.HacMocLenhUsed;
+                top.Add(info);
+            }
+            top.Sort((a, b) => b.Wave - a.Wave);
+            for (int i = 0; i < top.Count; i++)
+            {
+                top[i].Hang = i + 1;
+            }
+            HTTPHacMocNhaiLichSuResponse.HTTPLienMinhTopInfo ownTop = top.Find(t => t.Id == own.Info.Id);
+            HTTPHacMocNhaiLichSuResponse response = new HTTPHacMocNhaiLichSuResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.TopLienMinh = top;
+            response.DanhSachThamGia = TranHinh(own).ConvertAll(HacMocNhaiMember);
+            response.HacMocLenhUsed = response.DanhSachThamGia.Sum(m => m.HacMocLenhUsed);
+            if (ownTop != null)
+            {
+                response.Wave = ownTop.Wave;
+                response.BestWave = ownTop.Wave;
+                response.Hang = ownTop.Hang;
+            }
+            return JsonMapper.ToJson(response);
+        }
+    }
+}
