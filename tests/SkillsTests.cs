@@ -88,14 +88,20 @@ public class SkillsTests
         Assert.Equal(4, Daihiep(game).VoCong.Count);
     }
 
+    static HTTPGetUserInfoResponse.honNV Shards(GameSession game)
+    {
+        return Daihiep(game).HonNhanVat.Find(h => h.Name == "NV_NhacBatQuan");
+    }
+
     static void PickShards(GameSession game)
     {
         Enter(game);
         game.Do("click HomeForm OnKhauQuyetClick");
         game.WaitFor("== form KhauQuyetForm ==");
         game.Do("click KhauQuyetForm OnThuClick");
-        game.Do("click NhanVatAvatar OnBtnClick");
-        game.Do("click NhanVatAvatar OnBtnClick");
+        int n = GameSession.Nth<SelectNhanVatItem>(i => i.nameLabel.text == "Nhạc Bất Quần tàn hồn");
+        game.Do("click NhanVatAvatar#" + n + " OnBtnClick");
+        game.Do("click NhanVatAvatar#" + n + " OnBtnClick");
         game.WaitFor("expThemLabel: +4");
     }
 
@@ -107,7 +113,7 @@ public class SkillsTests
         game.Do("click KhauQuyetForm OnUpgradeClick");
         game.WaitFor("Thủ cấp 1 (0/8) +2");
         Assert.Equal(1, Daihiep(game).Account.ThuKhauQuyetLvl);
-        Assert.Equal(1, Daihiep(game).HonNhanVat[0].Quantity);
+        Assert.Equal(1, Shards(game).Quantity);
     }
 
     [Fact]
@@ -115,7 +121,7 @@ public class SkillsTests
     {
         using var game = new GameSession();
         PickShards(game);
-        Change(game, w => Daihiep(game).HonNhanVat[0].Quantity = 1);
+        Change(game, w => Shards(game).Quantity = 1);
         game.Do("click KhauQuyetForm OnUpgradeClick");
         game.WaitFor("Không đủ tàn hồn để luyện khẩu quyết.");
         Assert.Equal(0, Daihiep(game).Account.ThuKhauQuyetLvl);
