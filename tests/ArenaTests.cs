@@ -51,13 +51,14 @@ public class ArenaTests
     public void AReachedRankBandGivesItsRewardOnceAndPointsBuyTheNpcsPills()
     {
         using var game = new GameSession();
+        int pills = Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan")?.Quantity ?? 0;
         Enter(game, d => { d.LuanKiem.Hang = 900; d.LuanKiem.LastTimeGetDiem = DateTime.Now.AddHours(-19); });
         game.Do("click MenuGroup OnLuanKiemClick");
         game.WaitFor("== form LuanKiemForm ==");
         game.Do("click UICheckbox#2 OnClick");
         game.Do("click LinhThuongQuay OnLinhThuongTop1000");
         game.WaitFor("== popup DanhSachPhanThuongPopup");
-        Assert.Equal(100, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
+        Assert.Equal(pills + 100, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
 
         game.Do("click LinhThuongQuay OnRefreshDiemBtnClick");
         game.WaitFor("ThoiGianCapNhatTiepTheo: 0");
@@ -65,7 +66,7 @@ public class ArenaTests
         game.Do("click LinhThuongQuay OnDoiThuongNPC1");
         game.WaitFor("Xong rồi! Bồi dưỡng đan của ngươi đây.");
         Assert.Equal(20, Daihiep(game).LuanKiem.DiemTichLuy);
-        Assert.Equal(105, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
+        Assert.Equal(pills + 105, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
     }
 
     [Fact]
@@ -119,7 +120,7 @@ public class ArenaTests
     public void TheCrossClusterArenaIsRefusedBelowLevel30()
     {
         using var game = new GameSession();
-        Enter(game);
+        Enter(game, d => d.Account.Level = 29);
         game.Do("click MenuGroup OnLuanKiemLienCumClick");
         game.WaitFor("Môn phái cần đạt cấp 30 để tham gia Luận kiếm liên cụm");
         Assert.Equal(FormName.HomeForm, game.Form);
