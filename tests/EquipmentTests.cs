@@ -32,6 +32,12 @@ public class EquipmentTests
     // The Player's "Component#n" for the row whose first label of that name reads the text.
     static string Row(GameSession game, string component, string label, string text)
     {
+        // The item bag shows only some rows at once: scroll it down until the row is shown.
+        for (int tries = 0; component == "VatPhamTieuThuItem" && tries < 40 && !game.Show().Contains("  " + label + ": " + text + "\n"); tries++)
+        {
+            game.Do("drag VatPhamTieuThuForm.itemRoot 200");
+            Engine.Run(0.2f);
+        }
         List<string> rows = game.Show().Split('\n').Where(l => l.StartsWith("  " + label + ": ")).ToList();
         int n = rows.IndexOf("  " + label + ": " + text) + 1;
         Assert.True(n > 0, text + " is not listed");

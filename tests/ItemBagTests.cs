@@ -36,6 +36,17 @@ public class ItemBagTests
         return "VatPhamTieuThuItem#" + (i + 1);
     }
 
+    // The bag shows only some rows at once: scrolls it down until the row is shown.
+    static string Row(GameSession game, string name)
+    {
+        for (int tries = 0; tries < 40 && !game.Show().Contains("vatPhamName: " + name); tries++)
+        {
+            game.Do("drag VatPhamTieuThuForm.itemRoot 200");
+            Engine.Run(0.2f);
+        }
+        return Row(name);
+    }
+
     // Runs frames until the request in flight is answered (and done holds), then shows the screen
     // once: showing a screen full of rows on every frame would be slow.
     static string After(GameSession game, Func<bool> done = null)
@@ -75,7 +86,7 @@ public class ItemBagTests
     public void UsingAnItemGivesItsRewardsAndTheCountFalls()
     {
         using var game = OpenBag();
-        game.Do("click " + Row("Bảo Rương") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Bảo Rương") + " OnSuDungClick");
         string screen = Shows(game, "popupLabel: Sử dụng thành công");
         Assert.Contains("m_nameLabel: 5000 Bạc", screen);
         Assert.Contains("vatPhamSoLuong: Số lượng : 1", screen);
@@ -83,7 +94,7 @@ public class ItemBagTests
         Assert.Equal(55000, Daihiep(game).Data.Account.Bac);
 
         game.Do("click DanhSachPhanThuongPopup OnCloseClick");
-        game.Do("click " + Row("Thần Long Lệnh") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Thần Long Lệnh") + " OnSuDungClick");
         Assert.Equal(FormName.CuaHangForm, game.Form);
     }
 
@@ -91,13 +102,13 @@ public class ItemBagTests
     public void ChestsOpenWithTheirKeyAndCustomChestsOpen()
     {
         using var game = OpenBag();
-        game.Do("click " + Row("Hộp Gỗ") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Hộp Gỗ") + " OnSuDungClick");
         string screen = Shows(game, "m_nameLabel: 3000 Bạc");
         Assert.Equal(1, Count(game, "VP_HopGo"));
         Assert.Equal(0, Count(game, "VP_HopGo_Key"));
 
         game.Do("click DanhSachPhanThuongPopup OnCloseClick");
-        game.Do("click " + Row("Hắc Mộc Rương") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Hắc Mộc Rương") + " OnSuDungClick");
         Shows(game, "m_nameLabel: 8000 Bạc");
         Assert.Equal(0, Count(game, "VP_HacMocRuong"));
         Assert.Equal(61000, Daihiep(game).Data.Account.Bac);
@@ -112,7 +123,7 @@ public class ItemBagTests
             Daihiep(game).Data.VatPhamTieuThu.Find(v => v.Name == "VP_HopGo_Key").Quantity = 0;
         }
         game.Do("click HomeForm OnVatPhamClick");
-        game.Do("click " + Row("Hộp Gỗ") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Hộp Gỗ") + " OnSuDungClick");
         Shows(game, "Không đủ chìa khóa");
         Assert.Equal(2, Count(game, "VP_HopGo"));
     }
@@ -121,7 +132,7 @@ public class ItemBagTests
     public void TheLuckyWheelStopsOnThePrizeTheServerDrew()
     {
         using var game = OpenBag();
-        game.Do("click " + Row("Rương May Mắn") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Rương May Mắn") + " OnSuDungClick");
         string screen = Shows(game, "m_SoLuongHopBauLabel: 2");
         Assert.Contains("m_nameLabel: 10000 Bạc", screen);
         long before = Holdings(game);
@@ -137,7 +148,7 @@ public class ItemBagTests
     public void TheTreasureWheelStopsOnThePrizeTheServerDrew()
     {
         using var game = OpenBag();
-        game.Do("click " + Row("Rương Hải Tặc") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Rương Hải Tặc") + " OnSuDungClick");
         string screen = Shows(game, "m_numHopBauLabel: 2");
         Assert.Contains("m_nameLabel: 20000 Bạc", screen);
         long before = Holdings(game);
@@ -153,7 +164,7 @@ public class ItemBagTests
     public void ARefillItemAddsTurnsToTheHeader()
     {
         using var game = OpenBag();
-        game.Do("click " + Row("Gà Quay") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Gà Quay") + " OnSuDungClick");
         Shows(game, "Sử dụng thành công");
         Assert.Equal(2, Count(game, "VP_GaQuay"));
         Assert.Equal(38, Daihiep(game).Data.GiaTriThoiGian.LuotNV);
@@ -165,7 +176,7 @@ public class ItemBagTests
     static GameSession Rename(string name)
     {
         GameSession game = OpenBag();
-        game.Do("click " + Row("Lệnh Bài Đổi Tên") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Lệnh Bài Đổi Tên") + " OnSuDungClick");
         game.Do("type DatTenMonPhaiPopup.inputText " + name);
         game.Do("click DatTenMonPhaiPopup OnOkClick");
         return game;
@@ -206,7 +217,7 @@ public class ItemBagTests
             game.Server.World.Accounts.Add(new GameServer.Account { User = "tieutu", Aid = 99, Data = new HTTPGetUserInfoResponse() });
             game.Server.World.FindAccount("tieutu").Data.Account.DisplayName = "Nga Mi Phái";
         }
-        game.Do("click " + Row("Lệnh Bài Đổi Tên") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Lệnh Bài Đổi Tên") + " OnSuDungClick");
         game.Do("type DatTenMonPhaiPopup.inputText Nga Mi Phái");
         game.Do("click DatTenMonPhaiPopup OnOkClick");
         Shows(game, "Tên môn phái đã có người sử dụng.");
@@ -227,10 +238,8 @@ public class ItemBagTests
         }
         game.EnterGame();
         game.Do("click HomeForm OnVatPhamClick");
-        game.Do("drag VatPhamTieuThuForm.itemRoot 3000");
         Engine.Run(1);
-        Shows(game, "vatPhamName: Rượu Trạng Nguyên Hồng");
-        game.Do("click " + Row("Rượu Trạng Nguyên Hồng") + " OnSuDungClick");
+        game.Do("click " + Row(game, "Rượu Trạng Nguyên Hồng") + " OnSuDungClick");
         string screen = Shows(game, "m_nameLabel: Nga Mi Phái");
         Assert.Contains("m_luotMoiRuou: Số lượt mời rượu còn lại: 8", screen);
         game.Do("click MoiRuouItem DoiAmClick");
@@ -245,12 +254,13 @@ public class ItemBagTests
     {
         using var game = OpenShop("OnShowLongDaoTab");
         Assert.Contains("thanLongLenhCountLabel: Đang có : [ffffff]3[-]", game.Show());
+        int before = Count(game, "VP_TruyenCong1");
         game.Do("click " + Row("Truyền Công Đan x5") + " OnDoiLenhBaiClick");
         game.Do("click MessageYNPopup YesBtnClick");
         string screen = Shows(game, "popupLabel: Đổi vật phẩm thành công");
         Assert.Equal(FormName.CuaHangForm, game.Form);
         Assert.Equal(1, Count(game, "VP_CuuThienHuyenNgoc"));
-        Assert.Equal(5, Count(game, "VP_TruyenCong1"));
+        Assert.Equal(before + 5, Count(game, "VP_TruyenCong1"));
     }
 
     [Fact]
