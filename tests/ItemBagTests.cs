@@ -239,13 +239,14 @@ public class ItemBagTests
         game.EnterGame();
         game.Do("click HomeForm OnVatPhamClick");
         Engine.Run(1);
+        int before = Count(game, "VP_RuouTrangNguyenHong");
         game.Do("click " + Row(game, "Rượu Trạng Nguyên Hồng") + " OnSuDungClick");
         string screen = Shows(game, "m_nameLabel: Nga Mi Phái");
         Assert.Contains("m_luotMoiRuou: Số lượt mời rượu còn lại: 8", screen);
         game.Do("click MoiRuouItem DoiAmClick");
         screen = Shows(game, "m_nameLabel: 2000 Bạc");
         Assert.Contains("m_luotMoiRuou: Số lượt mời rượu còn lại: 7", screen);
-        Assert.Equal(1, Count(game, "VP_RuouTrangNguyenHong"));
+        Assert.Equal(before - 1, Count(game, "VP_RuouTrangNguyenHong"));
         Assert.Equal(1, game.Server.World.FindAccount("banhuu").Data.MoiRuou.NhanRuouCount);
     }
 
