@@ -243,7 +243,7 @@ public class ItemBagTests
         game.Do("click " + Row(game, "Rượu Trạng Nguyên Hồng") + " OnSuDungClick");
         string screen = Shows(game, "m_nameLabel: Nga Mi Phái");
         Assert.Contains("m_luotMoiRuou: Số lượt mời rượu còn lại: 8", screen);
-        game.Do("click MoiRuouItem DoiAmClick");
+        game.Do("click MoiRuouItem#" + GameSession.Nth<MoiRuouItem>(r => r.m_nameLabel.text == "Nga Mi Phái") + " DoiAmClick");
         screen = Shows(game, "m_nameLabel: 2000 Bạc");
         Assert.Contains("m_luotMoiRuou: Số lượt mời rượu còn lại: 7", screen);
         Assert.Equal(before - 1, Count(game, "VP_RuouTrangNguyenHong"));
