@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,15 @@ public class HeroesTests
         game.WaitFor("== popup LatTheBaiPopup");
     }
 
+    // The Player's "Component#n" for the row whose first label of that name reads the text.
+    static string Row(GameSession game, string component, string label, string text)
+    {
+        List<string> rows = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(game.Show().Split('\n'), l => l.StartsWith("  " + label + ": ")));
+        int n = rows.IndexOf("  " + label + ": " + text) + 1;
+        Assert.True(n > 0, text + " is not listed");
+        return component + "#" + n;
+    }
+
     // The shop's recruit tab, once it shows the text.
     static void OpenShop(GameSession game, string shows)
     {
@@ -44,12 +54,19 @@ public class HeroesTests
         game.Do("click NhanVatForm OnSelectHonNhanVatTab true");
     }
 
-    // From the main screen: the hero list, then the n-th hero's popup.
-    static string OpenHero(GameSession game, int n)
+    // From the main screen: the hero list, then the popup of the hero with that code.
+    static string OpenHero(GameSession game, string code)
     {
         game.Do("click HomeForm OnNhanVatClick");
-        game.Do("click NhanVatAvatar" + (n > 1 ? "#" + n : "") + " OnBtnClick");
+        game.Do("click NhanVatAvatar#" + GameSession.Nth<NhanVatAvatar>(a => a.NhanVatCode == code) + " OnBtnClick");
         return game.WaitFor("== popup NhanVatPopup");
+    }
+
+    // The Player's "SelectNhanVatItem#n" of the hero with that id.
+    static string SelectHero(int id)
+    {
+        FieldInfo field = typeof(SelectNhanVatItem).GetField("nhanVatId", BindingFlags.NonPublic | BindingFlags.Instance);
+        return "SelectNhanVatItem#" + GameSession.Nth<SelectNhanVatItem>(i => (int)field.GetValue(i) == id);
     }
 
     [Fact]
@@ -57,7 +74,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        string screen = OpenHero(game, 2);
+        string screen = OpenHero(game, "NV_SoLuuHuong");
         Assert.Contains("levelLabel: 3", screen);
         Assert.Contains("nameLabel: Sở Lưu Hương", screen);
         Assert.Contains("descLabel: Chưởng môn nghiêm nghị, nội công thâm hậu.", screen);
@@ -104,6 +121,7 @@ public class HeroesTests
     public void ADrawWithTooLittleGoldIsRefused()
     {
         using var game = new GameSession();
+        int heroes = Data(game).NhanVat.Count;
         InWorld(game, d =>
         {
             d.Account.Vang = 10;
@@ -113,7 +131,7 @@ public class HeroesTests
         game.Do("click CuaHangForm OnLayNhanVat10");
         game.WaitFor("== popup NapXuPopup");
         Assert.Equal(10, Data(game).Account.Vang);
-        Assert.Equal(3, Data(game).NhanVat.Count);
+        Assert.Equal(heroes, Data(game).NhanVat.Count);
     }
 
     [Fact]
@@ -149,10 +167,11 @@ public class HeroesTests
     public void TooFewSoulShardsAreRefused()
     {
         using var game = new GameSession();
+        int heroes = Data(game).NhanVat.Count;
         OpenShards(game);
-        game.Do("click NhanVatAvatar#3 OnBtnClick");
+        game.Do("click NhanVatAvatar#" + GameSession.Nth<NhanVatAvatar>(a => a.NhanVatCode == "NV_NhamDoanhDoanh") + " OnBtnClick");
         game.WaitFor("Cần 5 tàn hồn để ghép đệ tử, chưởng môn mới có 3.");
-        Assert.Equal(3, Data(game).NhanVat.Count);
+        Assert.Equal(heroes, Data(game).NhanVat.Count);
     }
 
     [Fact]
@@ -160,7 +179,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnBoiDuongClick");
         game.WaitFor("startBoiDuongDan: 20");
         game.Do("click BoiDuongForm OnSelectBoiDuong true");
@@ -180,7 +199,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnDotPhaClick");
         string screen = game.WaitFor("tanHonNeedLabel: 20");
         Assert.Contains("tanHonHaveLabel: 50", screen);
@@ -195,7 +214,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 2);
+        OpenHero(game, "NV_NhacBatQuan");
         game.Do("click NhanVatPopup OnDotPhaClick");
         game.Do("click DotPhaForm OnDotPhaClick");
         game.WaitFor("Không đủ tàn hồn để đột phá, cần 20.");
@@ -207,7 +226,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game, "caothu");
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnEpDuyenClick");
         game.WaitFor("Sư đồ Hoa Sơn:[-] Ra trận cùng [00ff00]Nhạc Bất Quần[-] được [00ff00]+5% công");
         game.Do("click EpDuyenItem EpDuyenBtClick");
@@ -232,7 +251,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnEpDuyenClick");
         game.WaitFor("Môn phái cấp 32 trở lên mới có thể sử dụng tính năng ép duyên");
         Assert.Equal(FormName.NhanVatForm, game.Form);
@@ -243,11 +262,11 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnTruyenCongClick");
         game.Do("click TruyenCongLucForm OnSelectHiSinh");
         game.WaitFor("== form SelectIntoDoiHinhForm ==");
-        game.Do("click SelectNhanVatItem OnSelectNhanVat true");
+        game.Do("click " + SelectHero(1401) + " OnSelectNhanVat true");
         game.Do("click SelectIntoDoiHinhForm OnOkClick");
         game.WaitFor("startExpThuDuoc: 240");
         game.Do("click TruyenCongLucForm OnOkClick");
@@ -265,7 +284,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnHoangKimClick");
         game.WaitFor("m_nameLabel: Thái Cực Quyền x1");
         game.Do("click HoangKimNhanVatForm OnHoangKimBtnClick");
@@ -281,7 +300,7 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        OpenHero(game, 1);
+        OpenHero(game, "NV_LenhHoXung");
         game.Do("click NhanVatPopup OnHoangKimClick");
         game.WaitFor("m_nameLabel: Thái Cực Quyền x1");
         InWorld(game, d => d.VoCong.RemoveAll(v => v.Name == "VC_ThaiCucQuyen"));
@@ -298,9 +317,9 @@ public class HeroesTests
         Enter(game);
         game.Do("click HomeForm OnVatPhamClick");
         game.WaitFor("vatPhamName: Tiên Đan");
-        game.Do("click VatPhamTieuThuItem#2 OnSuDungClick");
+        game.Do("click " + Row(game, "VatPhamTieuThuItem", "vatPhamName", "Tiên Đan") + " OnSuDungClick");
         game.WaitFor("== form SelectIntoDoiHinhForm ==");
-        game.Do("click SelectNhanVatItem OnSelectNhanVat true");
+        game.Do("click " + SelectHero(1) + " OnSelectNhanVat true");
         game.Do("click SelectIntoDoiHinhForm OnOkClick");
         game.WaitFor("Đệ tử Lệnh Hồ Xung lên cấp 6");
         Assert.Equal(6, Data(game).NhanVat.Find(n => n.Id == 1).Level);
@@ -308,8 +327,8 @@ public class HeroesTests
 
         game.Do("click MessagePopup OnCloseClick");
         int pills = Data(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoHuyetDan").Quantity;
-        game.Do("click VatPhamTieuThuItem OnSuDungClick");
-        game.Do("click SelectNhanVatItem#2 OnSelectNhanVat true");
+        game.Do("click " + Row(game, "VatPhamTieuThuItem", "vatPhamName", "Bổ Huyết Đan") + " OnSuDungClick");
+        game.Do("click " + SelectHero(2) + " OnSelectNhanVat true");
         game.Do("click SelectIntoDoiHinhForm OnOkClick");
         game.WaitFor("== popup UseBoHuyetDanPopup");
         game.Do("click UseBoHuyetDanPopup BoHuyetBtClick");
@@ -325,8 +344,8 @@ public class HeroesTests
         Enter(game);
         game.Do("click HomeForm OnVatPhamClick");
         game.WaitFor("vatPhamName: Bổ Huyết Đan");
-        game.Do("click VatPhamTieuThuItem OnSuDungClick");
-        game.Do("click SelectNhanVatItem#2 OnSelectNhanVat true");
+        game.Do("click " + Row(game, "VatPhamTieuThuItem", "vatPhamName", "Bổ Huyết Đan") + " OnSuDungClick");
+        game.Do("click " + SelectHero(2) + " OnSelectNhanVat true");
         game.Do("click SelectIntoDoiHinhForm OnOkClick");
         game.WaitFor("== popup UseBoHuyetDanPopup");
         InWorld(game, d => d.VatPhamTieuThu.Find(v => v.Name == "VP_BoHuyetDan").Quantity = 0);
