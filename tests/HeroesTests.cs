@@ -74,9 +74,9 @@ public class HeroesTests
     {
         using var game = new GameSession();
         Enter(game);
-        string screen = OpenHero(game, "NV_SoLuuHuong");
-        Assert.Contains("levelLabel: 3", screen);
-        Assert.Contains("nameLabel: Sở Lưu Hương", screen);
+        string screen = OpenHero(game, "NV_NhacBatQuan");
+        Assert.Contains("levelLabel: 4", screen);
+        Assert.Contains("nameLabel: Nhạc Bất Quần", screen);
         Assert.Contains("descLabel: Chưởng môn nghiêm nghị, nội công thâm hậu.", screen);
         Assert.Contains("NhanVatPopup OnBoiDuongClick", screen);
 

@@ -183,7 +183,7 @@ public class PaymentTests
         Assert.True(Engine.RunUntil(() => Daihiep(game).Data.Account.Vang < 100, 10));
         int spent = 100 - Daihiep(game).Data.Account.Vang;
         game.Do("click MenuGroup OnKyNgoBtnClick");
-        game.Do("click KyNgoButton#6 OnClick");
+        game.Do("click KyNgoButton#" + GameSession.Nth<KyNgoButton>(b => b.Type == KyNgoButton.EKyNgoBtnType.EKN_TICH_TIEU) + " OnClick");
         game.WaitFor("m_tichLuyLabel: " + spent + "\n");
     }
 }

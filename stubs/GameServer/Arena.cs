@@ -118,7 +118,7 @@ namespace GameServer
                     SetRewardFlag(mine, band, 1);
                 }
             }
-            List<Account> above = Accounts.FindAll(a => a != account && a.Data != null && of(a).Hang < mine.Hang);
+            List<Account> above = Accounts.FindAll(a => a != account && a.Data != null && of(a).Hang > 0 && of(a).Hang < mine.Hang);
             above.Sort((x, y) => of(y).Hang.CompareTo(of(x).Hang));
             if (above.Count > Arena.SoDoiThu)
             {
@@ -332,7 +332,7 @@ namespace GameServer
         // The cross-cluster ranking, best rank first.
         private string GetTopLuanKiemLienCum(Account account, string json)
         {
-            List<Account> all = Accounts.FindAll(a => a.Data != null);
+            List<Account> all = Accounts.FindAll(a => a.Data != null && LienCumOf(a).Hang > 0);
             all.Sort((x, y) => LienCumOf(x).Hang.CompareTo(LienCumOf(y).Hang));
             HTTPBXHLuanKiemResponse response = new HTTPBXHLuanKiemResponse();
             foreach (Account a in all.GetRange(0, Math.Min(10, all.Count)))
