@@ -58,10 +58,15 @@ namespace GameServer
                 {
                     Handle(context);
                 }
-                catch (Exception e)
+                catch (Exception e) when (listener.IsListening)
                 {
                     Console.Error.WriteLine(e);
                     context.Response.StatusCode = 500;
+                }
+                catch (Exception)
+                {
+                    // Stop closed the listener, and the answer with it, while this request was served
+                    return;
                 }
                 finally
                 {
