@@ -173,6 +173,23 @@ public class ItemBagTests
         Assert.Contains("luotGiangHo: 38/30", game.Show());
     }
 
+    [Fact]
+    public void WithNoArenaTurnsLeftTheTokenIsOffered()
+    {
+        using var game = new GameSession();
+        Daihiep(game).Data.LuanKiem.LuotLk = 0;
+        game.EnterGame();
+        game.Do("click MenuGroup OnLuanKiemClick");
+        game.Do("click UICheckbox OnClick");
+        game.WaitFor("LuotKhieuChienLabel: 0");
+        game.Do("click AnhHungLuanKiemInfo OnDauKiemBtnClick");
+        game.WaitFor("== popup SuDungVatPhamPopup");
+        game.Do("click SuDungVatPhamPopup OnYesClick");
+        game.WaitFor("Sử dụng thành công");
+        Assert.Equal(3, Daihiep(game).Data.LuanKiem.LuotLk);
+        Assert.Equal(0, Count(game, "VP_LuanKiemLenh"));
+    }
+
     static GameSession Rename(string name)
     {
         GameSession game = OpenBag();

@@ -92,6 +92,8 @@ public class TreasuresTests
         Assert.True(Engine.RunUntil(() => Daihiep(game).NhanVat[0].Orb1ID == orb, 5));
         game.WaitFor("== form DanTranForm ==");
         Assert.Equal(1, Daihiep(game).Orb.Find(o => o.ID == orb).EquipNhanVatID);
+        game.Do("click DanTranItem OnChanKhi1Click");
+        Assert.Contains("== popup ChanKhiPopup", game.Show());
     }
 
     [Fact]
