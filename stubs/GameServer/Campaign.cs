@@ -47,14 +47,7 @@ namespace GameServer
 
         private CampaignData Campaign
         {
-            get
-            {
-                if (campaign == null)
-                {
-                    campaign = JsonMapper.ToObject<CampaignData>(File.ReadAllText(Path.Combine(DataDir, "campaign.json")));
-                }
-                return campaign;
-            }
+            get { return Load(ref campaign, "campaign.json"); }
         }
 
         // Fights a stage: a win gives its rewards, records its stars and opens the next; any fight takes a turn.

@@ -31,14 +31,7 @@ namespace GameServer
 
         private HeroesData Heroes
         {
-            get
-            {
-                if (heroes == null)
-                {
-                    heroes = JsonMapper.ToObject<HeroesData>(File.ReadAllText(Path.Combine(DataDir, "heroes.json")));
-                }
-                return heroes;
-            }
+            get { return Load(ref heroes, "heroes.json"); }
         }
 
         private int Hang(string nhanVatCode)

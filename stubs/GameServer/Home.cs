@@ -44,14 +44,7 @@ namespace GameServer
 
         public HomeData Home
         {
-            get
-            {
-                if (home == null)
-                {
-                    home = JsonMapper.ToObject<HomeData>(File.ReadAllText(Path.Combine(DataDir, "home.json")));
-                }
-                return home;
-            }
+            get { return Load(ref home, "home.json"); }
         }
 
         // A line for the news ticker, after the newest one.

@@ -27,14 +27,7 @@ namespace GameServer
 
         private ItemsData ItemsData
         {
-            get
-            {
-                if (itemsData == null)
-                {
-                    itemsData = JsonMapper.ToObject<ItemsData>(File.ReadAllText(Path.Combine(DataDir, "items.json")));
-                }
-                return itemsData;
-            }
+            get { return Load(ref itemsData, "items.json"); }
         }
 
         private string ConfigText(string name)

@@ -28,14 +28,7 @@ namespace GameServer
 
         private PaymentData PaymentData
         {
-            get
-            {
-                if (paymentData == null)
-                {
-                    paymentData = JsonMapper.ToObject<PaymentData>(File.ReadAllText(Path.Combine(DataDir, "payment.json")));
-                }
-                return paymentData;
-            }
+            get { return Load(ref paymentData, "payment.json"); }
         }
 
         private string VerifyCardDranetec(Account account, string json)

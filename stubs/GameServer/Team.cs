@@ -26,14 +26,7 @@ namespace GameServer
 
         public TeamSettings Team
         {
-            get
-            {
-                if (team == null)
-                {
-                    team = JsonMapper.ToObject<TeamSettings>(File.ReadAllText(Path.Combine(DataDir, "team.json")));
-                }
-                return team;
-            }
+            get { return Load(ref team, "team.json"); }
         }
 
         private string Refuse(string message)

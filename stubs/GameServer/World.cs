@@ -70,6 +70,16 @@ namespace GameServer
             return Accounts.Find(a => a.User == user);
         }
 
+        // A job group's file in the data folder, read the first time it is asked for.
+        private T Load<T>(ref T field, string file) where T : class
+        {
+            if (field == null)
+            {
+                field = JsonMapper.ToObject<T>(File.ReadAllText(Path.Combine(DataDir, file)));
+            }
+            return field;
+        }
+
         // Answers one request: the JSON of the endpoint's response. serverId is 0 for the login service.
         public string Handle(string name, string json, int serverId)
         {
