@@ -60,6 +60,7 @@ public class HomeTests
         lock (game.Server.World)
         {
             Daihiep(game).Data.GiaTriThoiGian.DenLongCount = 0;
+            Daihiep(game).Data.GiaTriThoiGian.LastTimeLogin = DateTime.Now;
         }
         game.EnterGame();
         game.Do("click HomeForm OnChemDenLongClick");

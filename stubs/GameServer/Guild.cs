@@ -78,6 +78,7 @@ namespace GameServer
                 guildDay[account.Aid] = DateTime.Now.Date;
                 lienMinh.CongHienFreeCount = 0;
                 lienMinh.XoSoLienMinh = 0;
+                lienMinh.HacMocLenhUsed = 0;
             }
             lienMinh.GiaXoSoLienMinh = GuildSettings.DrawCost;
             return lienMinh;

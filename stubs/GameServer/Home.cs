@@ -27,6 +27,8 @@ namespace GameServer
         // What one slash of the lantern gives, and the sect exp it brings.
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> DenLong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
         public int DenLongExp;
+        // Lanterns a day.
+        public int DenLongMoiNgay;
         public List<GiftCode> GiftCodes = new List<GiftCode>();
         // The reward of the day's share.
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> ShareFB = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();

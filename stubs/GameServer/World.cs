@@ -166,11 +166,14 @@ namespace GameServer
             // A new login ends the account's older session.
             account.Token = Guid.NewGuid().ToString("N");
 
-            // The daily card flip comes back once a day.
+            // The daily card flip, the lanterns and the day's count of bought refills come back once a day.
             HTTPGetUserInfoResponse.giatrithoigian time = account.Data.GiaTriThoiGian;
             if (time.LastTimeLogin.Date < DateTime.Now.Date)
             {
                 time.LatTheBai = 1;
+                time.DenLongCount = Home.DenLongMoiNgay;
+                time.PhucHoiTheLucToDay = 0;
+                time.PhucHoiKhiLucToDay = 0;
             }
             time.LastTimeLogin = DateTime.Now;
 
