@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	static class FieldLengths
 	{
-		// "Class.field" -> length for the serialised array/List fields of GameObject or component element
+		// "Class.field" -> length for the serialised array/List fields of GameObject, component or art element
 		// type. Worked out by a script over src/: for each such field, the largest constant index
 		// field[N] (N + 1), the bound of each for loop with a constant limit (or a limit that is the
 		// Length of an array literal) whose body indexes field[i +/- k], an index variable assigned
@@ -29,6 +29,7 @@ namespace UnityEngine
 			{ "DanhSonForm.tilingMayMo", 3 },
 			{ "DanhSonResultPanel.stars", 3 },
 			{ "DongNhanForm.startAvatarPos", 1 },
+			{ "HeroBattleAvatar.biTanCongSkill", 1 },
 			{ "HuaNguyenPage.m_animAvatar", 4 },
 			{ "HuyetChienResultPanel.stars", 3 },
 			{ "KhauTacResultPanel.saoSprites", 3 },

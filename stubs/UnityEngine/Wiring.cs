@@ -66,7 +66,13 @@ namespace UnityEngine
 					// Unity's serialiser never leaves a serialised string, array, list or [Serializable]
 					// object null: it reads them back empty.
 					if (t == typeof(string)) f.SetValue(mb, string.Empty);
-					else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(mb, Array.CreateInstance(t.GetElementType(), 0));
+					else if (t.IsArray && t.GetArrayRank() == 1)
+					{
+						// Art the table gives a length (a clip the code picks at random) comes back as blank placeholders.
+						Array array = Array.CreateInstance(t.GetElementType(), FieldLengths.Of(f));
+						for (int i = 0; i < array.Length; i++) array.SetValue(Activator.CreateInstance(t.GetElementType()), i);
+						f.SetValue(mb, array);
+					}
 					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(t));
 					else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(mb, Activator.CreateInstance(t));
 				}
