@@ -55,4 +55,41 @@ public class Training1Tests
         game.WaitFor("label: Chưa hết thời gian chờ");
         Assert.Single(game.Server.World.MiniBossHunt.Hits);
     }
+
+    [Fact]
+    public void TheBronzeManIsAttackedThenRespawnedWithABuffForGold()
+    {
+        using var game = EnterLuyenCong();
+        game.Do("click DongNhanPage OnThamChienBtnClick");
+        Assert.Contains("CostRespawn: 5", game.WaitFor("== form DongNhanForm =="));
+        game.Do("click DongNhanForm OnPhaTranBtnClick");
+        Assert.Contains("MonPhai2Name: Đồng nhân", game.WaitFor("== form BattleForm =="));
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("== popup DanhSachPhanThuongPopup");
+        BossHunt hunt = game.Server.World.DongNhanHunt;
+        Account daihiep = game.Server.World.FindAccount("daihiep");
+        Assert.Contains("TotalThuongTon: " + hunt.TotalOf(daihiep), game.Show());
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        int vang = Daihiep(game).Vang;
+        game.Do("click DongNhanForm OnRespawnAndBuffAttackBtnClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.Equal(2, hunt.HitsOf(daihiep).Count);
+        Assert.Equal(vang - 10, Daihiep(game).Vang);
+        Assert.Contains("TotalThuongTon: " + hunt.TotalOf(daihiep), game.Show());
+    }
+
+    [Fact]
+    public void TheAutoLoopAttacksTheBronzeManUntilItFalls()
+    {
+        using var game = EnterLuyenCong(w => w.DongNhanHunt.Mau = 1);
+        game.Do("click DongNhanPage StartAutoClick");
+        string screen = game.WaitFor("== popup DongNhanTopPopup", 30);
+        Assert.Contains("nameLabel: Hoa Sơn Phái", screen);
+        Assert.Contains("== form LuyenCongForm ==", screen);
+        Assert.Equal(0, game.Server.World.DongNhanHunt.Mau);
+        Assert.Null(AutoDongNhanPopup.instance);
+    }
 }

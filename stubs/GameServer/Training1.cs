@@ -73,6 +73,57 @@ namespace GameServer
             DateTime last;
             return LastBattle.TryGetValue(account.User, out last) ? last : DateTime.MinValue;
         }
+
+        // A row of the top list or of the latest blows, with the fields the client's classes of
+        // both bosses share (MonPhaiTop, MiniBossHit, DongNhanQuanAnhHit), read as T.
+        public class Row
+        {
+            public int Id;
+            public int Aid;
+            public string Name;
+            public string Leader;
+            public int Level;
+            public long ThuongTon;
+            public int HitCount;
+            public long TotalThuongTon;
+            public bool IsLastHit;
+            public bool IsPhatHien;
+        }
+
+        private static T As<T>(Row row)
+        {
+            return JsonMapper.ToObject<T>(JsonMapper.ToJson(row));
+        }
+
+        // The hitters, the hardest first; the finder and, once it is dead, the killer marked.
+        public List<T> Top<T>()
+        {
+            return Ranking().Select(a => As<T>(new Row
+            {
+                Aid = a.Aid,
+                Name = a.Data.Account.DisplayName,
+                Level = a.Data.Account.Level,
+                HitCount = HitsOf(a).Count,
+                TotalThuongTon = TotalOf(a),
+                IsPhatHien = Hits[0].Account == a,
+                IsLastHit = Mau <= 0 && Hits[Hits.Count - 1].Account == a,
+            })).ToList();
+        }
+
+        // The last ten blows, each with its hitter's count and total up to then.
+        public List<T> Queue<T>()
+        {
+            return Hits.Skip(Math.Max(0, Hits.Count - 10)).Select(hit => As<T>(new Row
+            {
+                Id = hit.Id,
+                Aid = hit.Account.Aid,
+                Name = hit.Account.Data.Account.DisplayName,
+                Leader = hit.Leader,
+                ThuongTon = hit.Damage,
+                HitCount = Hits.Count(h => h.Account == hit.Account && h.Id <= hit.Id),
+                TotalThuongTon = Hits.Where(h => h.Account == hit.Account && h.Id <= hit.Id).Sum(h => h.Damage),
+            })).ToList();
+        }
     }
 
     public partial class World
@@ -105,12 +156,12 @@ namespace GameServer
 
         // The account's line-up fights the boss with the blood it has left; the blood its blows took
         // is the hit, counted for the account (the boss dies at zero), and paid in silver.
-        private BossHunt.Hit StrikeBoss(Account account, BossHunt hunt, string boss, int level, float congRate, out KetQuaTranDau kq, out HTTPDanhSachPhanThuongResponse reward)
+        private BossHunt.Hit StrikeBoss(Account account, BossHunt hunt, string name, string boss, int level, float congRate, out KetQuaTranDau kq, out HTTPDanhSachPhanThuongResponse reward)
         {
             Side side = SideOf(account);
             side.Fighters.ForEach(f => f.Cong *= congRate);
             Side bossSide = new Side();
-            bossSide.Name = "Boss";
+            bossSide.Name = name;
             Fighter fighter = FighterOf(boss, level);
             fighter.Mau = hunt.Mau;
             bossSide.Fighters.Add(fighter);
@@ -150,19 +201,6 @@ namespace GameServer
 
         // ---- O1: the world mini-boss ----
 
-        private HTTPMiniBossResponse.MonPhaiTop MiniBossTopOf(BossHunt hunt, Account account)
-        {
-            HTTPMiniBossResponse.MonPhaiTop top = new HTTPMiniBossResponse.MonPhaiTop();
-            top.Aid = account.Aid;
-            top.Name = account.Data.Account.DisplayName;
-            top.Level = account.Data.Account.Level;
-            top.HitCount = hunt.HitsOf(account).Count;
-            top.TotalThuongTon = hunt.TotalOf(account);
-            top.IsPhatHien = hunt.Hits[0].Account == account;
-            top.IsLastHit = hunt.Mau <= 0 && hunt.Hits[hunt.Hits.Count - 1].Account == account;
-            return top;
-        }
-
         // While the boss lives: its blood, the top hitters and the latest blows; once it is dead
         // (MauBossOrig 0): the last hunt's top ten.
         private HTTPMiniBossResponse MiniBossOf(Account account)
@@ -179,22 +217,12 @@ namespace GameServer
             info.TotalThuongTon = hunt.TotalOf(account);
             DateTime last = hunt.LastBattleOf(account);
             info.NextBattleTime = last == DateTime.MinValue ? DateTime.MinValue : last + ConfigManager.TimeBetweenMiniBossBattle;
-            List<HTTPMiniBossResponse.MonPhaiTop> top = hunt.Ranking().Select(a => MiniBossTopOf(hunt, a)).ToList();
+            List<HTTPMiniBossResponse.MonPhaiTop> top = hunt.Top<HTTPMiniBossResponse.MonPhaiTop>();
             info.TopHits1 = top.ElementAtOrDefault(0);
             info.TopHits2 = top.ElementAtOrDefault(1);
             info.TopHits3 = top.ElementAtOrDefault(2);
             info.lastTop10 = hunt.Mau > 0 ? new List<HTTPMiniBossResponse.MonPhaiTop>() : top.Take(10).ToList();
-            foreach (BossHunt.Hit hit in hunt.Hits.Skip(Math.Max(0, hunt.Hits.Count - 10)))
-            {
-                HTTPMiniBossResponse.MiniBossHit queued = new HTTPMiniBossResponse.MiniBossHit();
-                queued.Id = hit.Id;
-                queued.Aid = hit.Account.Aid;
-                queued.Name = hit.Account.Data.Account.DisplayName;
-                queued.ThuongTon = hit.Damage;
-                queued.HitCount = hunt.Hits.Count(h => h.Account == hit.Account && h.Id <= hit.Id);
-                queued.TotalThuongTon = hunt.Hits.Where(h => h.Account == hit.Account && h.Id <= hit.Id).Sum(h => h.Damage);
-                info.QueueHits.Add(queued);
-            }
+            info.QueueHits = hunt.Queue<HTTPMiniBossResponse.MiniBossHit>();
             return info;
         }
 
@@ -221,7 +249,7 @@ namespace GameServer
             }
             KetQuaTranDau kq;
             HTTPDanhSachPhanThuongResponse reward;
-            BossHunt.Hit hit = StrikeBoss(account, hunt, Training1.MiniBoss, Training1.MiniBossLevel, 1f, out kq, out reward);
+            BossHunt.Hit hit = StrikeBoss(account, hunt, "Boss", Training1.MiniBoss, Training1.MiniBossLevel, 1f, out kq, out reward);
 
             HTTPDanhMiniBossResponse response = new HTTPDanhMiniBossResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
@@ -230,6 +258,85 @@ namespace GameServer
             response.LastThuongTon = hit.Damage;
             response.PhanThuong = reward;
             return JsonMapper.ToJson(response);
+        }
+
+        // ---- O3: the bronze man (Đồng nhân) ----
+
+        // The bronze man as the page and DongNhanForm read it. Once it is dead, the next one comes at
+        // the same hour the next day, and the last hunt's top ten shows until then.
+        private HTTPDongNhanResponse DongNhanOf(Account account)
+        {
+            BossHunt hunt = DongNhanHunt;
+            HTTPDongNhanResponse info = new HTTPDongNhanResponse();
+            info.ErrorCode = HTTP_ERROR_CODE.OK;
+            info.LevelDongNhan = Training1.DongNhanLevel;
+            info.MauDongNhan = Math.Max(0, hunt.Mau);
+            info.MauDongNhanOrig = hunt.MauOrig;
+            info.TimeStartDongNhan = hunt.Mau > 0 ? hunt.Start : hunt.Start.AddDays(1);
+            info.DurationLastBattle = hunt.Mau > 0 ? 0 : (int)(hunt.Killed - hunt.Start).TotalMinutes;
+            info.ServerTime = DateTime.Now;
+            info.CostRespawn = Training1.DongNhanCostRespawn;
+            info.LastBattleTime = hunt.LastBattleOf(account);
+            info.LuotDanh = hunt.HitsOf(account).Count;
+            info.TotalThuongTon = hunt.TotalOf(account);
+            List<HTTPDongNhanResponse.MonPhaiTop> top = hunt.Top<HTTPDongNhanResponse.MonPhaiTop>();
+            info.TopHits = top.FirstOrDefault();
+            info.lastTop10 = hunt.Mau > 0 ? new List<HTTPDongNhanResponse.MonPhaiTop>() : top.Take(10).ToList();
+            info.QueueHits = hunt.Queue<HTTPDongNhanResponse.DongNhanQuanAnhHit>();
+            return info;
+        }
+
+        private string GetDongNhanInfo(Account account, string json)
+        {
+            if (account.Data.Account.Level < 13)
+            {
+                return Refuse("Môn phái cần đạt cấp 13 để tham gia Đồng nhân.");
+            }
+            return JsonMapper.ToJson(DongNhanOf(account));
+        }
+
+        // An attack once the wait is over; before it, a respawn for gold (with a buff to attack for more).
+        private string DanhDongNhan(Account account, string json)
+        {
+            HTTPDanhDongNhanRequest request = JsonMapper.ToObject<HTTPDanhDongNhanRequest>(json);
+            BossHunt hunt = DongNhanHunt;
+            if (account.Data.Account.Level < 13)
+            {
+                return Refuse("Môn phái cần đạt cấp 13 để tham gia Đồng nhân.");
+            }
+            if (hunt.Mau <= 0)
+            {
+                return Refuse("Đồng nhân đã bị đánh bại.");
+            }
+            if (request.RespawnInfo == HTTPDanhDongNhanRequest.RespawnEnum.Norm && hunt.LastBattleOf(account) + ConfigManager.TimeBetweenDongNhanBattle > DateTime.Now)
+            {
+                return Refuse("Chưa hết thời gian chờ.");
+            }
+            if (SideOf(account).Fighters.Count == 0)
+            {
+                return Refuse("Đội hình chưa có đệ tử nào.");
+            }
+            if (request.RespawnInfo != HTTPDanhDongNhanRequest.RespawnEnum.Norm)
+            {
+                int cost = Training1.DongNhanCostRespawn[request.RespawnInfo.ToString()];
+                if (account.Data.Account.Vang < cost)
+                {
+                    return Refuse("Không đủ vàng, cần " + cost + " vàng.");
+                }
+                account.Data.Account.Vang -= cost;
+            }
+            float cong = request.RespawnInfo == HTTPDanhDongNhanRequest.RespawnEnum.RespawnAndBuffUpAttack ? Training1.DongNhanBuffCong : 1f;
+            KetQuaTranDau kq;
+            HTTPDanhSachPhanThuongResponse reward;
+            long damage = StrikeBoss(account, hunt, "Đồng nhân", Training1.DongNhan, Training1.DongNhanLevel, cong, out kq, out reward).Damage;
+            return JsonMapper.ToJson(new HTTPDanhDongNhanResponse
+            {
+                ErrorCode = HTTP_ERROR_CODE.OK,
+                DongNhanResponse = DongNhanOf(account),
+                BattleReplay = kq,
+                LastThuongTon = damage,
+                PhanThuong = reward,
+            });
         }
     }
 }
