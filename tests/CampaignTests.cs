@@ -22,7 +22,7 @@ public class CampaignTests
 
     static List<HTTPNhiemVuGiangHoRecord> Records(GameSession game)
     {
-        return JsonMapper.ToObject<List<HTTPNhiemVuGiangHoRecord>>(Daihiep(game).GiangHo[0].Nhiemvu);
+        return JsonMapper.ToObject<List<HTTPNhiemVuGiangHoRecord>>(Daihiep(game).GiangHo.Find(g => g.GiangHoIndx == 0).Nhiemvu);
     }
 
     static void OpenCampaign(GameSession game)

@@ -92,4 +92,54 @@ public class Training1Tests
         Assert.Equal(0, game.Server.World.DongNhanHunt.Mau);
         Assert.Null(AutoDongNhanPopup.instance);
     }
+
+    static HTTPGetUserInfoResponse.danhson DanhSon(GameSession game, int idx)
+    {
+        return game.Server.World.FindAccount("daihiep").Data.DanhSon.Find(d => d.DanhSonIdx == idx);
+    }
+
+    [Fact]
+    public void AFamousMountainsStageIsWonItsChestOpenedThenItsBossAndBigChest()
+    {
+        using var game = EnterLuyenCong();
+        game.Do("click DanhSonPage OnDanhSonBtnClick");
+        Assert.Contains("rangNanhLabel: 0 / 9", game.WaitFor("nameLabel: Sơn tặc"));
+        game.Do("click DanhSonCardNV OnNhiemVuClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        Assert.Contains("BacLabel: +500", game.WaitFor("WinLabel: BattleThang"));
+        game.Do("click DanhSonResultPanel OnCloseBtnClick");
+        game.WaitFor("rangNanhLabel: 1 / 9");
+        game.Do("click DanhSonCardNV OnNhiemVuClick");
+        Assert.Contains("m_nameLabel: Gà Quay", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        Assert.StartsWith("[{\"R\":1,\"O\":3},{\"R\":0,\"O\":1}", DanhSon(game, 0).Nhiemvu);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click UICheckbox#" + GameSession.Nth<DanhSonBtn>(b => b.DanhSonIdx == 1) + " OnClick");
+        game.WaitFor("luotBossLabel: 0 / 3");
+        game.Do("click DanhSonPanelBoss OnChienBtnClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang");
+        Assert.Equal(4, DanhSon(game, 1).HangBoss);
+        game.Do("click DanhSonResultPanel OnCloseBtnClick");
+        Assert.Contains("m_nameLabel: Truyền Công Đan", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click DanhSonPanelBoss OnRuongBauClick");
+        game.WaitFor("m_nameLabel: 10000 Bạc");
+        Assert.Equal(1, DanhSon(game, 1).RuongTo);
+    }
+
+    [Fact]
+    public void ABigChestWithoutItsStarsIsRefused()
+    {
+        using var game = EnterLuyenCong();
+        game.Do("click DanhSonPage OnDanhSonBtnClick");
+        game.WaitFor("== form DanhSonForm ==");
+        game.Do("click UICheckbox#" + GameSession.Nth<DanhSonBtn>(b => b.DanhSonIdx == 1) + " OnClick");
+        game.WaitFor("luotBossLabel: 0 / 3");
+        game.Do("click DanhSonPanelBoss OnRuongBauClick");
+        game.WaitFor("label: Chưa đủ sao để mở rương.");
+        Assert.Equal(0, DanhSon(game, 1).RuongTo);
+    }
 }

@@ -338,5 +338,284 @@ namespace GameServer
                 PhanThuong = reward,
             });
         }
+
+        // ---- O4: the famous mountains (Danh sơn) ----
+
+        // The account's record of a famous mountain, made (with every stage closed) at its first fight.
+        private HTTPGetUserInfoResponse.danhson DanhSonOf(Account account, int danhSonIdx, bool make)
+        {
+            HTTPGetUserInfoResponse.danhson record = account.Data.DanhSon.Find(d => d.DanhSonIdx == danhSonIdx);
+            if (record == null && make)
+            {
+                record = new HTTPGetUserInfoResponse.danhson();
+                record.DanhSonIdx = danhSonIdx;
+                record.Nhiemvu = JsonMapper.ToJson(Config.danhSonTamBaoCfgs[danhSonIdx].NhiemVuList.Select(n => new HTTPNhiemVuDanhSonRecord()).ToList());
+                account.Data.DanhSon.Add(record);
+            }
+            return record;
+        }
+
+        // The mountain is open once its chapter of the campaign is completed.
+        private string CheckDanhSon(Account account, int danhSonIdx)
+        {
+            int giangHoIdx = ConfigManager.GetGiangHoIdxFromDanhSonIdx(danhSonIdx);
+            if (danhSonIdx < 0 || danhSonIdx >= Config.danhSonTamBaoCfgs.Count || !account.Data.GiangHo.Exists(g => g.GiangHoIndx == giangHoIdx && g.HoanThanh > 0))
+            {
+                return "Danh sơn chưa được mở.";
+            }
+            RegainLuotNV(account);
+            if (account.Data.GiaTriThoiGian.LuotNV <= 0)
+            {
+                return "Đã hết điểm thể lực.";
+            }
+            if (SideOf(account).Fighters.Count == 0)
+            {
+                return "Đội hình chưa có đệ tử nào.";
+            }
+            return null;
+        }
+
+        private Side DanhSonSide(string name, List<DanhSonTamBaoCfg.DoiHinh> doiHinh)
+        {
+            Side side = new Side();
+            side.Name = name;
+            side.AccountID = string.Empty;
+            foreach (DanhSonTamBaoCfg.DoiHinh member in doiHinh)
+            {
+                Fighter fighter = FighterOf(member.NhanVatCode, 1);
+                fighter.Mau += member.Mau;
+                fighter.Cong += member.Cong;
+                fighter.Thu += member.Thu;
+                fighter.NoiLuc += member.NoiLuc;
+                side.Fighters.Add(fighter);
+            }
+            return side;
+        }
+
+        // Fights, spends a stamina point, and on a win gives the exp and silver: three stars for a
+        // win in the first round, two in the second, one in the third.
+        private byte FightDanhSon(Account account, Side foes, int exp, int bac, out KetQuaTranDau kq, out BattleReward reward)
+        {
+            kq = Fight(SideOf(account), foes, random.Next());
+            HTTPGetUserInfoResponse.giatrithoigian time = account.Data.GiaTriThoiGian;
+            if (time.LuotNV >= time.LuotNVMax)
+            {
+                time.LastTimeGetLuotNV = DateTime.Now;
+            }
+            time.LuotNV--;
+            reward = new BattleReward();
+            reward.Items = new List<BattleReward.ItemReward>();
+            if (kq.DoiThang != KetQuaTranDau.TeamEnum.Team1)
+            {
+                return 0;
+            }
+            reward.Bac = bac;
+            reward.ExpMonPhai = exp;
+            reward.ExpNhanVat = exp;
+            return (byte)(kq.Hiep3 != null ? 1 : kq.Hiep2 != null ? 2 : 3);
+        }
+
+        // A stage of the mountain: the first fight opens the stage picked; a stage whose turns are all
+        // won becomes its small chest, and the next closed stage opens.
+        private string DanhNhiemVuDanhSon(Account account, string json)
+        {
+            HTTPNhiemVuDanhSonRequest request = JsonMapper.ToObject<HTTPNhiemVuDanhSonRequest>(json);
+            string refusal = CheckDanhSon(account, request.DanhSonIdx);
+            if (refusal != null)
+            {
+                return Refuse(refusal);
+            }
+            DanhSonTamBaoCfg cfg = Config.danhSonTamBaoCfgs[request.DanhSonIdx];
+            if (request.NhiemVuIdx < 0 || request.NhiemVuIdx >= cfg.NhiemVuList.Count)
+            {
+                return Refuse("Nhiệm vụ không tồn tại.");
+            }
+            HTTPGetUserInfoResponse.danhson record = DanhSonOf(account, request.DanhSonIdx, true);
+            List<HTTPNhiemVuDanhSonRecord> stages = JsonMapper.ToObject<List<HTTPNhiemVuDanhSonRecord>>(record.Nhiemvu);
+            HTTPNhiemVuDanhSonRecord stage = stages[request.NhiemVuIdx];
+            if (stage.O == 0 && !stages.Exists(n => n.O > 0))
+            {
+                stage.O = 1;
+            }
+            DanhSonTamBaoCfg.NhiemVu nv = cfg.NhiemVuList[request.NhiemVuIdx];
+            if (stage.O != 1 || stage.R >= nv.SoLuot)
+            {
+                return Refuse("Nhiệm vụ này chưa mở hoặc đã hoàn thành.");
+            }
+            KetQuaTranDau kq;
+            BattleReward reward;
+            byte star = FightDanhSon(account, DanhSonSide(nv.TenHienThi, nv.DoiHinh), nv.ExpThuong, nv.BacThuong, out kq, out reward);
+            if (star > 0)
+            {
+                GiveReward(account, reward);
+                stage.R++;
+                if (stage.R >= nv.SoLuot)
+                {
+                    stage.O = 2;
+                    HTTPNhiemVuDanhSonRecord next = stages.Find(n => n.O == 0);
+                    if (next != null)
+                    {
+                        next.O = 1;
+                    }
+                }
+            }
+            record.Nhiemvu = JsonMapper.ToJson(stages);
+
+            HTTPDanhNhiemVuDanhSonResponse response = new HTTPDanhNhiemVuDanhSonResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.danhSonIdx = (byte)request.DanhSonIdx;
+            response.nhiemVuIdx = (byte)request.NhiemVuIdx;
+            response.star = star;
+            response.BattleReplay = kq;
+            response.Reward = reward;
+            response.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        private static DanhSonTamBaoCfg.Boss BossOf(DanhSonTamBaoCfg cfg, int hangBoss)
+        {
+            return hangBoss == 0 ? cfg.BossCap1 : hangBoss == 1 ? cfg.BossCap2 : hangBoss == 2 ? cfg.BossCap3 : cfg.BossCap4;
+        }
+
+        // The mountain's boss, once every stage is won: each win raises its grade; from the top grade
+        // on, each fight takes one of its turns and a win gives its treasure (KhoBau) too.
+        private string DanhBossDanhSon(Account account, string json)
+        {
+            HTTPDanhSonRequest request = JsonMapper.ToObject<HTTPDanhSonRequest>(json);
+            string refusal = CheckDanhSon(account, request.DanhSonIdx);
+            if (refusal != null)
+            {
+                return Refuse(refusal);
+            }
+            DanhSonTamBaoCfg cfg = Config.danhSonTamBaoCfgs[request.DanhSonIdx];
+            HTTPGetUserInfoResponse.danhson record = DanhSonOf(account, request.DanhSonIdx, false);
+            if (record == null || JsonMapper.ToObject<List<HTTPNhiemVuDanhSonRecord>>(record.Nhiemvu).Sum(n => n.R) < cfg.NhiemVuList.Sum(n => n.SoLuot))
+            {
+                return Refuse("Cần hoàn thành các nhiệm vụ của Danh sơn trước.");
+            }
+            DanhSonTamBaoCfg.Boss boss = BossOf(cfg, record.HangBoss);
+            if (record.HangBoss >= 3 && record.LuotBoss >= boss.SoLuot)
+            {
+                return Refuse("Đã hết lượt khiêu chiến boss.");
+            }
+            KetQuaTranDau kq;
+            BattleReward reward;
+            byte star = FightDanhSon(account, DanhSonSide(boss.TenHienThi, boss.DoiHinh), boss.ExpThuong, boss.BacThuong, out kq, out reward);
+            if (record.HangBoss >= 3)
+            {
+                record.LuotBoss++;
+            }
+            if (star > 0)
+            {
+                if (record.HangBoss >= 3)
+                {
+                    reward.Items = KhoBauOf(cfg);
+                }
+                GiveReward(account, reward);
+                record.HangBoss = Math.Min(4, record.HangBoss + 1);
+            }
+
+            HTTPDanhBossDanhSonResponse response = new HTTPDanhBossDanhSonResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.danhSonIdx = (byte)request.DanhSonIdx;
+            response.star = star;
+            response.BattleReplay = kq;
+            response.Reward = reward;
+            response.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        private static List<BattleReward.ItemReward> KhoBauOf(DanhSonTamBaoCfg cfg)
+        {
+            return cfg.KhoBau.Where(k => k.PhanThuongCode.StartsWith("VP_")).Select(k => new BattleReward.ItemReward { Name = k.PhanThuongCode, SoLuong = k.SoLuong }).ToList();
+        }
+
+        // A chest's rewards as the reward list shows them: silver (BAC) or items (VP_...).
+        private HTTPDanhSachPhanThuongResponse OpenChest(Account account, IEnumerable<KeyValuePair<string, int>> contents)
+        {
+            HTTPDanhSachPhanThuongResponse dspt = new HTTPDanhSachPhanThuongResponse();
+            dspt.ErrorCode = HTTP_ERROR_CODE.OK;
+            dspt.PhanThuongList = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+            foreach (KeyValuePair<string, int> item in contents)
+            {
+                HTTPDanhSachPhanThuongResponse.PhanThuong phanThuong = new HTTPDanhSachPhanThuongResponse.PhanThuong();
+                phanThuong.Loai = item.Key == "BAC" ? HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.BAC : HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.VAT_PHAM_TIEU_THU;
+                phanThuong.Name = item.Key == "BAC" ? "Bac" : item.Key;
+                phanThuong.Count = item.Value;
+                phanThuong.Level = 1;
+                Give(account, phanThuong);
+                dspt.PhanThuongList.Add(phanThuong);
+            }
+            dspt.UpdateUserInfo = CurrentData(account);
+            return dspt;
+        }
+
+        // A stage's small chest, once the stage's stars are earned; opened once.
+        private string MoRuongNhoDanhSon(Account account, string json)
+        {
+            HTTPNhiemVuDanhSonRequest request = JsonMapper.ToObject<HTTPNhiemVuDanhSonRequest>(json);
+            HTTPGetUserInfoResponse.danhson record = DanhSonOf(account, request.DanhSonIdx, false);
+            List<HTTPNhiemVuDanhSonRecord> stages = record == null ? new List<HTTPNhiemVuDanhSonRecord>() : JsonMapper.ToObject<List<HTTPNhiemVuDanhSonRecord>>(record.Nhiemvu);
+            if (request.NhiemVuIdx < 0 || request.NhiemVuIdx >= stages.Count || stages[request.NhiemVuIdx].O < 2)
+            {
+                return Refuse("Chưa đủ sao để mở rương.");
+            }
+            if (stages[request.NhiemVuIdx].O > 2)
+            {
+                return Refuse("Rương đã được mở.");
+            }
+            stages[request.NhiemVuIdx].O = 3;
+            record.Nhiemvu = JsonMapper.ToJson(stages);
+            record.RuongNho++;
+            DanhSonTamBaoCfg cfg = Config.danhSonTamBaoCfgs[request.DanhSonIdx];
+            return JsonMapper.ToJson(OpenChest(account, cfg.RuongNho.Select(r => new KeyValuePair<string, int>(r.PhanThuongCode, r.SoLuong))));
+        }
+
+        // The big chest, once the boss's top grade is beaten; opened once.
+        private string MoRuongToDanhSon(Account account, string json)
+        {
+            HTTPDanhSonRequest request = JsonMapper.ToObject<HTTPDanhSonRequest>(json);
+            HTTPGetUserInfoResponse.danhson record = DanhSonOf(account, request.DanhSonIdx, false);
+            if (record == null || record.HangBoss < 4)
+            {
+                return Refuse("Chưa đủ sao để mở rương.");
+            }
+            if (record.RuongTo > 0)
+            {
+                return Refuse("Rương đã được mở.");
+            }
+            record.RuongTo = 1;
+            DanhSonTamBaoCfg cfg = Config.danhSonTamBaoCfgs[request.DanhSonIdx];
+            return JsonMapper.ToJson(OpenChest(account, cfg.RuongTo.Select(r => new KeyValuePair<string, int>(r.PhanThuongCode, r.SoLuong))));
+        }
+
+        // The sweep, for gold: each mountain whose big chest is open and whose boss has turns left
+        // gives its boss's silver and treasure for one turn.
+        private string DanhNhanhDanhSon(Account account, string json)
+        {
+            const int vang = 20;
+            List<HTTPGetUserInfoResponse.danhson> ready = account.Data.DanhSon.FindAll(d => d.HangBoss >= 3 && d.RuongTo > 0 && d.LuotBoss < Config.danhSonTamBaoCfgs[d.DanhSonIdx].BossCap4.SoLuot);
+            if (ready.Count == 0)
+            {
+                return Refuse("Không có Danh sơn nào để đánh nhanh.");
+            }
+            if (account.Data.Account.Vang < vang)
+            {
+                return Refuse("Không đủ vàng, cần " + vang + " vàng.");
+            }
+            account.Data.Account.Vang -= vang;
+            List<KeyValuePair<string, int>> loot = new List<KeyValuePair<string, int>>();
+            foreach (HTTPGetUserInfoResponse.danhson record in ready)
+            {
+                DanhSonTamBaoCfg cfg = Config.danhSonTamBaoCfgs[record.DanhSonIdx];
+                record.LuotBoss++;
+                loot.Add(new KeyValuePair<string, int>("BAC", cfg.BossCap4.BacThuong));
+                loot.AddRange(cfg.KhoBau.Select(k => new KeyValuePair<string, int>(k.PhanThuongCode, k.SoLuong)));
+            }
+            HTTPDanhNhanhDanhSonResponse response = new HTTPDanhNhanhDanhSonResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.DSPT = OpenChest(account, loot);
+            return JsonMapper.ToJson(response);
+        }
     }
 }
