@@ -142,4 +142,54 @@ public class Training1Tests
         game.WaitFor("label: Chưa đủ sao để mở rương.");
         Assert.Equal(0, DanhSon(game, 1).RuongTo);
     }
+
+    [Fact]
+    public void ABloodTowerRunClimbsAFloorSpendsStarsClaimsTheRewardsAndRanks()
+    {
+        using var game = EnterLuyenCong();
+        game.Do("click HuyetChienPage OnStartClick");
+        game.WaitFor("m_levelLabel: 1");
+        game.Do("click HuyetChienPage OnDoiThu2Click");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        Assert.Contains("x 2", game.WaitFor("SoSaoThuDuoc:"));
+        game.Do("click HuyetChienResultPanel OnCloseBtnClick");
+        HuyetChienRun run = game.Server.World.HuyetChienOf(game.Server.World.FindAccount("daihiep"));
+        string screen = game.WaitFor("m_levelLabel: 2");
+        Assert.Contains("m_saoLabel: " + run.LastSao, screen);
+        int sao = run.LastSao;
+        game.Do("click HuyetChienPage OnTangCongClick");
+        game.WaitFor("m_saoLabel: " + (sao - 3));
+        Assert.Equal(3, run.TangThuocTinh["Cong"]);
+
+        long bac = Daihiep(game).Bac;
+        game.Do("click HuyetChienPage OnNhanThuongClick");
+        Assert.Contains("m_nameLabel: 1000 Bạc", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        Assert.Equal(bac + 1000, Daihiep(game).Bac);
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click HuyetChienPage OnTopClick");
+        Assert.Contains("Hoa Sơn Phái (cấp 30) - ải 1", game.WaitFor("== popup TopHuyetChienPopup"));
+    }
+
+    [Fact]
+    public void ABloodTowerFightAfterTheRunHasEndedIsRefused()
+    {
+        using var game = EnterLuyenCong();
+        game.Server.World.HuyetChienOf(game.Server.World.FindAccount("daihiep")).Level = 4;
+        game.Do("click HuyetChienPage OnDoiThu3Click");
+        game.WaitFor("label: Lượt Huyết chiến đã kết thúc");
+        Assert.Equal(FormName.LuyenCongForm, game.Form);
+        Assert.Equal(0, game.Server.World.HuyetChienOf(game.Server.World.FindAccount("daihiep")).XongQuan);
+    }
+
+    [Fact]
+    public void RaisingAStatWithTooFewStarsIsRefused()
+    {
+        using var game = EnterLuyenCong();
+        game.Do("click HuyetChienPage OnStartClick");
+        game.WaitFor("m_levelLabel: 1");
+        game.Do("click HuyetChienPage OnTangMauClick");
+        game.WaitFor("label: Không đủ sao, cần 3 sao.");
+        Assert.Empty(game.Server.World.HuyetChienOf(game.Server.World.FindAccount("daihiep")).TangThuocTinh);
+    }
 }

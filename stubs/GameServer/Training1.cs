@@ -26,6 +26,32 @@ namespace GameServer
         public long DongNhanMau;
         public Dictionary<string, int> DongNhanCostRespawn = new Dictionary<string, int>();
         public float DongNhanBuffCong;
+        // The blood tower: the heroes its opponents are drawn from, the reward each floor won adds
+        // to the rewards waiting, the stars a stat raise costs and the percent it adds, and the
+        // runs other accounts have made (for the ranking).
+        public List<string> HuyetChienDoiThu = new List<string>();
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> HuyetChienThuongTang = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        public int HuyetChienSaoTang;
+        public int HuyetChienPhanTramTang;
+        public List<HuyetChienRun> HuyetChienTop = new List<HuyetChienRun>();
+    }
+
+    // An account's run of the blood tower: the floor it is on, the stars it has to spend, the heroes
+    // it started with, the stat raises bought, the rewards waiting, and its best run for the ranking.
+    public class HuyetChienRun
+    {
+        public string User;
+        public bool Running;
+        public int Level;
+        public int LastSao;
+        public int NumWarrior;
+        public Dictionary<string, int> TangThuocTinh = new Dictionary<string, int>();
+        // The three opponents of the floor, hardest first: their heroes and level.
+        public List<List<string>> DoiThu = new List<List<string>>();
+        public List<int> DoiThuLevel = new List<int>();
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> PhanThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        public int XongQuan;
+        public int Sao;
     }
 
     // A boss every account fights: the blood it has left, who hit it and how hard, the blows in
@@ -615,6 +641,220 @@ namespace GameServer
             HTTPDanhNhanhDanhSonResponse response = new HTTPDanhNhanhDanhSonResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.DSPT = OpenChest(account, loot);
+            return JsonMapper.ToJson(response);
+        }
+
+        // ---- O2: the blood tower (Huyết chiến) ----
+
+        private Dictionary<string, HuyetChienRun> huyetChien;
+
+        public HuyetChienRun HuyetChienOf(Account account)
+        {
+            if (huyetChien == null)
+            {
+                huyetChien = Training1.HuyetChienTop.ToDictionary(r => r.User);
+            }
+            HuyetChienRun run;
+            if (!huyetChien.TryGetValue(account.User, out run))
+            {
+                run = new HuyetChienRun();
+                run.User = account.User;
+                huyetChien[account.User] = run;
+            }
+            return run;
+        }
+
+        // The ranking: the best floor cleared, then the stars.
+        private List<HuyetChienRun> HuyetChienRanking()
+        {
+            return huyetChien.Values.Where(r => r.XongQuan > 0).OrderByDescending(r => r.XongQuan).ThenByDescending(r => r.Sao).ToList();
+        }
+
+        private HTTPGetHuyetChienInfoResponse HuyetChienInfoOf(Account account)
+        {
+            HuyetChienRun run = HuyetChienOf(account);
+            HTTPGetHuyetChienInfoResponse info = new HTTPGetHuyetChienInfoResponse();
+            info.ErrorCode = HTTP_ERROR_CODE.OK;
+            info.Profile = new HuyetChienProfile();
+            info.Profile.Level = run.Level;
+            info.Profile.LastSao = run.LastSao;
+            info.Profile.NumWarrior = run.NumWarrior;
+            info.Top = HuyetChienRanking().IndexOf(run) + 1;
+            info.PhanThuong = new HTTPDanhSachPhanThuongResponse();
+            info.PhanThuong.ErrorCode = HTTP_ERROR_CODE.OK;
+            info.PhanThuong.PhanThuongList = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>(run.PhanThuong);
+            return info;
+        }
+
+        // A refusal the tower's handlers read with the page's data in it, as they show it.
+        private string HuyetChienRefusal<T>(T response, string message)
+        {
+            JsonData refusal = JsonMapper.ToObject(JsonMapper.ToJson(response));
+            refusal["ErrorCode"] = (int)HTTP_ERROR_CODE.INVALID_INFO;
+            refusal["ErrorMsg"] = message;
+            return refusal.ToJson();
+        }
+
+        // The three opponents of the floor, hardest first, drawn from the tower's heroes.
+        private void DrawHuyetChienDoiThu(HuyetChienRun run)
+        {
+            List<string> heroes = Training1.HuyetChienDoiThu;
+            run.DoiThu.Clear();
+            run.DoiThuLevel.Clear();
+            for (int opponentClass = 1; opponentClass <= 3; opponentClass++)
+            {
+                run.DoiThu.Add(Enumerable.Range(0, 2).Select(i => heroes[random.Next(heroes.Count)]).ToList());
+                run.DoiThuLevel.Add(run.Level + 2 * (3 - opponentClass));
+            }
+        }
+
+        private string GetHuyetChienInfo(Account account, string json)
+        {
+            if (account.Data.Account.Level < 11)
+            {
+                return Refuse("Môn phái cần đạt cấp 11 để tham gia Huyết chiến.");
+            }
+            return JsonMapper.ToJson(HuyetChienInfoOf(account));
+        }
+
+        // A new run from the first floor, with the heroes of the line-up.
+        private string StartHuyetChien(Account account, string json)
+        {
+            int heroes = SideOf(account).Fighters.Count;
+            if (account.Data.Account.Level < 11 || heroes == 0)
+            {
+                return Refuse(heroes == 0 ? "Đội hình chưa có đệ tử nào." : "Môn phái cần đạt cấp 11 để tham gia Huyết chiến.");
+            }
+            HuyetChienRun run = HuyetChienOf(account);
+            run.Running = true;
+            run.Level = 1;
+            run.LastSao = 0;
+            // The ranking counts teams of five to eight heroes; a smaller line-up runs with five.
+            run.NumWarrior = Math.Max(5, Math.Min(8, heroes));
+            run.TangThuocTinh.Clear();
+            DrawHuyetChienDoiThu(run);
+            return JsonMapper.ToJson(HuyetChienInfoOf(account));
+        }
+
+        // Fights one of the floor's opponents (1 the hardest, its stars counting threefold). A win
+        // climbs a floor and adds the floor's reward to those waiting; a loss ends the run.
+        private string DauHuyetChien(Account account, string json)
+        {
+            HTTPDauHuyetChienRequest request = JsonMapper.ToObject<HTTPDauHuyetChienRequest>(json);
+            HuyetChienRun run = HuyetChienOf(account);
+            HTTPDauHuyetChienResponse response = new HTTPDauHuyetChienResponse();
+            response.HuyetChienInfo = HuyetChienInfoOf(account);
+            response.OpponentClass = request.OpponentClass;
+            response.Reward = string.Empty;
+            if (!run.Running)
+            {
+                return HuyetChienRefusal(response, "Lượt Huyết chiến đã kết thúc, hãy bắt đầu lượt mới.");
+            }
+            if (request.OpponentClass < 1 || request.OpponentClass > 3)
+            {
+                return HuyetChienRefusal(response, "Đối thủ không tồn tại.");
+            }
+            Side side = SideOf(account);
+            foreach (Fighter fighter in side.Fighters)
+            {
+                float tang(ChiSoCoBan chiSo) => 1 + (run.TangThuocTinh.TryGetValue(chiSo.ToString(), out int value) ? value : 0) / 100f;
+                fighter.Mau = (long)(fighter.Mau * tang(ChiSoCoBan.Mau));
+                fighter.Cong *= tang(ChiSoCoBan.Cong);
+                fighter.Thu *= tang(ChiSoCoBan.Thu);
+                fighter.NoiLuc *= tang(ChiSoCoBan.NoiLuc);
+            }
+            Side foes = new Side();
+            foes.Name = "Huyết chiến ải " + run.Level;
+            foes.Fighters = run.DoiThu[request.OpponentClass - 1].Select(code => FighterOf(code, run.DoiThuLevel[request.OpponentClass - 1])).ToList();
+            KetQuaTranDau kq = Fight(side, foes, random.Next());
+            if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                response.Star = (byte)(kq.Hiep3 != null ? 1 : kq.Hiep2 != null ? 2 : 3);
+                int sao = response.Star * ConfigManager.GetBoiSoSaoFromOpponentClass(request.OpponentClass);
+                run.LastSao += sao;
+                run.Sao += sao;
+                foreach (HTTPDanhSachPhanThuongResponse.PhanThuong reward in Training1.HuyetChienThuongTang)
+                {
+                    HTTPDanhSachPhanThuongResponse.PhanThuong waiting = run.PhanThuong.Find(p => p.Loai == reward.Loai && p.Name == reward.Name);
+                    if (waiting == null)
+                    {
+                        waiting = new HTTPDanhSachPhanThuongResponse.PhanThuong { Loai = reward.Loai, Name = reward.Name, Level = reward.Level, Count = 0 };
+                        run.PhanThuong.Add(waiting);
+                    }
+                    waiting.Count += reward.Count;
+                }
+                run.XongQuan = Math.Max(run.XongQuan, run.Level);
+                run.Level++;
+                DrawHuyetChienDoiThu(run);
+            }
+            else
+            {
+                run.Running = false;
+            }
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.BattleReplay = new List<KetQuaTranDau> { kq };
+            response.HuyetChienInfo = HuyetChienInfoOf(account);
+            response.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // Stars spent on a stat of the line-up for the rest of the run.
+        private string HuyetChienTangThuocTinh(Account account, string json)
+        {
+            HTTPHuyetChienTangThuocTinhRequest request = JsonMapper.ToObject<HTTPHuyetChienTangThuocTinhRequest>(json);
+            HuyetChienRun run = HuyetChienOf(account);
+            if (!run.Running || run.LastSao < Training1.HuyetChienSaoTang)
+            {
+                return HuyetChienRefusal(HuyetChienInfoOf(account), "Không đủ sao, cần " + Training1.HuyetChienSaoTang + " sao.");
+            }
+            run.LastSao -= Training1.HuyetChienSaoTang;
+            string key = request.ChiSo.ToString();
+            run.TangThuocTinh[key] = (run.TangThuocTinh.TryGetValue(key, out int value) ? value : 0) + Training1.HuyetChienPhanTramTang;
+            return JsonMapper.ToJson(HuyetChienInfoOf(account));
+        }
+
+        // The rewards of the floors won, given at once.
+        private string NhanThuongHuyetChien(Account account, string json)
+        {
+            HuyetChienRun run = HuyetChienOf(account);
+            HTTPNhanThuongHuyetChienResponse response = new HTTPNhanThuongHuyetChienResponse();
+            response.HuyetChienInfo = HuyetChienInfoOf(account);
+            if (run.PhanThuong.Count == 0)
+            {
+                return HuyetChienRefusal(response, "Chưa có phần thưởng để nhận.");
+            }
+            run.PhanThuong.ForEach(reward => Give(account, reward));
+            run.PhanThuong.Clear();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        private string GetTopHuyetChien(Account account, string json)
+        {
+            HuyetChienOf(account);
+            List<HuyetChienRun> ranking = HuyetChienRanking();
+            List<HTTPTopHuyetChienResponse.MonPhaiInfo> rows = ranking.Select(run =>
+            {
+                Account holder = FindAccount(run.User);
+                return new HTTPTopHuyetChienResponse.MonPhaiInfo
+                {
+                    MonPhaiId = holder.Aid,
+                    Name = holder.Data.Account.DisplayName,
+                    Level = holder.Data.Account.Level,
+                    NPCLevel = run.NumWarrior,
+                    XepHang = ranking.IndexOf(run) + 1,
+                    XongQuan = run.XongQuan,
+                    Sao = run.Sao,
+                };
+            }).ToList();
+            HTTPTopHuyetChienResponse response = new HTTPTopHuyetChienResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.topNPCLevel5 = rows.FindAll(r => r.NPCLevel == 5);
+            response.topNPCLevel6 = rows.FindAll(r => r.NPCLevel == 6);
+            response.topNPCLevel7 = rows.FindAll(r => r.NPCLevel == 7);
+            response.topNPCLevel8 = rows.FindAll(r => r.NPCLevel == 8);
+            response.XepHang = ranking.IndexOf(HuyetChienOf(account)) + 1;
             return JsonMapper.ToJson(response);
         }
     }
