@@ -192,4 +192,51 @@ public class Training1Tests
         game.WaitFor("label: Không đủ sao, cần 3 sao.");
         Assert.Empty(game.Server.World.HuyetChienOf(game.Server.World.FindAccount("daihiep")).TangThuocTinh);
     }
+
+    static void OpenNguNhac(GameSession game)
+    {
+        game.Do("click UICheckbox#" + GameSession.Nth<UICheckbox>(c => c.GetComponent<EventButton>() != null && c.GetComponent<EventButton>().Type == EventButton.EventBtnType.NguNhac) + " OnClick");
+        game.WaitFor("XongNgayLabel: 10");
+    }
+
+    [Fact]
+    public void AFivePeaksGateIsPassedWithAFriendThenATurnAndASecretBookBought()
+    {
+        using var game = EnterLuyenCong();
+        OpenNguNhac(game);
+        Assert.Contains("SoLuotLabel: 2", game.Show());
+        game.Do("click NguNhacKiemTranItem OnVuotTranBtnClick");
+        game.WaitFor("== popup NguNhacSelectBanBePopup");
+        int friend = game.Server.World.FindAccount("daihiep").Data.BanBe.Find(b => b.IsFriend()).FriendId;
+        game.Do("click SelectBanBeItem OnClick true");
+        game.Do("click NguNhacSelectBanBePopup OnXongPhaBtnClick");
+        Assert.Contains("MonPhai2Lbl: Thái Sơn", game.WaitFor("== form TapTheBattleForm =="));
+        game.Do("click TapTheBattlePanel OnSkipButtonClick");
+        game.WaitFor("popupLabel: Phần thưởng vượt ải");
+        Assert.Contains("SoLuotLabel: 1", game.WaitFor("LBVinhDu1Label: 5"));
+        NNKiemTranInfo relay = game.Server.World.NguNhacOf(game.Server.World.FindAccount("daihiep"));
+        Assert.Equal(1, relay.NguNhacIndex);
+        Assert.Contains(friend, relay.AidF);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        int vang = Daihiep(game).Vang;
+        game.Do("click NguNhacKiemTranItem#2 OnXongNgayBtnClick");
+        game.WaitFor("SoLuotLabel: 2");
+        Assert.Equal(vang - 10, Daihiep(game).Vang);
+        game.Do("click BiBaoItem OnDoiBtnClick");
+        Assert.Contains("m_nameLabel: Truyền Công Đan", game.WaitFor("popupLabel: Bí Bảo Các"));
+        Assert.Equal(0, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_LenhBaiVinhDu").Quantity);
+    }
+
+    [Fact]
+    public void AFivePeaksGateWithNoTurnsLeftIsRefused()
+    {
+        using var game = EnterLuyenCong(w => w.NguNhacOf(w.FindAccount("daihiep")).SoLuot = 0);
+        OpenNguNhac(game);
+        game.Do("click NguNhacKiemTranItem OnVuotTranBtnClick");
+        game.WaitFor("== popup NguNhacSelectBanBePopup");
+        game.Do("click NguNhacSelectBanBePopup OnXongPhaBtnClick");
+        game.WaitFor("label: Chưởng môn đã hết lượt vượt ải hôm nay.");
+        Assert.Equal(0, game.Server.World.NguNhacOf(game.Server.World.FindAccount("daihiep")).NguNhacIndex);
+    }
 }

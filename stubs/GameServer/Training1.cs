@@ -34,6 +34,21 @@ namespace GameServer
         public int HuyetChienSaoTang;
         public int HuyetChienPhanTramTang;
         public List<HuyetChienRun> HuyetChienTop = new List<HuyetChienRun>();
+        // The Five Peaks relay: the day's turns, the gold a turn costs, the five gates (their
+        // guardians, level and reward), the secret books for honour tokens and gold, and the guide.
+        public int NguNhacSoLuot;
+        public int NguNhacVangMuaLuot;
+        public List<NguNhacAi> NguNhacAi = new List<NguNhacAi>();
+        public List<NNBiBaoShop.NNBiBaoInfo> NguNhacBiBao = new List<NNBiBaoShop.NNBiBaoInfo>();
+        public string NguNhacHuongDan;
+    }
+
+    public class NguNhacAi
+    {
+        public string Ten;
+        public List<string> DoiThu = new List<string>();
+        public int Level;
+        public List<HTTPDanhSachPhanThuongResponse.PhanThuong> PhanThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
     }
 
     // An account's run of the blood tower: the floor it is on, the stars it has to spend, the heroes
@@ -855,6 +870,156 @@ namespace GameServer
             response.topNPCLevel7 = rows.FindAll(r => r.NPCLevel == 7);
             response.topNPCLevel8 = rows.FindAll(r => r.NPCLevel == 8);
             response.XepHang = ranking.IndexOf(HuyetChienOf(account)) + 1;
+            return JsonMapper.ToJson(response);
+        }
+
+        // ---- O5: the Five Peaks relay (Ngũ nhạc) ----
+
+        private Dictionary<string, NNKiemTranInfo> nguNhac = new Dictionary<string, NNKiemTranInfo>();
+
+        // The account's relay: the gate it is at, its turns left and bought, and the friends who helped.
+        public NNKiemTranInfo NguNhacOf(Account account)
+        {
+            NNKiemTranInfo info;
+            if (!nguNhac.TryGetValue(account.User, out info))
+            {
+                info = new NNKiemTranInfo();
+                info.SoLuot = Training1.NguNhacSoLuot;
+                nguNhac[account.User] = info;
+            }
+            return info;
+        }
+
+        private NNBiBaoShop BiBaoShopOf()
+        {
+            NNBiBaoShop shop = new NNBiBaoShop();
+            shop.BiBaoShop = Training1.NguNhacBiBao;
+            List<NguNhacAi> gates = Training1.NguNhacAi;
+            shop.PTNguNhac1 = gates[0].PhanThuong;
+            shop.PTNguNhac2 = gates[1].PhanThuong;
+            shop.PTNguNhac3 = gates[2].PhanThuong;
+            shop.PTNguNhac4 = gates[3].PhanThuong;
+            shop.PTNguNhac5 = gates[4].PhanThuong;
+            return shop;
+        }
+
+        private string NguNhacGetInfo(Account account, string json)
+        {
+            HTTPGetNguNhacInfoResponse response = new HTTPGetNguNhacInfoResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.KiemTranInfo = NguNhacOf(account);
+            response.KNBVuotNhanh = Training1.NguNhacVangMuaLuot;
+            response.BiBaoShopInfo = BiBaoShopOf();
+            response.HuongDan = Training1.NguNhacHuongDan;
+            return JsonMapper.ToJson(response);
+        }
+
+        // A turn bought for gold.
+        private string NguNhacMuaLuot(Account account, string json)
+        {
+            int vang = Training1.NguNhacVangMuaLuot;
+            if (account.Data.Account.Vang < vang)
+            {
+                return Refuse("Không đủ vàng, cần " + vang + " vàng.");
+            }
+            account.Data.Account.Vang -= vang;
+            NNKiemTranInfo info = NguNhacOf(account);
+            info.SoLuot++;
+            info.SoLuotMua++;
+            HTTPNguNhacMuaLuotResponse response = new HTTPNguNhacMuaLuotResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.KiemTranInfo = info;
+            response.KNBVuotNhanh = vang;
+            response.BiBaoShopInfo = BiBaoShopOf();
+            response.HuongDan = Training1.NguNhacHuongDan;
+            response.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // A secret book for its honour tokens (VP_LenhBaiVinhDu) and gold.
+        private string NguNhacMuaBiBao(Account account, string json)
+        {
+            HTTPMuaBiBaoRequest request = JsonMapper.ToObject<HTTPMuaBiBaoRequest>(json);
+            if (request.BiBaoIndex < 0 || request.BiBaoIndex >= Training1.NguNhacBiBao.Count)
+            {
+                return Refuse("Bí bảo không tồn tại.");
+            }
+            NNBiBaoShop.NNBiBaoInfo biBao = Training1.NguNhacBiBao[request.BiBaoIndex];
+            HTTPGetUserInfoResponse.vatphamtieuthu lenhBai = account.Data.VatPhamTieuThu.Find(v => v.Name == NguNhacPaging.LenhBaiVDName);
+            if (lenhBai == null || lenhBai.Quantity < biBao.DiemVD)
+            {
+                return Refuse("Không đủ Lệnh Bài Vinh Dự, cần " + biBao.DiemVD + ".");
+            }
+            if (account.Data.Account.Vang < biBao.KNB)
+            {
+                return Refuse("Không đủ vàng, cần " + biBao.KNB + " vàng.");
+            }
+            lenhBai.Quantity -= biBao.DiemVD;
+            account.Data.Account.Vang -= biBao.KNB;
+            Give(account, biBao.BiBao);
+            HTTPMuaBiBaoResponse response = new HTTPMuaBiBaoResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.BiBaoShopInfo = BiBaoShopOf();
+            response.DSPT = new HTTPDanhSachPhanThuongResponse();
+            response.DSPT.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.DSPT.PhanThuongList = new List<HTTPDanhSachPhanThuongResponse.PhanThuong> { biBao.BiBao };
+            response.DSPT.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The gate the account is at, fought by its line-up with the chosen friend's heroes beside
+        // it, for a turn; a win gives the gate's reward and moves on to the next gate.
+        private string NguNhacVuotAi(Account account, string json)
+        {
+            HTTPVuotNguNhacRequest request = JsonMapper.ToObject<HTTPVuotNguNhacRequest>(json);
+            NNKiemTranInfo info = NguNhacOf(account);
+            if (info.SoLuot <= 0)
+            {
+                return Refuse("Chưởng môn đã hết lượt vượt ải hôm nay.");
+            }
+            if (request.NguNhacIndex != info.NguNhacIndex || info.NguNhacIndex >= Training1.NguNhacAi.Count)
+            {
+                return Refuse("Ải này chưa mở.");
+            }
+            Account friend = Accounts.Find(a => a.Aid == request.FriendID);
+            if (request.FriendID != 0 && (friend == null || info.AidF.Contains(request.FriendID) || !account.Data.BanBe.Exists(b => b.FriendId == request.FriendID && b.IsFriend())))
+            {
+                return Refuse("Bằng hữu này không thể trợ chiến.");
+            }
+            Side side = SideOf(account);
+            if (friend != null)
+            {
+                side.Fighters.AddRange(SideOf(friend).Fighters);
+                info.AidF.Add(friend.Aid);
+            }
+            if (side.Fighters.Count == 0)
+            {
+                return Refuse("Đội hình chưa có đệ tử nào.");
+            }
+            NguNhacAi gate = Training1.NguNhacAi[info.NguNhacIndex];
+            Side guardians = new Side();
+            guardians.Name = gate.Ten;
+            guardians.AccountID = string.Empty;
+            guardians.Fighters = gate.DoiThu.Select(code => FighterOf(code, gate.Level)).ToList();
+            KetQuaTranDau kq = Fight(side, guardians, random.Next());
+            info.SoLuot--;
+
+            HTTPVuotNguNhacResponse response = new HTTPVuotNguNhacResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.ListKetQua = new List<CapDauTapThe> { JsonMapper.ToObject<CapDauTapThe>(JsonMapper.ToJson(kq)) };
+            response.DSPT = new HTTPDanhSachPhanThuongResponse();
+            response.DSPT.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.DSPT.PhanThuongList = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+            if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+            {
+                gate.PhanThuong.ForEach(reward => Give(account, reward));
+                response.DSPT.PhanThuongList = gate.PhanThuong;
+                info.NguNhacIndex++;
+            }
+            response.DSPT.UpdateUserInfo = CurrentData(account);
+            response.KiemTranInfo = info;
+            response.KNBVuotNhanh = Training1.NguNhacVangMuaLuot;
+            response.BiBaoShopInfo = BiBaoShopOf();
             return JsonMapper.ToJson(response);
         }
     }

@@ -137,8 +137,13 @@ namespace Player
                 receiver = receiver.transform.parent == null ? null : receiver.transform.parent.gameObject;
             if (receiver == null)
                 return "no method " + method + " on " + pressed.name;
+            // Pressed to a state, a checkbox takes it before the others hear the click, as a prefab's
+            // checkbox does ahead of a listener added at run time (a placeholder grows it here).
+            UICheckbox box = words.Length > 1 && method == "OnClick" ? pressed.GetComponent<UICheckbox>() : null;
+            if (box != null) { box.isChecked = words[1] == "true"; box.enabled = false; }
             if (words.Length > 1) receiver.SendMessage(method, words[1] == "true");
             else receiver.SendMessage(method, pressed);
+            if (box != null) box.enabled = true;
             return "";
         }
 

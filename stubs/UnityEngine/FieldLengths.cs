@@ -56,6 +56,7 @@ namespace UnityEngine
 			{ "HoangKimNhanVatForm.ListNL", 2 }, // by hand: one slot a material of a golden grade; the config's grades list two
 			{ "VongQuayBaoRuongPopup.m_listVongQuayItem", 8 }, // by hand: one slot a prize; the game server stand-in's wheels have 8
 			{ "VongQuayPopup.m_listItemQuayThuong", 8 }, // by hand: as above
+			{ "NguNhacPaging.ListKiemTranItem", 5 }, // by hand: one item a gate of the five peaks, as GetPTKiemTran names their rewards
 		};
 
 		// Serialised fields of GameObject or component type that the class passes to Instantiate
