@@ -669,14 +669,7 @@ namespace GameServer
             {
                 huyetChien = Training1.HuyetChienTop.ToDictionary(r => r.User);
             }
-            HuyetChienRun run;
-            if (!huyetChien.TryGetValue(account.User, out run))
-            {
-                run = new HuyetChienRun();
-                run.User = account.User;
-                huyetChien[account.User] = run;
-            }
-            return run;
+            return EntryOf(huyetChien, account.User, () => new HuyetChienRun { User = account.User });
         }
 
         // The ranking: the best floor cleared, then the stars.
@@ -880,14 +873,19 @@ namespace GameServer
         // The account's relay: the gate it is at, its turns left and bought, and the friends who helped.
         public NNKiemTranInfo NguNhacOf(Account account)
         {
-            NNKiemTranInfo info;
-            if (!nguNhac.TryGetValue(account.User, out info))
+            return EntryOf(nguNhac, account.User, () => new NNKiemTranInfo { SoLuot = Training1.NguNhacSoLuot });
+        }
+
+        // The key's entry, made the first time it is asked for.
+        private static T EntryOf<T>(Dictionary<string, T> entries, string key, Func<T> make)
+        {
+            T entry;
+            if (!entries.TryGetValue(key, out entry))
             {
-                info = new NNKiemTranInfo();
-                info.SoLuot = Training1.NguNhacSoLuot;
-                nguNhac[account.User] = info;
+                entry = make();
+                entries[key] = entry;
             }
-            return info;
+            return entry;
         }
 
         private NNBiBaoShop BiBaoShopOf()
