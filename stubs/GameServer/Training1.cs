@@ -175,14 +175,7 @@ namespace GameServer
 
         public Training1Settings Training1
         {
-            get
-            {
-                if (training1 == null)
-                {
-                    training1 = JsonMapper.ToObject<Training1Settings>(File.ReadAllText(Path.Combine(DataDir, "training1.json")));
-                }
-                return training1;
-            }
+            get { return Load(ref training1, "training1.json"); }
         }
 
         public BossHunt MiniBossHunt
