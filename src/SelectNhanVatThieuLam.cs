@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One hero of the Thiếu lâm line-up with the stats it fights with; an empty code is the preview
-/// of the next slot still to be won, shown without a hero or stats.
+/// of the next slot still to be won, shown without a hero or stats; pressing it opens the draw
+/// for that slot (SelectDoiHinhThieuLamPopup).
 /// </summary>
 public class SelectNhanVatThieuLam : MonoBehaviour
 {
@@ -18,6 +19,7 @@ public class SelectNhanVatThieuLam : MonoBehaviour
     {
         bool empty = string.IsNullOrEmpty(code);
         avatar.Set(empty ? "empty" : code, false);
+        avatar.OnClick = empty ? (a => HTTP.Instance.GetXongPhaRandomList(HTTP.Instance.WaitForGetXongPhaRandomList)) : null;
         NhanVatCfg cfg;
         nameLabel.text = !empty && ConfigManager.instance.nhanVatCfgs.TryGetValue(code, out cfg) ? cfg.TenHienThi : string.Empty;
         mauLabel.text = mau.ToString();

@@ -2,15 +2,16 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// The guild events T8–T11, from LienMinhForm, as a member of the seeded guild Thiên Hạ Hội.
+// The guild events T8–T11, from LienMinhForm, as a member of the seeded guild Thiên Hạ Hội
+// (Phong Vân Hội, level 5, for Storm Shaolin and the guild war).
 public class GuildEventsTests
 {
-    static string OpenGuild(GameSession game, string user = "vodanh")
+    static string OpenGuild(GameSession game, string user = "vodanh", string guild = "Thiên Hạ Hội")
     {
         game.EnterGame(user, "matkhau123");
         Engine.Frame();
         game.Do("click MenuGroup OnLienMinhClick");
-        return game.WaitFor("nameText: Thiên Hạ Hội");
+        return game.WaitFor("nameText: " + guild);
     }
 
     [Fact]
@@ -127,5 +128,52 @@ public class GuildEventsTests
         game.Do("click HacMocNhaiForm ConfirmHacMocLenhBtnClick");
         game.WaitFor("CongGiaTangLbl: 40 %");
         Assert.Equal(20, vodanh.Data.LienMinh.HacMocLenhUsed);
+    }
+
+    // Presses the preview slot of ThieuLamForm, then the first hero of the draw.
+    static void PickXongPha(GameSession game, int slot)
+    {
+        game.Do("click SelectNhanVatThieuLam#" + slot + "/avatar OnBtnClick");
+        game.WaitFor("== popup SelectDoiHinhThieuLamPopup");
+        int n = GameSession.Nth<NhanVatAvatar>(a => a.transform.parent == SelectDoiHinhThieuLamPopup.instance.ItemRoot.transform);
+        game.Do("click NhanVatAvatar#" + n + " OnBtnClick");
+        Assert.True(Engine.RunUntil(() => SelectDoiHinhThieuLamPopup.instance == null, 10));
+    }
+
+    [Fact]
+    public void StormShaolinDrawsALineUpFightsTheMonksAndRanksTheGuild()
+    {
+        using var game = new GameSession();
+        Account minhChu = game.Server.World.FindAccount("bcminhchu");
+        long vang = minhChu.Data.Account.Vang, bac = minhChu.Data.Account.Bac;
+        OpenGuild(game, "bcminhchu", "Phong Vân Hội");
+        game.Do("click LienMinhForm OnThieuLamClick");
+        game.WaitFor("== form ThieuLamForm ==");
+        game.Do("click ThieuLamForm OnStartThieuLam");
+        game.WaitFor("TongChiSoLabel");
+        game.Do("click SelectNhanVatThieuLam/avatar OnBtnClick");
+        game.WaitFor("doiLabel: Đổi lượt khác (3 lần) - 10 vàng");
+        game.Do("click SelectDoiHinhThieuLamPopup OnDoiClick");
+        game.WaitFor("doiLabel: Đổi lượt khác (2 lần) - 10 vàng");
+        Assert.Equal(vang - 10, minhChu.Data.Account.Vang);
+        game.Do("click SelectDoiHinhThieuLamPopup OnCloseClick");
+        for (int slot = 1; slot <= 4; slot++)
+        {
+            PickXongPha(game, slot);
+        }
+
+        game.Do("click ThieuLamForm OnDanhClick");
+        Assert.Contains("MonPhaiLbl: Thiếu Lâm Phái", game.WaitFor("== form HacMocNhaiBattleForm =="));
+        game.Do("click HacMocNhaiBattlePanel OnSkipButtonClick");
+        string score = game.WaitFor("Score1Label: Xông quan lần 1 : ");
+        Assert.Contains("m_nameLabel: 2000 Bạc", score);
+        Assert.Equal(bac + 2000, minhChu.Data.Account.Bac);
+
+        // The guild's and the member's scores are the run's.
+        string points = score.Substring(score.IndexOf("Xông quan lần 1 : ") + 18).Split('\n')[0];
+        game.Do("click ThieuLamForm OnGetTopClick");
+        Assert.Contains("m_nameLabel: Thiếu Lâm Phái\n  m_ScoreLabel: " + points, game.WaitFor("m_nameLabel: Phong Vân Hội\n  m_ScoreLabel: " + points));
+        game.Do("click ThieuLamForm OnThongTinClick");
+        game.WaitFor("popupLabel: Xông phá thiếu lâm");
     }
 }

@@ -18,6 +18,7 @@ namespace GameServer
     {
         public KhauTacSettings KhauTac = new KhauTacSettings();
         public HacMocNhaiSettings HacMocNhai = new HacMocNhaiSettings();
+        public ThieuLamSettings ThieuLam = new ThieuLamSettings();
 
         public class KhauTacSettings
         {
@@ -38,6 +39,23 @@ namespace GameServer
             public double KhaiChienHour;
             public int MaxHacMocLenh;
             public List<Band> Waves = new List<Band>();
+        }
+
+        // A day's three runs: each adds heroes drawn at random (RandomCount offered a time) to the
+        // line-up up to the run's size in DoiHinhMoiLan, at Level, and fights the waves; a redraw
+        // costs GiaKNBChuyen gold, SoLanChuyen times a day. PhanThuong for each run; Prizes by
+        // guild rank.
+        public class ThieuLamSettings
+        {
+            public int RandomCount;
+            public int SoLanChuyen;
+            public int GiaKNBChuyen;
+            public int Level;
+            public List<int> DoiHinhMoiLan = new List<int>();
+            public List<Band> Waves = new List<Band>();
+            public List<HTTPDanhSachPhanThuongResponse.PhanThuong> PhanThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+            public List<HTTPDanhSachPhanThuongResponse> Prizes = new List<HTTPDanhSachPhanThuongResponse>();
+            public string HuongDan;
         }
 
         // A bandit band: Count of them come to each guild, each worth DiemThuong points.
@@ -395,7 +413,6 @@ namespace GameServer
             {
                 return hacMocNhaiBattles[guild.Info.Id];
             }
-            List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = new List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>();
             Side side = new Side();
             side.Name = guild.Info.DisplayName;
             int used = 0;
@@ -410,20 +427,29 @@ namespace GameServer
                     side.Fighters.Add(fighter);
                 }
             }
-            for (int wave = 1; side.Fighters.Count > 0 && wave <= GuildEventSettings.HacMocNhai.Waves.Count; wave++)
+            List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = FightWaves(side, GuildEventSettings.HacMocNhai.Waves, "Hắc Mộc Nhai");
+            battles.ForEach(b => b.HacMocLenhUsed = used);
+            hacMocNhaiBattles[guild.Info.Id] = battles;
+            return battles;
+        }
+
+        // The side fights the waves in turn until one beats it; each battle as the cliff's replay reads it.
+        private List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> FightWaves(Side side, List<GuildEventSettings.Band> waves, string enemyName)
+        {
+            List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle> battles = new List<HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle>();
+            for (int wave = 1; side.Fighters.Count > 0 && wave <= waves.Count; wave++)
             {
-                GuildEventSettings.Band band = GuildEventSettings.HacMocNhai.Waves[wave - 1];
+                GuildEventSettings.Band band = waves[wave - 1];
                 Side enemies = new Side();
-                enemies.Name = "Hắc Mộc Nhai";
+                enemies.Name = enemyName;
                 for (int i = 0; i < band.Count; i++)
                 {
                     enemies.Fighters.Add(FighterOf(band.NVDaiDien, band.Level));
                 }
                 KetQuaTranDau kq = Fight(side, enemies, random.Next());
                 HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle battle = new HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle();
-                battle.Name = guild.Info.DisplayName;
+                battle.Name = side.Name;
                 battle.Wave = wave;
-                battle.HacMocLenhUsed = used;
                 battle.KetQua = HacMocNhaiBattleOf(kq, wave);
                 battles.Add(battle);
                 if (kq.DoiThang != KetQuaTranDau.TeamEnum.Team1)
@@ -431,7 +457,6 @@ namespace GameServer
                     break;
                 }
             }
-            hacMocNhaiBattles[guild.Info.Id] = battles;
             return battles;
         }
 
@@ -521,6 +546,226 @@ namespace GameServer
                 response.BestWave = ownTop.Wave;
                 response.Hang = ownTop.Hang;
             }
+            return JsonMapper.ToJson(response);
+        }
+
+        // Storm Shaolin, by account id and day: the three runs' scores (-1 before the start) and
+        // the line-up drawn so far.
+        private Dictionary<string, HTTXongPhaInfoResponse> xongPha = new Dictionary<string, HTTXongPhaInfoResponse>();
+
+        private HTTXongPhaInfoResponse XongPha(Account account)
+        {
+            string key = account.Aid + "/" + DateTime.Now.Date.ToString("yyyyMMdd");
+            if (!xongPha.ContainsKey(key))
+            {
+                xongPha[key] = new HTTXongPhaInfoResponse();
+                xongPha[key].DoiHinhInfo.Aid = account.Aid;
+            }
+            xongPha[key].ErrorCode = HTTP_ERROR_CODE.OK;
+            return xongPha[key];
+        }
+
+        // The run being played (0 to 2), or -1 before the start and after the third.
+        private static int XongPhaRun(HTTXongPhaInfoResponse info)
+        {
+            return info.Score1 == -1 ? -1 : info.Score1 == 0 ? 0 : info.Score2 == 0 ? 1 : info.Score3 == 0 ? 2 : -1;
+        }
+
+        private void DrawXongPha(HTTPDoiHinhXongPhaInfo info)
+        {
+            List<string> codes = new List<string>(Config.nhanVatCfgs.Keys);
+            info.RandomSelect = new List<string>();
+            for (int i = 0; i < GuildEventSettings.ThieuLam.RandomCount; i++)
+            {
+                info.RandomSelect.Add(codes[random.Next(codes.Count)]);
+            }
+        }
+
+        // Refuses a Storm-Shaolin call outside a run, or a pick once the run's line-up is full.
+        private string XongPhaRefusal(Account account, bool picking)
+        {
+            HTTXongPhaInfoResponse info = XongPha(account);
+            int run = XongPhaRun(info);
+            if (GuildOf(account) == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Xông phá Thiếu lâm.");
+            }
+            if (run == -1)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, info.Score1 == -1 ? "Chưởng môn chưa bắt đầu xông phá." : "Hôm nay chưởng môn đã xông phá đủ 3 lần.");
+            }
+            if (picking && info.DoiHinhInfo.DoiHinh.Count >= GuildEventSettings.ThieuLam.DoiHinhMoiLan[run])
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đội hình đã đủ, hãy xông quan.");
+            }
+            return null;
+        }
+
+        private string GetThieuLamInfo(Account account, string json)
+        {
+            if (GuildOf(account) == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Xông phá Thiếu lâm.");
+            }
+            return JsonMapper.ToJson(XongPha(account));
+        }
+
+        // Opens the day's runs with an empty line-up and the first draw.
+        private string StartThieuLam(Account account, string json)
+        {
+            HTTXongPhaInfoResponse info = XongPha(account);
+            if (GuildOf(account) == null || info.Score1 != -1)
+            {
+                return XongPhaRefusal(account, false) ?? Error(HTTP_ERROR_CODE.INVALID_INFO, "Hôm nay chưởng môn đã bắt đầu xông phá.");
+            }
+            info.Score1 = info.Score2 = info.Score3 = info.TotalScore = 0;
+            info.DoiHinhInfo.SoLanChuyen = GuildEventSettings.ThieuLam.SoLanChuyen;
+            info.DoiHinhInfo.GiaKNBChuyen = GuildEventSettings.ThieuLam.GiaKNBChuyen;
+            DrawXongPha(info.DoiHinhInfo);
+            return JsonMapper.ToJson(info);
+        }
+
+        private string GetXongPhaRandomList(Account account, string json)
+        {
+            return XongPhaRefusal(account, true) ?? JsonMapper.ToJson(XongPha(account));
+        }
+
+        // Takes one hero of the draw into the line-up and draws again.
+        private string SelectXongPhaDoiHinh(Account account, string json)
+        {
+            string nhanVat = JsonMapper.ToObject<HTTPSelectDoiHinhXongPhaRequest>(json).SelectNhanVat;
+            HTTPDoiHinhXongPhaInfo info = XongPha(account).DoiHinhInfo;
+            string refusal = XongPhaRefusal(account, true);
+            if (refusal == null && !info.RandomSelect.Contains(nhanVat))
+            {
+                refusal = Error(HTTP_ERROR_CODE.INVALID_INFO, "Đệ tử không có trong lượt chọn.");
+            }
+            if (refusal != null)
+            {
+                return refusal;
+            }
+            info.DoiHinh.Add(nhanVat);
+            DrawXongPha(info);
+            return JsonMapper.ToJson(XongPha(account));
+        }
+
+        // A new draw for GiaKNBChuyen gold, while redraws are left.
+        private string NewXongPhaRandomList(Account account, string json)
+        {
+            HTTPDoiHinhXongPhaInfo info = XongPha(account).DoiHinhInfo;
+            string refusal = XongPhaRefusal(account, true);
+            if (refusal == null && info.SoLanChuyen <= 0)
+            {
+                refusal = Error(HTTP_ERROR_CODE.INVALID_INFO, "Hôm nay chưởng môn đã hết lượt đổi.");
+            }
+            if (refusal == null && account.Data.Account.Vang < info.GiaKNBChuyen)
+            {
+                refusal = Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn không đủ vàng.");
+            }
+            if (refusal != null)
+            {
+                return refusal;
+            }
+            account.Data.Account.Vang -= info.GiaKNBChuyen;
+            info.SoLanChuyen--;
+            DrawXongPha(info);
+            HTTPDanhThieuLamResponse response = new HTTPDanhThieuLamResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.UpdateXongPhaResponse = XongPha(account);
+            response.PhanThuong.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The run's line-up, at the event's level, fights the waves; the waves beaten score their
+        // points (a run fought scores at least one) and the run's reward is given.
+        private string DanhThieuLam(Account account, string json)
+        {
+            GuildEventSettings.ThieuLamSettings settings = GuildEventSettings.ThieuLam;
+            HTTXongPhaInfoResponse info = XongPha(account);
+            string refusal = XongPhaRefusal(account, false);
+            int run = XongPhaRun(info);
+            if (refusal == null && info.DoiHinhInfo.DoiHinh.Count < settings.DoiHinhMoiLan[run])
+            {
+                refusal = Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần chọn đủ " + settings.DoiHinhMoiLan[run] + " đệ tử để xông quan.");
+            }
+            if (refusal != null)
+            {
+                return refusal;
+            }
+            Side side = new Side();
+            side.Name = account.Data.Account.DisplayName;
+            side.AccountID = account.User;
+            info.DoiHinhInfo.DoiHinh.ForEach(code => side.Fighters.Add(FighterOf(code, settings.Level)));
+            HTTPDanhThieuLamResponse response = new HTTPDanhThieuLamResponse();
+            response.BattleHistory = FightWaves(side, settings.Waves, "Thiếu Lâm");
+            int score = 1;
+            foreach (HTTPHacMocNhaiBattleResponse.HTTPHacMocNhaiBattle battle in response.BattleHistory)
+            {
+                score += battle.KetQua.DoiThang == KetQuaTranDau.TeamEnum.Team1 ? settings.Waves[battle.Wave - 1].DiemThuong : 0;
+            }
+            switch (run)
+            {
+                case 0: info.Score1 = score; break;
+                case 1: info.Score2 = score; break;
+                default: info.Score3 = score; break;
+            }
+            info.TotalScore += score;
+            if (run < 2)
+            {
+                DrawXongPha(info.DoiHinhInfo);
+            }
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.UpdateXongPhaResponse = info;
+            response.PhanThuong.PhanThuongList = GiveAll(account, settings.PhanThuong, 1);
+            response.PhanThuong.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        private string GetHuongDanThieuLam(Account account, string json)
+        {
+            HTTXongPhaInfoResponse response = new HTTXongPhaInfoResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.ErrorMsg = GuildEventSettings.ThieuLam.HuongDan;
+            return JsonMapper.ToJson(response);
+        }
+
+        // A guild's score: its ten best members' totals of the day; the members, best first.
+        private MyThieuLamLienMinhScore XongPhaScore(Guild guild)
+        {
+            MyThieuLamLienMinhScore score = new MyThieuLamLienMinhScore();
+            foreach (string user in guild.Members)
+            {
+                Account member = FindAccount(user);
+                ThieuLamThanhVienScore thanhVien = new ThieuLamThanhVienScore();
+                thanhVien.Name = member.Data.Account.DisplayName;
+                thanhVien.Score = Math.Max(0, XongPha(member).TotalScore);
+                score.DanhSach.Add(thanhVien);
+            }
+            score.DanhSach.Sort((a, b) => b.Score - a.Score);
+            score.Score = score.DanhSach.Take(10).Sum(t => t.Score);
+            return score;
+        }
+
+        // The guilds ranked by their scores, as many as there are prizes, and the account's guild.
+        private string GetTopXongPha(Account account, string json)
+        {
+            Guild own = GuildOf(account);
+            if (own == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cần gia nhập liên minh để tham gia Xông phá Thiếu lâm.");
+            }
+            HTTPTopXongPhaResponse response = new HTTPTopXongPhaResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            foreach (Guild guild in GuildSettings.Guilds)
+            {
+                ThieuLamLienMinhScore top = new ThieuLamLienMinhScore();
+                top.LienMinhName = guild.Info.DisplayName;
+                top.Score = XongPhaScore(guild).Score;
+                response.DanhSachTop.Add(top);
+            }
+            response.DanhSachTop = response.DanhSachTop.OrderByDescending(t => t.Score).Take(GuildEventSettings.ThieuLam.Prizes.Count).ToList();
+            response.DanhSachPhanThuong = GuildEventSettings.ThieuLam.Prizes;
+            response.MyLienMinhScore = XongPhaScore(own);
             return JsonMapper.ToJson(response);
         }
     }
