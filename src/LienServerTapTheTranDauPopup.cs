@@ -41,6 +41,7 @@ public class LienServerTapTheTranDauPopup : MonoBehaviour {
 
 	public void Initialize(HTTPTranDauTapTheResponse response, FormName activeForm) {
 		tranDau = response;
+		m_activeForm = activeForm;
 
 		tranDauLabel.text = string.Format("{0} vs {1}", response.Server1Name, response.Server2Name);
 

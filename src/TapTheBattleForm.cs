@@ -142,6 +142,6 @@ public class TapTheBattleForm : BaseForm {
 			
 		Gm.ActiveForm = m_activeForm;		
 		if (onSkipVisual != null) { onSkipVisual(); }
-		else { LienServerTapTheTranDauPopup.Create(HTTP.Instance.TranDauTapTheResponse, FormName.LienServerForm); }
+		else { LienServerTapTheTranDauPopup.Create(HTTP.Instance.TranDauTapTheResponse, m_activeForm); }
 	}
 }

@@ -176,4 +176,54 @@ public class GuildEventsTests
         game.Do("click ThieuLamForm OnThongTinClick");
         game.WaitFor("popupLabel: Xông phá thiếu lâm");
     }
+
+    [Fact]
+    public void GuildWarTakesOrdersPlacesMembersAndReplaysItsMatches()
+    {
+        using var game = new GameSession();
+        GuildEventSettings.BangChienSettings settings = game.Server.World.GuildEventSettings.BangChien;
+        settings.Hour = (System.DateTime.Now - System.DateTime.Now.Date).TotalHours + 1;
+        OpenGuild(game, "bcminhchu", "Phong Vân Hội");
+        game.Do("click LienMinhForm OnBangChienClick");
+        game.WaitFor("QuanLenhLabel: 5");
+        game.Do("click BangChienForm NopQuanLenhClick");
+        game.WaitFor("QuanLenhLabel: 0");
+        game.Do("click BangChienForm TongQuanLenhClick");
+        Assert.Contains("m_tongPQLLabel: 2", game.WaitFor("m_tongQLLabel: 5"));
+        game.Do("click BangChienQuanLenhPopup OnCloseClick");
+
+        // The leader moves himself to the third row.
+        game.Do("click BangChienForm BoTranClick");
+        game.WaitFor("== popup BangChienBoTranPopup");
+        game.Do("click BangChienDoiHinhItem#" + GameSession.Nth<BangChienDoiHinhItem>(i => BangChienBoTranPopup.instance.Hang1Root.transform == i.transform.parent && i.PlayerName.text == "Thiếu Lâm Phái") + " OnItemClick");
+        game.Do("click BangChienBoTranPopup Hang3ButtonClick");
+        game.Do("click BangChienBoTranPopup OnBotranBtnClick");
+        BangChienForm form = (BangChienForm)GameManager.Instance.FormDictionary[FormName.BangChienForm];
+        Assert.True(Engine.RunUntil(() => form.Hang3Root.GetComponentInChildren<BangChienDoiHinhItem>()?.PlayerName.text == "Thiếu Lâm Phái", 10));
+        game.Do("click BangChienBoTranPopup OnCloseClick");
+
+        // The first round's match of the guild, its first row replayed.
+        game.Do("click BangChienForm OnSelectCaNhanTab true");
+        game.Do("click BangChienVongDauSliderItem OnBtnClick true");
+        game.Do("click BangChienTranDauItem#" + GameSession.Nth<BangChienTranDauItem>(i => i.Player1Name.text == "s1.Phong Vân Hội") + " OnXemClick");
+        game.Do("click BangChienTranDauItemDesc XemTran1Click");
+        Assert.Contains("MonPhai1: ", game.WaitFor("tranDauLabel: s1.Phong Vân Hội vs s2.Hắc Phong Trại"));
+        game.Do("click CapDauTapTheGUI OnXemBtnClick");
+        game.WaitFor("== form TapTheBattleForm ==");
+        game.Do("click TapTheBattlePanel OnSkipButtonClick");
+        game.WaitFor("== form BangChienForm ==");
+        game.Do("click LienServerTapTheTranDauPopup OnCloseClick");
+        Assert.True(Engine.RunUntil(() => !game.Show().Contains("Đang kết nối"), 10));
+        game.Do("click BangChienVongDauSliderItem OnBtnClick true");
+        game.Do("click BangChienTranDauItem#" + GameSession.Nth<BangChienTranDauItem>(i => i.Player1Name.text == "s1.Phong Vân Hội") + " OnXemDoiHinh1");
+        game.WaitFor("nameLabel: S1.Thiếu Lâm Phái");
+
+        // From the war's hour, the final is fought.
+        settings.Hour -= 2;
+        game.Do("click DoiHinhTapTheLienServerPopup OnCloseClick");
+        game.Do("click MenuGroup OnLienMinhClick");
+        game.WaitFor("== form LienMinhForm ==");
+        game.Do("click LienMinhForm OnBangChienClick");
+        game.WaitFor("là Thiên Hạ Đệ Nhất Bang.");
+    }
 }

@@ -50,14 +50,14 @@ public class GuildTests
         OpenGuild(game);
         game.Do("click LienMinhForm OnThemNguoiClick");
         game.WaitFor("nameLabel: Kiếm Các");
-        game.Do("click LienMinhItem#2 OnLienMinhItemClick");
+        game.Do("click LienMinhItem#" + GameSession.Nth<LienMinhItem>(i => i.nameLabel.text == "Kiếm Các") + " OnLienMinhItemClick");
         game.Do("click LienMinhList OnOptionXinGiaNhapButtonClick");
         game.WaitFor("Liên minh đã đủ thành viên.");
         Assert.DoesNotContain("daihiep", GuildNamed(game, "Kiếm Các").Applicants);
 
         game.Server.World.FindAccount("daihiep").Data.Account.Level = 14;
         game.Do("click MessagePopup OnCloseClick");
-        game.Do("click LienMinhItem OnLienMinhItemClick");
+        game.Do("click LienMinhItem#" + GameSession.Nth<LienMinhItem>(i => i.nameLabel.text == "Thiên Hạ Hội") + " OnLienMinhItemClick");
         game.Do("click LienMinhList OnOptionXinGiaNhapButtonClick");
         game.WaitFor("Môn phái cần đạt cấp độ 15");
     }

@@ -19,6 +19,7 @@ namespace GameServer
         public KhauTacSettings KhauTac = new KhauTacSettings();
         public HacMocNhaiSettings HacMocNhai = new HacMocNhaiSettings();
         public ThieuLamSettings ThieuLam = new ThieuLamSettings();
+        public BangChienSettings BangChien = new BangChienSettings();
 
         public class KhauTacSettings
         {
@@ -56,6 +57,19 @@ namespace GameServer
             public List<HTTPDanhSachPhanThuongResponse.PhanThuong> PhanThuong = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
             public List<HTTPDanhSachPhanThuongResponse> Prizes = new List<HTTPDanhSachPhanThuongResponse>();
             public string HuongDan;
+        }
+
+        // The guild war: its first round (pairs of guild ids) was fought before today; each later
+        // round, of the winners, is fought today from Hour (hours from midnight). Each war order
+        // handed in raises the guild's attack by BuffPerQuanLenh %, each breaking order lowers
+        // its opponent's by DebuffPerPhaQuanLenh %.
+        public class BangChienSettings
+        {
+            public double Hour;
+            public List<List<int>> VongMot = new List<List<int>>();
+            public float BuffPerQuanLenh;
+            public float DebuffPerPhaQuanLenh;
+            public string TheLe;
         }
 
         // A bandit band: Count of them come to each guild, each worth DiemThuong points.
@@ -767,6 +781,346 @@ namespace GameServer
             response.DanhSachPhanThuong = GuildEventSettings.ThieuLam.Prizes;
             response.MyLienMinhScore = XongPhaScore(own);
             return JsonMapper.ToJson(response);
+        }
+
+        // The guild war: the bracket, each guild's rows and war orders (by guild id), and by match
+        // the duels of each row and the rows as they fought ("match/guild/row"; row 4 is the
+        // decider, all rows together).
+        private HTTPGiaiDauBangChienInfo bangChien;
+        private Dictionary<int, HTTPBoTranBangChienInfo> boTranBangChien = new Dictionary<int, HTTPBoTranBangChienInfo>();
+        private Dictionary<string, List<CapDauTapThe>> bangChienDuels = new Dictionary<string, List<CapDauTapThe>>();
+        private Dictionary<string, List<int>> bangChienRows = new Dictionary<string, List<int>>();
+
+        private DateTime BangChienTime()
+        {
+            return DateTime.Now.Date.AddHours(GuildEventSettings.BangChien.Hour);
+        }
+
+        // The guild's three rows: every member placed, a new one in the shortest row.
+        private HTTPBoTranBangChienInfo BoTran(Guild guild)
+        {
+            if (!boTranBangChien.ContainsKey(guild.Info.Id))
+            {
+                boTranBangChien[guild.Info.Id] = new HTTPBoTranBangChienInfo();
+            }
+            HTTPBoTranBangChienInfo boTran = boTranBangChien[guild.Info.Id];
+            List<List<HTTPBoTranBangChienInfo.BCPlayerInfo>> rows = BoTranRows(boTran);
+            rows.ForEach(r => r.RemoveAll(p => !guild.Members.Exists(u => FindAccount(u).Aid == p.PlayerAid)));
+            foreach (string user in guild.Members)
+            {
+                Account member = FindAccount(user);
+                if (!rows.Exists(r => r.Exists(p => p.PlayerAid == member.Aid)))
+                {
+                    HTTPBoTranBangChienInfo.BCPlayerInfo player = new HTTPBoTranBangChienInfo.BCPlayerInfo();
+                    player.PlayerAid = member.Aid;
+                    player.PlayerName = member.Data.Account.DisplayName;
+                    rows.OrderBy(r => r.Count).First().Add(player);
+                }
+            }
+            return boTran;
+        }
+
+        private static List<List<HTTPBoTranBangChienInfo.BCPlayerInfo>> BoTranRows(HTTPBoTranBangChienInfo boTran)
+        {
+            return new List<List<HTTPBoTranBangChienInfo.BCPlayerInfo>> { boTran.ListBoTranHang1, boTran.ListBoTranHang2, boTran.ListBoTranHang3 };
+        }
+
+        private int GuildServer(Guild guild)
+        {
+            return FindAccount(guild.Leader).Servers[0];
+        }
+
+        private HTTPTranDauBangChien BangChienMatch(int id, Guild guild1, Guild guild2)
+        {
+            HTTPTranDauBangChien tran = new HTTPTranDauBangChien();
+            tran.ID = id;
+            tran.Server1 = GuildServer(guild1);
+            tran.Server1Name = Settings.Servers.Find(sv => sv.ServerID == tran.Server1).Name;
+            tran.LienMinh1ID = guild1.Info.Id;
+            tran.LienMinh1Name = guild1.Info.DisplayName;
+            tran.StatusChinh = KetQuaTranDauLienServer.CHUA_DAU;
+            if (guild2 == null)
+            {
+                tran.StatusChinh = KetQuaTranDauLienServer.PLAYER1_WIN;
+                return tran;
+            }
+            tran.Server2 = GuildServer(guild2);
+            tran.Server2Name = Settings.Servers.Find(sv => sv.ServerID == tran.Server2).Name;
+            tran.LienMinh2ID = guild2.Info.Id;
+            tran.LienMinh2Name = guild2.Info.DisplayName;
+            return tran;
+        }
+
+        // One row of a match: the members of each side take turns, the winner of a duel staying on;
+        // the side with members left wins (0: neither side had any).
+        private int FightBangChienRow(HTTPTranDauBangChien tran, int hang, float buff1, float buff2)
+        {
+            List<int>[] players = new List<int>[2];
+            int[] lienMinh = { tran.LienMinh1ID, tran.LienMinh2ID };
+            for (int side = 0; side < 2; side++)
+            {
+                List<List<HTTPBoTranBangChienInfo.BCPlayerInfo>> rows = BoTranRows(BoTran(FindGuild(lienMinh[side])));
+                players[side] = (hang == 4 ? rows.SelectMany(r => r) : rows[hang - 1]).Select(p => p.PlayerAid).ToList();
+                bangChienRows[tran.ID + "/" + lienMinh[side] + "/" + hang] = players[side];
+            }
+            Func<int, float, Side> sideOf = (aid, buff) =>
+            {
+                Side side = SideOf(Accounts.Find(a => a.Aid == aid));
+                side.Fighters.ForEach(f => f.Cong *= 1 + buff / 100f);
+                return side;
+            };
+            List<CapDauTapThe> duels = new List<CapDauTapThe>();
+            int i = 0, j = 0;
+            while (i < players[0].Count && j < players[1].Count)
+            {
+                KetQuaTranDau kq = Fight(sideOf(players[0][i], buff1), sideOf(players[1][j], buff2), random.Next());
+                CapDauTapThe duel = new CapDauTapThe();
+                duel.DoiThang = kq.DoiThang;
+                duel.Team1 = kq.Team1;
+                duel.Team2 = kq.Team2;
+                duel.Hiep1 = kq.Hiep1;
+                duel.Hiep2 = kq.Hiep2;
+                duel.Hiep3 = kq.Hiep3;
+                duel.WaitDoiHinh1 = new List<KetQuaTranDau.VoGia>();
+                duel.WaitDoiHinh2 = new List<KetQuaTranDau.VoGia>();
+                duel.BuaChuBiThuatMP1 = new List<KetQuaTranDau.VoCongBuffAll>();
+                duel.BuaChuBiThuatMP2 = new List<KetQuaTranDau.VoCongBuffAll>();
+                duels.Add(duel);
+                if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1)
+                {
+                    j++;
+                }
+                else
+                {
+                    i++;
+                }
+            }
+            bangChienDuels[tran.ID + "/" + hang] = duels;
+            return players[0].Count + players[1].Count == 0 ? 0 : i < players[0].Count ? 1 : 2;
+        }
+
+        // A match: rows 1 to 3, two won of them takes it, else the decider; the guilds' war orders
+        // raise their attack and their breaking orders lower the other's.
+        private void FightBangChien(HTTPTranDauBangChien tran)
+        {
+            GuildEventSettings.BangChienSettings settings = GuildEventSettings.BangChien;
+            Func<int, Func<HTTPBoTranBangChienInfo.BCQuanLenhInfo, int>, int> orders = (id, count) => BoTran(FindGuild(id)).ListDongGopQuanLenh.Sum(count);
+            tran.TyLePlayer1Buff = orders(tran.LienMinh1ID, q => q.QuanLenh) * settings.BuffPerQuanLenh;
+            tran.TyLePlayer2Buff = orders(tran.LienMinh2ID, q => q.QuanLenh) * settings.BuffPerQuanLenh;
+            tran.TyLePlayer1Debuff = orders(tran.LienMinh2ID, q => q.PhaQuanLenh) * settings.DebuffPerPhaQuanLenh;
+            tran.TyLePlayer2Debuff = orders(tran.LienMinh1ID, q => q.PhaQuanLenh) * settings.DebuffPerPhaQuanLenh;
+            float buff1 = tran.TyLePlayer1Buff - tran.TyLePlayer1Debuff, buff2 = tran.TyLePlayer2Buff - tran.TyLePlayer2Debuff;
+            int[] results = { FightBangChienRow(tran, 1, buff1, buff2), FightBangChienRow(tran, 2, buff1, buff2), FightBangChienRow(tran, 3, buff1, buff2) };
+            tran.StatusTran1 = (KetQuaHiepDauBangChien)results[0];
+            tran.StatusTran2 = (KetQuaHiepDauBangChien)results[1];
+            tran.StatusTran3 = (KetQuaHiepDauBangChien)results[2];
+            int won1 = results.Count(r => r == 1), won2 = results.Count(r => r == 2);
+            int winner = won1 != won2 ? (won1 > won2 ? 1 : 2) : FightBangChienRow(tran, 4, buff1, buff2);
+            tran.StatusChinh = winner == 2 ? KetQuaTranDauLienServer.PLAYER2_WIN : KetQuaTranDauLienServer.PLAYER1_WIN;
+        }
+
+        // The bracket: the first round fought when first shown, each later one of the winners
+        // fought from the war's hour today.
+        private HTTPGiaiDauBangChienInfo GiaiBangChien()
+        {
+            GuildEventSettings.BangChienSettings settings = GuildEventSettings.BangChien;
+            if (bangChien == null)
+            {
+                bangChien = new HTTPGiaiDauBangChienInfo();
+                bangChien.TheLe = settings.TheLe;
+                HTTPVongDauBangChien vongMot = new HTTPVongDauBangChien();
+                settings.VongMot.ForEach(pair => vongMot.ListTranDau.Add(BangChienMatch(vongMot.ListTranDau.Count + 1, FindGuild(pair[0]), FindGuild(pair[1]))));
+                vongMot.ListTranDau.FindAll(t => t.StatusChinh == KetQuaTranDauLienServer.CHUA_DAU).ForEach(FightBangChien);
+                bangChien.ListVongDau.Add(vongMot);
+            }
+            HTTPVongDauBangChien last = bangChien.ListVongDau[bangChien.ListVongDau.Count - 1];
+            while (last.ListTranDau.Count > 1 || last.ListTranDau.Exists(t => t.StatusChinh == KetQuaTranDauLienServer.CHUA_DAU))
+            {
+                if (last.ListTranDau.Exists(t => t.StatusChinh == KetQuaTranDauLienServer.CHUA_DAU))
+                {
+                    if (DateTime.Now < BangChienTime())
+                    {
+                        break;
+                    }
+                    last.ListTranDau.FindAll(t => t.StatusChinh == KetQuaTranDauLienServer.CHUA_DAU).ForEach(FightBangChien);
+                    continue;
+                }
+                List<int> winners = last.ListTranDau.ConvertAll(t => t.StatusChinh == KetQuaTranDauLienServer.PLAYER1_WIN ? t.LienMinh1ID : t.LienMinh2ID);
+                int id = bangChien.ListVongDau.Sum(v => v.ListTranDau.Count);
+                last = new HTTPVongDauBangChien();
+                for (int i = 0; i < winners.Count; i += 2)
+                {
+                    last.ListTranDau.Add(BangChienMatch(++id, FindGuild(winners[i]), i + 1 < winners.Count ? FindGuild(winners[i + 1]) : null));
+                }
+                bangChien.ListVongDau.Add(last);
+            }
+            HTTPTranDauBangChien chungKet = last.ListTranDau[0];
+            bangChien.ThongTinTiepTheo = chungKet.StatusChinh == KetQuaTranDauLienServer.CHUA_DAU
+                ? "Vòng " + bangChien.ListVongDau.Count + " khai chiến lúc " + BangChienTime().ToString("HH:mm") + " hôm nay."
+                : (chungKet.StatusChinh == KetQuaTranDauLienServer.PLAYER1_WIN ? chungKet.LienMinh1Name : chungKet.LienMinh2Name) + " là Thiên Hạ Đệ Nhất Bang.";
+            return bangChien;
+        }
+
+        private HTTPTranDauBangChien FindBangChienMatch(int id)
+        {
+            return GiaiBangChien().ListVongDau.SelectMany(v => v.ListTranDau).FirstOrDefault(t => t.ID == id);
+        }
+
+        private string GetInfoBangChien(Account account, string json)
+        {
+            Guild guild = FindGuild(JsonMapper.ToObject<HTTPGetInfoBangChienRequest>(json).LienMinhID);
+            HTTPGetInfoBangChienResponse response = new HTTPGetInfoBangChienResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.TimeBangChien = BangChienTime();
+            response.GiaiBangChien = GiaiBangChien();
+            response.BoTranBangChien = guild == null ? new HTTPBoTranBangChienInfo() : BoTran(guild);
+            return JsonMapper.ToJson(response);
+        }
+
+        // Refuses a war call of one not in that guild, or once the war has begun.
+        private string BangChienRefusal(Account account, int lienMinhId)
+        {
+            Guild guild = GuildOf(account);
+            if (guild == null || guild.Info.Id != lienMinhId)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn không ở trong liên minh này.");
+            }
+            if (DateTime.Now >= BangChienTime())
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Bang chiến đã khai chiến.");
+            }
+            return null;
+        }
+
+        // Hands in all the war orders and breaking orders held, for the guild's coming match.
+        private string BangChienNopQuanLenh(Account account, string json)
+        {
+            HTTPNopQuanLenhBangChienRequest request = JsonMapper.ToObject<HTTPNopQuanLenhBangChienRequest>(json);
+            HTTPGetUserInfoResponse.vatphamtieuthu quanLenh = Item(account, v => v.Name == "VP_QuanLenh" && v.ID == request.QuanLenhID);
+            HTTPGetUserInfoResponse.vatphamtieuthu phaQuanLenh = Item(account, v => v.Name == "VP_PhaQuanLenh" && v.ID == request.PhaQuanLenhID);
+            string refusal = BangChienRefusal(account, request.LienMinhID);
+            if (refusal == null && quanLenh == null && phaQuanLenh == null)
+            {
+                refusal = Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã hết Quân lệnh và Phá quân lệnh");
+            }
+            if (refusal != null)
+            {
+                return refusal;
+            }
+            HTTPBoTranBangChienInfo boTran = BoTran(GuildOf(account));
+            HTTPBoTranBangChienInfo.BCQuanLenhInfo nop = boTran.ListDongGopQuanLenh.Find(q => q.Aid == account.Aid);
+            if (nop == null)
+            {
+                nop = new HTTPBoTranBangChienInfo.BCQuanLenhInfo();
+                nop.Aid = account.Aid;
+                nop.Name = account.Data.Account.DisplayName;
+                boTran.ListDongGopQuanLenh.Add(nop);
+            }
+            nop.QuanLenh += quanLenh == null ? 0 : quanLenh.Quantity;
+            nop.PhaQuanLenh += phaQuanLenh == null ? 0 : phaQuanLenh.Quantity;
+            (quanLenh ?? phaQuanLenh).Quantity = 0;
+            (phaQuanLenh ?? quanLenh).Quantity = 0;
+            HTTPNopQuanLenhBangChienResponse response = new HTTPNopQuanLenhBangChienResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.BoTranBangChien = boTran;
+            response.UpdateUserInfo = GuildUserInfo(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The leader orders the members in the three rows; every member once.
+        private string BangChienBoTran(Account account, string json)
+        {
+            HTTPBoTranBangChienRequest request = JsonMapper.ToObject<HTTPBoTranBangChienRequest>(json);
+            Guild guild = GuildOf(account);
+            string refusal = BangChienRefusal(account, request.LienMinhID) ?? NotLeader(account, guild);
+            if (refusal != null)
+            {
+                return refusal;
+            }
+            HTTPBoTranBangChienInfo boTran = BoTran(guild);
+            Func<HTTPBoTranBangChienInfo, IEnumerable<int>> aids = b => BoTranRows(b).SelectMany(r => r).Select(p => p.PlayerAid).OrderBy(a => a);
+            if (!aids(request.BoTranBangChien).SequenceEqual(aids(boTran)))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Bố trận phải có đủ các thành viên của liên minh.");
+            }
+            boTran.ListBoTranHang1 = request.BoTranBangChien.ListBoTranHang1;
+            boTran.ListBoTranHang2 = request.BoTranBangChien.ListBoTranHang2;
+            boTran.ListBoTranHang3 = request.BoTranBangChien.ListBoTranHang3;
+            HTTPBoTranBangChienResponse response = new HTTPBoTranBangChienResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.BoTranBangChien = boTran;
+            return JsonMapper.ToJson(response);
+        }
+
+        // A fought row of a match (Hang 4: the decider), its duels for the replay.
+        private string GetTranDauBangChien(Account account, string json)
+        {
+            HTTPTranDauBangChienRequest request = JsonMapper.ToObject<HTTPTranDauBangChienRequest>(json);
+            HTTPTranDauBangChien tran = FindBangChienMatch(request.TranDauID);
+            List<CapDauTapThe> duels;
+            if (tran == null || !bangChienDuels.TryGetValue(tran.ID + "/" + request.Hang, out duels))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, tran == null ? "Trận đấu không tồn tại." : "Trận đấu chưa diễn ra.");
+            }
+            HTTPTranDauTapTheResponse response = new HTTPTranDauTapTheResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.TranDauID = tran.ID;
+            response.ListKetQua = duels;
+            response.Server1ID = tran.Server1;
+            response.Server2ID = tran.Server2;
+            response.Server1Name = "s" + tran.Server1 + "." + tran.LienMinh1Name;
+            response.Server2Name = "s" + tran.Server2 + "." + tran.LienMinh2Name;
+            response.Server1KhiThe = (int)tran.TyLePlayer1Buff;
+            response.Server2KhiThe = (int)tran.TyLePlayer2Buff;
+            response.DoiThang = tran.StatusChinh == KetQuaTranDauLienServer.PLAYER1_WIN ? 1 : 2;
+            response.VongDau = GiaiBangChien().ListVongDau.FindIndex(v => v.ListTranDau.Contains(tran)) + 1;
+            return JsonMapper.ToJson(response);
+        }
+
+        // A guild's line-ups in a match: all its members (Hang 0), or one row as it fought.
+        private string DoiHinhBangChien(string json)
+        {
+            HTTPDoiHinhTranBangChienRequest request = JsonMapper.ToObject<HTTPDoiHinhTranBangChienRequest>(json);
+            Guild guild = FindGuild(request.LienMinhID);
+            List<int> aids;
+            if (guild == null || FindBangChienMatch(request.TranDauID) == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Trận đấu không tồn tại.");
+            }
+            if (request.Hang == 0)
+            {
+                aids = BoTranRows(BoTran(guild)).SelectMany(r => r).Select(p => p.PlayerAid).ToList();
+            }
+            else if (!bangChienRows.TryGetValue(request.TranDauID + "/" + guild.Info.Id + "/" + request.Hang, out aids))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Trận đấu chưa diễn ra.");
+            }
+            HTTPDoiHinhTranBangChienResponse response = new HTTPDoiHinhTranBangChienResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            // On success the client reads the server's id from the message field.
+            response.ErrorMsg = request.ServerID.ToString();
+            response.DanhSachDoiHinh = aids.ConvertAll(aid =>
+            {
+                Account member = Accounts.Find(a => a.Aid == aid);
+                HTTPDoiHinhDoiThuResponse doiHinh = new HTTPDoiHinhDoiThuResponse();
+                doiHinh.DoiThuId = aid;
+                doiHinh.DoiThuName = member.Data.Account.DisplayName;
+                doiHinh.DoiThuLevel = member.Data.Account.Level;
+                doiHinh.LienMinhInfo = GuildInfo(guild);
+                doiHinh.DoiHinhInfo = member.Data;
+                return doiHinh;
+            });
+            return JsonMapper.ToJson(response);
+        }
+
+        private string DoiHinhBangChienLienServer(Account account, string json)
+        {
+            return DoiHinhBangChien(json);
+        }
+
+        private string DoiHinhTranBangChienLienServer(Account account, string json)
+        {
+            return DoiHinhBangChien(json);
         }
     }
 }
