@@ -2,15 +2,16 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// The guild events T8–T11, from LienMinhForm, as a member of the seeded guild Thiên Hạ Hội.
+// The guild events T8–T11, from LienMinhForm, as a member of the seeded guild Thiên Hạ Hội
+// (Phong Vân Hội, level 5, for Storm Shaolin and the guild war).
 public class GuildEventsTests
 {
-    static string OpenGuild(GameSession game, string user = "vodanh")
+    static string OpenGuild(GameSession game, string user = "vodanh", string guild = "Thiên Hạ Hội")
     {
         game.EnterGame(user, "matkhau123");
         Engine.Frame();
         game.Do("click MenuGroup OnLienMinhClick");
-        return game.WaitFor("nameText: Thiên Hạ Hội");
+        return game.WaitFor("nameText: " + guild);
     }
 
     [Fact]
@@ -127,5 +128,102 @@ public class GuildEventsTests
         game.Do("click HacMocNhaiForm ConfirmHacMocLenhBtnClick");
         game.WaitFor("CongGiaTangLbl: 40 %");
         Assert.Equal(20, vodanh.Data.LienMinh.HacMocLenhUsed);
+    }
+
+    // Presses the preview slot of ThieuLamForm, then the first hero of the draw.
+    static void PickXongPha(GameSession game, int slot)
+    {
+        game.Do("click SelectNhanVatThieuLam#" + slot + "/avatar OnBtnClick");
+        game.WaitFor("== popup SelectDoiHinhThieuLamPopup");
+        int n = GameSession.Nth<NhanVatAvatar>(a => a.transform.parent == SelectDoiHinhThieuLamPopup.instance.ItemRoot.transform);
+        game.Do("click NhanVatAvatar#" + n + " OnBtnClick");
+        Assert.True(Engine.RunUntil(() => SelectDoiHinhThieuLamPopup.instance == null, 10));
+    }
+
+    [Fact]
+    public void StormShaolinDrawsALineUpFightsTheMonksAndRanksTheGuild()
+    {
+        using var game = new GameSession();
+        Account minhChu = game.Server.World.FindAccount("bcminhchu");
+        long vang = minhChu.Data.Account.Vang, bac = minhChu.Data.Account.Bac;
+        OpenGuild(game, "bcminhchu", "Phong Vân Hội");
+        game.Do("click LienMinhForm OnThieuLamClick");
+        game.WaitFor("== form ThieuLamForm ==");
+        game.Do("click ThieuLamForm OnStartThieuLam");
+        game.WaitFor("TongChiSoLabel");
+        game.Do("click SelectNhanVatThieuLam/avatar OnBtnClick");
+        game.WaitFor("doiLabel: Đổi lượt khác (3 lần) - 10 vàng");
+        game.Do("click SelectDoiHinhThieuLamPopup OnDoiClick");
+        game.WaitFor("doiLabel: Đổi lượt khác (2 lần) - 10 vàng");
+        Assert.Equal(vang - 10, minhChu.Data.Account.Vang);
+        game.Do("click SelectDoiHinhThieuLamPopup OnCloseClick");
+        for (int slot = 1; slot <= 4; slot++)
+        {
+            PickXongPha(game, slot);
+        }
+
+        game.Do("click ThieuLamForm OnDanhClick");
+        Assert.Contains("MonPhaiLbl: Thiếu Lâm Phái", game.WaitFor("== form HacMocNhaiBattleForm =="));
+        game.Do("click HacMocNhaiBattlePanel OnSkipButtonClick");
+        string score = game.WaitFor("Score1Label: Xông quan lần 1 : ");
+        Assert.Contains("m_nameLabel: 2000 Bạc", score);
+        Assert.Equal(bac + 2000, minhChu.Data.Account.Bac);
+
+        // The guild's and the member's scores are the run's.
+        string points = score.Substring(score.IndexOf("Xông quan lần 1 : ") + 18).Split('\n')[0];
+        game.Do("click ThieuLamForm OnGetTopClick");
+        Assert.Contains("m_nameLabel: Thiếu Lâm Phái\n  m_ScoreLabel: " + points, game.WaitFor("m_nameLabel: Phong Vân Hội\n  m_ScoreLabel: " + points));
+        game.Do("click ThieuLamForm OnThongTinClick");
+        game.WaitFor("popupLabel: Xông phá thiếu lâm");
+    }
+
+    [Fact]
+    public void GuildWarTakesOrdersPlacesMembersAndReplaysItsMatches()
+    {
+        using var game = new GameSession();
+        GuildEventSettings.BangChienSettings settings = game.Server.World.GuildEventSettings.BangChien;
+        settings.Hour = (System.DateTime.Now - System.DateTime.Now.Date).TotalHours + 1;
+        OpenGuild(game, "bcminhchu", "Phong Vân Hội");
+        game.Do("click LienMinhForm OnBangChienClick");
+        game.WaitFor("QuanLenhLabel: 5");
+        game.Do("click BangChienForm NopQuanLenhClick");
+        game.WaitFor("QuanLenhLabel: 0");
+        game.Do("click BangChienForm TongQuanLenhClick");
+        Assert.Contains("m_tongPQLLabel: 2", game.WaitFor("m_tongQLLabel: 5"));
+        game.Do("click BangChienQuanLenhPopup OnCloseClick");
+
+        // The leader moves himself to the third row.
+        game.Do("click BangChienForm BoTranClick");
+        game.WaitFor("== popup BangChienBoTranPopup");
+        game.Do("click BangChienDoiHinhItem#" + GameSession.Nth<BangChienDoiHinhItem>(i => BangChienBoTranPopup.instance.Hang1Root.transform == i.transform.parent && i.PlayerName.text == "Thiếu Lâm Phái") + " OnItemClick");
+        game.Do("click BangChienBoTranPopup Hang3ButtonClick");
+        game.Do("click BangChienBoTranPopup OnBotranBtnClick");
+        BangChienForm form = (BangChienForm)GameManager.Instance.FormDictionary[FormName.BangChienForm];
+        Assert.True(Engine.RunUntil(() => form.Hang3Root.GetComponentInChildren<BangChienDoiHinhItem>()?.PlayerName.text == "Thiếu Lâm Phái", 10));
+        game.Do("click BangChienBoTranPopup OnCloseClick");
+
+        // The first round's match of the guild, its first row replayed.
+        game.Do("click BangChienForm OnSelectCaNhanTab true");
+        game.Do("click BangChienVongDauSliderItem OnBtnClick true");
+        game.Do("click BangChienTranDauItem#" + GameSession.Nth<BangChienTranDauItem>(i => i.Player1Name.text == "s1.Phong Vân Hội") + " OnXemClick");
+        game.Do("click BangChienTranDauItemDesc XemTran1Click");
+        Assert.Contains("MonPhai1: ", game.WaitFor("tranDauLabel: s1.Phong Vân Hội vs s2.Hắc Phong Trại"));
+        game.Do("click CapDauTapTheGUI OnXemBtnClick");
+        game.WaitFor("== form TapTheBattleForm ==");
+        game.Do("click TapTheBattlePanel OnSkipButtonClick");
+        game.WaitFor("== form BangChienForm ==");
+        game.Do("click LienServerTapTheTranDauPopup OnCloseClick");
+        Assert.True(Engine.RunUntil(() => !game.Show().Contains("Đang kết nối"), 10));
+        game.Do("click BangChienVongDauSliderItem OnBtnClick true");
+        game.Do("click BangChienTranDauItem#" + GameSession.Nth<BangChienTranDauItem>(i => i.Player1Name.text == "s1.Phong Vân Hội") + " OnXemDoiHinh1");
+        game.WaitFor("nameLabel: S1.Thiếu Lâm Phái");
+
+        // From the war's hour, the final is fought.
+        settings.Hour -= 2;
+        game.Do("click DoiHinhTapTheLienServerPopup OnCloseClick");
+        game.Do("click MenuGroup OnLienMinhClick");
+        game.WaitFor("== form LienMinhForm ==");
+        game.Do("click LienMinhForm OnBangChienClick");
+        game.WaitFor("là Thiên Hạ Đệ Nhất Bang.");
     }
 }
