@@ -95,14 +95,7 @@ namespace GameServer
 
         public GuildEventSettings GuildEventSettings
         {
-            get
-            {
-                if (guildEventSettings == null)
-                {
-                    guildEventSettings = JsonMapper.ToObject<GuildEventSettings>(File.ReadAllText(Path.Combine(DataDir, "guildevents.json")));
-                }
-                return guildEventSettings;
-            }
+            get { return Load(ref guildEventSettings, "guildevents.json"); }
         }
 
         private Dictionary<int, int> KhauTacLeft(Guild guild)
