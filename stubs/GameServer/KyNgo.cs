@@ -74,14 +74,7 @@ namespace GameServer
 
         private KyNgoSettings KyNgo
         {
-            get
-            {
-                if (kyNgo == null)
-                {
-                    kyNgo = JsonMapper.ToObject<KyNgoSettings>(File.ReadAllText(Path.Combine(DataDir, "kyngo.json")));
-                }
-                return kyNgo;
-            }
+            get { return Load(ref kyNgo, "kyngo.json"); }
         }
 
         // A meal refills stamina (the story campaign's turns), once a meal window, the one the campaign's meal keeps (Campaign.cs).
