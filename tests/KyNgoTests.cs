@@ -343,7 +343,8 @@ public class KyNgoTests
         ChooseHero(game, 1);
         game.WaitFor("nameLabel: Phong Thanh Dương");
         game.Do("click HuaNguyenPage HuaNguyenClick");
-        game.WaitFor("m_soLanHuaNguyen: 1/1");
+        game.WaitFor("popupLabel: KNHuaNguyenDSPTLabel", 40);
+        Assert.Contains("m_soLanHuaNguyen: 1/1", game.Show());
         Assert.Equal(1, Daihiep(game).GiaTriThoiGian.HuaNguyen);
         Assert.Contains(Daihiep(game).HonNhanVat, h => h.Name == "NV_LenhHoXung" || h.Name == "NV_PhongThanhDuong");
     }

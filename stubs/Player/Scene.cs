@@ -12,7 +12,8 @@ namespace Player
         public static void Build(string server)
         {
             new GameObject("GameManager").AddComponent<GameManager>();
-            new GameObject("GameFrame").AddComponent<UIWidget>();
+            // The frame the screens are laid out in: its x scale is the width their code scales by (757).
+            new GameObject("GameFrame").AddComponent<UIWidget>().transform.localScale = new Vector3(757f, 1136f, 1f);
             HTTP.Instance.LoginURL = server.TrimEnd('/') + "/Server/Webservice/User.asmx";
         }
     }
