@@ -83,7 +83,7 @@ namespace GameServer
             account.Data.GiaTriThoiGian.DenLongCount--;
             account.Data.GiaTriThoiGian.DenLongTime = DateTime.Now;
             GiveExp(account, Home.DenLongExp);
-            return Rewarded(account, Home.DenLong);
+            return RewardList(account, GiveAll(account, Home.DenLong, 1), string.Empty);
         }
 
         private string GetSystemHighLight(Account account, string json)
@@ -112,7 +112,7 @@ namespace GameServer
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn đã dùng giftcode này rồi.");
             }
             usedGiftCodes[account.User].Add(giftCode.Code);
-            return Rewarded(account, giftCode.PhanThuong);
+            return RewardList(account, GiveAll(account, giftCode.PhanThuong, 1), string.Empty);
         }
 
         private string NhanThuongShareFB(Account account, string json)
@@ -124,22 +124,7 @@ namespace GameServer
             }
             shareFBDay[account.User] = DateTime.Now.Date;
             account.Data.MoiRuou.ShareFB = 1;
-            return Rewarded(account, Home.ShareFB);
-        }
-
-        // Gives the rewards and answers them as a reward list, with the account's data.
-        private string Rewarded(Account account, List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards)
-        {
-            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong reward in rewards)
-            {
-                Give(account, reward);
-            }
-            HTTPDanhSachPhanThuongResponse response = new HTTPDanhSachPhanThuongResponse();
-            response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.PhanThuongList = rewards;
-            account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
-            response.UpdateUserInfo = account.Data;
-            return JsonMapper.ToJson(response);
+            return RewardList(account, GiveAll(account, Home.ShareFB, 1), string.Empty);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace GameServer
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.ErrorMsg = errorMsg;
             response.PhanThuongList = rewards;
-            response.UpdateUserInfo = account.Data;
+            response.UpdateUserInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
         }
 

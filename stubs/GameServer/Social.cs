@@ -414,7 +414,7 @@ namespace GameServer
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Quà tặng đã được nhận.");
             }
             mail.Status = HTTPMail.MAIL_STATUS.Empty;
-            return Rewarded(account, JsonMapper.ToObject<HTTPMailQuaTangContent>(mail.Content).ListPT);
+            return RewardList(account, GiveAll(account, JsonMapper.ToObject<HTTPMailQuaTangContent>(mail.Content).ListPT, 1), string.Empty);
         }
 
         // The fight back for the fragment is the client's next call (TranhDoatTanChuong).
