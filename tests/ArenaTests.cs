@@ -125,6 +125,43 @@ public class ArenaTests
         game.WaitFor("Môn phái cần đạt cấp 30 để tham gia Luận kiếm liên cụm");
         Assert.Equal(FormName.HomeForm, game.Form);
     }
+    [Fact]
+    public void AnArenaEnemyIsCounterAttackedFromItsMailAndFromTheFriendsForm()
+    {
+        using var game = new GameSession();
+        GameServer.Account hangson = game.Server.World.FindAccount("hangson");
+        Enter(game, d =>
+        {
+            hangson.Data.LuanKiem = new HTTPGetUserInfoResponse.luankiem { Hang = 4150, LuotLk = 10 };
+            d.Mails.Add(new HTTPMail { Id = 21001, Type = HTTPMail.MAIL_TYPE.AnHanhLuanKiem, RemoveTime = DateTime.Now.AddDays(7),
+                Content = LitJson.JsonMapper.ToJson(new HTTPMailAnHanhLuanKiemContent { Name = "Hằng Sơn Phái", Vitri = 4200 }) });
+        });
+        game.Do("click HomeForm OnMailClick");
+        game.WaitFor("content: AnHanhLuanKiemMail");
+        game.Do("click MailItem#" + GameSession.Nth<MailItem>(m => m.content.text == "AnHanhLuanKiemMail") + " OnSuDungClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.Do("click UICheckbox OnClick");
+        Assert.Contains("ThuHangLabel: 4150", game.WaitFor("NameLabel: Hằng Sơn Phái"));
+
+        game.Do("click MenuGroup OnHomeBtnClick");
+        game.WaitFor("== form HomeForm ==");
+        game.Do("click HomeForm OnBanBeClick");
+        game.Do("click BanBeForm OnTabCuuDichActivate true");
+        game.Do("click FriendInfo#" + GameSession.Nth<FriendInfo>(f => f.NameLabel.text == "Hằng Sơn Phái") + " OnFriendClick");
+        game.Do("click BanBePopup PhanKichBtnClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.WaitFor("NameLabel: Hằng Sơn Phái");
+        game.Do("click AnhHungLuanKiemInfo#" + GameSession.Nth<AnhHungLuanKiemInfo>(a => a.ThuHangLabel.text == "4150") + " OnDauKiemBtnClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.Do("click LuanKiemResultPanel OnCloseBtnClick");
+        game.WaitFor("ThuHangHienTaiLabel: 4150");
+        Assert.Equal(4200, hangson.Data.LuanKiem.Hang);
+        Assert.Contains(hangson.Data.Mails, m => m.Type == HTTPMail.MAIL_TYPE.AnHanhLuanKiem);
+        Assert.Contains(hangson.Data.BanBe, b => b.TenHienThi == "Hoa Sơn Phái" && b.Status == HTTPGetUserInfoResponse.banbe.FriendStatus.LuanKiemCuuDich);
+    }
+
     static void OpenTournament(GameSession game)
     {
         Enter(game);

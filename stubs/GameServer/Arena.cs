@@ -2,8 +2,9 @@
  * Part of the stand-in for the game's server: the arena (Luận kiếm), its rank rewards and points
  * exchange, and the cross-cluster arena served by the cross-server service (the login address with
  * Battle.asmx). The ladder is the accounts ordered by their rank; a won challenge against a better
- * rank swaps the two. What the exchange NPCs ask and give, and the points a rank earns each period,
- * are in data/arena.json.
+ * rank swaps the two and tells the loser by mail, who keeps the winner as an enemy: an enemy ranked
+ * above stays on the ladder for a counter-attack (from the friends form or the mail). What the
+ * exchange NPCs ask and give, and the points a rank earns each period, are in data/arena.json.
  */
 using System;
 using System.Collections.Generic;
@@ -124,7 +125,11 @@ namespace GameServer
             {
                 above.RemoveRange(Arena.SoDoiThu, above.Count - Arena.SoDoiThu);
             }
-            above.Reverse();
+            // The account's arena enemies ranked above it stay on its ladder, for a counter-attack.
+            List<Account> cuuDich = Accounts.FindAll(a => a != account && a.Data != null && of(a).Hang > 0 && of(a).Hang < mine.Hang
+                && account.Data.BanBe.Exists(b => b.FriendId == a.Aid && b.Status == HTTPGetUserInfoResponse.banbe.FriendStatus.LuanKiemCuuDich));
+            above.AddRange(cuuDich.FindAll(a => !above.Contains(a)));
+            above.Sort((x, y) => of(x).Hang.CompareTo(of(y).Hang));
             above.Add(account);
 
             HTTPLuanKiemBangResponse bang = new HTTPLuanKiemBangResponse();
@@ -136,6 +141,7 @@ namespace GameServer
                 thiep.ServerID = a.Servers.Count > 0 ? a.Servers[0] : 0;
                 thiep.Level = a.Data.Account.Level;
                 thiep.ThuHang = of(a).Hang;
+                thiep.IsCuuDinh = cuuDich.Contains(a);
                 thiep.Diem = DiemOf(of(a).Hang);
                 thiep.TenMonPhai = a.Data.Account.DisplayName;
                 List<string> nhanVat = a.Data.NhanVat.ConvertAll(n => n.Name);
@@ -162,7 +168,8 @@ namespace GameServer
         }
 
         // A challenge: a turn either way; a win over a better rank takes that rank.
-        private string Dau(Account account, string json, Func<Account, HTTPGetUserInfoResponse.luankiem> of)
+        // The loser of a lost rank hears of it by mail (AnHanhLuanKiem...) and keeps the winner as an enemy.
+        private string Dau(Account account, string json, Func<Account, HTTPGetUserInfoResponse.luankiem> of, HTTPMail.MAIL_TYPE mail)
         {
             HTTPLuanKiemRequest request = JsonMapper.ToObject<HTTPLuanKiemRequest>(json);
             Account enemy = Accounts.Find(a => a.Aid == request.EnemyId && a != account && a.Data != null);
@@ -192,6 +199,11 @@ namespace GameServer
                     int hang = theirs.Hang;
                     theirs.Hang = mine.Hang;
                     mine.Hang = hang;
+                    SendMail(enemy, mail, new HTTPMailAnHanhLuanKiemContent { Name = account.Data.Account.DisplayName, Vitri = theirs.Hang });
+                    if (!enemy.Data.BanBe.Exists(b => b.FriendId == account.Aid))
+                    {
+                        AddBanBe(enemy, account, HTTPGetUserInfoResponse.banbe.FriendStatus.LuanKiemCuuDich, HTTPGetUserInfoResponse.banbe.ConfirmState.Empty);
+                    }
                 }
             }
             account.Data.GiaTriThoiGian.TimeServer = DateTime.Now;
@@ -225,7 +237,7 @@ namespace GameServer
 
         private string DauLuanKiem(Account account, string json)
         {
-            return Dau(account, json, LuanKiemOf);
+            return Dau(account, json, LuanKiemOf, HTTPMail.MAIL_TYPE.AnHanhLuanKiem);
         }
 
         private string RefreshDiemLuanKiem(Account account, string json)
@@ -321,7 +333,7 @@ namespace GameServer
 
         private string DauLuanKiemLienCum(Account account, string json)
         {
-            return LienCum(account, () => Dau(account, json, LienCumOf));
+            return LienCum(account, () => Dau(account, json, LienCumOf, HTTPMail.MAIL_TYPE.AnHanhLuanKiemLienCum));
         }
 
         private string RefreshDiemLuanKiemLienCum(Account account, string json)
