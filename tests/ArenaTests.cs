@@ -185,7 +185,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void ABetOnATeamMatchTakesTheStake()
+    public void ABetOnATeamMatchTakesTheStakeAndPaysOutOnceWon()
     {
         using var game = new GameSession();
         OpenTournament(game);
@@ -196,6 +196,18 @@ public class ArenaTests
         game.Do("click DatCuocPopup OnDatClick");
         game.WaitFor("Đặt cược thành công!");
         Assert.Equal(40000, Daihiep(game).Account.Bac);
+
+        // The match's time comes; the next listing fights it and pays the bet on the winner.
+        game.Server.World.GioDauTapThe = DateTime.Now;
+        game.Do("click MessagePopup OnCloseClick");
+        game.Do("click DatCuocPopup OnCloseClick");
+        for (int listing = 0; listing < 2; listing++)
+        {
+            game.Do("click MenuGroup OnHomeBtnClick");
+            game.Do("click MenuGroup OnLienServerClick");
+            game.WaitFor("VoDichName: s1.Hoa Sơn vô địch");
+            Assert.Equal(60000, Daihiep(game).Account.Bac);
+        }
     }
 
     [Fact]

@@ -282,14 +282,22 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không tìm thấy đối thủ.");
             }
+            HTTPDoiHinhDoiThuResponse response = DoiHinhOf(other);
+            response.BotId = request.BotId;
+            return JsonMapper.ToJson(response);
+        }
+
+        // An account's line-up with its name, level and guild, as the line-up popups read it.
+        private HTTPDoiHinhDoiThuResponse DoiHinhOf(Account other)
+        {
             HTTPDoiHinhDoiThuResponse response = new HTTPDoiHinhDoiThuResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.DoiThuId = other.Aid;
-            response.BotId = request.BotId;
             response.DoiThuName = other.Data.Account.DisplayName;
             response.DoiThuLevel = other.Data.Account.Level;
+            response.LienMinhInfo = GuildOf(other) == null ? null : GuildInfo(GuildOf(other));
             response.DoiHinhInfo = other.Data;
-            return JsonMapper.ToJson(response);
+            return response;
         }
 
         // serverId 0 is the login service's cross-server chat; a lobby polls the world chat.

@@ -2,12 +2,15 @@
  * Part of the stand-in for the game's server: the cross-server tournament, served by the
  * cross-server service (the login address with Battle.asmx) except the bets and the respects.
  * The personal bracket's matches (data/tournament.json, by account) are fought by the server's
- * fight when first shown; the team bracket's matches (by server) wait to be fought, so they take
- * bets. Paying respects to the champion gives silver once a day.
+ * fight when first shown; the team bracket's matches (by server) take bets until their time
+ * (TapTheSauGiay after the first listing), then are fought as a relay of each server's team
+ * (DoiTapThe), the winner of each pair staying on; a won bet then pays twice its stake. Paying
+ * respects to the champion gives silver once a day.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -20,6 +23,9 @@ namespace GameServer
         public List<List<List<int>>> TapThe = new List<List<List<int>>>();
         public int TienCuoc;
         public int ThuongThamBai;
+        // Each server's team, by server id, in the order they fight.
+        public Dictionary<string, List<string>> DoiTapThe = new Dictionary<string, List<string>>();
+        public int TapTheSauGiay;
     }
 
     public partial class World
@@ -30,13 +36,22 @@ namespace GameServer
         // Bets by account and match: the side chosen.
         private Dictionary<string, int> datCuoc = new Dictionary<string, int>();
         private Dictionary<Account, DateTime> thamBai = new Dictionary<Account, DateTime>();
+        // When the waiting team matches are fought; set at the first listing unless set before.
+        public DateTime GioDauTapThe;
+        private Dictionary<int, HTTPTranDauTapTheResponse> tranDauTapThe = new Dictionary<int, HTTPTranDauTapTheResponse>();
 
         private HTTPGetInfoGiaiDauResponse GiaiDau()
         {
-            if (giaiDau != null)
+            if (giaiDau == null)
             {
-                return giaiDau;
+                LoadGiaiDau();
             }
+            DauTapThe();
+            return giaiDau;
+        }
+
+        private void LoadGiaiDau()
+        {
             tournament = JsonMapper.ToObject<TournamentSettings>(File.ReadAllText(Path.Combine(DataDir, "tournament.json")));
             giaiDau = new HTTPGetInfoGiaiDauResponse();
             giaiDau.GiaiCaNhan = new HTTPGiaiDauCaNhanInfo();
@@ -64,7 +79,6 @@ namespace GameServer
                 giaiDau.GiaiCaNhan.ListVongDau.Add(vong);
             }
             giaiDau.GiaiTapThe = new HTTPGiaiDauTapTheInfo();
-            giaiDau.GiaiTapThe.ThongTinTiepTheo = "Quần Anh Chiến đang nhận đặt cược.";
             giaiDau.GiaiTapThe.TheLe = "Các máy chủ đấu với nhau, đội thắng đi tiếp.";
             foreach (List<List<int>> round in tournament.TapThe)
             {
@@ -83,7 +97,77 @@ namespace GameServer
                 giaiDau.GiaiTapThe.ListVongDau.Add(vong);
             }
             giaiDau.ErrorCode = HTTP_ERROR_CODE.OK;
-            return giaiDau;
+            if (GioDauTapThe == default(DateTime))
+            {
+                GioDauTapThe = DateTime.Now.AddSeconds(tournament.TapTheSauGiay);
+            }
+        }
+
+        private List<Account> DoiTapThe(int serverId)
+        {
+            List<string> users;
+            return tournament.DoiTapThe.TryGetValue(serverId.ToString(), out users) ? users.ConvertAll(FindAccount) : new List<Account>();
+        }
+
+        // Once their time has come, the waiting team matches are fought and their won bets paid.
+        private void DauTapThe()
+        {
+            bool cho = DateTime.Now < GioDauTapThe;
+            giaiDau.GiaiTapThe.ThongTinTiepTheo = cho ? "Quần Anh Chiến bắt đầu lúc " + GioDauTapThe.ToString("HH:mm") + ", đang nhận đặt cược." : "Quần Anh Chiến đã có kết quả.";
+            for (int v = 0; v < giaiDau.GiaiTapThe.ListVongDau.Count && !cho; v++)
+            {
+                foreach (HTTPTranDauTapThe tran in giaiDau.GiaiTapThe.ListVongDau[v].ListTranDau.FindAll(t => t.Status == KetQuaTranDauLienServer.WAIT_FOR_FIGHT))
+                {
+                    HTTPTranDauTapTheResponse ketQua = TiepSuc(tran, DoiTapThe(tran.Server1), DoiTapThe(tran.Server2));
+                    ketQua.VongDau = v + 1;
+                    tranDauTapThe[tran.ID] = ketQua;
+                    tran.Status = ketQua.DoiThang == 1 ? KetQuaTranDauLienServer.PLAYER1_WIN : KetQuaTranDauLienServer.PLAYER2_WIN;
+                    foreach (string key in datCuoc.Keys.Where(k => k.EndsWith("/" + tran.ID) && datCuoc[k] == ketQua.DoiThang))
+                    {
+                        Account thang = FindAccount(key.Substring(0, key.LastIndexOf('/')));
+                        thang.Data.Account.Bac += 2 * tournament.TienCuoc;
+                        SendMail(thang, HTTPMail.MAIL_TYPE.TinNhanHeThong, new HTTPMailTinNhanContent { Nd = "Cược trận " + tran.Server1Name + " - " + tran.Server2Name + " thắng " + 2 * tournament.TienCuoc + " bạc." });
+                    }
+                }
+            }
+        }
+
+        // A relay: the first of each team fight, the winner stays on against the other's next.
+        private HTTPTranDauTapTheResponse TiepSuc(HTTPTranDauTapThe tran, List<Account> doi1, List<Account> doi2)
+        {
+            HTTPTranDauTapTheResponse ketQua = new HTTPTranDauTapTheResponse();
+            ketQua.ListKetQua = new List<CapDauTapThe>();
+            int i = 0, j = 0;
+            while (i < doi1.Count && j < doi2.Count)
+            {
+                KetQuaTranDau kq = Fight(SideOf(doi1[i]), SideOf(doi2[j]), tran.ID * 100 + ketQua.ListKetQua.Count);
+                CapDauTapThe cap = new CapDauTapThe { DoiThang = kq.DoiThang, Team1 = kq.Team1, Team2 = kq.Team2, Hiep1 = kq.Hiep1, Hiep2 = kq.Hiep2, Hiep3 = kq.Hiep3,
+                    BuaChuBiThuatMP1 = kq.BuaChuBiThuatMP1, BuaChuBiThuatMP2 = kq.BuaChuBiThuatMP2, WaitDoiHinh1 = Cho(doi1, i + 1), WaitDoiHinh2 = Cho(doi2, j + 1) };
+                ketQua.ListKetQua.Add(cap);
+                if (kq.DoiThang == KetQuaTranDau.TeamEnum.Team1) j++; else i++;
+            }
+            ketQua.TranDauID = tran.ID;
+            ketQua.Server1ID = tran.Server1;
+            ketQua.Server1Name = tran.Server1Name;
+            ketQua.Server2ID = tran.Server2;
+            ketQua.Server2Name = tran.Server2Name;
+            ketQua.Server1KhiThe = doi1.Count;
+            ketQua.Server2KhiThe = doi2.Count;
+            ketQua.DoiThang = i < doi1.Count ? 1 : 2;
+            ketQua.CumServer = 1;
+            ketQua.ErrorCode = HTTP_ERROR_CODE.OK;
+            return ketQua;
+        }
+
+        // The line-up waiting next in a team, if any.
+        private List<KetQuaTranDau.VoGia> Cho(List<Account> doi, int next)
+        {
+            if (next >= doi.Count)
+            {
+                return new List<KetQuaTranDau.VoGia>();
+            }
+            List<Fighter> fighters = SideOf(doi[next]).Fighters;
+            return VoGiaOf(fighters, fighters.ToDictionary(f => f, f => f.Mau));
         }
 
         private HTTPTranDauCaNhan TranDauCaNhan(int id)
@@ -149,31 +233,34 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Môn phái không tồn tại.");
             }
-            HTTPDoiHinhDoiThuResponse response = new HTTPDoiHinhDoiThuResponse();
-            response.DoiHinhInfo = target.Data;
-            response.ErrorCode = HTTP_ERROR_CODE.OK;
-            return JsonMapper.ToJson(response);
+            return JsonMapper.ToJson(DoiHinhOf(target));
         }
 
-        // A team match is shown once fought; the stand-in's wait to be.
+        // A team match is shown once fought.
         private string GetTranDauTapThe(Account account, string json)
         {
             HTTPTranDauTapThe tran = TranDauTapThe(JsonMapper.ToObject<HTTPTranDauRequest>(json).TranDauID);
-            return Error(HTTP_ERROR_CODE.INVALID_INFO, tran == null ? "Trận đấu không tồn tại." : "Trận đấu chưa diễn ra.");
+            HTTPTranDauTapTheResponse ketQua;
+            if (tran == null || !tranDauTapThe.TryGetValue(tran.ID, out ketQua))
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, tran == null ? "Trận đấu không tồn tại." : "Trận đấu chưa diễn ra.");
+            }
+            return JsonMapper.ToJson(ketQua);
         }
 
-        // The line-ups of a server's accounts.
+        // The line-ups of a server's team.
         private string DoiHinhTapTheLienServer(Account account, string json)
         {
             HTTPDoiHinhTapTheLienServerRequest request = JsonMapper.ToObject<HTTPDoiHinhTapTheLienServerRequest>(json);
+            GiaiDau();
             HTTPDoiHinhTapTheLienServerResponse response = new HTTPDoiHinhTapTheLienServerResponse();
             response.DanhSachDoiHinh = new List<HTTPDoiHinhDoiThuResponse>();
-            foreach (Account a in Accounts.FindAll(a => a.Data != null && a.Servers.Contains(request.ServerID)))
+            // The popup numbers the rows from the last, so the first to fight is sent last.
+            List<Account> doi = DoiTapThe(request.ServerID);
+            doi.Reverse();
+            foreach (Account a in doi)
             {
-                HTTPDoiHinhDoiThuResponse doiHinh = new HTTPDoiHinhDoiThuResponse();
-                doiHinh.DoiHinhInfo = a.Data;
-                doiHinh.ErrorCode = HTTP_ERROR_CODE.OK;
-                response.DanhSachDoiHinh.Add(doiHinh);
+                response.DanhSachDoiHinh.Add(DoiHinhOf(a));
             }
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             // On success the client reads the server's id from the message field.
