@@ -180,8 +180,36 @@ public class ArenaTests
         game.Do("click VongDauSliderItem OnBtnClick true");
         screen = game.WaitFor("player2Name: s1.Hiệp Khách Đảo");
         Assert.Contains("player1Name: s1.Kiếm Thánh Cốc", screen);
+        game.Do("click TranDauItem OnXemDoiHinh2");
+        Assert.Contains("nhanVatLabel: Nhạc Bất Quần", game.WaitFor("== popup DoiHinhMonPhaiPopup"));
+        game.Do("click DoiHinhMonPhaiPopup OnCloseClick");
         game.Do("click TranDauItem OnXemClick");
         game.WaitFor("== popup LienServerCaNhanTranDauPopup");
+        game.Do("click LienServerCaNhanTranDauPopup XemTran1");
+        Assert.Contains("MonPhai2Name: Hiệp Khách Đảo", game.WaitFor("== form BattleForm =="));
+    }
+
+    [Fact]
+    public void AFoughtTeamMatchShowsItsLineUpsAndPlaysBack()
+    {
+        using var game = new GameSession();
+        game.Server.World.GioDauTapThe = DateTime.Now;
+        OpenTournament(game);
+        game.Do("click VongDauSliderItem OnBtnClick true");
+        game.WaitFor("player2Name: s2.Tung Sơn");
+        game.Do("click TranDauItem OnXemDoiHinh2");
+        string screen = game.WaitFor("== popup DoiHinhTapTheLienServerPopup");
+        Assert.Contains("nameLabel: S2.Thiếu Lâm Tự", screen);
+        Assert.Contains("levelLabel: 22", screen);
+        game.Do("click DoiHinhTapTheLienServerPopup OnCloseClick");
+        game.Do("click TranDauItem OnXemClick");
+        screen = game.WaitFor("tranDauLabel: Hoa Sơn vs Tung Sơn");
+        Assert.Contains("MonPhai2: [454443]Thiếu Lâm Tự[-]", screen);
+        game.Do("click CapDauTapTheGUI OnXemBtnClick");
+        screen = game.WaitFor("== form TapTheBattleForm ==");
+        Assert.Contains("MonPhai2Lbl: Thiếu Lâm Tự", screen);
+        game.Do("click TapTheBattlePanel OnSkipButtonClick");
+        game.WaitFor("== form LienServerForm ==");
     }
 
     [Fact]
