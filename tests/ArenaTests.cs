@@ -125,6 +125,43 @@ public class ArenaTests
         game.WaitFor("Môn phái cần đạt cấp 30 để tham gia Luận kiếm liên cụm");
         Assert.Equal(FormName.HomeForm, game.Form);
     }
+    [Fact]
+    public void AnArenaEnemyIsCounterAttackedFromItsMailAndFromTheFriendsForm()
+    {
+        using var game = new GameSession();
+        GameServer.Account hangson = game.Server.World.FindAccount("hangson");
+        Enter(game, d =>
+        {
+            hangson.Data.LuanKiem = new HTTPGetUserInfoResponse.luankiem { Hang = 4150, LuotLk = 10 };
+            d.Mails.Add(new HTTPMail { Id = 21001, Type = HTTPMail.MAIL_TYPE.AnHanhLuanKiem, RemoveTime = DateTime.Now.AddDays(7),
+                Content = LitJson.JsonMapper.ToJson(new HTTPMailAnHanhLuanKiemContent { Name = "Hằng Sơn Phái", Vitri = 4200 }) });
+        });
+        game.Do("click HomeForm OnMailClick");
+        game.WaitFor("content: AnHanhLuanKiemMail");
+        game.Do("click MailItem#" + GameSession.Nth<MailItem>(m => m.content.text == "AnHanhLuanKiemMail") + " OnSuDungClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.Do("click UICheckbox OnClick");
+        Assert.Contains("ThuHangLabel: 4150", game.WaitFor("NameLabel: Hằng Sơn Phái"));
+
+        game.Do("click MenuGroup OnHomeBtnClick");
+        game.WaitFor("== form HomeForm ==");
+        game.Do("click HomeForm OnBanBeClick");
+        game.Do("click BanBeForm OnTabCuuDichActivate true");
+        game.Do("click FriendInfo#" + GameSession.Nth<FriendInfo>(f => f.NameLabel.text == "Hằng Sơn Phái") + " OnFriendClick");
+        game.Do("click BanBePopup PhanKichBtnClick");
+        game.WaitFor("== form LuanKiemForm ==");
+        game.WaitFor("NameLabel: Hằng Sơn Phái");
+        game.Do("click AnhHungLuanKiemInfo#" + GameSession.Nth<AnhHungLuanKiemInfo>(a => a.ThuHangLabel.text == "4150") + " OnDauKiemBtnClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.Do("click LuanKiemResultPanel OnCloseBtnClick");
+        game.WaitFor("ThuHangHienTaiLabel: 4150");
+        Assert.Equal(4200, hangson.Data.LuanKiem.Hang);
+        Assert.Contains(hangson.Data.Mails, m => m.Type == HTTPMail.MAIL_TYPE.AnHanhLuanKiem);
+        Assert.Contains(hangson.Data.BanBe, b => b.TenHienThi == "Hoa Sơn Phái" && b.Status == HTTPGetUserInfoResponse.banbe.FriendStatus.LuanKiemCuuDich);
+    }
+
     static void OpenTournament(GameSession game)
     {
         Enter(game);
@@ -143,12 +180,40 @@ public class ArenaTests
         game.Do("click VongDauSliderItem OnBtnClick true");
         screen = game.WaitFor("player2Name: s1.Hiệp Khách Đảo");
         Assert.Contains("player1Name: s1.Kiếm Thánh Cốc", screen);
+        game.Do("click TranDauItem OnXemDoiHinh2");
+        Assert.Contains("nhanVatLabel: Nhạc Bất Quần", game.WaitFor("== popup DoiHinhMonPhaiPopup"));
+        game.Do("click DoiHinhMonPhaiPopup OnCloseClick");
         game.Do("click TranDauItem OnXemClick");
         game.WaitFor("== popup LienServerCaNhanTranDauPopup");
+        game.Do("click LienServerCaNhanTranDauPopup XemTran1");
+        Assert.Contains("MonPhai2Name: Hiệp Khách Đảo", game.WaitFor("== form BattleForm =="));
     }
 
     [Fact]
-    public void ABetOnATeamMatchTakesTheStake()
+    public void AFoughtTeamMatchShowsItsLineUpsAndPlaysBack()
+    {
+        using var game = new GameSession();
+        game.Server.World.GioDauTapThe = DateTime.Now;
+        OpenTournament(game);
+        game.Do("click VongDauSliderItem OnBtnClick true");
+        game.WaitFor("player2Name: s2.Tung Sơn");
+        game.Do("click TranDauItem OnXemDoiHinh2");
+        string screen = game.WaitFor("== popup DoiHinhTapTheLienServerPopup");
+        Assert.Contains("nameLabel: S2.Thiếu Lâm Tự", screen);
+        Assert.Contains("levelLabel: 22", screen);
+        game.Do("click DoiHinhTapTheLienServerPopup OnCloseClick");
+        game.Do("click TranDauItem OnXemClick");
+        screen = game.WaitFor("tranDauLabel: Hoa Sơn vs Tung Sơn");
+        Assert.Contains("MonPhai2: [454443]Thiếu Lâm Tự[-]", screen);
+        game.Do("click CapDauTapTheGUI OnXemBtnClick");
+        screen = game.WaitFor("== form TapTheBattleForm ==");
+        Assert.Contains("MonPhai2Lbl: Thiếu Lâm Tự", screen);
+        game.Do("click TapTheBattlePanel OnSkipButtonClick");
+        game.WaitFor("== form LienServerForm ==");
+    }
+
+    [Fact]
+    public void ABetOnATeamMatchTakesTheStakeAndPaysOutOnceWon()
     {
         using var game = new GameSession();
         OpenTournament(game);
@@ -159,6 +224,18 @@ public class ArenaTests
         game.Do("click DatCuocPopup OnDatClick");
         game.WaitFor("Đặt cược thành công!");
         Assert.Equal(40000, Daihiep(game).Account.Bac);
+
+        // The match's time comes; the next listing fights it and pays the bet on the winner.
+        game.Server.World.GioDauTapThe = DateTime.Now;
+        game.Do("click MessagePopup OnCloseClick");
+        game.Do("click DatCuocPopup OnCloseClick");
+        for (int listing = 0; listing < 2; listing++)
+        {
+            game.Do("click MenuGroup OnHomeBtnClick");
+            game.Do("click MenuGroup OnLienServerClick");
+            game.WaitFor("VoDichName: s1.Hoa Sơn vô địch");
+            Assert.Equal(60000, Daihiep(game).Account.Bac);
+        }
     }
 
     [Fact]
