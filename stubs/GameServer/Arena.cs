@@ -33,14 +33,7 @@ namespace GameServer
 
         private ArenaSettings Arena
         {
-            get
-            {
-                if (arena == null)
-                {
-                    arena = JsonMapper.ToObject<ArenaSettings>(File.ReadAllText(Path.Combine(DataDir, "arena.json")));
-                }
-                return arena;
-            }
+            get { return Load(ref arena, "arena.json"); }
         }
 
         private static HTTPGetUserInfoResponse.luankiem LuanKiemOf(Account account)
