@@ -55,6 +55,9 @@ public class CuopTieuItem : MonoBehaviour
 	}
 	
 	void OnClick() {
-		transform.parent.parent.parent.SendMessage("RequestCuopTieu", m_info);
+		// To the page the robbery list is on, however deep in it the list sits.
+		Transform page = transform.parent;
+		while (page.gameObject.GetComponents<VanTieuPage>().Length == 0) page = page.parent;
+		page.SendMessage("RequestCuopTieu", m_info);
 	}
 }

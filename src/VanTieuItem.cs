@@ -39,7 +39,7 @@ public class VanTieuItem : MonoBehaviour
     {
         for (Transform t = transform.parent; t != null; t = t.parent)
         {
-            if (t.GetComponent<VanTieuPage>() != null)
+            if (t.gameObject.GetComponents<VanTieuPage>().Length > 0)
             {
                 t.SendMessage("RequestFinishTieu", m_id);
                 return;

@@ -8,7 +8,11 @@ public class Training2Tests
 {
     static GameSession EnterLuyenCong(EventButton.EventBtnType page = EventButton.EventBtnType.BatMon, int level = 5)
     {
-        var game = new GameSession();
+        return Enter(new GameSession(), page, level);
+    }
+
+    public static GameSession Enter(GameSession game, EventButton.EventBtnType page, int level)
+    {
         game.Server.World.FindAccount("daihiep").Data.Account.Level = level;
         game.EnterGame();
         game.WaitFor("== popup LatTheBaiPopup");
@@ -136,5 +140,83 @@ public class Training2Tests
     {
         using var game = EnterLuyenCong();
         Assert.DoesNotContain("NienThuPage", game.Show());
+    }
+}
+
+// Training hub (Luyện công), the rest: escorts and their robbery.
+public class Training3Tests
+{
+    static GameServer.Account Daihiep(GameSession game)
+    {
+        return game.Server.World.FindAccount("daihiep");
+    }
+
+    static int Count(GameServer.Account account, string item)
+    {
+        HTTPGetUserInfoResponse.vatphamtieuthu found = account.Data.VatPhamTieuThu.Find(v => v.Name == item);
+        return found != null ? found.Quantity : 0;
+    }
+
+    // The escort page as daihiep at level 30: one escort set out, its row on the screen.
+    static string StartEscort(GameSession game)
+    {
+        Training2Tests.Enter(game, EventButton.EventBtnType.VanTieu, 30);
+        game.WaitFor("m_mienPhiThemTieuLabel: Còn 3 lượt vận tiêu miễn phí");
+        game.Do("click VanTieuPage RequestVanTieu");
+        return game.WaitFor("m_nguyenLieuLabel: 30");
+    }
+
+    [Fact]
+    public void AnEscortHomeBringsItsCargo()
+    {
+        var game = new GameSession();
+        game.Server.World.Training3.VanTieuGiay = 0;
+        using (game)
+        {
+            Assert.Contains("m_timeLabel: Đã về đích", StartEscort(game));
+            int cargo = Count(Daihiep(game), "VP_DungLuyenHoTro");
+            game.Do("click VanTieuItem/m_finishBt OnFinishClick");
+            Assert.Contains("popupLabel: Phần thưởng vận tiêu", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+            Assert.DoesNotContain("m_nguyenLieuLabel", game.Show());
+            Assert.Equal(cargo + 30, Count(Daihiep(game), "VP_DungLuyenHoTro"));
+            Assert.Equal(1, Daihiep(game).Data.Account.SoLuotVanTieu);
+        }
+    }
+
+    [Fact]
+    public void AnEscortStillOnTheRoadIsNotFinished()
+    {
+        using var game = new GameSession();
+        Assert.Contains("m_timeLabel: 00:00:", StartEscort(game));
+        game.Do("click VanTieuItem OnFinishClick");
+        game.WaitFor("label: Tiêu xa chưa về đích.");
+        Assert.Single(game.Server.World.VanTieuOf(Daihiep(game)).VanTieu);
+    }
+
+    [Fact]
+    public void ARobberyWonTakesPartOfTheCargoAndTheVictimsLogKeepsIt()
+    {
+        using var game = new GameSession();
+        Training2Tests.Enter(game, EventButton.EventBtnType.VanTieu, 30);
+        game.WaitFor("m_timeVanTieuLabel");
+        game.Do("click VanTieuPage GoToCuopTieuPage");
+        game.WaitFor("m_capDoLabel: Cấp 30");
+        int cargo = Count(Daihiep(game), "VP_DungLuyenHoTro");
+        game.Do("click CuopTieuItem#" + GameSession.Nth<CuopTieuItem>(i => i.m_capDoLabel.text == "Cấp 30") + " OnClick");
+        Assert.Contains("MonPhai2Name: Phúc Uy Tiêu Cục", game.WaitFor("== form BattleForm =="));
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        Assert.Contains("popupLabel: Chiến lợi phẩm cướp tiêu", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        Assert.Equal(cargo + 6, Count(Daihiep(game), "VP_DungLuyenHoTro"));
+        GameServer.VanTieuState victim = game.Server.World.VanTieuOf(game.Server.World.FindAccount("vtthuongnhan"));
+        Assert.Equal(24, victim.VanTieu[0].NguyenLieuCount);
+        Assert.Equal("Hoa Sơn Phái", victim.CuopTieuLog[0].CuopName);
+        Assert.Equal(6, victim.CuopTieuLog[0].SoLuong);
+
+        // The page's chat shows what was said in it.
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click VanTieuPage OnSendChatClick");
+        game.Do("type ChatSendPopup.contentInput Tiêu xa đã bị cướp");
+        game.Do("click ChatSendPopup OnOkClick");
+        game.WaitFor("contentLabel: Tiêu xa đã bị cướp");
     }
 }
