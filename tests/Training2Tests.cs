@@ -220,3 +220,40 @@ public class Training3Tests
         game.WaitFor("contentLabel: Tiêu xa đã bị cướp");
     }
 }
+
+// Training hub (Luyện công): the Tống Kim battlefield.
+public class TongKimTests
+{
+    [Fact]
+    public void AWonFightOnTheBattlefieldBringsPointsThatTheRankingShows()
+    {
+        using var game = Training2Tests.Enter(new GameSession(), EventButton.EventBtnType.TongKim, 30);
+        game.WaitFor("m_capDoLabel: 28 - 40");
+        game.Do("click TongKimPage ThamChienButtonClick");
+        string field = game.WaitFor("== form TongKimForm ==");
+        Assert.Contains("m_myPheLabel: Tống", field);
+        Assert.Contains("m_enemyName1Label: Đại tướng Kim", field);
+        Assert.Contains("m_enemyName2Label: Phúc Uy Tiêu Cục", field);
+        game.Do("click TongKimForm Enemy2Click");
+        Assert.Contains("MonPhai2Name: Phúc Uy Tiêu Cục", game.WaitFor("== form BattleForm =="));
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("m_myChienTichLabel: C.tích: [11ff11]10[-]");
+
+        game.Do("click TongKimForm XepHangButtonClick");
+        string top = game.WaitFor("== popup XepHangTongKimPopup");
+        Assert.Matches("m_nameLabel: Hoa Sơn Phái\\s+m_bacLabel: 10", top);
+
+        // The auto loop joins and fights on by itself.
+        game.Do("click XepHangTongKimPopup OnCloseClick");
+        game.Do("click TongKimForm AutoButtonClick");
+        game.WaitFor("== form BattleForm ==");
+        Assert.NotNull(AutoTongKimPopup.instance);
+    }
+
+    [Fact]
+    public void BelowLevelTwentyEightTheBattlefieldIsNotOffered()
+    {
+        using var game = Training2Tests.Enter(new GameSession(), EventButton.EventBtnType.BatMon, 27);
+        Assert.DoesNotContain("TongKimPage", game.Show());
+    }
+}

@@ -149,6 +149,23 @@ namespace GameServer
             return JsonMapper.ToJson(response);
         }
 
+        // The blood the first side's blows took in a fight.
+        private static long DamageOf(KetQuaTranDau kq)
+        {
+            long damage = 0;
+            foreach (KetQuaTranDau.HiepDau hiep in new KetQuaTranDau.HiepDau[] { kq.Hiep1, kq.Hiep2, kq.Hiep3 })
+            {
+                foreach (KetQuaTranDau.LuotDau luot in hiep != null && hiep.LuotDau != null ? hiep.LuotDau : new List<KetQuaTranDau.LuotDau>())
+                {
+                    if (luot.DoiTanCong == KetQuaTranDau.TeamEnum.Team1)
+                    {
+                        luot.DanhSachThuongTon.ForEach(t => damage += t.Value);
+                    }
+                }
+            }
+            return damage;
+        }
+
         // The beasts' blood left, and each account's hits, for the one hunt the world holds.
         private long[] nienThuMau;
         private DateTime nienThuStart = DateTime.Now.AddMinutes(-30);
@@ -234,17 +251,7 @@ namespace GameServer
             fighter.Mau = nienThuMau[beast];
             beastSide.Fighters.Add(fighter);
             KetQuaTranDau kq = Fight(side, beastSide, random.Next());
-            long damage = 0;
-            foreach (KetQuaTranDau.HiepDau hiep in new KetQuaTranDau.HiepDau[] { kq.Hiep1, kq.Hiep2, kq.Hiep3 })
-            {
-                foreach (KetQuaTranDau.LuotDau luot in hiep != null && hiep.LuotDau != null ? hiep.LuotDau : new List<KetQuaTranDau.LuotDau>())
-                {
-                    if (luot.DoiTanCong == KetQuaTranDau.TeamEnum.Team1)
-                    {
-                        luot.DanhSachThuongTon.ForEach(t => damage += t.Value);
-                    }
-                }
-            }
+            long damage = DamageOf(kq);
             nienThuMau[beast] -= damage;
             HTTPNienThuResponse.MonPhaiTop mine;
             if (!nienThuHits.TryGetValue(account.User, out mine))

@@ -1,11 +1,14 @@
 /*
  * Part of the stand-in for the game's server: the rest of the training hub (Luyện công): escorts and
- * their robbery (Vận tiêu, Cướp tiêu). Turns, costs, the escort's time and cargo, and the escorts
- * other accounts have on the road when the world starts, are in data/training3.json.
+ * their robbery (Vận tiêu, Cướp tiêu), and the Tống Kim battlefield served by the cross-server
+ * service (the login address with Battle.asmx), where a battle starts every quarter hour. Turns,
+ * costs, the escort's time and cargo, the generals, points and waits, and who is on the road or on
+ * the field when the world starts, are in data/training3.json.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -31,6 +34,16 @@ namespace GameServer
         public string CuopTieuThoiGian;
         // The accounts with an escort on the road when the world starts.
         public List<string> TieuCuop = new List<string>();
+        // Tống Kim: the guide, the generals (Tống, then Kim) and their level, the points a won fight
+        // against a player brings (a general's fight brings one a ten of blood), the seconds to wait
+        // after a won and a lost fight, and the accounts on the field when the world starts (user: 1 Tống, 2 Kim).
+        public string TongKimHuongDan;
+        public List<string> TongKimBoss = new List<string>();
+        public int TongKimBossLevel;
+        public int TongKimDiemThang;
+        public int TongKimNghi;
+        public int TongKimHoiSinh;
+        public Dictionary<string, int> TongKimPhe = new Dictionary<string, int>();
     }
 
     // An account's escorts on the road and what robbers did to them.
@@ -267,6 +280,227 @@ namespace GameServer
             response.UserInfo = CurrentData(account);
             response.PhanThuong.ErrorCode = HTTP_ERROR_CODE.OK;
             response.PhanThuong.UpdateUserInfo = response.UserInfo;
+            return JsonMapper.ToJson(response);
+        }
+
+        // Tống Kim: each account's side and points, when it may fight next, and the generals of each
+        // level band (BossTKID 1 to 3) in the battle of this quarter hour.
+        private Dictionary<string, BossTongKim.BossTK> tongKimPhe;
+        private Dictionary<string, int> tongKimDiem = new Dictionary<string, int>();
+        private Dictionary<string, DateTime> tongKimNext = new Dictionary<string, DateTime>();
+        private List<BossTongKim_> tongKimBoss = new List<BossTongKim_>();
+
+        private List<BossTongKim_> TongKimBosses()
+        {
+            if (tongKimPhe == null)
+            {
+                tongKimPhe = new Dictionary<string, BossTongKim.BossTK>();
+                foreach (KeyValuePair<string, int> phe in Training3.TongKimPhe)
+                {
+                    tongKimPhe[phe.Key] = (BossTongKim.BossTK)phe.Value;
+                }
+            }
+            DateTime now = DateTime.Now;
+            DateTime start = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute / 15 * 15, 0);
+            string startTime = start.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            if (tongKimBoss.Count == 0 || tongKimBoss[0].StartTime != startTime)
+            {
+                tongKimBoss.Clear();
+                for (int id = 1; id <= 3; id++)
+                {
+                    BossTongKim_ boss = new BossTongKim_(id);
+                    boss.StartTime = startTime;
+                    tongKimBoss.Add(boss);
+                }
+            }
+            return tongKimBoss;
+        }
+
+        private BossTongKim_ TongKimBossOf(Account account)
+        {
+            return TongKimBosses()[ConfigManager.getBossTongKimByLevel(account.Data.Account.Level) - 1];
+        }
+
+        private string GetTongKimInfo(Account account, string json)
+        {
+            HTTPGetTongKimResponse response = new HTTPGetTongKimResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.HuongDan = Training3.TongKimHuongDan;
+            response.ListBoss = TongKimBosses();
+            return JsonMapper.ToJson(response);
+        }
+
+        // Joins the account's band on the side with fewer players, and shows the field.
+        private string StartTongKim(Account account, string json)
+        {
+            if (account.Data.Account.Level < ConfigManager.getBossTongKimMinLevelByID(1))
+            {
+                return Refuse("Môn phái cần đạt cấp " + ConfigManager.getBossTongKimMinLevelByID(1) + " để tham gia Tống Kim.");
+            }
+            TongKimBosses();
+            if (!tongKimPhe.ContainsKey(account.User))
+            {
+                int tong = 0, kim = 0;
+                foreach (BossTongKim.BossTK phe in tongKimPhe.Values)
+                {
+                    if (phe == BossTongKim.BossTK.Tong) tong++; else kim++;
+                }
+                tongKimPhe[account.User] = (BossTongKim.BossTK)ConfigManager.TongKimAutoBalance(tong, kim);
+            }
+            HTTPStartTongKimResponse response = new HTTPStartTongKimResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.IsJoin = true;
+            response.Phe = tongKimPhe[account.User];
+            response.Boss = TongKimBossOf(account);
+            response.ListCuu = CuuDichOf(account);
+            response.ListNV = BanTauOf(account);
+            response.ChienTichNguoiChoi = TongKimDiemOf(account.User);
+            return JsonMapper.ToJson(response);
+        }
+
+        private int TongKimDiemOf(string user)
+        {
+            int diem;
+            return tongKimDiem.TryGetValue(user, out diem) ? diem : 0;
+        }
+
+        // The account's heroes as the field shows them.
+        private List<nhanVatBanTau> BanTauOf(Account account)
+        {
+            List<nhanVatBanTau> list = new List<nhanVatBanTau>();
+            foreach (Fighter fighter in SideOf(account).Fighters)
+            {
+                nhanVatBanTau nv = new nhanVatBanTau();
+                nv.Name = fighter.Name;
+                nv.Mau = nv.MaxMau = fighter.Mau;
+                nv.Cong = fighter.Cong;
+                nv.Noi = fighter.NoiLuc;
+                list.Add(nv);
+            }
+            return list;
+        }
+
+        // The enemy general ("0_0"), then the enemy side's players of the account's band, best first.
+        private List<CuuDichChienTruong> CuuDichOf(Account account)
+        {
+            BossTongKim.BossTK mine = tongKimPhe[account.User];
+            List<CuuDichChienTruong> list = new List<CuuDichChienTruong>();
+            CuuDichChienTruong boss = new CuuDichChienTruong();
+            boss.CuuDichID = "0_0";
+            boss.NvDaiDien = Training3.TongKimBoss[mine == BossTongKim.BossTK.Tong ? 1 : 0];
+            boss.CuuName = mine == BossTongKim.BossTK.Tong ? "Đại tướng Kim" : "Đại tướng Tống";
+            list.Add(boss);
+            foreach (CuuDichChienTruong enemy in TongKimTop(mine == BossTongKim.BossTK.Tong ? BossTongKim.BossTK.Kim : BossTongKim.BossTK.Tong, ConfigManager.getBossTongKimByLevel(account.Data.Account.Level)))
+            {
+                if (list.Count < 3)
+                {
+                    list.Add(enemy);
+                }
+            }
+            return list;
+        }
+
+        // One side's players (of one band, or all for 0), best first.
+        private List<CuuDichChienTruong> TongKimTop(BossTongKim.BossTK side, int band)
+        {
+            List<CuuDichChienTruong> list = new List<CuuDichChienTruong>();
+            foreach (KeyValuePair<string, BossTongKim.BossTK> phe in tongKimPhe)
+            {
+                Account other = FindAccount(phe.Key);
+                if (phe.Value != side || (band > 0 && ConfigManager.getBossTongKimByLevel(other.Data.Account.Level) != band))
+                {
+                    continue;
+                }
+                CuuDichChienTruong row = new CuuDichChienTruong();
+                row.CuuDichID = (other.Servers.Count > 0 ? other.Servers[0] : 0) + "_" + other.Aid;
+                Side line = SideOf(other);
+                row.NvDaiDien = line.Fighters.Count > 0 ? line.Fighters[0].Name : string.Empty;
+                row.CuuName = other.Data.Account.DisplayName;
+                row.DiemChienTruong = TongKimDiemOf(other.User);
+                list.Add(row);
+            }
+            // Sorted stably: equal points keep the order the accounts joined in.
+            return list.OrderByDescending(c => c.DiemChienTruong).ToList();
+        }
+
+        // A fight against the enemy general (its blood falls by the blows, which bring points) or an
+        // enemy player (a win brings points); then the account waits, longer after a loss.
+        private string ChienDauTongKim(Account account, string json)
+        {
+            HTTPChienDauTongKimRequest request = JsonMapper.ToObject<HTTPChienDauTongKimRequest>(json);
+            TongKimBosses();
+            if (!tongKimPhe.ContainsKey(account.User))
+            {
+                return Refuse("Chưởng môn chưa tham chiến Tống Kim.");
+            }
+            DateTime next;
+            if (tongKimNext.TryGetValue(account.User, out next) && next > DateTime.Now)
+            {
+                return Refuse("Đệ tử đang trị thương.");
+            }
+            BossTongKim_ boss = TongKimBossOf(account);
+            if (boss.State == BossTongKim_.BossTongKimState.Die)
+            {
+                return Refuse("Trận chiến đã kết thúc.");
+            }
+            CuuDichChienTruong enemy = CuuDichOf(account).Find(c => c.CuuDichID == request.DoiThuID);
+            if (enemy == null)
+            {
+                return Refuse("Đối thủ không tồn tại.");
+            }
+            Side side = SideOf(account);
+            if (side.Fighters.Count == 0)
+            {
+                return Refuse("Đội hình chưa có đệ tử nào.");
+            }
+            bool tong = tongKimPhe[account.User] == BossTongKim.BossTK.Tong;
+            BossTongKim target = tong ? boss.Kim : boss.Tong;
+            KetQuaTranDau kq;
+            int diem;
+            if (enemy.CuuDichID == "0_0")
+            {
+                Side general = new Side();
+                general.Name = enemy.CuuName;
+                Fighter fighter = FighterOf(enemy.NvDaiDien, Training3.TongKimBossLevel);
+                fighter.Mau = target.Hp;
+                general.Fighters.Add(fighter);
+                kq = Fight(side, general, random.Next());
+                long damage = Math.Min(DamageOf(kq), target.Hp);
+                target.Hp -= damage;
+                diem = (int)(damage / 10);
+                if (target.Hp <= 0)
+                {
+                    boss.State = BossTongKim_.BossTongKimState.Die;
+                    boss.DoiThang = tong ? "Tong" : "Kim";
+                }
+            }
+            else
+            {
+                Account other = Accounts.Find(a => enemy.CuuDichID.EndsWith("_" + a.Aid));
+                kq = Fight(side, SideOf(other), random.Next());
+                diem = kq.DoiThang == KetQuaTranDau.TeamEnum.Team1 ? Training3.TongKimDiemThang : 0;
+            }
+            tongKimDiem[account.User] = TongKimDiemOf(account.User) + diem;
+            HTTPChienDauTongKimResponse response = new HTTPChienDauTongKimResponse();
+            response.NextTimeBattle = kq.DoiThang == KetQuaTranDau.TeamEnum.Team1 ? Training3.TongKimNghi : Training3.TongKimHoiSinh;
+            tongKimNext[account.User] = DateTime.Now.AddSeconds(response.NextTimeBattle);
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.KetQuaTranDau = kq;
+            response.Boss = boss;
+            response.ListCuu = CuuDichOf(account);
+            response.ListNV = BanTauOf(account);
+            response.ChienTichNguoiChoi = TongKimDiemOf(account.User);
+            return JsonMapper.ToJson(response);
+        }
+
+        // Both sides' players, best first.
+        private string GetTopTongKim(Account account, string json)
+        {
+            TongKimBosses();
+            HTTPGetTopTongKimResponse response = new HTTPGetTopTongKimResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.TopTong = TongKimTop(BossTongKim.BossTK.Tong, 0);
+            response.TopKim = TongKimTop(BossTongKim.BossTK.Kim, 0);
             return JsonMapper.ToJson(response);
         }
     }

@@ -111,6 +111,11 @@ namespace GameServer
                     return Error(HTTP_ERROR_CODE.INVALID_TOKEN, "Token không chính xác");
                 }
             }
+            else if (serverId == 0 && aidKey != null && request[aidKey].IsInt)
+            {
+                // Some cross-server calls (Tống Kim) carry the Aid alone: the account signed in under it.
+                account = Accounts.Find(a => a.Aid == (int)request[aidKey] && a.Token.Length > 0);
+            }
             if (account == null)
             {
                 return NotOffered(name);
