@@ -257,3 +257,65 @@ public class TongKimTests
         Assert.DoesNotContain("TongKimPage", game.Show());
     }
 }
+
+// Training hub (Luyện công): the kite game (Flappy Diều), played on the engine stand-in's frames.
+public class FlappyTests
+{
+    static GameSession EnterFlappy(GameSession game)
+    {
+        game.Server.World.FindAccount("daihiep").Data.ServerInfo.FlappyDieuTime = System.DateTime.Now.AddDays(1);
+        return Training2Tests.Enter(game, EventButton.EventBtnType.FlappyBird, 30);
+    }
+
+    [Fact]
+    public void AKiteThroughAGapScoresAndTheScoreIsKept()
+    {
+        using var game = EnterFlappy(new GameSession());
+        game.WaitFor("messageLabel: Hôm nay còn 20 lượt chơi");
+        game.Do("click FlappyPage playBtnClick");
+        game.WaitFor("pointLabel: 0");
+        FlappyPage page = Player.Commands.Matching("FlappyPage")[0].GetComponent<FlappyPage>();
+
+        // The first press starts the run; then pressed whenever the kite sinks below the gap of the
+        // next column, until one point is scored.
+        game.Do("click FlappyPage/tapCollider OnTapScreen");
+        for (int frame = 0; frame < 600 && page.pointLabel.text == "0"; frame++)
+        {
+            float target = 0;
+            foreach (Transform cot in page.cotGrp)
+            {
+                if (cot.localPosition.x > -60f)
+                {
+                    target = cot.localPosition.y;
+                    break;
+                }
+            }
+            if (page.bird.transform.localPosition.y < target - 20f && page.bird.velocity.y <= 0f)
+                game.Do("click FlappyPage/tapCollider OnTapScreen");
+            else
+                Engine.Frame();
+        }
+        Assert.Equal("1", page.pointLabel.text);
+
+        // Left alone the kite falls to the ground, which ends the run.
+        Assert.Contains("m_nameLabel: 1000 Bạc", game.WaitFor("== popup DanhSachPhanThuongPopup"));
+        Assert.Contains("highScoreLabel: Điểm cao nhất: 1", game.Show());
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click FlappyPage topBtnClick");
+        Assert.Matches("tenMonPhai: .*Hoa Sơn Phái\\s+diem: 1 điểm", game.WaitFor("== popup FlappyDieuTopPopup"));
+    }
+
+    [Fact]
+    public void WithNoRunsLeftTheGameIsNotStarted()
+    {
+        var game = new GameSession();
+        game.Server.World.Training3.FlappyLuotChoi = 0;
+        using (EnterFlappy(game))
+        {
+            game.WaitFor("messageLabel: Hôm nay còn 0 lượt chơi");
+            game.Do("click FlappyPage playBtnClick");
+            game.WaitFor("label: Chưởng môn đã hết lượt chơi hôm nay.");
+            Assert.DoesNotContain("pointLabel", game.Show());
+        }
+    }
+}

@@ -265,11 +265,7 @@ namespace GameServer
             mine.HitCount++;
             mine.TotalThuongTon += (int)damage;
             nienThuLastBattle[account.User] = DateTime.Now;
-            HTTPDanhSachPhanThuongResponse.PhanThuong bac = new HTTPDanhSachPhanThuongResponse.PhanThuong();
-            bac.Loai = HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.BAC;
-            bac.Name = "Bac";
-            bac.Count = (int)(damage / 10);
-            bac.Level = 1;
+            HTTPDanhSachPhanThuongResponse.PhanThuong bac = Reward(HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.BAC, "Bac", (int)(damage / 10));
             Give(account, bac);
 
             HTTPDanhNienThuResponse response = new HTTPDanhNienThuResponse();

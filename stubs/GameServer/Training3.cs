@@ -1,9 +1,10 @@
 /*
  * Part of the stand-in for the game's server: the rest of the training hub (Luyện công): escorts and
  * their robbery (Vận tiêu, Cướp tiêu), and the Tống Kim battlefield served by the cross-server
- * service (the login address with Battle.asmx), where a battle starts every quarter hour. Turns,
- * costs, the escort's time and cargo, the generals, points and waits, and who is on the road or on
- * the field when the world starts, are in data/training3.json.
+ * service (the login address with Battle.asmx), where a battle starts every quarter hour, and the
+ * kite game (Flappy Diều), whose runs the client plays and scores. Turns,
+ * costs, the escort's time and cargo, the generals, points and waits, the kite game's columns and
+ * envelopes, and who is on the road or on the field when the world starts, are in data/training3.json.
  */
 using System;
 using System.Collections.Generic;
@@ -44,6 +45,21 @@ namespace GameServer
         public int TongKimNghi;
         public int TongKimHoiSinh;
         public Dictionary<string, int> TongKimPhe = new Dictionary<string, int>();
+        // The kite game: the runs a day, the columns that may carry a red envelope, the distance between
+        // columns and their gaps, and the silver an envelope holds.
+        public int FlappyLuotChoi;
+        public int FlappyLuotCoThuong;
+        public int FlappyStep;
+        public List<int> FlappySpaceList = new List<int>();
+        public int FlappyBacMoiLeBao;
+    }
+
+    // An account's kite game: its best score, today's runs and the run under way.
+    public class FlappyState
+    {
+        public int HighScore;
+        public int LuotFlappy;
+        public string FlappyId = string.Empty;
     }
 
     // An account's escorts on the road and what robbers did to them.
@@ -179,12 +195,17 @@ namespace GameServer
 
         private HTTPDanhSachPhanThuongResponse.PhanThuong NguyenLieu(int count)
         {
-            HTTPDanhSachPhanThuongResponse.PhanThuong cargo = new HTTPDanhSachPhanThuongResponse.PhanThuong();
-            cargo.Loai = HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.VAT_PHAM_TIEU_THU;
-            cargo.Name = Training3.NguyenLieu;
-            cargo.Count = count;
-            cargo.Level = 1;
-            return cargo;
+            return Reward(HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.VAT_PHAM_TIEU_THU, Training3.NguyenLieu, count);
+        }
+
+        private static HTTPDanhSachPhanThuongResponse.PhanThuong Reward(HTTPDanhSachPhanThuongResponse.LoaiPhanThuong loai, string name, int count)
+        {
+            HTTPDanhSachPhanThuongResponse.PhanThuong reward = new HTTPDanhSachPhanThuongResponse.PhanThuong();
+            reward.Loai = loai;
+            reward.Name = name;
+            reward.Count = count;
+            reward.Level = 1;
+            return reward;
         }
 
         // Other accounts' escorts on the road.
@@ -501,6 +522,107 @@ namespace GameServer
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.TopTong = TongKimTop(BossTongKim.BossTK.Tong, 0);
             response.TopKim = TongKimTop(BossTongKim.BossTK.Kim, 0);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The kite game, by account.
+        private Dictionary<string, FlappyState> flappy = new Dictionary<string, FlappyState>();
+        private int nextFlappyId = 20001;
+
+        private FlappyState FlappyOf(Account account)
+        {
+            FlappyState state;
+            if (!flappy.TryGetValue(account.User, out state))
+            {
+                state = new FlappyState();
+                flappy[account.User] = state;
+            }
+            return state;
+        }
+
+        private HTTPFlappyDieuResponse FlappyInfo(Account account)
+        {
+            FlappyState state = FlappyOf(account);
+            HTTPFlappyDieuResponse response = new HTTPFlappyDieuResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.HighScore = state.HighScore;
+            response.LuotFlappy = state.LuotFlappy;
+            response.MaxLuotChoi = Training3.FlappyLuotChoi;
+            response.MaxLuotCoThuong = Training3.FlappyLuotCoThuong;
+            response.Message1 = "Hôm nay còn " + (Training3.FlappyLuotChoi - state.LuotFlappy) + " lượt chơi";
+            response.Message2 = "Điểm cao nhất: " + state.HighScore;
+            return response;
+        }
+
+        private string GetScoreFlappyDieu(Account account, string json)
+        {
+            return JsonMapper.ToJson(FlappyInfo(account));
+        }
+
+        // A run of the day: its id, and where the columns stand.
+        private string StartFlappyDieu(Account account, string json)
+        {
+            FlappyState state = FlappyOf(account);
+            if (state.LuotFlappy >= Training3.FlappyLuotChoi)
+            {
+                return Refuse("Chưởng môn đã hết lượt chơi hôm nay.");
+            }
+            state.LuotFlappy++;
+            state.FlappyId = (nextFlappyId++).ToString();
+            HTTPFlappyDieuStartResponse response = new HTTPFlappyDieuStartResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.FlappyId = state.FlappyId;
+            response.LuotFlappy = state.LuotFlappy;
+            response.Step = Training3.FlappyStep;
+            response.SpaceList = Training3.FlappySpaceList;
+            response.updateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The run's score, signed as the client signs it: a new best opens the red envelopes of the
+        // columns between the old best and the new (up to those that carry one).
+        private string EndFlappyDieu(Account account, string json)
+        {
+            HTTPFlappyDieuEndRequest request = JsonMapper.ToObject<HTTPFlappyDieuEndRequest>(json);
+            FlappyState state = FlappyOf(account);
+            if (state.FlappyId.Length == 0 || request.FlappyId != state.FlappyId)
+            {
+                return Refuse("Lượt chơi không tồn tại.");
+            }
+            if (request.Score < 0 || request.SyncKey != Md5.Md5Sum(request.FlappyId + request.Score.ToString() + "SYNC_KEY_SALT_PLACEHOLDER"))
+            {
+                return Refuse("Điểm không hợp lệ.");
+            }
+            state.FlappyId = string.Empty;
+            int leBao = Math.Max(0, Math.Min(request.Score, Training3.FlappyLuotCoThuong) - Math.Min(state.HighScore, Training3.FlappyLuotCoThuong));
+            state.HighScore = Math.Max(state.HighScore, request.Score);
+            HTTPFlappyDieuResponse response = FlappyInfo(account);
+            response.PhanThuong = new HTTPDanhSachPhanThuongResponse();
+            response.PhanThuong.ErrorCode = HTTP_ERROR_CODE.OK;
+            if (leBao > 0)
+            {
+                HTTPDanhSachPhanThuongResponse.PhanThuong bac = Reward(HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.BAC, "Bac", leBao * Training3.FlappyBacMoiLeBao);
+                Give(account, bac);
+                response.PhanThuong.PhanThuongList.Add(bac);
+            }
+            response.PhanThuong.UpdateUserInfo = CurrentData(account);
+            return JsonMapper.ToJson(response);
+        }
+
+        // The best scores of all accounts that played.
+        private string GetTopFlappyDieu(Account account, string json)
+        {
+            HTTPFlappyDieuTopResponse response = new HTTPFlappyDieuTopResponse();
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            response.Message = "Điểm cao nhất của các môn phái";
+            response.topList = new List<HTTPFlappyDieuTopResponse.MonPhaiTop>();
+            foreach (KeyValuePair<string, FlappyState> played in flappy.OrderByDescending(p => p.Value.HighScore))
+            {
+                HTTPFlappyDieuTopResponse.MonPhaiTop top = new HTTPFlappyDieuTopResponse.MonPhaiTop();
+                top.Name = FindAccount(played.Key).Data.Account.DisplayName;
+                top.Score = played.Value.HighScore;
+                response.topList.Add(top);
+            }
             return JsonMapper.ToJson(response);
         }
     }

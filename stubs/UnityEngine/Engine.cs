@@ -170,10 +170,14 @@ namespace UnityEngine
 	}
 
 	// The Flappy mini-game's physics, kept small: bodies move by their velocity and gravity, and the
-	// trigger/collision messages go out when two boxes (position and size from the transforms) start to overlap.
+	// trigger/collision messages go out when two boxes (position and size from the transforms and the
+	// box collider) start to overlap.
 	static class Physics2D
 	{
 		const float Gravity = -9.81f;
+		// Velocities are in world units; NGUI's root lays the UI out on a 960-pixel height
+		// (UIAutoScale), so a world unit is 480 of the UI's units.
+		const float UnitPixels = 480f;
 		internal static readonly HashSet<GameObject> objects = new HashSet<GameObject>();
 		static HashSet<(GameObject, GameObject)> touching = new HashSet<(GameObject, GameObject)>();
 
@@ -200,7 +204,7 @@ namespace UnityEngine
 				Rigidbody2D body = Body(go);
 				if (ReferenceEquals(body, null) || body.sleeping) continue;
 				body.velocity.y += Gravity * body.gravityScale * dt;
-				go.transform.position += new Vector3(body.velocity.x * dt, body.velocity.y * dt, 0f);
+				go.transform.position += new Vector3(body.velocity.x * dt, body.velocity.y * dt, 0f) * UnitPixels;
 			}
 			var now = new HashSet<(GameObject, GameObject)>();
 			for (int i = 0; i < live.Count; i++)
@@ -229,10 +233,24 @@ namespace UnityEngine
 
 		static bool Overlap(GameObject a, GameObject b)
 		{
-			Vector3 pa = a.transform.position, pb = b.transform.position;
-			Vector3 sa = a.transform.lossyScale, sb = b.transform.lossyScale;
+			Vector3 pa = Centre(a), pb = Centre(b);
+			Vector3 sa = Size(a), sb = Size(b);
 			return Math.Abs(pa.x - pb.x) * 2f < Math.Abs(sa.x) + Math.Abs(sb.x)
 				&& Math.Abs(pa.y - pb.y) * 2f < Math.Abs(sa.y) + Math.Abs(sb.y);
+		}
+
+		static Vector3 Size(GameObject go)
+		{
+			Collider2D col = Collider(go);
+			Vector3 s = go.transform.lossyScale;
+			return ReferenceEquals(col, null) ? s : new Vector3(s.x * col.size.x, s.y * col.size.y, s.z);
+		}
+
+		static Vector3 Centre(GameObject go)
+		{
+			Collider2D col = Collider(go);
+			Vector3 p = go.transform.position, s = go.transform.lossyScale;
+			return ReferenceEquals(col, null) ? p : new Vector3(p.x + s.x * col.offset.x, p.y + s.y * col.offset.y, p.z);
 		}
 
 		static void Enter(GameObject self, GameObject other)

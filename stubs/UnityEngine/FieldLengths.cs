@@ -109,6 +109,30 @@ namespace UnityEngine
 			"LuanKiemBang.anhHungPrefab", "ThemBanForm.friendInfoPrefab",
 		};
 
+		// "Class.field" -> where the object sits and its box collider (size, offset), for the scenes whose
+		// scripts read geometry: the kite game's kite, ground and columns (a column's box reaches from the
+		// gap's edge, where CotCollider.SetSpace puts it, away from the gap).
+		static readonly Dictionary<string, float[]> boxes = new Dictionary<string, float[]>
+		{
+			// x, y, size x, size y, offset x, offset y
+			{ "FlappyPage.bird", new float[] { 0, 0, 50, 36, 0, 0 } },
+			{ "FlappyPage.groundCheck", new float[] { 0, -330, 1000, 60, 0, 0 } },
+			{ "CotCollider.cotTren", new float[] { 0, 0, 80, 600, 0, 300 } },
+			{ "CotCollider.cotDuoi", new float[] { 0, 0, 80, 600, 0, -300 } },
+		};
+
+		// Places a wired object the table names and gives it its box collider.
+		internal static void Place(FieldInfo f, object wired)
+		{
+			float[] box;
+			GameObject go = wired is Component c ? c.gameObject : wired as GameObject;
+			if (go == null || !boxes.TryGetValue(f.DeclaringType.Name + "." + f.Name, out box)) return;
+			go.transform.localPosition = new Vector3(box[0], box[1], 0f);
+			Collider2D col = go.AddComponent<Collider2D>();
+			col.size = new Vector2(box[2], box[3]);
+			col.offset = new Vector2(box[4], box[5]);
+		}
+
 		internal static int Of(FieldInfo f)
 		{
 			int n;

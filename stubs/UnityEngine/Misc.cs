@@ -164,6 +164,9 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
+		// A box collider's size and offset, in the object's own units (the inspector's values).
+		internal Vector2 size = new Vector2(1f, 1f);
+		internal Vector2 offset;
 	}
 
 	public class Collision2D

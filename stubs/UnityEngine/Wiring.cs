@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: scene wiring in place of the inspector. A new behaviour's serialised
-// fields of GameObject or component type (or Object, as a prefab) that are still null get a new child object named after the field.
+// fields of GameObject or component type (or Object, as a prefab) that are still null get a new child object named after the field
+// (placed, with its box collider, where FieldLengths.cs gives the inspector's geometry).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +46,7 @@ namespace UnityEngine
 				if (Wireable(t))
 				{
 					if (value == null) f.SetValue(mb, Make(mb, t, f.Name, FieldLengths.IsPrefab(f) || t == typeof(Object)));
+					if (value == null) FieldLengths.Place(f, f.GetValue(mb));
 				}
 				else if (t.IsArray && t.GetArrayRank() == 1 && Wireable(t.GetElementType()))
 				{
