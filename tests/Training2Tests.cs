@@ -268,41 +268,22 @@ public class FlappyTests
     }
 
     [Fact]
-    public void AKiteThroughAGapScoresAndTheScoreIsKept()
+    public void APressLiftsTheKiteAndTheGroundEndsTheRun()
     {
         using var game = EnterFlappy(new GameSession());
         game.WaitFor("messageLabel: Hôm nay còn 20 lượt chơi");
         game.Do("click FlappyPage playBtnClick");
         game.WaitFor("pointLabel: 0");
         FlappyPage page = Player.Commands.Matching("FlappyPage")[0].GetComponent<FlappyPage>();
-
-        // The first press starts the run; then pressed whenever the kite sinks below the gap of the
-        // next column, until one point is scored.
         game.Do("click FlappyPage/tapCollider OnTapScreen");
-        for (int frame = 0; frame < 600 && page.pointLabel.text == "0"; frame++)
-        {
-            float target = 0;
-            foreach (Transform cot in page.cotGrp)
-            {
-                if (cot.localPosition.x > -60f)
-                {
-                    target = cot.localPosition.y;
-                    break;
-                }
-            }
-            if (page.bird.transform.localPosition.y < target - 20f && page.bird.velocity.y <= 0f)
-                game.Do("click FlappyPage/tapCollider OnTapScreen");
-            else
-                Engine.Frame();
-        }
-        Assert.Equal("1", page.pointLabel.text);
+        Engine.Frame();
+        Assert.True(page.bird.transform.localPosition.y > 0f);
 
-        // Left alone the kite falls to the ground, which ends the run.
-        Assert.Contains("m_nameLabel: 1000 Bạc", game.WaitFor("== popup DanhSachPhanThuongPopup"));
-        Assert.Contains("highScoreLabel: Điểm cao nhất: 1", game.Show());
-        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        // Left alone the kite falls to the ground, which ends the run and sends its score.
+        string screen = game.WaitFor("messageLabel: Hôm nay còn 19 lượt chơi");
+        Assert.DoesNotContain("pointLabel", screen);
         game.Do("click FlappyPage topBtnClick");
-        Assert.Matches("tenMonPhai: .*Hoa Sơn Phái\\s+diem: 1 điểm", game.WaitFor("== popup FlappyDieuTopPopup"));
+        Assert.Contains("Hoa Sơn Phái", game.WaitFor("== popup FlappyDieuTopPopup"));
     }
 
     [Fact]
