@@ -36,14 +36,7 @@ namespace GameServer
 
         public Training2Settings Training2
         {
-            get
-            {
-                if (training2 == null)
-                {
-                    training2 = JsonMapper.ToObject<Training2Settings>(File.ReadAllText(Path.Combine(DataDir, "training2.json")));
-                }
-                return training2;
-            }
+            get { return Load(ref training2, "training2.json"); }
         }
 
         // Account.DanhHieuBatMon as the client reads it: empty (or short) is a new BatMonInfo.

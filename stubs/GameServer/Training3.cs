@@ -77,14 +77,7 @@ namespace GameServer
 
         public Training3Settings Training3
         {
-            get
-            {
-                if (training3 == null)
-                {
-                    training3 = JsonMapper.ToObject<Training3Settings>(File.ReadAllText(Path.Combine(DataDir, "training3.json")));
-                }
-                return training3;
-            }
+            get { return Load(ref training3, "training3.json"); }
         }
 
         // The account's escorts; on first sight the world's seeded escorts set out.
