@@ -162,4 +162,42 @@ public class KyNgo2Tests
         Assert.Contains("nameLabel: Nga My Phái\n  soHoaTraLabel: 20\n  m_nameLabel: 50000 Bạc", screen.Replace("\r", ""));
         Assert.Contains("nameLabel: Hoa Sơn Phái\n  soHoaTraLabel: 12", screen.Replace("\r", ""));
     }
+
+    [Fact]
+    public void TheDiceTakeTheStakeOrPayItForEachMatchingDieAndRankTheWinnings()
+    {
+        using var game = new GameSession();
+        lock (game.Server.World)
+        {
+            Account(game).Bac = 2000000;
+        }
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_TOM_CUA_CA);
+        game.WaitFor("Còn 3 lượt chơi miễn phí");
+        game.Do("click TomCuaCaItem#" + GameSession.Nth<TomCuaCaItem>(i => i.m_itemType == EBauCua.EBC_CUA) + " OnClick");
+        game.Do("click TomCuaCaPage MuoiVanClick");
+        game.WaitFor("m_tienDatLabel: 100000");
+        game.Do("click TomCuaCaPage PlayClick");
+        game.WaitFor("Còn 2 lượt chơi miễn phí");
+        long won = Account(game).Bac - 2000000;
+        Assert.Contains(won, new long[] { -100000, 100000, 200000, 300000 });
+        Assert.Contains("m_hienCoLabel: " + Account(game).Bac, game.Show());
+
+        game.Do("click TomCuaCaPage XepHangClick");
+        string screen = game.WaitFor("== popup XepHangBauCuaPopup");
+        Assert.Contains("m_nameLabel: Hoa Sơn Phái\n  m_bacLabel: " + won, screen.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void AStakeAboveTheSilverHeldIsRefused()
+    {
+        using var game = new GameSession();
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_TOM_CUA_CA);
+        game.WaitFor("Còn 3 lượt chơi miễn phí");
+        game.Do("click TomCuaCaItem OnClick");
+        game.Do("click TomCuaCaPage MuoiVanClick");
+        game.Do("click TomCuaCaPage PlayClick");
+        game.WaitFor("Không đủ bạc đặt cược");
+        Assert.Equal(50000, Account(game).Bac);
+        Assert.Contains("Còn 3 lượt chơi miễn phí", game.Show());
+    }
 }

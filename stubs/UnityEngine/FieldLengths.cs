@@ -56,6 +56,7 @@ namespace UnityEngine
 			{ "HoangKimNhanVatForm.ListNL", 2 }, // by hand: one slot a material of a golden grade; the config's grades list two
 			{ "VongQuayBaoRuongPopup.m_listVongQuayItem", 8 }, // by hand: one slot a prize; the game server stand-in's wheels have 8
 			{ "VongQuayPopup.m_listItemQuayThuong", 8 }, // by hand: as above
+			{ "TomCuaCaPage.m_listItem", 6 }, // by hand: one face a value of EBauCua after EBC_NONE (see faces)
 		};
 
 		// Serialised fields of GameObject or component type that the class passes to Instantiate
@@ -108,6 +109,25 @@ namespace UnityEngine
 			"KetQuaKhauTacPopup.KhauTacLienMinhInfoPrefab", "KetQuaKhauTacPopup.KhauTacMonPhaiInfoPrefab",
 			"LuanKiemBang.anhHungPrefab", "ThemBanForm.friendInfoPrefab",
 		};
+
+		// By hand: list fields whose elements carry, in a field the prefab sets, their face (element i
+		// gets the value i + 1 of that field's enum: TomCuaCaPage's faces are EBauCua's six after
+		// EBC_NONE), and sit in a grid under the owner, as TomCuaCaItem messages its page at
+		// transform.parent.parent.
+		static readonly Dictionary<string, string> faces = new Dictionary<string, string> { { "TomCuaCaPage.m_listItem", "m_itemType" } };
+
+		internal static object Face(FieldInfo f, object element, int i)
+		{
+			string field;
+			Component c = element as Component;
+			if (c != null && faces.TryGetValue(f.DeclaringType.Name + "." + f.Name, out field))
+			{
+				FieldInfo face = c.GetType().GetField(field);
+				face.SetValue(c, System.Enum.ToObject(face.FieldType, i + 1));
+				c.transform.parent = c.transform.parent.FindChild(f.Name);
+			}
+			return element;
+		}
 
 		internal static int Of(FieldInfo f)
 		{

@@ -54,11 +54,12 @@ namespace UnityEngine
 						if (array.GetValue(i) == null) array.SetValue(Make(mb, t.GetElementType(), f.Name + i, FieldLengths.IsPrefab(f)), i);
 					f.SetValue(mb, array);
 				}
-				else if (value == null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Wireable(t.GetGenericArguments()[0]))
+				else if ((value == null || FieldLengths.Of(f) > 0 && ((IList)value).Count == 0) && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Wireable(t.GetGenericArguments()[0]))
 				{
+					// A list the field initialiser left empty is filled as the prefab fills it.
 					int n = FieldLengths.Of(f);
 					IList list = (IList)Activator.CreateInstance(t);
-					for (int i = 0; i < n; i++) list.Add(Make(mb, t.GetGenericArguments()[0], f.Name + i, FieldLengths.IsPrefab(f)));
+					for (int i = 0; i < n; i++) list.Add(FieldLengths.Face(f, Make(mb, t.GetGenericArguments()[0], f.Name + i, FieldLengths.IsPrefab(f)), i));
 					f.SetValue(mb, list);
 				}
 				else if (value == null)
