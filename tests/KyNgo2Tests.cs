@@ -200,4 +200,49 @@ public class KyNgo2Tests
         Assert.Equal(50000, Account(game).Bac);
         Assert.Contains("Còn 3 lượt chơi miễn phí", game.Show());
     }
+
+    // Into the maze with the blood the server then holds, its tiles shown, and the first tile
+    // beside the start pressed.
+    static void StartMazeAndStep(GameSession game, int hp = 100)
+    {
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_ME_CUNG);
+        game.WaitFor("Còn 2 lượt khám phá");
+        game.Do("click MeCungPage KhamPhaClick");
+        game.WaitFor("Lượt: 20");
+        lock (game.Server.World)
+        {
+            game.Server.World.MeCungOf(game.Server.World.FindAccount("daihiep")).PhanTramHp = hp;
+        }
+        Engine.Run(3);
+        game.Do("click MeCungAvatar#" + GameSession.Nth<MeCungAvatar>(a => a.GetCurrentTile() == new Vector2(1, 5)) + " OnClick");
+    }
+
+    [Fact]
+    public void TheMazeGivesATilesChestAndTheFinishsCards()
+    {
+        using var game = new GameSession();
+        StartMazeAndStep(game);
+        game.WaitFor("m_nameLabel: 5000 Bạc");
+        Assert.Contains("Lượt: 19", game.Show());
+        Assert.Equal(55000, Account(game).Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click MeCungPage VeDichClick");
+        game.WaitFor("Phần thưởng mê cung");
+        Assert.Equal(80, Account(game).Vang);
+        game.Do("click MeCungLatTheBaiPopup OnLatThe1");
+        game.Do("click MeCungLatTheBaiPopup OnLatThe5");
+        game.Do("click MeCungLatTheBaiPopup OnLatThe9");
+        game.WaitFor("Còn 1 lượt khám phá");
+        Assert.Equal(HTTPMeCungInfo.MeCungState.UNREGISTERED, game.Server.World.MeCungOf(game.Server.World.FindAccount("daihiep")).State);
+    }
+
+    [Fact]
+    public void AMazeMoveWithNoBloodLeftIsRefused()
+    {
+        using var game = new GameSession();
+        StartMazeAndStep(game, 0);
+        game.WaitFor("Đệ tử đã cạn sinh lực, hồi phục sinh lực để đi tiếp");
+        Assert.Equal(50000, Account(game).Bac);
+    }
 }
