@@ -162,4 +162,87 @@ public class KyNgo2Tests
         Assert.Contains("nameLabel: Nga My Phái\n  soHoaTraLabel: 20\n  m_nameLabel: 50000 Bạc", screen.Replace("\r", ""));
         Assert.Contains("nameLabel: Hoa Sơn Phái\n  soHoaTraLabel: 12", screen.Replace("\r", ""));
     }
+
+    [Fact]
+    public void TheDiceTakeTheStakeOrPayItForEachMatchingDieAndRankTheWinnings()
+    {
+        using var game = new GameSession();
+        lock (game.Server.World)
+        {
+            Account(game).Bac = 2000000;
+        }
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_TOM_CUA_CA);
+        game.WaitFor("Còn 3 lượt chơi miễn phí");
+        game.Do("click TomCuaCaItem#" + GameSession.Nth<TomCuaCaItem>(i => i.m_itemType == EBauCua.EBC_CUA) + " OnClick");
+        game.Do("click TomCuaCaPage MuoiVanClick");
+        game.WaitFor("m_tienDatLabel: 100000");
+        game.Do("click TomCuaCaPage PlayClick");
+        game.WaitFor("Còn 2 lượt chơi miễn phí");
+        long won = Account(game).Bac - 2000000;
+        Assert.Contains(won, new long[] { -100000, 100000, 200000, 300000 });
+        Assert.Contains("m_hienCoLabel: " + Account(game).Bac, game.Show());
+
+        game.Do("click TomCuaCaPage XepHangClick");
+        string screen = game.WaitFor("== popup XepHangBauCuaPopup");
+        Assert.Contains("m_nameLabel: Hoa Sơn Phái\n  m_bacLabel: " + won, screen.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void AStakeAboveTheSilverHeldIsRefused()
+    {
+        using var game = new GameSession();
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_TOM_CUA_CA);
+        game.WaitFor("Còn 3 lượt chơi miễn phí");
+        game.Do("click TomCuaCaItem OnClick");
+        game.Do("click TomCuaCaPage MuoiVanClick");
+        game.Do("click TomCuaCaPage PlayClick");
+        game.WaitFor("Không đủ bạc đặt cược");
+        Assert.Equal(50000, Account(game).Bac);
+        Assert.Contains("Còn 3 lượt chơi miễn phí", game.Show());
+    }
+
+    // Into the maze with the blood the server then holds, its tiles shown, and the first tile
+    // beside the start pressed.
+    static void StartMazeAndStep(GameSession game, int hp = 100)
+    {
+        OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_ME_CUNG);
+        game.WaitFor("Còn 2 lượt khám phá");
+        game.Do("click MeCungPage KhamPhaClick");
+        game.WaitFor("Lượt: 20");
+        lock (game.Server.World)
+        {
+            game.Server.World.MeCungOf(game.Server.World.FindAccount("daihiep")).PhanTramHp = hp;
+        }
+        Engine.Run(3);
+        game.Do("click MeCungAvatar#" + GameSession.Nth<MeCungAvatar>(a => a.GetCurrentTile() == new Vector2(1, 5)) + " OnClick");
+    }
+
+    [Fact]
+    public void TheMazeGivesATilesChestAndTheFinishsCards()
+    {
+        using var game = new GameSession();
+        StartMazeAndStep(game);
+        game.WaitFor("m_nameLabel: 5000 Bạc");
+        Assert.Contains("Lượt: 19", game.Show());
+        Assert.Equal(55000, Account(game).Bac);
+
+        game.Do("click DanhSachPhanThuongPopup OnCloseClick");
+        game.Do("click MeCungPage VeDichClick");
+        game.WaitFor("Phần thưởng mê cung");
+        Assert.Equal(80, Account(game).Vang);
+        game.Do("click MeCungLatTheBaiPopup OnLatThe1");
+        game.Do("click MeCungLatTheBaiPopup OnLatThe5");
+        game.Do("click MeCungLatTheBaiPopup OnLatThe9");
+        game.WaitFor("Còn 1 lượt khám phá");
+        Assert.Equal(HTTPMeCungInfo.MeCungState.UNREGISTERED, game.Server.World.MeCungOf(game.Server.World.FindAccount("daihiep")).State);
+    }
+
+    [Fact]
+    public void AMazeMoveWithNoBloodLeftIsRefused()
+    {
+        using var game = new GameSession();
+        StartMazeAndStep(game, 0);
+        game.WaitFor("Đệ tử đã cạn sinh lực, hồi phục sinh lực để đi tiếp");
+        Assert.Equal(50000, Account(game).Bac);
+    }
 }

@@ -58,6 +58,7 @@ namespace UnityEngine
 			{ "VongQuayBaoRuongPopup.m_listVongQuayItem", 8 }, // by hand: one slot a prize; the game server stand-in's wheels have 8
 			{ "VongQuayPopup.m_listItemQuayThuong", 8 }, // by hand: as above
 			{ "NguNhacPaging.ListKiemTranItem", 5 }, // by hand: one item a gate of the five peaks, as GetPTKiemTran names their rewards
+			{ "TomCuaCaPage.m_listItem", 6 }, // by hand: one face a value of EBauCua after EBC_NONE (see faces)
 		};
 
 		// Serialised fields of GameObject or component type that the class passes to Instantiate
@@ -133,6 +134,25 @@ namespace UnityEngine
 			Collider2D col = go.AddComponent<Collider2D>();
 			col.size = new Vector2(box[2], box[3]);
 			col.offset = new Vector2(box[4], box[5]);
+		}
+
+		// By hand: list fields whose elements carry, in a field the prefab sets, their face (element i
+		// gets the value i + 1 of that field's enum: TomCuaCaPage's faces are EBauCua's six after
+		// EBC_NONE), and sit in a grid under the owner, as TomCuaCaItem messages its page at
+		// transform.parent.parent.
+		static readonly Dictionary<string, string> faces = new Dictionary<string, string> { { "TomCuaCaPage.m_listItem", "m_itemType" } };
+
+		internal static object Face(FieldInfo f, object element, int i)
+		{
+			string field;
+			Component c = element as Component;
+			if (c != null && faces.TryGetValue(f.DeclaringType.Name + "." + f.Name, out field))
+			{
+				FieldInfo face = c.GetType().GetField(field);
+				face.SetValue(c, System.Enum.ToObject(face.FieldType, i + 1));
+				c.transform.parent = c.transform.parent.FindChild(f.Name);
+			}
+			return element;
 		}
 
 		internal static int Of(FieldInfo f)
