@@ -46,14 +46,7 @@ namespace GameServer
 
         private Events3Data Events3
         {
-            get
-            {
-                if (events3Data == null)
-                {
-                    events3Data = JsonMapper.ToObject<Events3Data>(File.ReadAllText(Path.Combine(DataDir, "events3.json")));
-                }
-                return events3Data;
-            }
+            get { return Load(ref events3Data, "events3.json"); }
         }
 
         private HTTPHanNgocGetInfoRespone HanNgocOf(Account account)

@@ -50,14 +50,7 @@ namespace GameServer
 
         private KyNgo2Data KyNgo2
         {
-            get
-            {
-                if (kyNgo2 == null)
-                {
-                    kyNgo2 = JsonMapper.ToObject<KyNgo2Data>(File.ReadAllText(Path.Combine(DataDir, "kyngo2.json")));
-                }
-                return kyNgo2;
-            }
+            get { return Load(ref kyNgo2, "kyngo2.json"); }
         }
 
         private HTTPKyNgo110Response KyNgo110Of(Account account)

@@ -39,14 +39,7 @@ namespace GameServer
 
         private MeCungData MeCungCfg
         {
-            get
-            {
-                if (meCungData == null)
-                {
-                    meCungData = JsonMapper.ToObject<MeCungData>(File.ReadAllText(Path.Combine(DataDir, "mecung.json")));
-                }
-                return meCungData;
-            }
+            get { return Load(ref meCungData, "mecung.json"); }
         }
 
         public HTTPMeCungInfo MeCungOf(Account account)
