@@ -57,20 +57,22 @@ namespace GameServer
                 try
                 {
                     Handle(context);
-                }
-                catch (Exception e) when (listener.IsListening)
-                {
-                    Console.Error.WriteLine(e);
-                    context.Response.StatusCode = 500;
-                }
-                catch (Exception)
-                {
-                    // Stop closed the listener, and the answer with it, while this request was served
-                    return;
-                }
-                finally
-                {
                     context.Response.Close();
+                }
+                catch (Exception e)
+                {
+                    // A request that failed is answered 500; one whose answer can't be sent any more (its
+                    // client gone, or Stop closing the listener meanwhile) is dropped. Nothing may escape this thread.
+                    Console.Error.WriteLine(e);
+                    try
+                    {
+                        context.Response.StatusCode = 500;
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                        context.Response.Abort();
+                    }
                 }
             }
         }
