@@ -139,7 +139,11 @@ namespace GameServer
         private HTTPDanhSachPhanThuongResponse GiveAll(Account account, List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards)
         {
             HTTPDanhSachPhanThuongResponse dspt = new HTTPDanhSachPhanThuongResponse();
-            dspt.PhanThuongList = GiveAll(account, rewards, 1);
+            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong reward in rewards)
+            {
+                Give(account, reward);
+                dspt.PhanThuongList.Add(reward);
+            }
             dspt.ErrorCode = HTTP_ERROR_CODE.OK;
             dspt.UpdateUserInfo = CurrentData(account);
             return dspt;
