@@ -16,7 +16,7 @@ public class KyNgoTests
         game.WaitFor("== form KyNgoForm ==");
     }
 
-    static HTTPGetUserInfoResponse Daihiep(GameSession game)
+    internal static HTTPGetUserInfoResponse Daihiep(GameSession game)
     {
         return game.Server.World.FindAccount("daihiep").Data;
     }
@@ -147,7 +147,7 @@ public class KyNgoTests
     }
 
     // Into the game as the user, past the daily card flip, on the event's page of KyNgoForm.
-    static void OpenPage(GameSession game, KyNgoButton.EKyNgoBtnType page, string user = "daihiep")
+    internal static void OpenPage(GameSession game, KyNgoButton.EKyNgoBtnType page, string user = "daihiep")
     {
         game.EnterGame(user);
         game.WaitFor("== popup LatTheBaiPopup");
@@ -159,7 +159,7 @@ public class KyNgoTests
     }
 
     // Picks the hero in SelectIntoDoiHinhForm, opened from a page, and goes back to the page with it.
-    static void ChooseHero(GameSession game, int id)
+    internal static void ChooseHero(GameSession game, int id)
     {
         FieldInfo field = typeof(SelectNhanVatItem).GetField("nhanVatId", BindingFlags.NonPublic | BindingFlags.Instance);
         game.WaitFor("== form SelectIntoDoiHinhForm ==");

@@ -270,6 +270,7 @@ namespace GameServer
                 sect.Exp -= sect.ExpMax;
                 sect.Level++;
                 sect.ExpMax = sect.Level * 100;
+                CaoNhanDen(account);
             }
             HTTPGetUserInfoResponse.doihinh doiHinh = account.Data.DoiHinh;
             int[] slots = { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };

@@ -32,6 +32,8 @@ namespace GameServer
         // The palace agent's gold for one adventure, and the prizes of its eight slots.
         public int GiaPhieuLuu;
         public List<HTTPDanhSachPhanThuongResponse.PhanThuong> PhieuLuu = new List<HTTPDanhSachPhanThuongResponse.PhanThuong>();
+        // The hours a master who comes at a level-up takes to guide the line-up.
+        public int CaoNhanGio;
     }
 
     public partial class World
@@ -403,6 +405,116 @@ namespace GameServer
             response.ErrorCode = HTTP_ERROR_CODE.OK;
             response.UserInfo = CurrentData(account);
             return JsonMapper.ToJson(response);
+        }
+
+
+        // The ten accounts of the server with the most adventures with Đoàn Dự.
+        private string GetTop10DoanDu(int serverId)
+        {
+            List<Account> top = Accounts.FindAll(a => a.Servers.Contains(serverId) && a.Data.Account.DoanDuCount > 0);
+            top.Sort((x, y) => y.Data.Account.DoanDuCount.CompareTo(x.Data.Account.DoanDuCount));
+            HTTPGetTop10DoanDuRespone response = new HTTPGetTop10DoanDuRespone();
+            response.UserList = new List<HTTPGetTop10DoanDuRespone.TopDoanDuUser>();
+            foreach (Account a in top.GetRange(0, Math.Min(10, top.Count)))
+            {
+                HTTPGetTop10DoanDuRespone.TopDoanDuUser user = new HTTPGetTop10DoanDuRespone.TopDoanDuUser();
+                user.DisplayName = a.Data.Account.DisplayName;
+                user.DoanDuCount = a.Data.Account.DoanDuCount;
+                response.UserList.Add(user);
+            }
+            response.ErrorCode = HTTP_ERROR_CODE.OK;
+            return JsonMapper.ToJson(response);
+        }
+
+        private List<HTTPCaoNhanData> CaoNhanOf(Account account)
+        {
+            return account.Data.Account.CaoNhan.Length > 5 ? JsonMapper.ToObject<List<HTTPCaoNhanData>>(account.Data.Account.CaoNhan) : new List<HTTPCaoNhanData>();
+        }
+
+        // A sect level-up brings a master: one who guides the whole line-up for a while
+        // (CaoNhanChiDiemPopup), and one more single guidance of that level for a hero of choice.
+        private void CaoNhanDen(Account account)
+        {
+            List<HTTPCaoNhanData> caoNhan = CaoNhanOf(account);
+            HTTPCaoNhanData all = new HTTPCaoNhanData();
+            all.T = HTTPCaoNhanData.CaoNhanType.All;
+            all.L = account.Data.Account.Level;
+            all.A = random.Next(1, 6);
+            all.KT = DateTime.Now.AddHours(Events3.CaoNhanGio);
+            caoNhan.Add(all);
+            HTTPCaoNhanData single = caoNhan.Find(c => c.T == HTTPCaoNhanData.CaoNhanType.Single && c.L == all.L);
+            if (single == null)
+            {
+                single = new HTTPCaoNhanData();
+                single.T = HTTPCaoNhanData.CaoNhanType.Single;
+                single.L = all.L;
+                caoNhan.Add(single);
+            }
+            single.C++;
+            account.Data.Account.CaoNhan = JsonMapper.ToJson(caoNhan);
+        }
+
+        // The master's guidance of the line-up ends: once his time is up, or at once for six bottles
+        // of wine; each hero of the line-up gets his exp and the master leaves.
+        private string FinishCaoNhanChiDiemAll(Account account, string json)
+        {
+            HTTPCaoNhanTypeAllFinishRequest request = JsonMapper.ToObject<HTTPCaoNhanTypeAllFinishRequest>(json);
+            List<HTTPCaoNhanData> caoNhan = CaoNhanOf(account);
+            if (request.CaoNhanIdx < 0 || request.CaoNhanIdx >= caoNhan.Count || caoNhan[request.CaoNhanIdx].T != HTTPCaoNhanData.CaoNhanType.All)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cao nhân không tồn tại.");
+            }
+            HTTPCaoNhanData note = caoNhan[request.CaoNhanIdx];
+            if (request.RuouId >= 0)
+            {
+                HTTPGetUserInfoResponse.vatphamtieuthu ruou = account.Data.VatPhamTieuThu.Find(v => v.ID == request.RuouId && v.Name == "VP_BinhRuou");
+                if (ruou == null || ruou.Quantity < 6)
+                {
+                    return Error(HTTP_ERROR_CODE.INVALID_INFO, "Không đủ 6 bình nữ nhi hồng!");
+                }
+                Take(account, ruou, 6);
+            }
+            else if (note.KT > DateTime.Now)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cao nhân chưa chỉ điểm xong.");
+            }
+            int exp = Config.GetCaoNhanExp(note.L);
+            HTTPGetUserInfoResponse.doihinh doiHinh = account.Data.DoiHinh;
+            int[] slots = { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };
+            foreach (HTTPGetUserInfoResponse.nhanvat nv in account.Data.NhanVat.FindAll(n => Array.IndexOf(slots, n.Id) >= 0))
+            {
+                GiveNhanVatExp(nv, exp);
+            }
+            caoNhan.RemoveAt(request.CaoNhanIdx);
+            account.Data.Account.CaoNhan = JsonMapper.ToJson(caoNhan);
+            account.Data.Account.CaoNhanAllCount++;
+            return UserInfo(account, exp.ToString());
+        }
+
+        // Single guidances, each for its level's exp, all given to the one hero chosen.
+        private string FinishCaoNhanChiDiemSingle(Account account, string json)
+        {
+            HTTPCaoNhanTypeSingleFinishRequest request = JsonMapper.ToObject<HTTPCaoNhanTypeSingleFinishRequest>(json);
+            HTTPGetUserInfoResponse.nhanvat nv = account.Data.NhanVat.Find(n => n.Id == request.DeTuID);
+            if (nv == null)
+            {
+                return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đệ tử không tồn tại.");
+            }
+            List<HTTPCaoNhanData> caoNhan = CaoNhanOf(account);
+            int exp = 0;
+            foreach (HTTPCaoNhanTypeSingleFinishRequest.CaoNhanDataRequest chiDiem in request.ListCaoNhanData)
+            {
+                HTTPCaoNhanData note = chiDiem.CaoNhanIdx >= 0 && chiDiem.CaoNhanIdx < caoNhan.Count ? caoNhan[chiDiem.CaoNhanIdx] : null;
+                if (note == null || note.T != HTTPCaoNhanData.CaoNhanType.Single || chiDiem.CaoNhanData.C < 1 || note.C < chiDiem.CaoNhanData.C)
+                {
+                    return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cao nhân không tồn tại.");
+                }
+                note.C -= chiDiem.CaoNhanData.C;
+                exp += Config.GetCaoNhanExp(note.L) * chiDiem.CaoNhanData.C;
+            }
+            GiveNhanVatExp(nv, exp);
+            account.Data.Account.CaoNhan = JsonMapper.ToJson(caoNhan);
+            return UserInfo(account, nv.Id + "_" + exp);
         }
     }
 }

@@ -71,6 +71,7 @@ namespace GameServer
                 sect.Vang += 10;
                 sect.Bac += (sect.Level + 4) * (sect.Level + 4) * (sect.Level + 4) * 10;
                 AddHighLight(sect.DisplayName + " vừa đạt cấp " + sect.Level + ".");
+                CaoNhanDen(account);
             }
         }
 

@@ -104,6 +104,11 @@ namespace GameServer
             {
                 return ChatGet(serverId);
             }
+            // Nor does the palace agent's top ten.
+            if (name == "GetTop10DoanDu")
+            {
+                return GetTop10DoanDu(serverId);
+            }
 
             // Every lobby call carries the session's Aid and Token (some requests spell them aid, AId, token).
             JsonData request = JsonMapper.ToObject(json);
