@@ -59,6 +59,7 @@ namespace UnityEngine
 			{ "VongQuayPopup.m_listItemQuayThuong", 8 }, // by hand: as above
 			{ "NguNhacPaging.ListKiemTranItem", 5 }, // by hand: one item a gate of the five peaks, as GetPTKiemTran names their rewards
 			{ "TomCuaCaPage.m_listItem", 6 }, // by hand: one face a value of EBauCua after EBC_NONE (see faces)
+			{ "ChuaDaoPage.m_listDao", 5 }, // by hand: one island of the sea a slot; the game server stand-in's sea has 5
 		};
 
 		// Serialised fields of GameObject or component type that the class passes to Instantiate
