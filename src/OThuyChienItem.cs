@@ -40,14 +40,9 @@ public class OThuyChienItem : MonoBehaviour
     {
         if (!m_isDich)
             return;
-        for (Transform t = transform.parent; t != null; t = t.parent)
-        {
-            ThuyChienPage page = t.GetComponent<ThuyChienPage>();
-            if (page != null)
-            {
-                page.RequestBanTau(m_index);
-                return;
-            }
-        }
+        KyNgoForm kyNgoForm = (KyNgoForm)GameManager.Instance.FormDictionary[FormName.KyNgoForm];
+        GameObject page = kyNgoForm.GetObjPage(KyNgoButton.EKyNgoBtnType.EKN_THUY_CHIEN);
+        if (page)
+            page.GetComponent<ThuyChienPage>().RequestBanTau(m_index);
     }
 }

@@ -14,6 +14,7 @@ public class XepHangThuyChienPopup : MonoBehaviour {
 	public UILabel m_danhHieuLabel;
 	public UILabel m_chienTichLabel;
 	public UISprite m_danhHieuIcon;
+	private DanhHieuBanTau m_danhHieu;
 
 	/// <summary>
 	/// Is null or points at the one live popup, because Create always calls Release before
@@ -32,6 +33,10 @@ public class XepHangThuyChienPopup : MonoBehaviour {
 	
 	void OnCloseClick() {
 		Release();
+	}
+	
+	void OnDanhHieuClick() {
+		RequestBXH(m_danhHieu);
 	}
 	
 	// Use this for initialization
@@ -102,6 +107,7 @@ public class XepHangThuyChienPopup : MonoBehaviour {
 			tenDanhHieu = "Thủy thủ";
 			break;		
 		}
+		m_danhHieu = danhHieu;
 		m_danhHieuLabel.text = tenDanhHieu;
 		m_chienTichLabel.text = chienTich.ToString();
 		if (danhHieu != DanhHieuBanTau.None) {

@@ -29,7 +29,7 @@ namespace Player
                     case "show": return Show();
                     case "type": return words.Length < 2 ? "usage: type <Component>[#n].<field> <text>" : Type(words[1], words.Length > 2 ? words[2] : "");
                     case "click": return words.Length < 3 ? "usage: click <Component>[#n][/child] <method> [true|false]" : Click(words[1], words[2]);
-                    case "drag": return words.Length < 3 ? "usage: drag <Component>[#n].<field> <dy>" : Drag(words[1], words[2]);
+                    case "drag": return words.Length < 3 ? "usage: drag <Component>[#n].<field> <dy> | drag <Component>[#n] <dx> <dy>" : Drag(words[1], words[2]);
                     case "wait":
                         if (words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out WaitLeft)) return "usage: wait <seconds>";
                         return "";
@@ -156,7 +156,8 @@ namespace Player
         string Drag(string target, string amount)
         {
             int dot = target.LastIndexOf('.');
-            if (dot < 0 || !float.TryParse(amount, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dy)) return "usage: drag <Component>[#n].<field> <dy>";
+            if (dot < 0) return DragObject(target, amount);
+            if (!float.TryParse(amount, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dy)) return "usage: drag <Component>[#n].<field> <dy>";
             MonoBehaviour b = Find(target.Substring(0, dot), out string error);
             if (b == null) return error;
             string fieldName = target.Substring(dot + 1);
@@ -165,6 +166,20 @@ namespace Player
             UIDraggablePanel panel = go?.GetComponents<UIDraggablePanel>().FirstOrDefault();
             if (panel == null) return "no draggable panel in " + fieldName + " on " + b.GetType().Name;
             panel.MoveRelative(new Vector3(0f, dy, 0f));
+            return "";
+        }
+
+        // Drags an object that follows the finger (a piece laid on a board) by dx, dy: pressed, moved and let go.
+        string DragObject(string target, string amount)
+        {
+            string[] d = amount.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var f = System.Globalization.CultureInfo.InvariantCulture;
+            if (d.Length != 2 || !float.TryParse(d[0], System.Globalization.NumberStyles.Float, f, out float dx) || !float.TryParse(d[1], System.Globalization.NumberStyles.Float, f, out float dy)) return "usage: drag <Component>[#n] <dx> <dy>";
+            MonoBehaviour b = Find(target, out string error);
+            if (b == null) return error;
+            b.gameObject.SendMessage("OnPress", true);
+            b.gameObject.SendMessage("OnDrag", new Vector2(dx, dy));
+            b.gameObject.SendMessage("OnPress", false);
             return "";
         }
 
