@@ -286,6 +286,41 @@ public class FlappyTests
         Assert.Contains("Hoa Sơn Phái", game.WaitFor("== popup FlappyDieuTopPopup"));
     }
 
+    // Presses whenever the kite is below the gap of the next column, until the label shows the score.
+    static void FlyTo(GameSession game, FlappyPage page, string score)
+    {
+        for (int frame = 0; frame < 450 && page.pointLabel.text != score && page.tapCollider.activeSelf; frame++)
+        {
+            Transform next = page.cotGrp.Cast<Transform>().Where(c => c.localPosition.x > -45).OrderBy(c => c.localPosition.x).FirstOrDefault();
+            if (page.bird.transform.localPosition.y < (next != null ? next.localPosition.y : 0) - 10) game.Do("click FlappyPage/tapCollider OnTapScreen");
+            else Engine.Frame();
+        }
+    }
+
+    [Fact]
+    public void ThePassedColumnsTheLabelCountsAreTheScoreTheServerKeepsRunAfterRun()
+    {
+        using var game = EnterFlappy(new GameSession());
+        FlappyPage page = Player.Commands.Matching("FlappyPage")[0].GetComponent<FlappyPage>();
+        for (int run = 1; run <= 2; run++)
+        {
+            game.Do("click FlappyPage playBtnClick");
+            game.WaitFor("pointLabel: 0");
+            game.Do("click FlappyPage/tapCollider OnTapScreen");
+            FlyTo(game, page, run.ToString());
+            Assert.Contains("pointLabel: " + run, game.Show());
+
+            // The kite left alone falls to the ground; the run's end is accepted with the label's score.
+            string screen = game.WaitFor("messageLabel: Hôm nay còn " + (20 - run) + " lượt chơi");
+            Assert.Contains("highScoreLabel: Điểm cao nhất: " + run, screen);
+            game.Do("click FlappyPage topBtnClick");
+            screen = game.WaitFor("== popup FlappyDieuTopPopup");
+            Assert.Matches("Hoa Sơn Phái\\s+diem: " + run + " điểm", screen);
+            Assert.DoesNotContain("Lượt chơi không tồn tại", screen);
+            game.Do("click FlappyDieuTopPopup OnCloseClick");
+        }
+    }
+
     [Fact]
     public void WithNoRunsLeftTheGameIsNotStarted()
     {

@@ -165,5 +165,13 @@ namespace UnityEngine
 		{
 			return prefabs.Contains(f.DeclaringType.Name + "." + f.Name);
 		}
+
+		// By hand: behaviour fields the prefab leaves unset because the code that instantiates it sets
+		// them (FlappyPage.CreateNewCot: script.form = this); wired, a column would carry a kite page of
+		// its own, whose kite, ground and score would play beside the real page's.
+		internal static bool SetByCode(FieldInfo f)
+		{
+			return f.DeclaringType.Name + "." + f.Name == "CotCollider.form";
+		}
 	}
 }

@@ -40,7 +40,7 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in InstanceFields(mb.GetType()))
 			{
-				if (!Serialised(f)) continue;
+				if (!Serialised(f) || FieldLengths.SetByCode(f)) continue;
 				Type t = f.FieldType;
 				object value = f.GetValue(mb);
 				if (Wireable(t))
