@@ -59,6 +59,19 @@ public class ChuaDaoTests
     }
 
     [Fact]
+    public void APhucKhiHoanRepairsTheShip()
+    {
+        using var game = new GameSession();
+        OpenPage(game);
+        LenDao(game, "Thần Long Đảo");
+        game.Do("click ChuaDaoPage KhaiThacClick");
+        game.WaitFor("m_doBen1Label: 170/200");
+        game.Do("click ChuaDaoPage OnHoiDayButtonClick");
+        game.WaitFor("m_doBen1Label: 190/200");
+        Assert.Equal(1, game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Find(v => v.Name == "VP_HoiDoBen").Quantity);
+    }
+
+    [Fact]
     public void LeavingTheIslandGoesBackToTheSea()
     {
         using var game = new GameSession();

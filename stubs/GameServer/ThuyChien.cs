@@ -599,6 +599,10 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưởng môn không có vật phẩm này.");
             }
+            if (vp.Name == "VP_HoiDoBen")
+            {
+                return HoiDoBen(account, request);
+            }
             ThuyChienTran tran = ThuyChienOf(account);
             HTTPBanTauInfo info = tran.Info;
             if (info.State != HTTPBanTauInfo.BanTauState.STARTED)

@@ -126,6 +126,7 @@ namespace Player
             Transform child = path.Length > 1 ? b.transform.FindChild(path[1]) : b.transform;
             if (child == null) return "no child " + path[1] + " on " + b.gameObject.name;
             GameObject pressed = child.gameObject;
+            if (!pressed.activeInHierarchy) return pressed.name + " is hidden";
             UIButton button = pressed.GetComponents<UIButton>().FirstOrDefault();
             if (button != null && !button.isEnabled) return "the button is disabled";
             // As a prefab wires a button's message: to its target, else the nearest object up the tree
