@@ -62,6 +62,7 @@ public class ChuaDaoTests
     public void APhucKhiHoanRepairsTheShip()
     {
         using var game = new GameSession();
+        game.Server.World.FindAccount("daihiep").Data.VatPhamTieuThu.Add(new HTTPGetUserInfoResponse.vatphamtieuthu { ID = 1215, Name = "VP_HoiDoBen", Quantity = 2 });
         OpenPage(game);
         LenDao(game, "Thần Long Đảo");
         game.Do("click ChuaDaoPage KhaiThacClick");
