@@ -1,8 +1,9 @@
 /*
  * Part of the stand-in for the game's server: the adventure events of KyNgoForm, third part
- * (cold jade bed, Tết gifts, World Cup bets, island lord, fireworks, merchant, master's guidance,
- * palace agent). Which events run, and their windows, are in the account data's ServerInfo;
- * their turns, prizes and prices in data/events3.json; what each account did is kept here.
+ * (cold jade bed, Tết gifts, World Cup bets, fireworks, merchant, masters' guidance, palace
+ * agent; the naval battle and the island lord have files of their own). Which events run, and
+ * their windows, are in the account data's ServerInfo; their turns, prizes and prices in
+ * data/events3.json; what each account did is kept here, the masters in Account.CaoNhan.
  */
 using System;
 using System.Collections.Generic;
