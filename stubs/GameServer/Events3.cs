@@ -142,11 +142,7 @@ namespace GameServer
         private HTTPDanhSachPhanThuongResponse GiveAll(Account account, List<HTTPDanhSachPhanThuongResponse.PhanThuong> rewards)
         {
             HTTPDanhSachPhanThuongResponse dspt = new HTTPDanhSachPhanThuongResponse();
-            foreach (HTTPDanhSachPhanThuongResponse.PhanThuong reward in rewards)
-            {
-                Give(account, reward);
-                dspt.PhanThuongList.Add(reward);
-            }
+            dspt.PhanThuongList = GiveAll(account, rewards, 1);
             dspt.ErrorCode = HTTP_ERROR_CODE.OK;
             dspt.UpdateUserInfo = CurrentData(account);
             return dspt;
