@@ -272,8 +272,7 @@ namespace GameServer
                 sect.ExpMax = sect.Level * 100;
                 CaoNhanDen(account);
             }
-            HTTPGetUserInfoResponse.doihinh doiHinh = account.Data.DoiHinh;
-            int[] slots = { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };
+            int[] slots = Slots(account.Data.DoiHinh);
             List<float> maxExp = Config.otherCfg.NhanVatMaxExp;
             foreach (HTTPGetUserInfoResponse.nhanvat nv in account.Data.NhanVat)
             {

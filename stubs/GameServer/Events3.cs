@@ -254,7 +254,7 @@ namespace GameServer
                 Account a = FindAccount(phao.Key);
                 HTTPGetTopTrungThuResponse.treEm row = new HTTPGetTopTrungThuResponse.treEm();
                 row.Aid = a.Aid;
-                row.Server = a.Servers.Count > 0 ? a.Servers[0] : 1;
+                row.Server = ServerOf(a);
                 row.Name = a.Data.Account.DisplayName;
                 row.PhaoCount = phao.Value;
                 response.ListTreEm.Add(row);
@@ -476,8 +476,7 @@ namespace GameServer
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Cao nhân chưa chỉ điểm xong.");
             }
             int exp = Config.GetCaoNhanExp(note.L);
-            HTTPGetUserInfoResponse.doihinh doiHinh = account.Data.DoiHinh;
-            int[] slots = { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };
+            int[] slots = Slots(account.Data.DoiHinh);
             foreach (HTTPGetUserInfoResponse.nhanvat nv in account.Data.NhanVat.FindAll(n => Array.IndexOf(slots, n.Id) >= 0))
             {
                 GiveNhanVatExp(nv, exp);

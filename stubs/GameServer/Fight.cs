@@ -78,6 +78,12 @@ namespace GameServer
             }
         }
 
+        // The hero ids of a formation's slots 1 to 8 (0: an empty slot).
+        private static int[] Slots(HTTPGetUserInfoResponse.doihinh doiHinh)
+        {
+            return new int[] { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };
+        }
+
         // The account's formation: the heroes of slots 1 to 8, with their gear and skills.
         public Side SideOf(Account account)
         {
@@ -85,8 +91,7 @@ namespace GameServer
             Side side = new Side();
             side.Name = data.Account.DisplayName;
             side.AccountID = account.User;
-            HTTPGetUserInfoResponse.doihinh doiHinh = data.DoiHinh;
-            int[] slots = { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };
+            int[] slots = Slots(data.DoiHinh);
             foreach (int id in slots)
             {
                 HTTPGetUserInfoResponse.nhanvat nv = data.NhanVat.Find(n => n.Id == id);

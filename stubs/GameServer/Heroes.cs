@@ -308,8 +308,7 @@ namespace GameServer
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đệ tử không tồn tại.");
             }
-            HTTPGetUserInfoResponse.doihinh doiHinh = account.Data.DoiHinh;
-            int[] slots = { doiHinh.Slot1, doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4, doiHinh.Slot5, doiHinh.Slot6, doiHinh.Slot7, doiHinh.Slot8 };
+            int[] slots = Slots(account.Data.DoiHinh);
             if (Array.IndexOf(slots, giver.Id) >= 0)
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Đệ tử đang ra trận không thể truyền công.");

@@ -231,8 +231,7 @@ namespace GameServer
         {
             Side side = SideOf(account);
             Dictionary<int, Fighter> fighters = new Dictionary<int, Fighter>();
-            HTTPGetUserInfoResponse.doihinh dh = account.Data.DoiHinh;
-            foreach (int id in new int[] { dh.Slot1, dh.Slot2, dh.Slot3, dh.Slot4, dh.Slot5, dh.Slot6, dh.Slot7, dh.Slot8 })
+            foreach (int id in Slots(account.Data.DoiHinh))
             {
                 if (id > 0 && account.Data.NhanVat.Exists(n => n.Id == id))
                 {
@@ -673,7 +672,7 @@ namespace GameServer
                     HTTPGetBXHBanTauResponse.nguoichoi nguoiChoi = new HTTPGetBXHBanTauResponse.nguoichoi();
                     nguoiChoi.Aid = other.Aid;
                     nguoiChoi.Name = other.Data.Account.DisplayName;
-                    nguoiChoi.Server = other.Servers.Count > 0 ? other.Servers[0] : 1;
+                    nguoiChoi.Server = ServerOf(other);
                     nguoiChoi.DiemCu = DiemCuOf(other);
                     nguoiChoi.DiemMoi = thuyChien.ContainsKey(other.Aid) ? thuyChien[other.Aid].DiemMoi : 0;
                     response.NguoiChoi.Add(nguoiChoi);
