@@ -40,7 +40,7 @@ public class ArenaTests
         game.Do("click AnhHungLuanKiemInfo#5 OnDauKiemBtnClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.WaitFor("WinLabel: Chiến thắng 3 sao");
         game.Do("click LuanKiemResultPanel OnCloseBtnClick");
         screen = game.WaitFor("ThuHangHienTaiLabel: 4100");
         Assert.Contains("LuotKhieuChienLabel: 9", screen);
@@ -62,6 +62,7 @@ public class ArenaTests
 
         game.Do("click LinhThuongQuay OnRefreshDiemBtnClick");
         game.WaitFor("ThoiGianCapNhatTiepTheo: 0");
+        game.WaitFor("DiemThuongDatDuoc: Điểm tích lũy: 120");
         Assert.Equal(120, Daihiep(game).LuanKiem.DiemTichLuy);
         game.Do("click LinhThuongQuay OnDoiThuongNPC1");
         game.WaitFor("Xong rồi! Bồi dưỡng đan của ngươi đây.");
@@ -106,7 +107,7 @@ public class ArenaTests
         game.Do("click AnhHungLuanKiemInfo#5 OnDauKiemBtnClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.WaitFor("WinLabel: Chiến thắng 3 sao");
         game.Do("click LuanKiemResultPanel OnCloseBtnClick");
         game.WaitFor("ThuHangHienTaiLabel: 4100");
         Assert.Equal(4200, Daihiep(game).LuanKiem.Hang);
@@ -137,8 +138,8 @@ public class ArenaTests
                 Content = LitJson.JsonMapper.ToJson(new HTTPMailAnHanhLuanKiemContent { Name = "Hằng Sơn Phái", Vitri = 4200 }) });
         });
         game.Do("click HomeForm OnMailClick");
-        game.WaitFor("content: AnHanhLuanKiemMail");
-        game.Do("click MailItem#" + GameSession.Nth<MailItem>(m => m.content.text == "AnHanhLuanKiemMail") + " OnSuDungClick");
+        game.WaitFor("content: Hằng Sơn Phái đã đánh bại chưởng môn ở Luận Kiếm, thứ hạng của chưởng môn lùi xuống 4200.");
+        game.Do("click MailItem#" + GameSession.Nth<MailItem>(m => m.content.text.StartsWith("Hằng Sơn Phái đã đánh bại")) + " OnSuDungClick");
         game.WaitFor("== form LuanKiemForm ==");
         game.Do("click UICheckbox OnClick");
         Assert.Contains("ThuHangLabel: 4150", game.WaitFor("NameLabel: Hằng Sơn Phái"));
@@ -154,7 +155,7 @@ public class ArenaTests
         game.Do("click AnhHungLuanKiemInfo#" + GameSession.Nth<AnhHungLuanKiemInfo>(a => a.ThuHangLabel.text == "4150") + " OnDauKiemBtnClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.WaitFor("WinLabel: Chiến thắng 3 sao");
         game.Do("click LuanKiemResultPanel OnCloseBtnClick");
         game.WaitFor("ThuHangHienTaiLabel: 4150");
         Assert.Equal(4200, hangson.Data.LuanKiem.Hang);

@@ -46,7 +46,7 @@ public class CampaignTests
         game.Do("click GiangHoForm OnDanhClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        string result = game.WaitFor("WinLabel: BattleThang");
+        string result = game.WaitFor("WinLabel: Chiến thắng");
         Assert.Contains("BacLabel: +500", result);
         Assert.Contains("KinhNghiemLabel: +60", result);
 
@@ -77,7 +77,7 @@ public class CampaignTests
         Assert.Equal(2, PlayerPrefs.GetInt("battlespeed", 1));
 
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang");
+        game.WaitFor("WinLabel: Chiến thắng");
         game.Do("click BattleGiangHoResultPanel OnCloseBtnClick");
         Assert.Equal(FormName.GiangHoForm, game.Form);
         PlayerPrefs.SetInt("battlespeed", 1);

@@ -28,7 +28,7 @@ public class GuildEventsTests
         game.Do("click DoiThuKhauTacForm OnDietKhauTac4");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        string result = game.WaitFor("winLbl: KhauTacThang3Sao");
+        string result = game.WaitFor("winLbl: Dẹp khấu tặc thắng 3 sao");
         Assert.Contains("numBacLbl: 1000", result);
         game.Do("click KhauTacResultPanel OnCloseBtnClick");
         string bands = game.WaitFor("== form DoiThuKhauTacForm ==");

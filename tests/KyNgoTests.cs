@@ -56,7 +56,7 @@ public class KyNgoTests
         game.Do("click DapDauPage OnDapDauClick");
         string screen = game.WaitFor("== popup DanhSachPhanThuongPopup");
         Assert.Contains("m_todayLabel: 3", screen);
-        Assert.Contains("popupLabel: KNDapDauPopupLabel", screen);
+        Assert.Contains("popupLabel: Phần thưởng đạp đậu", screen);
     }
 
     [Fact]
@@ -183,15 +183,15 @@ public class KyNgoTests
         game.Do("click OanTuTyPage DanhCuopClick");
         game.WaitFor("MonPhai2Name: Thiết Thủ Môn");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("popupLabel: OTTDanhCuopLabel");
+        game.WaitFor("popupLabel: Chiến lợi phẩm đánh cướp");
         Assert.Equal(55000, Daihiep(game).Account.Bac);
         Assert.Equal(15000, game.Server.World.FindAccount("thietthu").Data.Account.Bac);
 
         game.Do("click DanhSachPhanThuongPopup OnCloseClick");
         game.Do("click OanTuTyPage DatCuocBTClick");
         game.Do("click OanTuTyPage XuXiBuaClick");
-        string screen = game.WaitFor("m_thuongXuxiLabel: OTTThuongXuxi");
-        bool won = screen.Contains("OTTThuongXuxiThangDesc"), lost = screen.Contains("OTTThuongXuxiThuaDesc");
+        string screen = game.WaitFor("Phần cược");
+        bool won = screen.Contains("Thắng! Phần cược"), lost = screen.Contains("Thua! Phần cược");
         Assert.Equal(won ? 75000 : 55000, Daihiep(game).Account.Bac);
         Assert.Equal(lost, Stake(game) == null);
     }
@@ -275,7 +275,7 @@ public class KyNgoTests
         using var game = new GameSession();
         OpenHiepKhach(game);
         game.Do("click HiepKhachPage LinhThuongClick");
-        game.WaitFor("popupLabel: KNHiepKhachDSPTLabel");
+        game.WaitFor("popupLabel: Phần thưởng Hiệp Khách Hành");
         Assert.Equal(1 << (int)TanThuFlagEnum.HiepKhachHanh1, Knhiepkhach(game).Account.TanThuFlag);
         Assert.Equal(5, Knhiepkhach(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
         Assert.Contains("m_soDeTuThieuLabel: (Thiếu 2)", game.Show());
@@ -329,7 +329,7 @@ public class KyNgoTests
 
         int pills = Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity;
         game.Do("click UongTraPage Doi5GoiTraClick");
-        game.WaitFor("popupLabel: KNUongTraDoiTraLabel");
+        game.WaitFor("popupLabel: Đổi gói trà");
         Assert.Equal(0, Daihiep(game).Account.SoGoiTra);
         Assert.Equal(pills + 1, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoiDuongDan").Quantity);
     }
@@ -343,7 +343,7 @@ public class KyNgoTests
         ChooseHero(game, 1);
         game.WaitFor("nameLabel: Phong Thanh Dương");
         game.Do("click HuaNguyenPage HuaNguyenClick");
-        game.WaitFor("popupLabel: KNHuaNguyenDSPTLabel", 40);
+        game.WaitFor("popupLabel: Phần thưởng hứa nguyện", 40);
         Assert.Contains("m_soLanHuaNguyen: 1/1", game.Show());
         Assert.Equal(1, Daihiep(game).GiaTriThoiGian.HuaNguyen);
         Assert.Contains(Daihiep(game).HonNhanVat, h => h.Name == "NV_LenhHoXung" || h.Name == "NV_PhongThanhDuong");

@@ -170,7 +170,7 @@ public class SkillsTests
         game.Do("click DoiThuTanChuongInfo OnDoatBtnClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang3Sao");
+        game.WaitFor("WinLabel: Chiến thắng 3 sao");
         HTTPGetUserInfoResponse robbed = game.Server.World.FindAccount("thietthu").Data;
         Assert.Equal(1, robbed.TanChuong[0].SoLuongTanChuong);
         Assert.Equal(2, Daihiep(game).TanChuong.Find(t => t.VoCongName == "VC_TuHaCong").SoLuongTanChuong);

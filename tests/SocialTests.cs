@@ -60,7 +60,7 @@ public class SocialTests
         Search(game, "Cổ Mộ");
         game.WaitFor("NameLabel: Cổ Mộ Phái");
         game.Do("click BanInfo OnMoiBtnClick");
-        game.WaitFor("label: MoiBanBeSuccess");
+        game.WaitFor("label: Đã gửi lời mời kết giao.");
         Assert.True(BanBe(game, "daihiep", "como").IsWaitingForConfirmFriend());
         HTTPMail mail = Account(game, "como").Data.Mails.Find(m => m.Type == HTTPMail.MAIL_TYPE.InviteFriend);
         Assert.Contains("Hoa Sơn Phái", LitJson.JsonMapper.ToObject<HTTPMailInviteFriendContent>(mail.Content).Ten);
@@ -108,7 +108,7 @@ public class SocialTests
     {
         game.EnterGame();
         game.Do("click HomeForm OnMailClick");
-        return game.WaitFor("content: BiDoatTanChuongMail");
+        return game.WaitFor("content: Thái Sơn Phái đã đoạt tàn chương");
     }
 
     static HTTPMail Mail(GameSession game, HTTPMail.MAIL_TYPE type)
@@ -122,7 +122,7 @@ public class SocialTests
         using var game = new GameSession();
         Mailbox(game);
         game.Do("click MailItem#2 OnAcceptFriend");
-        game.WaitFor("label: XacNhanKetBanSuccess");
+        game.WaitFor("label: Kết giao bằng hữu thành công.");
         Assert.True(BanBe(game, "daihiep", "nhatnguyet").IsFriend());
         Assert.True(BanBe(game, "nhatnguyet", "daihiep").IsFriend());
         Assert.Equal(HTTPMail.MAIL_STATUS.Empty, Mail(game, HTTPMail.MAIL_TYPE.InviteFriend).Status);
@@ -134,7 +134,7 @@ public class SocialTests
         using var game = new GameSession();
         Mailbox(game);
         game.Do("click MailItem#2 OnNotAcceptFriend");
-        game.WaitFor("label: XacNhanKetBanSuccess");
+        game.WaitFor("label: Kết giao bằng hữu thành công.");
         Assert.Null(BanBe(game, "daihiep", "nhatnguyet"));
         Assert.Null(BanBe(game, "nhatnguyet", "daihiep"));
         Assert.Equal(HTTPMail.MAIL_STATUS.Empty, Mail(game, HTTPMail.MAIL_TYPE.InviteFriend).Status);
@@ -147,13 +147,13 @@ public class SocialTests
         Search(game, "Cổ Mộ");
         game.WaitFor("NameLabel: Cổ Mộ Phái");
         game.Do("click BanInfo OnMoiBtnClick");
-        game.WaitFor("label: MoiBanBeSuccess");
+        game.WaitFor("label: Đã gửi lời mời kết giao.");
         game.Do("click MessagePopup OnCloseClick");
         game.Do("click ThemBanForm OnBackBtnClick");
         game.Do("click BanBeForm OnTabBangHuuActivate true");
-        Assert.Contains("NoteLabel: WaitingForConfirmFriendNote", game.Show());
+        Assert.Contains("NoteLabel: Đang chờ xác nhận", game.Show());
         game.Do("click FriendInfo#2 OnBtnClick");
-        game.WaitFor("label: XoaMoiKetGiaoSuccess");
+        game.WaitFor("label: Đã hủy lời mời kết giao.");
         Assert.Null(BanBe(game, "daihiep", "como"));
         Assert.Equal(HTTPMail.MAIL_STATUS.Empty, Account(game, "como").Data.Mails.Find(m => m.Type == HTTPMail.MAIL_TYPE.InviteFriend).Status);
     }
@@ -171,7 +171,7 @@ public class SocialTests
         using var game = new GameSession();
         BanBePopup(game, "BangHuu", "FriendInfo");
         game.Do("click BanBePopup BoKetGiaoBtnClick");
-        game.WaitFor("label: XoaBanBeSuccess");
+        game.WaitFor("label: Đã xóa bằng hữu.");
         Assert.Null(BanBe(game, "daihiep", "tungson"));
         Assert.Null(BanBe(game, "tungson", "daihiep"));
     }
@@ -182,7 +182,7 @@ public class SocialTests
         using var game = new GameSession();
         BanBePopup(game, "CuuDich", "FriendInfo#2");
         game.Do("click BanBePopup ChuYBtnClick");
-        game.WaitFor("label: ChuYCuuDichMessage");
+        game.WaitFor("label: Đã thêm Thái Sơn Phái vào danh sách chú ý.");
         Assert.Equal(1, BanBe(game, "daihiep", "thaison").ChuY);
         game.Do("click MessagePopup OnCloseClick");
         game.Do("click BanBeForm OnTabChuYActivate true");
@@ -190,7 +190,7 @@ public class SocialTests
 
         game.Do("click FriendInfo#2 OnFriendClick");
         game.Do("click BanBePopup HuyBoChuYBtnClick");
-        game.WaitFor("label: BoChuYMessage");
+        game.WaitFor("label: Đã bỏ chú ý Thái Sơn Phái.");
         Assert.Equal(0, BanBe(game, "daihiep", "thaison").ChuY);
     }
 
@@ -202,9 +202,16 @@ public class SocialTests
         game.Do("click BanBePopup DeLaiLoiNhanBtnClick");
         game.Do("type NhanTinPopup.composerInput Hẹn gặp ở Hoa Sơn");
         game.Do("click NhanTinPopup GuiTinBtnClick");
-        game.WaitFor("label: NhanTinSuccess");
+        game.WaitFor("label: Đã gửi tin nhắn.");
         HTTPMail mail = Account(game, "tungson").Data.Mails.Find(m => m.Type == HTTPMail.MAIL_TYPE.TinNhan);
         Assert.Equal("Hẹn gặp ở Hoa Sơn", LitJson.JsonMapper.ToObject<HTTPMailTinNhanContent>(mail.Content).Nd);
+        game.Do("click MenuGroup OnHomeBtnClick");
+        game.Do("click HomeForm OnSettingsClick");
+        game.Do("click SettingsForm OnLogoutButtonClick");
+        game.Do("click MessageYNPopup YesBtnClick");
+        game.EnterGame("tungson");
+        game.Do("click HomeForm OnMailClick");
+        game.WaitFor("content: Hoa Sơn Phái nhắn: Hẹn gặp ở Hoa Sơn");
     }
 
     [Fact]
@@ -214,7 +221,7 @@ public class SocialTests
         BanBePopup(game, "BangHuu", "FriendInfo");
         game.Do("click BanBePopup DeLaiLoiNhanBtnClick");
         game.Do("click NhanTinPopup GuiTinBtnClick");
-        Assert.Contains("label: TinNhanRongPopup", game.Show());
+        Assert.Contains("label: Chưa nhập nội dung tin nhắn.", game.Show());
         Assert.DoesNotContain(Account(game, "tungson").Data.Mails, m => m.Type == HTTPMail.MAIL_TYPE.TinNhan);
     }
 
@@ -315,8 +322,8 @@ public class SocialTests
         using var game = new GameSession();
         Assert.Contains("mailLabel: 3", game.EnterGame());
         game.Do("click HomeForm OnMailClick");
-        string screen = game.WaitFor("content: BiDoatTanChuongMail");
-        Assert.Contains("content: Quà tặng tân thủ : PhanThuongBacDesc, Loa x 2", screen);
+        string screen = game.WaitFor("content: Thái Sơn Phái đã đoạt tàn chương");
+        Assert.Contains("content: Quà tặng tân thủ : 8000 Bạc, Loa x 2", screen);
         Assert.Contains("date: Vài phút trước", screen);
         game.Do("click MailForm OnReadAllClick");
         Assert.True(Engine.RunUntil(() => HTTP.Instance.UserInfo.Data.Mails.TrueForAll(m => m.Status == HTTPMail.MAIL_STATUS.Read), 5));

@@ -107,7 +107,7 @@ public class Training1Tests
         game.Do("click DanhSonCardNV OnNhiemVuClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        Assert.Contains("BacLabel: +500", game.WaitFor("WinLabel: BattleThang"));
+        Assert.Contains("BacLabel: +500", game.WaitFor("WinLabel: Chiến thắng"));
         game.Do("click DanhSonResultPanel OnCloseBtnClick");
         game.WaitFor("rangNanhLabel: 1 / 9");
         game.Do("click DanhSonCardNV OnNhiemVuClick");
@@ -120,7 +120,7 @@ public class Training1Tests
         game.Do("click DanhSonPanelBoss OnChienBtnClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang");
+        game.WaitFor("WinLabel: Chiến thắng");
         Assert.Equal(4, DanhSon(game, 1).HangBoss);
         game.Do("click DanhSonResultPanel OnCloseBtnClick");
         Assert.Contains("m_nameLabel: Truyền Công Đan", game.WaitFor("== popup DanhSachPhanThuongPopup"));
