@@ -129,6 +129,23 @@ public class TeamTests
         Assert.Equal(0, World(game).DoiHinh.Slot3);
     }
 
+    // A new sect fields two heroes (level 1); the lantern's level-ups to 3 open the third slot.
+    [Fact]
+    public void TheSectsLevelOpensTheLineUpSlots()
+    {
+        using var game = new GameSession();
+        game.EnterAsNewAccount("tanthu");
+        game.Do("click BeginCutsceneForm OnNhanVat2Click");
+        game.WaitFor("MonPhai2Name: Hắc y nhân");
+        game.Do("click BeginCutsceneForm OnBoQuaBtnClick");
+        game.WaitFor("== form HomeForm ==");
+        HTTPGetUserInfoResponse.doihinh doiHinh = game.Server.World.FindAccount("tanthu").Data.DoiHinh;
+        Assert.Equal(0, doiHinh.Slot2);
+        game.Do("click HomeForm OnChemDenLongClick");
+        game.WaitFor("monphaiLevel: 3");
+        Assert.Equal(new[] { 0, 0, -1 }, new[] { doiHinh.Slot2, doiHinh.Slot3, doiHinh.Slot4 });
+    }
+
     [Fact]
     public void HeroesIntoTheFourSideFormations()
     {

@@ -58,7 +58,8 @@ namespace GameServer
             Home.HighLight.Add(unit);
         }
 
-        // Sect exp; each full bar is a level, with the gold and silver LenLevelPopup shows for it.
+        // Sect exp; each full bar is a level, with the gold and silver LenLevelPopup shows for it and the
+        // line-up slots it opens.
         public void GiveExp(Account account, int exp)
         {
             HTTPGetUserInfoResponse.account sect = account.Data.Account;
@@ -72,6 +73,7 @@ namespace GameServer
                 sect.Bac += (sect.Level + 4) * (sect.Level + 4) * (sect.Level + 4) * 10;
                 AddHighLight(sect.DisplayName + " vừa đạt cấp " + sect.Level + ".");
                 CaoNhanDen(account);
+                OpenSlots(account);
             }
         }
 

@@ -56,6 +56,7 @@ namespace GameServer
             {
                 Accounts[i].Aid = i + 1;
                 GuildDataOf(Accounts[i]);
+                OpenSlots(Accounts[i]);
             }
             SeedSocial();
             // Every server of the list is this stand-in.
@@ -217,6 +218,7 @@ namespace GameServer
             account.Data.Account.RegisterTime = DateTime.Now;
             Accounts.Add(account);
             GuildDataOf(account);
+            OpenSlots(account);
 
             HTTPRegisterRespone response = new HTTPRegisterRespone();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
@@ -311,6 +313,18 @@ namespace GameServer
             account.Data.NhanVat.Add(nhanVat);
             account.Data.DoiHinh.Slot1 = nhanVat.Id;
             return GetUserInfo(account, new HTTPGetUserInfoRequest());
+        }
+
+        // Opens the line-up slots the sect's level allows (a locked slot is -1, an open empty one 0).
+        private static void OpenSlots(Account account)
+        {
+            for (int i = 1; i <= ConfigManager.GetMaxSlotDoiHinh(account.Data.Account.Level); i++)
+            {
+                if ((int)Slot("Slot" + i).GetValue(account.Data.DoiHinh) < 0)
+                {
+                    Slot("Slot" + i).SetValue(account.Data.DoiHinh, 0);
+                }
+            }
         }
 
         // Shuffles the nine cards; the player gets the first three, the rest are shown as missed.
