@@ -41,6 +41,7 @@ public class CampaignTests
         Daihiep(game).Account.Exp = 480;
         Daihiep(game).Account.ExpMax = 500;
         long bac = Daihiep(game).Account.Bac;
+        int vang = Daihiep(game).Account.Vang;
         OpenCampaign(game);
         int boHuyetDan = Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoHuyetDan").Quantity;
         game.Do("click GiangHoForm OnDanhClick");
@@ -53,7 +54,9 @@ public class CampaignTests
         game.Do("click BattleGiangHoResultPanel OnCloseBtnClick");
         string screen = game.WaitFor("== form GiangHoForm ==");
         Assert.Contains("sao - đã đánh 1 lượt", screen);
-        Assert.Contains("bac: " + (bac + 500), screen);
+        // The stage's 500 silver, and level 6's 10 gold and 10000 silver.
+        Assert.Contains("bac: " + (bac + 500 + 10000), screen);
+        Assert.Contains("vang: " + (vang + 10), screen);
         Assert.Contains("luotGiangHo: 29/30", screen);
         Assert.Contains("monphaiLevel: 6", screen);
         Assert.Contains("== popup LenLevelPopup", screen);

@@ -258,20 +258,12 @@ namespace GameServer
             return reward;
         }
 
-        // Silver, the sect's exp (a level each ExpMax; the next level needs a hundred per level),
-        // the formation heroes' exp (per the config's exp table) and the items.
+        // Silver, the sect's exp (its level-ups pay as the lantern's do), the formation heroes' exp
+        // (per the config's exp table) and the items.
         private void GiveReward(Account account, BattleReward reward)
         {
-            HTTPGetUserInfoResponse.account sect = account.Data.Account;
-            sect.Bac += reward.Bac;
-            sect.Exp += reward.ExpMonPhai;
-            while (sect.ExpMax > 0 && sect.Exp >= sect.ExpMax)
-            {
-                sect.Exp -= sect.ExpMax;
-                sect.Level++;
-                sect.ExpMax = sect.Level * 100;
-                CaoNhanDen(account);
-            }
+            account.Data.Account.Bac += reward.Bac;
+            GiveExp(account, (int)reward.ExpMonPhai);
             int[] slots = Slots(account.Data.DoiHinh);
             List<float> maxExp = Config.otherCfg.NhanVatMaxExp;
             foreach (HTTPGetUserInfoResponse.nhanvat nv in account.Data.NhanVat)
