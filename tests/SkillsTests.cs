@@ -179,6 +179,7 @@ public class SkillsTests
         Assert.Contains("\"Code\":\"VC_TuHaCong\"", robbed.Mails[0].Content);
 
         game.Do("click TanChuongResultPanel OnCloseBtnClick");
+        game.WaitFor("nameLabel: Chúc mừng chưởng môn nhận được tàn chương Tử Hà Công");
         game.WaitFor("SoLuongLabel: 2/4");
     }
 

@@ -209,7 +209,7 @@ namespace GameServer
         }
 
         // Tranh đoạt: one turn buys a fight with the holder's line-up; a win moves one fragment
-        // over, and the holder gets a mail naming the robber, to fight back from.
+        // over (listed as the reward), and the holder gets a mail naming the robber, to fight back from.
         private string TranhDoatTanChuong(Account account, string json)
         {
             HTTPBattleTranhCuopTanChuongRequest request = JsonMapper.ToObject<HTTPBattleTranhCuopTanChuongRequest>(json);
@@ -235,6 +235,7 @@ namespace GameServer
             if (response.BattleReplay.DoiThang == KetQuaTranDau.TeamEnum.Team1)
             {
                 response.star = 3;
+                response.Reward.Items = new List<BattleReward.ItemReward> { new BattleReward.ItemReward { Name = request.tenBiKip, SoLuong = 1 } };
                 loot.SoLuongTanChuong--;
                 HTTPGetUserInfoResponse.tanchuong mine = account.Data.TanChuong.Find(t => t.VoCongName == request.tenBiKip);
                 if (mine == null)
