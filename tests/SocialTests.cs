@@ -348,5 +348,6 @@ public class SocialTests
         Mailbox(game);
         game.Do("click MailItem#3 OnSuDungClick");
         Assert.True(Engine.RunUntil(() => Mail(game, HTTPMail.MAIL_TYPE.BiDoatTanChuong).Status == HTTPMail.MAIL_STATUS.Empty, 5));
+        game.WaitFor("MonPhai2Name: Thái Sơn Phái");
     }
 }
