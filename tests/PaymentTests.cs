@@ -144,7 +144,7 @@ public class PaymentTests
     public void TheCumulativeTopUpEventListsItsMilestonesAndLeadsToTheStore()
     {
         using var game = new GameSession();
-        game.EnterGame();
+        game.EnterGame("knhiepkhach");
         game.Do("wait 0.5");
         game.Do("click MenuGroup OnKyNgoBtnClick");
         game.Do("click KyNgoButton#" + GameSession.Nth<KyNgoButton>(b => b.Type == KyNgoButton.EKyNgoBtnType.EKN_TICH_LUY) + " OnClick");
@@ -168,6 +168,9 @@ public class PaymentTests
         Assert.Contains("KNBLabel: 10", screen);
         Assert.Contains("KNBLabel: 200", screen);
         Assert.Contains("m_nameLabel: Bổ Huyết Đan", screen);
+        // Nor does the top-up event run beside it, to end at once on the same count.
+        Engine.Run(3);
+        Assert.DoesNotContain("Sự kiện tích lũy kết thúc", game.Show());
     }
 
     [Fact]
