@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -230,13 +231,15 @@ public class TreasuresTests
         Enter(game);
         game.Do("click MenuGroup OnLongChauBtnClick");
         game.Do("click LongChauSelectItem OnBoiDuongClick");
-        game.Do("click LongChauBoiDuongForm OnSelectBoiDuong true");
+        game.Do("click LongChauBoiDuongForm OnSelectBoiDuongVang10 true");
         game.Do("click LongChauBoiDuongForm OnBoiDuongCoBanClick");
-        game.WaitFor("endLongNguyenCoBan: 95");
+        game.WaitFor("endLongNguyenCoBan: 50");
         game.Do("click LongChauBoiDuongForm OnBoiLaiCoBanClick");
-        game.WaitFor("vang: 98");
+        // Rolled again as the advanced tenfold roll it replaces: a stat up 4 to 8 points ten times over.
+        string screen = game.WaitFor("vang: 88");
+        Assert.InRange(int.Parse(Regex.Match(screen, @"endChange\w+: \[00FF00\]\+(\d+)").Groups[1].Value), 40, 80);
         game.Do("click LongChauBoiDuongForm OnTiepNhanCoBanClick");
-        game.WaitFor("startLongNguyenCoBan: 95");
+        game.WaitFor("startLongNguyenCoBan: 50");
         Assert.Contains(Daihiep(game).LongChau, l => l.BoTroCong != 0 || l.BoTroThu != 0 || l.BoTroNoiLuc != 0 || l.BoTroMau != 0);
     }
 

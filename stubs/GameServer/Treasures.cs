@@ -16,7 +16,8 @@ namespace GameServer
     {
         // A training roll waits here (by account and item) until the player keeps it; a pearl's roll can be rolled again.
         private Dictionary<string, Action> keepRolls = new Dictionary<string, Action>();
-        private Dictionary<string, HTTPStartBoiDuongLCResponse> longChauRolls = new Dictionary<string, HTTPStartBoiDuongLCResponse>();
+        // A pearl's waiting roll, with the count and kind it was rolled with.
+        private Dictionary<string, (HTTPStartBoiDuongLCResponse Roll, int Times, bool CaoCap)> longChauRolls = new Dictionary<string, (HTTPStartBoiDuongLCResponse, int, bool)>();
 
         private static readonly ChiSoCoBan[] ChiSoCoBanGroup = { ChiSoCoBan.Cong, ChiSoCoBan.Thu, ChiSoCoBan.NoiLuc, ChiSoCoBan.Mau };
         private static readonly ChiSoCoBan[] ChiSoNangCaoGroup = { ChiSoCoBan.TranhNe, ChiSoCoBan.BaoKich, ChiSoCoBan.PhanKich, ChiSoCoBan.ChinhXac, ChiSoCoBan.PhongBao, ChiSoCoBan.PhaPhan };
@@ -395,7 +396,7 @@ namespace GameServer
             response.ChiSo = request.ChiSo;
             response.GiaBoiLai = 2;
             RollLongChau(response, times, caoCap);
-            longChauRolls[account.User + "/" + request.LongChauID] = response;
+            longChauRolls[account.User + "/" + request.LongChauID] = (response, times, caoCap);
             HTTPGetUserInfoResponse.longchau longChau = account.Data.LongChau.Find(l => l.ID == request.LongChauID);
             keepRolls[account.User + "/LC" + longChau.ID] = () => KeepBoTro(longChau, response.LoaiTru, response.DiemTru, response.LoaiCong, response.DiemCong);
             response.UpdateInfo = account.Data;
@@ -414,22 +415,24 @@ namespace GameServer
             response.ErrorCode = HTTP_ERROR_CODE.OK;
         }
 
-        // Rolls the waiting result again, in the group asked for, for its re-roll price in gold.
+        // Rolls the waiting result again, in the group asked for, with its count and kind, for its
+        // re-roll price in gold.
         private string DoiBoiDuongLongChau(Account account, string json)
         {
             HTTPDoiBoiDuongLCRequest request = JsonMapper.ToObject<HTTPDoiBoiDuongLCRequest>(json);
-            HTTPStartBoiDuongLCResponse roll;
-            if (!longChauRolls.TryGetValue(account.User + "/" + request.LongChauID, out roll))
+            (HTTPStartBoiDuongLCResponse Roll, int Times, bool CaoCap) last;
+            if (!longChauRolls.TryGetValue(account.User + "/" + request.LongChauID, out last))
             {
                 return Error(HTTP_ERROR_CODE.INVALID_INFO, "Chưa bồi dưỡng long châu này.");
             }
+            HTTPStartBoiDuongLCResponse roll = last.Roll;
             if (account.Data.Account.Vang < roll.GiaBoiLai)
             {
                 return TooFewOf("vàng");
             }
             account.Data.Account.Vang -= roll.GiaBoiLai;
             roll.ChiSo = request.ChiSo;
-            RollLongChau(roll, 1, false);
+            RollLongChau(roll, last.Times, last.CaoCap);
             roll.UpdateInfo = account.Data;
             return JsonMapper.ToJson(roll);
         }
