@@ -27,6 +27,7 @@ public class GuildTests
         game.Do("click LienMinhForm OnThemNguoiClick");
         string screen = game.WaitFor("nameLabel: Kiếm Các");
         Assert.Contains("nameLabel: Thiên Hạ Hội", screen);
+        Assert.DoesNotContain("Hắc Phong Trại", screen);
         Assert.Contains("countLabel: 2/2", screen);
 
         game.Do("type LienMinhGiaNhapGroup.input Thiên");
@@ -136,6 +137,7 @@ public class GuildTests
         game.Do("click LienMinhThanhVienList OnOptionChuyenMinhChuButtonClick");
         game.Do("click MessageYNPopup YesBtnClick");
         Assert.True(Engine.RunUntil(() => guild.Leader == "tieudao", 10));
+        game.WaitFor("nameLabel: Tiêu Dao Phái\n  congHienLabel: 0\n  levelLabel: 18\n  chucVuLabel: Minh chủ");
     }
 
     [Fact]

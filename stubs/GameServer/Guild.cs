@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -130,11 +131,12 @@ namespace GameServer
             return list;
         }
 
+        // The members, the leader first (the list names its first row Minh chủ), and the applicants.
         private string GuildMembers(Guild guild)
         {
             HTTPGetThanhVienLienMinhResponse response = new HTTPGetThanhVienLienMinhResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
-            response.DanhSachThanhVien = GuildAccounts(guild.Members);
+            response.DanhSachThanhVien = GuildAccounts(guild.Members.OrderBy(u => u != guild.Leader).ToList());
             response.DanhSachXinGiaNhap = GuildAccounts(guild.Applicants);
             return JsonMapper.ToJson(response);
         }
@@ -205,11 +207,11 @@ namespace GameServer
             AddGuildLog(guild, account.Data.Account.DisplayName + " đã gia nhập liên minh");
         }
 
-        // An empty name lists every guild, highest level and exp first (the ranking too).
+        // An empty name lists every guild of the account's server, highest level and exp first (the ranking too).
         private string FindLienMinh(Account account, string json)
         {
             string name = JsonMapper.ToObject<HTTPFindLienMinhRequest>(json).DisplayName;
-            List<Guild> found = GuildSettings.Guilds.FindAll(g => string.IsNullOrEmpty(name) || g.Info.DisplayName.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0);
+            List<Guild> found = GuildSettings.Guilds.FindAll(g => GuildServer(g) == ServerOf(account) && (string.IsNullOrEmpty(name) || g.Info.DisplayName.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0));
             found.Sort((a, b) => a.Info.Level != b.Info.Level ? b.Info.Level - a.Info.Level : b.Info.Exp - a.Info.Exp);
             HTTPFindLienMinhResponse response = new HTTPFindLienMinhResponse();
             response.ErrorCode = HTTP_ERROR_CODE.OK;
