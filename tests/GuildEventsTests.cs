@@ -6,10 +6,16 @@ using Xunit;
 // (Phong Vân Hội, level 5, for Storm Shaolin and the guild war).
 public class GuildEventsTests
 {
-    static string OpenGuild(GameSession game, string user = "vodanh", string guild = "Thiên Hạ Hội")
+    // The items named are first looked for in the bag, each row named and counted.
+    static string OpenGuild(GameSession game, string user = "vodanh", string guild = "Thiên Hạ Hội", params string[] held)
     {
         game.EnterGame(user, "matkhau123");
         Engine.Frame();
+        if (held.Length > 0)
+        {
+            game.Do("click HomeForm OnVatPhamClick");
+            System.Array.ForEach(held, name => game.WaitFor("vatPhamName: " + name + "\n"));
+        }
         game.Do("click MenuGroup OnLienMinhClick");
         return game.WaitFor("nameText: " + guild);
     }
@@ -76,7 +82,7 @@ public class GuildEventsTests
     {
         using var game = new GameSession();
         Schedule(game, 1);
-        OpenGuild(game);
+        OpenGuild(game, "vodanh", "Thiên Hạ Hội", "Hắc Mộc Lệnh");
         OpenHacMocNhai(game);
         game.Do("click HacMocNhaiForm OnDangKyBtnClick");
         game.WaitFor("LogThanhVien1NameLbl: Cái Bang");
@@ -162,8 +168,12 @@ public class GuildEventsTests
             PickXongPha(game, slot);
         }
 
+        // The line-up fights with the blood the form shows, its bond's bonus in.
+        string form = game.WaitFor("TongChiSoLabel: Toàn bộ chỉ số đệ tử được gia tăng : 15%");
         game.Do("click ThieuLamForm OnDanhClick");
-        Assert.Contains("MonPhaiLbl: Thiếu Lâm Phái", game.WaitFor("== form HacMocNhaiBattleForm =="));
+        string battle = game.WaitFor("== form HacMocNhaiBattleForm ==");
+        Assert.Contains("MonPhaiLbl: Thiếu Lâm Phái", battle);
+        Assert.Contains("MauLabel: " + form.Substring(form.IndexOf("mauLabel: ") + 10).Split('\n')[0] + "\n", battle);
         game.Do("click HacMocNhaiBattlePanel OnSkipButtonClick");
         string score = game.WaitFor("Score1Label: Xông quan lần 1 : ");
         Assert.Contains("m_nameLabel: 2000 Bạc", score);
@@ -183,7 +193,7 @@ public class GuildEventsTests
         using var game = new GameSession();
         GuildEventSettings.BangChienSettings settings = game.Server.World.GuildEventSettings.BangChien;
         settings.Hour = (System.DateTime.Now - System.DateTime.Now.Date).TotalHours + 1;
-        OpenGuild(game, "bcminhchu", "Phong Vân Hội");
+        OpenGuild(game, "bcminhchu", "Phong Vân Hội", "Quân Lệnh", "Phá Quân Lệnh");
         game.Do("click LienMinhForm OnBangChienClick");
         game.WaitFor("QuanLenhLabel: 5");
         game.Do("click BangChienForm NopQuanLenhClick");
@@ -202,11 +212,19 @@ public class GuildEventsTests
         Assert.True(Engine.RunUntil(() => form.Hang3Root.GetComponentInChildren<BangChienDoiHinhItem>()?.PlayerName.text == "Thiếu Lâm Phái", 10));
         game.Do("click BangChienBoTranPopup OnCloseClick");
 
-        // The first round's match of the guild, its first row replayed.
+        // From the war's hour, the later rounds are fought: the guild's match of round 2 with its orders.
+        settings.Hour -= 2;
+        game.Do("click MenuGroup OnLienMinhClick");
+        game.WaitFor("== form LienMinhForm ==");
+        game.Do("click LienMinhForm OnBangChienClick");
         game.Do("click BangChienForm OnSelectCaNhanTab true");
-        game.Do("click BangChienVongDauSliderItem OnBtnClick true");
+        game.WaitFor("là Thiên Hạ Đệ Nhất Bang.");
+        game.Do("click BangChienVongDauSliderItem#2 OnBtnClick true");
+        Assert.Contains("Player1Buff: 5%\n  Player1Debuff: 0%\n  Player2Buff: 0%\n  Player2Debuff: 4%\n  Player1Name: s1.Phong Vân Hội", game.WaitFor("Player2Name: s2.Hắc Phong Trại"));
+
+        // Its second row (the first is empty, its leader moved) replayed.
         game.Do("click BangChienTranDauItem#" + GameSession.Nth<BangChienTranDauItem>(i => i.Player1Name.text == "s1.Phong Vân Hội") + " OnXemClick");
-        game.Do("click BangChienTranDauItemDesc XemTran1Click");
+        game.Do("click BangChienTranDauItemDesc XemTran2Click");
         Assert.Contains("MonPhai1: ", game.WaitFor("tranDauLabel: s1.Phong Vân Hội vs s2.Hắc Phong Trại"));
         game.Do("click CapDauTapTheGUI OnXemBtnClick");
         game.WaitFor("== form TapTheBattleForm ==");
@@ -214,16 +232,8 @@ public class GuildEventsTests
         game.WaitFor("== form BangChienForm ==");
         game.Do("click LienServerTapTheTranDauPopup OnCloseClick");
         Assert.True(Engine.RunUntil(() => !game.Show().Contains("Đang kết nối"), 10));
-        game.Do("click BangChienVongDauSliderItem OnBtnClick true");
+        game.Do("click BangChienVongDauSliderItem#2 OnBtnClick true");
         game.Do("click BangChienTranDauItem#" + GameSession.Nth<BangChienTranDauItem>(i => i.Player1Name.text == "s1.Phong Vân Hội") + " OnXemDoiHinh1");
         game.WaitFor("nameLabel: S1.Thiếu Lâm Phái");
-
-        // From the war's hour, the final is fought.
-        settings.Hour -= 2;
-        game.Do("click DoiHinhTapTheLienServerPopup OnCloseClick");
-        game.Do("click MenuGroup OnLienMinhClick");
-        game.WaitFor("== form LienMinhForm ==");
-        game.Do("click LienMinhForm OnBangChienClick");
-        game.WaitFor("là Thiên Hạ Đệ Nhất Bang.");
     }
 }

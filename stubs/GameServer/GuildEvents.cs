@@ -59,7 +59,7 @@ namespace GameServer
             public string HuongDan;
         }
 
-        // The guild war: its first round (pairs of guild ids) was fought before today; each later
+        // The guild war: its first round (pairs of guild ids, 0: a bye) was fought before today; each later
         // round, of the winners, is fought today from Hour (hours from midnight). Each war order
         // handed in raises the guild's attack by BuffPerQuanLenh %, each breaking order lowers
         // its opponent's by DebuffPerPhaQuanLenh %.
@@ -703,6 +703,9 @@ namespace GameServer
             side.Name = account.Data.Account.DisplayName;
             side.AccountID = account.User;
             info.DoiHinhInfo.DoiHinh.ForEach(code => side.Fighters.Add(FighterOf(code, settings.Level)));
+            // Each bond of the line-up (its heroes all drawn), as ThieuLamForm shows it, adds BuffPerDuyenPhan % to every stat.
+            int buff = info.BuffPerDuyenPhan * info.DoiHinhInfo.DoiHinh.Sum(code => Config.nhanVatCfgs[code].DuyenPhan.Count(d => d.DoiTuong.All(info.DoiHinhInfo.DoiHinh.Contains)));
+            side.Fighters.ForEach(f => { f.Mau += f.Mau * buff / 100; f.Cong *= 1 + buff / 100f; f.Thu *= 1 + buff / 100f; f.NoiLuc *= 1 + buff / 100f; });
             HTTPDanhThieuLamResponse response = new HTTPDanhThieuLamResponse();
             response.BattleHistory = FightWaves(side, settings.Waves, "Thiếu Lâm");
             int score = 1;
