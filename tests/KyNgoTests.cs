@@ -368,6 +368,16 @@ public class KyNgoTests
         Assert.InRange(board.ViTriHienTai, 1, 6);
         Assert.Equal(board.ViTriHienTai == 5 ? 3 : 1, board.FreeCount);
         Assert.Equal(board.ViTriHienTai == 2 ? 110 : 100, Daihiep(game).Account.Vang);
+
+        // The seeded die goes on to square 5 (two free digs more), then to 6: the 20 Long nguyên the board shows there.
+        Engine.Run(4);
+        game.Do("click LongMachPage DoSucSacClick");
+        game.WaitFor("m_luotSucFreeLabel: 2");
+        Engine.Run(4);
+        game.Do("click LongMachPage DoSucSacClick");
+        game.WaitFor("m_luotSucFreeLabel: 1");
+        Assert.Equal(6, board.ViTriHienTai);
+        Assert.Equal(120, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_LongNguyen").Quantity);
     }
 
     [Fact]
