@@ -84,6 +84,25 @@ public class CampaignTests
     }
 
     [Fact]
+    public void ReplayPlaysTheFightAgainAndTheNextFightShowsNoOldResult()
+    {
+        using var game = new GameSession();
+        OpenCampaign(game);
+        game.Do("click GiangHoForm OnDanhClick");
+        game.WaitFor("== form BattleForm ==");
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang");
+        game.Do("click BattleGiangHoResultPanel OnReplayBtnClick");
+        Assert.DoesNotContain("WinLabel", game.WaitFor("MauLabel: 1500"));
+        game.Do("click BattleReplayPanel OnSkipButtonClick");
+        game.WaitFor("WinLabel: BattleThang");
+        game.Do("click BattleGiangHoResultPanel OnCloseBtnClick");
+        game.WaitFor("== form GiangHoForm ==");
+        game.Do("click GiangHoForm OnDanhClick");
+        Assert.DoesNotContain("WinLabel", game.WaitFor("MauLabel: 1500"));
+    }
+
+    [Fact]
     public void QuickFightRepeatsAWonStageWhileItsTurnsLast()
     {
         using var game = new GameSession();

@@ -244,6 +244,18 @@ public class TeamTests
         Assert.Contains("nameLabel: " + ConfigManager.instance.voCongCfgs[worn.Name].TenHienThi, screen);
     }
 
+    // The meridian view switches the heroes' pages and leaves the others (titles, Thất tình) as they are.
+    [Fact]
+    public void TheMeridianViewSwitchesOnlyTheHeroPages()
+    {
+        using var game = EnterDanTran();
+        game.Do("click DanTranItem OnChangeEquipMode");
+        game.Do("click DanTranItem OnChangeEquipMode");
+        string screen = game.Show();
+        Assert.Contains("KinhMachGroup#2 OnHuyetDaoClick", screen);
+        Assert.DoesNotContain("DanTranItem#3", screen);
+    }
+
     [Fact]
     public void AMeridianTrialOpensThePointOnAWinAndLeavesItClosedOnALoss()
     {

@@ -13,8 +13,10 @@ namespace UnityEngine
 		// A prefab template (a Resources placeholder, or a wired field the code instantiates): it and
 		// its children are outside the scene and never active.
 		internal bool template;
-		// A placeholder object: it gets a component the moment code asks for one.
+		// A placeholder object: it gets a component the moment code asks for one (see AutoAdd).
 		internal bool autoComponents;
+		// A lookup has grown one of the game's scripts on it: the prefab it stands for holds that one.
+		internal bool grewScript;
 		readonly Transform trans;
 
 		public GameObject() : this("New Game Object")
@@ -138,14 +140,19 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (c is T) return (T)(object)c;
-			return AutoAdd<T>();
+			return AutoAdd<T>(grewScript);
 		}
 
-		T AutoAdd<T>()
+		// Grows the component the prefab would hold; but of the game's own scripts (not the engine's
+		// or NGUI's parts) only the prefab's one: none where holdsScript says the object has it
+		// already, as code asks for other scripts to see which kind of object it has.
+		T AutoAdd<T>(bool holdsScript)
 		{
 			Type t = typeof(T) == typeof(Collider) ? typeof(BoxCollider) : typeof(T);
-			if (!autoComponents || destroyed || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface)
+			bool script = typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly.GetName().Name == "Game";
+			if (!autoComponents || destroyed || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || script && holdsScript)
 				return default(T);
+			grewScript |= script;
 			return (T)(object)AddComponent(t);
 		}
 
@@ -163,8 +170,15 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
+			return InChildren<T>(false);
+		}
+
+		// A script's lookup over its own object and children (own) finds only the game's scripts they
+		// really hold, as a form asks whether its result panel is there yet.
+		internal T InChildren<T>(bool own)
+		{
 			T found = FindInChildren<T>(this);
-			return found != null ? found : AutoAdd<T>();
+			return found != null ? found : AutoAdd<T>(own);
 		}
 
 		static T FindInChildren<T>(GameObject go)

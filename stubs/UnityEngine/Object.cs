@@ -84,6 +84,7 @@ namespace UnityEngine
 		{
 			var dst = new GameObject(src.name, false);
 			dst.autoComponents = src.autoComponents;
+			dst.grewScript = src.grewScript;
 			dst.template = parent != null && src.template;
 			dst.activeSelfValue = src.activeSelfValue;
 			map[src] = dst;
