@@ -171,7 +171,10 @@ public class GameManager : MonoBehaviour
                 form.OnLogout();
             }
         }
-        NetworkLoadingPopup.Release();
+        foreach (Transform popup in popupRoot.transform)
+        {
+            Destroy(popup.gameObject);
+        }
         menuGroup.SetActive(false);
         ActiveForm = FormName.LoginForm;
     }

@@ -141,15 +141,17 @@ public class AccountTests
     }
 
     [Fact]
-    public void TheSettingsLogoutButtonLogsOut()
+    public void TheSettingsLogoutButtonLogsOutAndClosesTheAccountsPopups()
     {
         using var game = new GameSession();
         game.EnterGame();
+        game.WaitFor("== popup LatTheBaiPopup");
         game.Do("click HomeForm OnSettingsClick");
         Assert.Equal(FormName.SettingsForm, game.Form);
         game.Do("click SettingsForm OnLogoutButtonClick");
         game.Do("click MessageYNPopup YesBtnClick");
-        game.WaitFor("== form LoginForm ==");
-        Assert.Contains("accountInput [input]: daihiep", game.Show());
+        string screen = game.WaitFor("== form LoginForm ==");
+        Assert.Contains("accountInput [input]: daihiep", screen);
+        Assert.DoesNotContain("== popup", screen);
     }
 }
