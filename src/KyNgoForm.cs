@@ -1882,6 +1882,7 @@ public class KyNgoForm : BaseForm
         m_hiepKhachPage = null;
         m_huaNguyenPage = null;
         m_longMachPage = null;
+        m_meCungPage = null;
         m_oanTuTiPage = null;
         m_tanthuPage = null;
         m_thanTaiPage = null;

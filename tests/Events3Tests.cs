@@ -99,13 +99,15 @@ public class Events3Tests
     }
 
     [Fact]
-    public void TheMerchantsGoodsAreBoughtForGoldAndHeLeaves()
+    public void TheMerchantsGoodsAreBoughtForGoldAndHeLeavesTheOtherTabsInPlace()
     {
         using var game = new GameSession();
         OpenPage(game, KyNgoButton.EKyNgoBtnType.EKN_THUONG_NHAN);
         game.Do("click ThuongNhanPage MuaNgayBtnClick");
         game.Do("click MessageYNPopup YesBtnClick");
-        game.WaitFor("== popup DanhSachPhanThuongPopup");
+        string screen = game.WaitFor("== popup DanhSachPhanThuongPopup");
+        Assert.DoesNotContain("ThuongNhanPage", screen);
+        Assert.Contains("MeCungPage KhamPhaClick", screen);
         Assert.Equal(70, Daihiep(game).Account.Vang);
         Assert.Equal(120, Daihiep(game).VatPhamTieuThu.Find(v => v.Name == "VP_HoangKim").Quantity);
         Assert.Equal(string.Empty, Daihiep(game).Account.ThuongNhanThanBi);
