@@ -94,11 +94,11 @@ public class CampaignTests
         game.Do("click GiangHoForm OnDanhClick");
         game.WaitFor("== form BattleForm ==");
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang");
+        game.WaitFor("WinLabel: Chiến thắng");
         game.Do("click BattleGiangHoResultPanel OnReplayBtnClick");
         Assert.DoesNotContain("WinLabel", game.WaitFor("MauLabel: 1500"));
         game.Do("click BattleReplayPanel OnSkipButtonClick");
-        game.WaitFor("WinLabel: BattleThang");
+        game.WaitFor("WinLabel: Chiến thắng");
         game.Do("click BattleGiangHoResultPanel OnCloseBtnClick");
         game.WaitFor("== form GiangHoForm ==");
         game.Do("click GiangHoForm OnDanhClick");
