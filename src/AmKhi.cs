@@ -98,7 +98,7 @@ public class AmKhi
     public float GetChiSoEffects(EEffectAmKhi effect)
     {
         var value = 0f;
-        if (_config != null && (int)AmKhiType == (int)effect)
+        if (Config() != null && (int)AmKhiType == (int)effect)
         {
             value = _config.ChiSoDacBiet[Hang - 1];
         }
