@@ -50,13 +50,13 @@ public class AmKhiItem : MonoBehaviour
         }
         else
         {
-            var com = GetComponentsInChildren<TweenColor>();
+            var com = GetComponentsInChildren<TweenColor>(true);
             for (int i = 0; i < com.Length; i++)
             {
                 com[i].enabled = true;
             }
 
-			var sprites1 = GetComponentsInChildren<UISprite>();
+			var sprites1 = GetComponentsInChildren<UISprite>(true);
             for(int i = 0; i < sprites1.Length; i++)
             {
                 sprites1[i].color = new Color(1,1,1);
