@@ -142,6 +142,10 @@ public class AutoDongNhanPopup : MonoBehaviour {
 					// is still starting.
 					yield return new WaitForSeconds(DELAY_BATTLE);			
 				}
+				else
+				{
+					yield return new WaitForSeconds(0.05f);
+				}
 			}
 			else if(ts.TotalSeconds > DELAY_BATTLE && HTTP.Instance.UserInfo.Data.Account.Vang >= costRapidRespawn)
 			{
@@ -161,6 +165,10 @@ public class AutoDongNhanPopup : MonoBehaviour {
 				{
 					dnform.OnRapidRespawnBtnClick();
 					yield return new WaitForSeconds(DELAY_BATTLE);			
+				}
+				else
+				{
+					yield return new WaitForSeconds(0.05f);
 				}
 			}
 			else if(HTTP.Instance.UserInfo.Data.Account.Vang < costRapidRespawn && thongBaoFree == false)
