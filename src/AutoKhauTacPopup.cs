@@ -188,6 +188,10 @@ public class AutoKhauTacPopup : MonoBehaviour {
 					lastBattleTime = HTTP.Instance.UserInfo.GetServerTimeNow();
 					yield return new WaitForSeconds(DELAY_BATTLE);			
 				}
+				else
+				{
+					yield return new WaitForSeconds(0.1f);
+				}
 			}
 			else if(tsLastBattle.TotalSeconds > DELAY_BATTLE
 			        && HTTP.Instance.UserInfo.Data.Account.Vang >= costRapidRespawn)
@@ -222,6 +226,10 @@ public class AutoKhauTacPopup : MonoBehaviour {
 
 					lastBattleTime = HTTP.Instance.UserInfo.GetServerTimeNow();
 					yield return new WaitForSeconds(DELAY_BATTLE);			
+				}
+				else
+				{
+					yield return new WaitForSeconds(0.1f);
 				}
 			}
 			else if(HTTP.Instance.UserInfo.Data.Account.Vang < costRapidRespawn && thongBaoFree == false)
