@@ -200,6 +200,10 @@ public class AutoTongKimPopup : MonoBehaviour {
 					m_delayHoiSinh = 10f;
 					yield return new WaitForSeconds(DELAY_BATTLE);			
 				}
+				else
+				{
+					yield return new WaitForSeconds(0.1f);
+				}
 			}
 			else
 			{
@@ -227,6 +231,10 @@ public class AutoTongKimPopup : MonoBehaviour {
 	{
 		// NextTimeBattle is used as seconds, because Update subtracts frame time from it.
 		m_delayHoiSinh = response.NextTimeBattle;
+		if(m_delayHoiSinh <= 0)
+		{
+			m_waitResponse = false;
+		}
 	}
 	
 	private void EndGame()
