@@ -211,6 +211,10 @@ public class AutoTuLinhPopup : MonoBehaviour
                     form.OnPhaTranBtnClick(nienThuType);
                     yield return new WaitForSeconds(AutoTuLinhPopup.DELAY_BATTLE);
                 }
+                else
+                {
+                    yield return new WaitForSeconds(.1f);
+                }
             }
             else if (ts.TotalSeconds > AutoTuLinhPopup.DELAY_BATTLE && !m_waitResponse && HTTP.Instance.UserInfo.Data.Account.Vang >= costRapidRespawn)
             {
@@ -242,6 +246,10 @@ public class AutoTuLinhPopup : MonoBehaviour
                     this.m_waitResponse = true;
                     form.OnRapidRespawnBtnClick(costRapidRespawn, nienThuType);
                     yield return new WaitForSeconds(AutoTuLinhPopup.DELAY_BATTLE);
+                }
+                else
+                {
+                    yield return new WaitForSeconds(.1f);
                 }
             }
             else if (HTTP.Instance.UserInfo.Data.Account.Vang < costRapidRespawn && !thongBaoFree)
