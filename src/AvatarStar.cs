@@ -399,6 +399,7 @@ public class AvatarStar : MonoBehaviour
 		else if (pt.Loai == HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.KIM_CHAM)
 		{
 			m_kimChamAvatar.Set(pt.Name, pt.Level, -1, -1, -1, true);
+			m_kimChamAvatar.SetActive(isActive);
 			if(ConfigManager.instance.kimChamCfgs.ContainsKey(pt.Name))
 			{
 				m_nameLabel.text = ConfigManager.instance.kimChamCfgs[pt.Name].TenHienThi;
@@ -477,6 +478,7 @@ public class AvatarStar : MonoBehaviour
 			}
 			
 			m_amKhiItem.Set(pt.Name, pt.Level);
+			m_amKhiItem.SetActive(isActive);
 			
 			if (this.m_nameLabel != null)
 			{
@@ -545,7 +547,7 @@ public class AvatarStar : MonoBehaviour
 				else if (pt.Count >= 20000)
 					rewardName = "OtherAvatar_Bac_1";
 				
-				m_otherAvatar.Set(rewardName, false, 0, 0, -1, -1, -1, 0, 0, 0, 0, 0);		
+				m_otherAvatar.Set(rewardName, false, 0, 0, -1, -1, -1, showPTQuantity ? pt.Count : 0, 0, 0, 0, 0);		
 				m_nameLabel.text = pt.Count.ToString() + " Bạc";
 			}
 			else if (pt.Loai == HTTPDanhSachPhanThuongResponse.LoaiPhanThuong.VANG) // Vang.

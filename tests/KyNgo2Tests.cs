@@ -159,7 +159,7 @@ public class KyNgo2Tests
         Assert.Contains("m_hoaTra2Label: 5", game.Show());
         game.Do("click CuoiVNYPage OnXepHangClick");
         string screen = game.WaitFor("== popup LuatCuoiVNYPopup");
-        Assert.Contains("nameLabel: Nga My Phái\n  soHoaTraLabel: 20\n  m_nameLabel: 50000 Bạc", screen.Replace("\r", ""));
+        Assert.Contains("nameLabel: Nga My Phái\n  soHoaTraLabel: 20\n  countLabel: 50000\n  m_nameLabel: 50000 Bạc", screen.Replace("\r", ""));
         Assert.Contains("nameLabel: Hoa Sơn Phái\n  soHoaTraLabel: 12", screen.Replace("\r", ""));
     }
 
