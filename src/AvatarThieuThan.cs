@@ -49,7 +49,7 @@ public class AvatarThieuThan : MonoBehaviour {
         breakingSprite.gameObject.SetActive(true);
         breakingSprite.alpha = 0;
         int numFrame = spriteNames.Length + 2;
-        float frameDur = duration / numFrame + 2f;
+        float frameDur = duration / numFrame;
 
         breakingSprite.spriteName = spriteNames[0];
         TweenAlpha.Begin(breakingSprite.gameObject, frameDur, 1);
