@@ -250,8 +250,13 @@ public class BanTrangBiForm : BaseForm
 			return;
 		}
 		
+		for (int j=0; j<itemList.Count; j++)
+		{
+			itemList[j].SetSelected(false);
+		}
 		listSelected.Clear();
 		m_TotalBac = 0;
+		tongSoBacLabel.text = m_TotalBac.ToString();
 		
 		bool isMeetDKien = false;
 		
