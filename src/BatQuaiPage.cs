@@ -102,7 +102,7 @@ public class BatQuaiPage : MonoBehaviour {
 		int rand;
 		int sl;
 		for(int ind = 0; ind < max; ind++) {
-			rand = UnityEngine.Random.Range(0, max - 1);
+			rand = UnityEngine.Random.Range(0, max);
 			temp[rand] = (temp[rand] == 0 ? rand + 1 : temp[rand]);
 			temp[ind] = (temp[ind] == 0 ? ind + 1 : temp[ind]);
 			sl = temp[ind];
