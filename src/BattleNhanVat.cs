@@ -394,7 +394,7 @@ public class BattleNhanVat : MonoBehaviour
 	/// </summary>
 	public IEnumerator ThuongTonVisual(long thuongton, float duration, bool hoThe = false, bool neLongChau = false)
 	{
-		if((_mau - thuongton) > maxMauVisible)
+		if(_mau >= maxMauVisible)
 		{
 			yield return new WaitForSeconds(duration);
 		}
