@@ -33,7 +33,7 @@ public class BeQuanPage : MonoBehaviour {
 			if (ts.Days <= 0 && ts.Hours <= 0 && ts.Minutes <= 0 && ts.Seconds <= 0) {
 				HetThoiGianBeQuan();
 			} else {
-				m_timeLabel.text = string.Format("{0} : {1} : {2}", ts.Hours, ts.Minutes, ts.Seconds);
+				m_timeLabel.text = string.Format("{0} : {1} : {2}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
 			}
 		}
 	}
