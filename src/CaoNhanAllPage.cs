@@ -74,6 +74,7 @@ public class CaoNhanAllPage : MonoBehaviour {
 		// result before.
 		NGUITools.SetActive (this.finishGroup, false);
 		NGUITools.SetActive (this.unfinishGroup, true);
+		this.enabled = true;
 	}
 
 	/// <summary>
