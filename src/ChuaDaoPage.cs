@@ -332,6 +332,7 @@ public class ChuaDaoPage : MonoBehaviour {
 		foreach (Transform obj in m_itemRoot.transform) {
 			Destroy (obj.gameObject);
 		}
+		m_listThuyen.Clear ();
 		ThuyenChuaDaoItem thuyenItem;
 		Vector3 temp1 = Vector3.zero;
 		float temp2 = 0;
