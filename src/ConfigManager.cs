@@ -381,6 +381,10 @@ public class ConfigManager : object
         {
             return -1;
         }
+        if (HoangKim1 < HoangKim2)
+        {
+            return 1;
+        }
         if (this.trangBiCfgs[codeName1].Hang < this.trangBiCfgs[codeName2].Hang)
         {
             return -1;
@@ -1389,7 +1393,7 @@ public class ConfigManager : object
         }
         if (sao > 290)
         {
-            return (diemTangThuocTinh[290] + (((sao - 190) / 5) + 1));
+            return (diemTangThuocTinh[290] + (((sao - 290) / 5) + 1));
         }
         return Enumerable.Last<KeyValuePair<int, int>>(diemTangThuocTinh, delegate (KeyValuePair<int, int> e)
         {
