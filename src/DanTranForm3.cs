@@ -250,15 +250,17 @@ public class DanTranForm : BaseForm
         else
         {
 			int i = 0;
+			int itemIdx = 0;
 			for(i = 0; i < 8; ++i)
 			{
                 int nvTemp = doiHinhNumList[i];
                 if(nvTemp <= 0)
                     continue;
-				DanTranItem item = m_DanTranItemList[i];
+				DanTranItem item = m_DanTranItemList[itemIdx++];
 				item.Set(HTTP.Instance.UserInfo.Data,i,HTTP.Instance.lienMinhInfo);
 			}
-			m_ThatTinhItem.Set(HTTP.Instance.UserInfo.Data);
+			if(m_ThatTinhItem != null)
+				m_ThatTinhItem.Set(HTTP.Instance.UserInfo.Data);
 			m_DanhHieuItem.Set(HTTP.Instance.UserInfo.Data);
 			if(m_AmTranItem != null)
 				m_AmTranItem.Set(HTTP.Instance.UserInfo.Data);
