@@ -375,6 +375,10 @@ public class DanTranItem : MonoBehaviour {
 	public void OnChanKhiClick(int slot)
 	{
 		HTTPGetUserInfoResponse.nhanvat nhanvat = HTTP.Instance.UserInfo.GetNhanVatByDoiHinhIdx(m_DoiHinhIdx);
+		if(nhanvat==null)
+		{
+			return;
+		}
 		int reqLevel = ConfigManager.instance.GetNhanVatLevelUnlockChanKhiSlot(slot);
 		if(nhanvat.Level < reqLevel)
 		{
