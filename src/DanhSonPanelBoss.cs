@@ -60,6 +60,9 @@ public class DanhSonPanelBoss : MonoBehaviour {
             LevelBoss.gameObject.SetActive(false);
             BlackBoard.gameObject.SetActive(false);
             closedRuong.SetActive(true);
+            foreach(Transform child in closedRuong.transform) {
+                GameObject.Destroy(child.gameObject);
+            }
             GameObject ruongbla = Instantiate(Resources.Load("FX/Prefabs/GUI/MoHop_A")) as GameObject;
             ruongbla.transform.parent = closedRuong.transform;
             ruongbla.transform.localScale = Vector3.one;
@@ -102,6 +105,7 @@ public class DanhSonPanelBoss : MonoBehaviour {
                 string vatpham = cfg.KhoBau[0].PhanThuongCode;
 
                 phanThuongAvatar1.gameObject.SetActive(true);
+                phanThuongLabel1.gameObject.SetActive(true);
                 phanThuongAvatar1.Set(vatpham, false, -1, -1, -1, -1, -1, -1, 0, 0, 0, 0);
 
                 VatPhamTieuThuCfg vpCfg = null;
@@ -124,6 +128,7 @@ public class DanhSonPanelBoss : MonoBehaviour {
                 string vatpham = cfg.KhoBau[1].PhanThuongCode;
 
                 phanThuongAvatar2.gameObject.SetActive(true);
+                phanThuongLabel2.gameObject.SetActive(true);
                 phanThuongAvatar2.Set(vatpham, false, -1, -1, -1, -1, -1, -1, 0, 0, 0, 0);
 
                 VatPhamTieuThuCfg vpCfg = null;
@@ -147,6 +152,7 @@ public class DanhSonPanelBoss : MonoBehaviour {
 
 
                 phanThuongAvatar3.gameObject.SetActive(true);
+                phanThuongLabel3.gameObject.SetActive(true);
                 phanThuongAvatar3.Set(vatpham, false, -1, -1, -1, -1, -1, -1, 0, 0, 0, 0);
 
                 VatPhamTieuThuCfg vpCfg = null;
