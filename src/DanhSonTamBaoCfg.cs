@@ -415,7 +415,7 @@ public class DanhSonTamBaoCfg
             return false;
         }
 
-        if (nhiemVuList.Count < 0)
+        if (nhiemVuList.Count <= 0)
         {
             EGDebug.LogWarning(string.Format("DanhSonTamBaoCfg: {0} nhap loi, nhiem vu list", tenHienThi));
             return false;
@@ -430,25 +430,25 @@ public class DanhSonTamBaoCfg
             }
         }
 
-        if (!BossCap1.IsValid())
+        if (BossCap1 == null || !BossCap1.IsValid())
         {
             EGDebug.LogWarning(string.Format("DanhSonTamBaoCfg: {0} nhap loi, Boss Cap 1", tenHienThi));
             return false;
         }
 
-        if (!BossCap2.IsValid())
+        if (BossCap2 == null || !BossCap2.IsValid())
         {
             EGDebug.LogWarning(string.Format("DanhSonTamBaoCfg: {0} nhap loi, Boss Cap 2", tenHienThi));
             return false;
         }
 
-        if (!BossCap3.IsValid())
+        if (BossCap3 == null || !BossCap3.IsValid())
         {
             EGDebug.LogWarning(string.Format("DanhSonTamBaoCfg: {0} nhap loi, Boss Cap 3", tenHienThi));
             return false;
         }
 
-        if (!BossCap4.IsValid())
+        if (BossCap4 == null || !BossCap4.IsValid())
         {
             EGDebug.LogWarning(string.Format("DanhSonTamBaoCfg: {0} nhap loi, Boss Cap 4", tenHienThi));
             return false;
