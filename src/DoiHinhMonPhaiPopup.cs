@@ -129,7 +129,7 @@ public class DoiHinhMonPhaiPopup : MonoBehaviour
 
 		
 		// Chua khoi tao lan dau
-		if (m_DanTranItemList.Count != rancount)
+		if (m_DanTranItemList.Count != rancount || m_DanhHieuItem == null)
 		{
             // A changed slot count destroys every child of ItemRoot and rebuilds the row; Unity
             // defers Destroy to the end of the frame, so the old children still exist while the
