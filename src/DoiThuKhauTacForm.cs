@@ -91,7 +91,8 @@ public class DoiThuKhauTacForm : BaseForm {
 					labelDungVang.gameObject.SetActive(false);
 				}
 				timeGrp.SetActive(true);
-				TimeNextBattleLbl.text = string.Format("{0:00}:{1:00}:{2:00}",(int)timeDuration.TotalHours,timeDuration.Minutes,timeDuration.Seconds+1);
+				System.TimeSpan shownDuration = System.TimeSpan.FromSeconds(System.Math.Ceiling(timeDuration.TotalSeconds));
+				TimeNextBattleLbl.text = string.Format("{0:00}:{1:00}:{2:00}",(int)shownDuration.TotalHours,shownDuration.Minutes,shownDuration.Seconds);
 			}
 			
 			deltaTime = 0.0f;
@@ -170,7 +171,8 @@ public class DoiThuKhauTacForm : BaseForm {
 					khauTac8Grp.costLbl.gameObject.SetActive(false);
 					labelDungVang.gameObject.SetActive(false);
 				}
-				TimeNextBattleLbl.text = string.Format("{0:00}:{1:00}:{2:00}",(int)timeDuration.TotalHours,timeDuration.Minutes,timeDuration.Seconds+1);
+				System.TimeSpan shownDuration = System.TimeSpan.FromSeconds(System.Math.Ceiling(timeDuration.TotalSeconds));
+				TimeNextBattleLbl.text = string.Format("{0:00}:{1:00}:{2:00}",(int)shownDuration.TotalHours,shownDuration.Minutes,shownDuration.Seconds);
 			}
 			if(HTTP.Instance.KhauTacResponse.KhauTac4 != null 
 			   && HTTP.Instance.KhauTacResponse.KhauTac4.SoConLai> 0)
