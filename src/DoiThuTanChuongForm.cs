@@ -101,6 +101,7 @@ public class DoiThuTanChuongForm : BaseForm
 		if(doithu1 != null)
 		{
 			HTTPTanChuongEnemyResponse.DoiThuTanChuong doiThu1 = response.DanhSachDoiThu.Count>0?response.DanhSachDoiThu[0]:null;
+			doithu1.gameObject.SetActive(doiThu1!=null);
 			if(doiThu1!=null)
 			{
 				doithu1.SetInfo(doiThu1);
@@ -111,6 +112,7 @@ public class DoiThuTanChuongForm : BaseForm
 		if(doithu2 != null)
 		{
 			HTTPTanChuongEnemyResponse.DoiThuTanChuong doiThu2 = response.DanhSachDoiThu.Count>1?response.DanhSachDoiThu[1]:null;
+			doithu2.gameObject.SetActive(doiThu2!=null);
 			if(doiThu2!=null)
 			{
 				doithu2.SetInfo(doiThu2);
@@ -121,6 +123,7 @@ public class DoiThuTanChuongForm : BaseForm
 		if(doithu3 != null)
 		{
 			HTTPTanChuongEnemyResponse.DoiThuTanChuong doiThu3 = response.DanhSachDoiThu.Count>2?response.DanhSachDoiThu[2]:null;
+			doithu3.gameObject.SetActive(doiThu3!=null);
 			if(doiThu3!=null)
 			{
 				doithu3.SetInfo(doiThu3);
