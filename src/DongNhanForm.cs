@@ -43,6 +43,7 @@ public class DongNhanForm : BaseForm
 	private float updateInterval = 0.0f;
 	private float updateHitInterval = 0.0f;
 	private Queue<string> logsHits = new Queue<string>();
+	private int thuongTonSeq = 0;
 	
 	public override void OnActive ()
 	{
@@ -120,7 +121,7 @@ public class DongNhanForm : BaseForm
 		} else {
 			int maxId = response.QueueHits[queueCnt - 1].Id;
 			if (maxId > queueMaxId) {
-				queueHits = new Queue<HTTPDongNhanResponse.DongNhanQuanAnhHit>(response.QueueHits);
+				queueHits = new Queue<HTTPDongNhanResponse.DongNhanQuanAnhHit>(response.QueueHits.FindAll(hit => hit.Id > lastPlayHitId));
 				queueMaxId = maxId;
 			}
 		}
@@ -153,6 +154,7 @@ public class DongNhanForm : BaseForm
 		
 		if (queueHits != null && queueHits.Count > 0 && queueMaxId > lastPlayHitId && updateHitInterval > 2.0f) {
 			var firstHitAction = queueHits.Dequeue();
+			lastPlayHitId = firstHitAction.Id;
 			StartCoroutine(thieuThanLaoVaoLua(firstHitAction.Leader, firstHitAction.ThuongTon));
 			logsHits.Enqueue(string.Format(Localization.instance.Get("DongNhanFormLogLine"), firstHitAction.Name, firstHitAction.HitCount, firstHitAction.TotalThuongTon));
 			if (logsHits.Count > 4) {
@@ -197,6 +199,7 @@ public class DongNhanForm : BaseForm
 	}
 	
 	IEnumerator ThuongTonCoroutine(float duration, long thuongTon) {
+		int seq = ++thuongTonSeq;
 		ThuongTonLabel.gameObject.SetActive(true);
 		float FPS = 16.0f;
 		int numFrame = Mathf.FloorToInt (duration * FPS);
@@ -210,7 +213,9 @@ public class DongNhanForm : BaseForm
 		yield return new WaitForSeconds(1.0f/FPS + 1.5f);
 		
 		yield return new WaitForSeconds(1.0f);
-		ThuongTonLabel.gameObject.SetActive(false);
+		if (seq == thuongTonSeq) {
+			ThuongTonLabel.gameObject.SetActive(false);
+		}
 	}
 	void OnBackButton()
 	{
