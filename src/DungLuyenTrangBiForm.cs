@@ -130,6 +130,7 @@ public class DungLuyenTrangBiForm : BaseForm
                 int exLvl = targetTrangBi.DungLuyen1Level;
                 int nextLvl = targetTrangBi.DungLuyen1Level + 1;
                 if (nextLvl > 20) nextLvl = 20;
+                HoTroCountLabel.text = "0";
 
                 ThuocTinh1Lvl.text = exLvl.ToString();
                 ThuocTinh2Lvl.text = nextLvl.ToString();
@@ -250,6 +251,7 @@ public class DungLuyenTrangBiForm : BaseForm
                 int exLvl = targetTrangBi.DungLuyen2Level;
                 int nextLvl = targetTrangBi.DungLuyen2Level + 1;
                 if (nextLvl > 20) nextLvl = 20;
+                HoTroCountLabel.text = "0";
 
                 ThuocTinh1Lvl.text = exLvl.ToString();
                 ThuocTinh2Lvl.text = nextLvl.ToString();
