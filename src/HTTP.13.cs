@@ -95,11 +95,24 @@ public partial class HTTP : MonoBehaviour
 
 		if (www.error == null)
 		{
-			OnRequestSuccess(request_code);
-			foreach (HTTPMail mail in UserInfo.Data.Mails) {
-				if (mail.Status == HTTPMail.MAIL_STATUS.None) {
-					mail.Status = HTTPMail.MAIL_STATUS.Read;
+			string json = aes.Decrypt(www.text);
+
+			HTTPGetUserInfoResponse response = JsonMapper.ToObject<HTTPGetUserInfoResponse>(json);
+			if (response != null) {
+				if (response.ErrorCode == HTTP_ERROR_CODE.OK) {
+					OnRequestSuccess(request_code);
+					foreach (HTTPMail mail in UserInfo.Data.Mails) {
+						if (mail.Status == HTTPMail.MAIL_STATUS.None) {
+							mail.Status = HTTPMail.MAIL_STATUS.Read;
+						}
+					}
 				}
+				else {
+					OnRequestFailByServerResult(request_code, response.ErrorCode, response.ErrorMsg);
+				}
+			}
+			else {
+				OnRequestFailByCantReadResult(request_code, www);
 			}
 		}
 		else {
@@ -591,6 +604,7 @@ public partial class HTTP : MonoBehaviour
 					OnRequestSuccess(request_code);
 				}
 				else {
+					RestoreChatLoaQuantity();
 					OnRequestFailByServerResult(request_code, response.ErrorCode, response.ErrorMsg);
 				}
 			}
@@ -599,7 +613,16 @@ public partial class HTTP : MonoBehaviour
 			}
 		}
 		else {
+			RestoreChatLoaQuantity();
 			OnRequestFailByNetwork(request_code, www);
+		}
+	}
+
+	private void RestoreChatLoaQuantity() {
+		HTTPGetUserInfoResponse.vatphamtieuthu vp = UserInfo.Data.VatPhamTieuThu.Find(
+			e=>{return e.Name == "VP_Loa";});
+		if (vp != null) {
+			vp.Quantity++;
 		}
 	}
 
