@@ -1007,6 +1007,7 @@ public partial class HTTP : MonoBehaviour
     {
         if (error_msg == "Token không chính xác" || error_code == HTTP_ERROR_CODE.INVALID_TOKEN)
         {
+            m_ConnectTimeOut = 0f;
             if (GameManager.Instance.ActiveForm == FormName.SelectServerForm)
             {
                 MessageOKPopup.Create("Token hết hạn, bạn cần đăng nhập lại!", this.gameObject, "OnTokenInvalidSelectServer");
