@@ -636,6 +636,12 @@ public partial class HTTP : MonoBehaviour
             if (nv.VoCong2ID > 0)
             {
                 HTTPGetUserInfoResponse.vocong vocongInfo = userInfo.VoCong.Find(e => e.ID == nv.VoCong2ID);
+
+                if (vocongInfo == null)
+                {
+                    return null;
+                }
+
                 VoCong voCong2 = new VoCong(vocongInfo.Name, vocongInfo.Level, vocongInfo.CapHoangKim);
                 team1.DanhSachVoCong[1] = voCong2;
             }
