@@ -796,7 +796,7 @@ public partial class HTTP : MonoBehaviour
 			{
 				if (response.ErrorCode == HTTP_ERROR_CODE.OK)
 				{
-					enemy = response.BanBe.Find((HTTPGetUserInfoResponse.banbe e) => (e.Status == HTTPGetUserInfoResponse.banbe.FriendStatus.BangHuu || e.ChuY != 0 ? false : this.UserInfo.Data.BanBe.Find((HTTPGetUserInfoResponse.banbe e2) => e2.FriendId == e.FriendId).ChuY != 0));
+					enemy = response.BanBe.Find((HTTPGetUserInfoResponse.banbe e) => (e.Status == HTTPGetUserInfoResponse.banbe.FriendStatus.BangHuu || e.ChuY != 0 ? false : this.UserInfo.Data.BanBe.Exists((HTTPGetUserInfoResponse.banbe e2) => e2.FriendId == e.FriendId && e2.ChuY != 0)));
 					this.UserInfo.UpdateData(response);
 					if (enemy != null)
 					{
