@@ -851,7 +851,8 @@ public partial class HTTP : MonoBehaviour
                             form.UpdateDongNhanPage(dongNhanResponse);
                         }
 
-                        if (response.DongNhanResponse.lastTop10 != null &&
+                        if (response.DongNhanResponse != null &&
+                            response.DongNhanResponse.lastTop10 != null &&
                             response.DongNhanResponse.lastTop10.Count > 0)
                         {
                             DongNhanTopPopup.Create(response.DongNhanResponse.lastTop10);
