@@ -59,7 +59,7 @@ public partial class HTTP : MonoBehaviour
                             form.PlayGame(response.BattleReplay);
                         }
                     }
-                    else if (response.NienThuResponse.MauLong > 0 || response.NienThuResponse.MauLan > 0 || response.NienThuResponse.MauQuy > 0 || response.NienThuResponse.MauPhung > 0)
+                    else if (response.NienThuResponse != null && (response.NienThuResponse.MauLong > 0 || response.NienThuResponse.MauLan > 0 || response.NienThuResponse.MauQuy > 0 || response.NienThuResponse.MauPhung > 0))
                     {
                         NienThuForm form = GameMg.FormDictionary[FormName.NienThuForm] as NienThuForm;
                         if (form != null)
@@ -87,7 +87,7 @@ public partial class HTTP : MonoBehaviour
                             form.UpdateNienThuPage(nienThuResponse);
                         }
 
-                        if (response.NienThuResponse.lastTop10 != null && response.NienThuResponse.lastTop10.Count > 0)
+                        if (response.NienThuResponse != null && response.NienThuResponse.lastTop10 != null && response.NienThuResponse.lastTop10.Count > 0)
                         {
                             NienThuTopPopup.Create(nienThuResponse.lastTop10);
                         }
