@@ -146,7 +146,8 @@ public partial class HTTP
 
     public static void Logout()
     {
-        Destroy(instance);
+        if (instance != null)
+            Destroy(instance.gameObject);
         instance = null;
     }
 	
