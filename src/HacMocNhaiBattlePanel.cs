@@ -251,7 +251,7 @@ public class HacMocNhaiBattlePanel : MonoBehaviour
 
                 StartCoroutine(capdau.FlyNextLeft(vogia1, vogia1Next));
 
-                if (team2Previous.Count <= i || team2[i].Wave != team2Previous[i].Wave)
+                if (team2.Count <= i || team2Previous.Count <= i || team2[i].Wave != team2Previous[i].Wave)
                 {
                     StartCoroutine(capdau.FlyNextRight(vogia2, vogia2Next));
                 }
@@ -276,7 +276,7 @@ public class HacMocNhaiBattlePanel : MonoBehaviour
 
         for (int i = 0; i < capDauList.Count; i++)
         {
-            if (team2Previous.Count > i && team2[i].Wave == team2Previous[i].Wave)
+            if (team2.Count > i && team2Previous.Count > i && team2[i].Wave == team2Previous[i].Wave)
             {
                 capDauList[i].Team2.gameObject.SetActive(true);
                 capDauList[i].Wait2.gameObject.SetActive(true);
@@ -812,7 +812,8 @@ public class HacMocNhaiBattlePanel : MonoBehaviour
                     bool team2 = luotdau.DoiTanCong == KetQuaTranDau.TeamEnum.Team2;
                     if (cfg.LoaiVoCong == LoaiVoCong.DonThe)
                     {
-                        yield return StartCoroutine(this.playCutSceneVoCongDonThe(attacker, victim, cfg, luotdau.DanhSachThuongTon[0].Value, team2));
+                        yield return StartCoroutine(this.playCutSceneVoCongDonThe(attacker, victim, cfg, luotdau.DanhSachThuongTon[0].Value, team2,
+                            luotdau.DanhSachThuongTon[0].TrangThaiThuongTon.Contains(KetQuaTranDau.ThuongTon.TrangThai.HoThe)));
                     }
                     else if (cfg.LoaiVoCong == LoaiVoCong.DaThe)
                     {
