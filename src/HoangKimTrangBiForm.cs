@@ -284,6 +284,7 @@ public class HoangKimTrangBiForm : BaseForm
 
                         if (cfg.LoaiVoCong == LoaiVoCong.DaThe || cfg.LoaiVoCong == LoaiVoCong.DonThe)
                         {
+                            GroupChiSoSTT.SetActive(false);
                             chisoIcon1.spriteName = "icon_heso_vocong";
                             chisoIcon2.spriteName = "icon_heso_vocong";
 
