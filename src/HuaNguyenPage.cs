@@ -427,6 +427,7 @@ public class HuaNguyenPage : MonoBehaviour
 		}
 		else
 		{
+			m_nhanVatHuaNguyenID = 0;
 			m_avatarTo.gameObject.SetActive(false);
 			m_nhanVatAvatar.gameObject.SetActive(false);
 			m_duocHuaNguyenLabel.gameObject.SetActive(false);
