@@ -1502,6 +1502,11 @@ public class KyNgoForm : BaseForm
                     index++;
                 }
             }
+            else if (m_hiepKhachPage != null && m_isCheckCreateNew)
+            {
+                m_createNew = true;
+                return;
+            }
         }
         else
         {
@@ -1657,6 +1662,16 @@ public class KyNgoForm : BaseForm
                     index++;
                 }
             }
+            else if (m_thanTaiPage != null && m_isCheckCreateNew)
+            {
+                m_createNew = true;
+                return;
+            }
+        }
+        else if (m_thanTaiPage != null && m_isCheckCreateNew)
+        {
+            m_createNew = true;
+            return;
         }
     }
 
@@ -1766,6 +1781,16 @@ public class KyNgoForm : BaseForm
                         index++;
                     }
                 }
+                else if (m_daiLyHoangCungPage != null && m_isCheckCreateNew)
+                {
+                    m_createNew = true;
+                    return;
+                }
+            }
+            else if (m_daiLyHoangCungPage != null && m_isCheckCreateNew)
+            {
+                m_createNew = true;
+                return;
             }
         }
         catch (System.Exception ex)
