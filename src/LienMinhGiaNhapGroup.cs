@@ -15,7 +15,7 @@ public class LienMinhGiaNhapGroup : MonoBehaviour
 
     void OnEnable()
     {
-
+        searchName = null;
     }
 
     void FindLienMinh(string name)
