@@ -79,6 +79,7 @@ public class LienMinhGiaNhapList : MonoBehaviour
         for (int i = 0; i < items.Count; i++)
         {
             var itemObj = items[i].gameObject;
+            itemObj.transform.localPosition = ((float)i) * 105 * Vector3.down;
 
             if (i < data.Count)
             {
@@ -87,6 +88,7 @@ public class LienMinhGiaNhapList : MonoBehaviour
             }
             else
             {
+                items[i].index = data.Count;
                 itemObj.SetActive(false);
             }
         }
