@@ -63,6 +63,7 @@ public class LienMinhList : MonoBehaviour
         for (int i = 0; i < items.Count; i++)
         {
             var itemObj = items[i].gameObject;
+            itemObj.transform.localPosition = ((float)i) * 135 * Vector3.down;
 
             if (i < this.data.Count)
             {
@@ -200,7 +201,7 @@ public class LienMinhList : MonoBehaviour
 
         if ((lastItem.transform.localPosition.y + transform.localPosition.y) >= -1035)
         {
-            if (lastItem.index < (data.Count - 1))
+            if (lastItem.gameObject.activeSelf && lastItem.index < (data.Count - 1))
             {
                 firstItem.index = lastItem.index + 1;
                 firstItem.SetItemData(data[firstItem.index], firstItem.index);
