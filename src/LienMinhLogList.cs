@@ -112,7 +112,7 @@ public class LienMinhLogList : MonoBehaviour
         }
         else if ((firstItem.transform.localPosition.y + transform.localPosition.y) <= maxPos)
         {
-            if (firstItem.index > 0)
+            if (firstItem.index > 0 && firstItem.index <= data.Count)
             {
                 lastItem.index = firstItem.index - 1;
                 lastItem.SetItemData(data[lastItem.index], lastItem.index);
