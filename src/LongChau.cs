@@ -152,7 +152,7 @@ public class LongChau
     public float GetChiSoEffects(EEffectLongChau effect)
     {
         float value = 0;
-        if (_config != null && (ELongChauType)effect == LongChauType)
+        if (Config() != null && Hang > 0 && (ELongChauType)effect == LongChauType)
         {
             value = _config.ChiSoDacBiet[Hang - 1];
         }
