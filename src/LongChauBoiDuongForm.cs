@@ -571,68 +571,68 @@ public class LongChauBoiDuongForm : BaseForm
         endChangePhongBao.text = string.Empty;
         endChangePhanKich.text = string.Empty;
         endChangePhaPhan.text = string.Empty;
-        // With endBaoKich 12 and DiemTru 3 on BaoKich, the new value becomes "9" and the red delta
+        // With endBaoKich 12 and DiemTru 3 on BaoKich, the new value becomes "9%" and the red delta
         // reads "-3%".
         if (response.LoaiTru == ChiSoCoBan.TranhNe)
         {
-            endNewTranhNe.text = (endTranhNe - response.DiemTru).ToString();
+            endNewTranhNe.text = (endTranhNe - response.DiemTru).ToString() + "%";
             endChangeTranhNe.text = string.Format("[FF0000]-{0}%[-]", response.DiemTru);
         }
         else if (response.LoaiTru == ChiSoCoBan.ChinhXac)
         {
-            endNewChinhXac.text = (endChinhXac - response.DiemTru).ToString();
+            endNewChinhXac.text = (endChinhXac - response.DiemTru).ToString() + "%";
             endChangeChinhXac.text = string.Format("[FF0000]-{0}%[-]", response.DiemTru);
         }
         else if (response.LoaiTru == ChiSoCoBan.BaoKich)
         {
-            endNewBaoKich.text = (endBaoKich - response.DiemTru).ToString();
+            endNewBaoKich.text = (endBaoKich - response.DiemTru).ToString() + "%";
             endChangeBaoKich.text = string.Format("[FF0000]-{0}%[-]", response.DiemTru);
         }
         else if (response.LoaiTru == ChiSoCoBan.PhongBao)
         {
-            endNewPhongBao.text = (endPhongBao - response.DiemTru).ToString();
+            endNewPhongBao.text = (endPhongBao - response.DiemTru).ToString() + "%";
             endChangePhongBao.text = string.Format("[FF0000]-{0}%[-]", response.DiemTru);
         }
         else if (response.LoaiTru == ChiSoCoBan.PhanKich)
         {
-            endNewPhanKich.text = (endPhanKich - response.DiemTru).ToString();
+            endNewPhanKich.text = (endPhanKich - response.DiemTru).ToString() + "%";
             endChangePhanKich.text = string.Format("[FF0000]-{0}%[-]", response.DiemTru);
         }
         else if (response.LoaiTru == ChiSoCoBan.PhaPhan)
         {
-            endNewPhaPhan.text = (endPhaPhan - response.DiemTru).ToString();
+            endNewPhaPhan.text = (endPhaPhan - response.DiemTru).ToString() + "%";
             endChangePhaPhan.text = string.Format("[FF0000]-{0}%[-]", response.DiemTru);
         }
         // The raise runs after the reduction, so if the stat is the same, its value and delta
         // replace the reduction's.
         if (response.LoaiCong == ChiSoCoBan.TranhNe)
         {
-            endNewTranhNe.text = (endTranhNe + response.DiemCong).ToString();
+            endNewTranhNe.text = (endTranhNe + response.DiemCong).ToString() + "%";
             endChangeTranhNe.text = string.Format("[00FF00]+{0}%[-]", response.DiemCong);
         }
         else if (response.LoaiCong == ChiSoCoBan.ChinhXac)
         {
-            endNewChinhXac.text = (endChinhXac + response.DiemCong).ToString();
+            endNewChinhXac.text = (endChinhXac + response.DiemCong).ToString() + "%";
             endChangeChinhXac.text = string.Format("[00FF00]+{0}%[-]", response.DiemCong);
         }
         else if (response.LoaiCong == ChiSoCoBan.BaoKich)
         {
-            endNewBaoKich.text = (endBaoKich + response.DiemCong).ToString();
+            endNewBaoKich.text = (endBaoKich + response.DiemCong).ToString() + "%";
             endChangeBaoKich.text = string.Format("[00FF00]+{0}%[-]", response.DiemCong);
         }
         else if (response.LoaiCong == ChiSoCoBan.PhongBao)
         {
-            endNewPhongBao.text = (endPhongBao + response.DiemCong).ToString();
+            endNewPhongBao.text = (endPhongBao + response.DiemCong).ToString() + "%";
             endChangePhongBao.text = string.Format("[00FF00]+{0}%[-]", response.DiemCong);
         }
         else if (response.LoaiCong == ChiSoCoBan.PhanKich)
         {
-            endNewPhanKich.text = (endPhanKich + response.DiemCong).ToString();
+            endNewPhanKich.text = (endPhanKich + response.DiemCong).ToString() + "%";
             endChangePhanKich.text = string.Format("[00FF00]+{0}%[-]", response.DiemCong);
         }
         else if (response.LoaiCong == ChiSoCoBan.PhaPhan)
         {
-            endNewPhaPhan.text = (endPhaPhan + response.DiemCong).ToString();
+            endNewPhaPhan.text = (endPhaPhan + response.DiemCong).ToString() + "%";
             endChangePhaPhan.text = string.Format("[00FF00]+{0}%[-]", response.DiemCong);
         }
     }
