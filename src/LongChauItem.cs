@@ -44,13 +44,13 @@ public class LongChauItem : MonoBehaviour
         }
         else
         {
-            TweenColor[] tweenColorArr = this.GetComponentsInChildren<TweenColor>();
+            TweenColor[] tweenColorArr = this.GetComponentsInChildren<TweenColor>(true);
             for (int i = 0; i < tweenColorArr.Length; ++i)
             {
                 tweenColorArr[i].enabled = true;
             }
 
-            UISprite[] spriteArr = this.GetComponentsInChildren<UISprite>();
+            UISprite[] spriteArr = this.GetComponentsInChildren<UISprite>(true);
             for (int i = 0; i < spriteArr.Length; ++i)
             {
                 spriteArr[i].color = new Color(1f, 1f, 1f);
