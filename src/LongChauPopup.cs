@@ -264,10 +264,10 @@ public class LongChauPopup : MonoBehaviour {
 					int minHeSo = 0;
 					int maxHeSo = 0;
 
-					ConfigManager.instance.LongChauGetRandomTiemLucHeSo(m_longChauData.Hang, ref minHeSo, ref maxHeSo);
+					ConfigManager.instance.LongChauGetRandomTiemLucHeSo(index, ref minHeSo, ref maxHeSo);
 					minTiemLucHeSo += minHeSo;
 					maxTiemLucHeSo += maxHeSo;
-					ConfigManager.instance.LongChauGetRandomTiemLucPhanTram(m_longChauData.Hang, ref minHeSo, ref maxHeSo);
+					ConfigManager.instance.LongChauGetRandomTiemLucPhanTram(index, ref minHeSo, ref maxHeSo);
 					minTiemLucPhanTram += minHeSo;
 					maxTiemLucPhanTram += maxHeSo;
 				}
