@@ -58,6 +58,7 @@ public class LuyenChauForm : BaseForm
         }
 
         m_lcItemCu.Set(m_longChauData);
+        m_lcItemCu.OnClick -= SelectLongChauLuyen;
         m_lcItemCu.OnClick += SelectLongChauLuyen;
 
         if (m_longChauData.Hang >= 5 || m_longChauData.Hang <= 0)
@@ -93,6 +94,8 @@ public class LuyenChauForm : BaseForm
                     m_lcItemNguyenLieu2.Set(lcData);
                 }
 
+                m_lcItemNguyenLieu1.OnClick -= SelectLongChauNguyenLieu;
+                m_lcItemNguyenLieu2.OnClick -= SelectLongChauNguyenLieu;
                 m_lcItemNguyenLieu1.OnClick += SelectLongChauNguyenLieu;
                 m_lcItemNguyenLieu2.OnClick += SelectLongChauNguyenLieu;
             }
