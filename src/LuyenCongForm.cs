@@ -790,7 +790,7 @@ public class LuyenCongForm : BaseForm
                 HTTP.Instance.GetScoreFlappyDieu(HTTP.Instance.WaitForGetScoreFlappyDieu);
             }
 
-            if (_selectedPage == _miniBossPageIdx)
+            if (_miniBossPage != null && _selectedPage == _miniBossPageIdx)
             {
                 GetMiniBossInfo();
             }
@@ -834,7 +834,7 @@ public class LuyenCongForm : BaseForm
             var btn = ButonsList[page].GetComponent<UICheckbox>();
             if (btn != null)
             {
-                if (_flappyPage != null && _selectedPage == _flappyPageIndex)
+                if (_flappyPage != null && page == _flappyPageIndex)
                 {
                     HTTP.Instance.GetScoreFlappyDieu(HTTP.Instance.WaitForGetScoreFlappyDieu);
                 }
@@ -859,7 +859,7 @@ public class LuyenCongForm : BaseForm
         }
         else
         {
-            if (_firstTanChuongPage < 0 || _firstTanChuongPage > _pageCount)
+            if (_firstTanChuongPage < 0 || _firstTanChuongPage >= _pageCount)
             {
                 GoToPage(0);
             }
