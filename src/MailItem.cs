@@ -78,7 +78,7 @@ public class MailItem : MonoBehaviour
             tinNhanData = JsonMapper.ToObject<HTTPMailTinNhanContent>(mail.Content);
             content.text = string.Format(Localization.instance.Get("HeThongMail"), tinNhanData.Nd);
         }
-		else if (mail.Type == HTTPMail.MAIL_TYPE.AnHanhLuanKiem)
+		else if (mail.Type == HTTPMail.MAIL_TYPE.AnHanhLuanKiem || mail.Type == HTTPMail.MAIL_TYPE.AnHanhLuanKiemLienCum)
 		{
 			luanKiemData = JsonMapper.ToObject<HTTPMailAnHanhLuanKiemContent>(mail.Content);
 
