@@ -120,7 +120,7 @@ public class MeCungAvatar : MonoBehaviour {
             tween.from = 0.2f;
             tween.alpha = 0.2f;
             tween.to    = 1.0f;
-            TweenAlpha.Begin(m_anotherPanel, 2.0f, 1.0f);
+            TweenAlpha.Begin(m_backLightSprite, 2.0f, 1.0f);
         }
     }
     public void Set(int newTileStyle,Vector2 tile,bool isStart = false,bool isEnd = false)
