@@ -52,11 +52,11 @@ public class MessageYNPopup : MonoBehaviour
 	{
 		// The action runs before Release, so while it runs, instance still refers to this dialog.
 		if (OnYesBtnClick != null) OnYesBtnClick();
-		Release();
+		if (instance == this) Release();
 	}
 	void NoBtnClick()
 	{
 		if (OnNoBtnClick != null) OnNoBtnClick();
-		Release();
+		if (instance == this) Release();
 	}
 }
