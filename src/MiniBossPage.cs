@@ -86,6 +86,7 @@ public class MiniBossPage : MonoBehaviour {
 		if (queueHits != null && queueHits.Count > 0 && queueMaxId > lastPlayHitId && updateHitInterval > 1.2f)
 		{
 			HTTPMiniBossResponse.MiniBossHit hit = queueHits.Dequeue();
+			lastPlayHitId = hit.Id;
 			logsHits.Enqueue( string.Format(Localization.instance.Get("DongNhanFormLogLine"), hit.Name, hit.HitCount, hit.TotalThuongTon ));
 			if (logsHits.Count > 4)
 			{
@@ -142,7 +143,7 @@ public class MiniBossPage : MonoBehaviour {
 				if (newMaxId > queueMaxId)
 				{
 					//xu ly newest hit, gan vao queue, thu tu queue cu ra thi hit rat de
-					queueHits = new Queue<HTTPMiniBossResponse.MiniBossHit> ( response.QueueHits);
+					queueHits = new Queue<HTTPMiniBossResponse.MiniBossHit> ( response.QueueHits.FindAll(queuedHit => queuedHit.Id > lastPlayHitId));
 					queueMaxId = newMaxId;
 				}
 			}
@@ -325,6 +326,7 @@ public class MiniBossPage : MonoBehaviour {
 			}
 			else
 			{
+				lastBattleLbl.gameObject.SetActive (true);
 				lastBattleLbl.text = "Boss chưa xuất hiện";
 
 				for (int i=0;i< topsList.Length;i++)
