@@ -633,6 +633,7 @@ public class HTTPVoDichTyVoInfo
 
     public HTTPVoDichTyVoInfo(HTTPVoDichTyVoInfo other)
     {
+        Index = other.Index;
         AidLoiDai1 = other.AidLoiDai1;
     }
 }
