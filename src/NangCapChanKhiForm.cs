@@ -108,6 +108,7 @@ public class NangCapChanKhiForm : BaseForm
 			if (expHasBeenUsed >= exp_Need) break;
 			if (checkCount > 2000) break;
 		}
+		IsAutoSelected = true;
 
 		if (addToSelectedList.Count == 0)
 			return;
@@ -151,7 +152,7 @@ public class NangCapChanKhiForm : BaseForm
 	{
 		int displayItemStartSid = startItemGUI_Idx + maxLuyenKhiCount;
 
-		if (displayItemStartSid + 5 >= listChanKhiData.Count)
+		if (displayItemStartSid >= listChanKhiData.Count)
 			return;
 
 		Vector3 moveVec = new Vector3(0, -160f, 0);
@@ -383,6 +384,10 @@ public class NangCapChanKhiForm : BaseForm
 
 	public void OnSelectChanKhi(HTTPGetUserInfoResponse.orb data)
 	{
+		if (IsUseBac)
+		{
+			bonusExp = 0;
+		}
 		IsUseBac = false;
 		IsAutoSelected = false;
 
