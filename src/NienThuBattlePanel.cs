@@ -653,7 +653,8 @@ public class NienThuBattlePanel : MonoBehaviour {
                     BattleNhanVat victim = teamPhongNgu[luotdau.NguoiTanCong];
                     bool team2 = luotdau.DoiTanCong == KetQuaTranDau.TeamEnum.Team2;
                     if (cfg.LoaiVoCong == LoaiVoCong.DonThe) {
-                        yield return StartCoroutine(playCutSceneVoCongDonThe(attacker, victim, cfg, luotdau.DanhSachThuongTon[0].Value, team2));
+                        yield return StartCoroutine(playCutSceneVoCongDonThe(attacker, victim, cfg, luotdau.DanhSachThuongTon[0].Value, team2,
+                            luotdau.DanhSachThuongTon[0].TrangThaiThuongTon.Contains(KetQuaTranDau.ThuongTon.TrangThai.HoThe)));
                     } else if (cfg.LoaiVoCong == LoaiVoCong.DaThe) {
                         List<BattleNhanVat> victims = new List<BattleNhanVat>();
                         List<KetQuaTranDau.ThuongTon> thuongTon = new List<KetQuaTranDau.ThuongTon>();
@@ -909,7 +910,7 @@ public class NienThuBattlePanel : MonoBehaviour {
     IEnumerator PlayGameVisual2(bool flyInTeam1, bool flyInTeam2) {
         if (_ketQua != null && _ketQua.Hiep1 != null) {
             SetDoiHinh(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2);
-            yield return StartCoroutine(NhanVatFlyIn(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2, true, true));
+            yield return StartCoroutine(NhanVatFlyIn(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2, flyInTeam1, flyInTeam2));
 
             yield return null;
 
