@@ -68,6 +68,7 @@ public class NienThuForm : BaseForm
             && updateHitInterval > 2.0f)
         {
             HTTPNienThuResponse.NienThuQuanAnhHit hit = queueHits.Dequeue();
+            lastPlayHitId = hit.Id;
             logsHits.Enqueue(
                 string.Format(Localization.instance.Get("NienThuFormLogLine"), hit.Name, hit.HitCount, hit.TotalThuongTon));
             if (logsHits.Count > 4)
@@ -151,7 +152,14 @@ public class NienThuForm : BaseForm
             int respMaxId = response.QueueHits[queueCount - 1].Id;
             if (respMaxId > queueMaxId)
             {
-                queueHits = new Queue<HTTPNienThuResponse.NienThuQuanAnhHit>(response.QueueHits);
+                queueHits = new Queue<HTTPNienThuResponse.NienThuQuanAnhHit>();
+                foreach (HTTPNienThuResponse.NienThuQuanAnhHit queuedHit in response.QueueHits)
+                {
+                    if (queuedHit.Id > lastPlayHitId)
+                    {
+                        queueHits.Enqueue(queuedHit);
+                    }
+                }
                 queueMaxId = respMaxId;
             }
         }
