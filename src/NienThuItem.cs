@@ -70,7 +70,8 @@ public class NienThuItem : MonoBehaviour
         if (response.MauLong <= 0 && response.MauLan <= 0 && response.MauQuy <= 0 && response.MauPhung <= 0)
         {
             gameObject.SetActive(true);
-            if (response.LastBattleTime + ConfigManager.TimeBetweenDongNhanBattle < HTTP.Instance.UserInfo.GetServerTimeNow())
+            nextBattleTime = response.LastBattleTime + ConfigManager.TimeBetweenDongNhanBattle;
+            if (nextBattleTime < HTTP.Instance.UserInfo.GetServerTimeNow())
             {
                 m_waitBtGroup.SetActive(false);
                 m_chienBtGroup.SetActive(true);
