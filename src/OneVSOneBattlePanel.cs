@@ -827,7 +827,12 @@ public class OneVSOneBattlePanel : MonoBehaviour
 					bool team2 = luotdau.DoiTanCong == KetQuaTranDau.TeamEnum.Team2;
 				    if (cfg.LoaiVoCong == LoaiVoCong.DonThe)
 				    {
-						yield return StartCoroutine(playCutSceneVoCongDonThe(attacker, victim, cfg, luotdau.DanhSachThuongTon[0].Value, team2));
+						KetQuaTranDau.ThuongTon ttDon = luotdau.DanhSachThuongTon[0];
+						bool neDon = ttDon.TrangThaiThuongTon.Contains(KetQuaTranDau.ThuongTon.TrangThai.NeDon)
+							|| ttDon.TrangThaiThuongTon.Contains(KetQuaTranDau.ThuongTon.TrangThai.NePhanChuong)
+							|| ttDon.TrangThaiThuongTon.Contains(KetQuaTranDau.ThuongTon.TrangThai.NeLongChau);
+						bool hoTheDon = ttDon.TrangThaiThuongTon.Contains(KetQuaTranDau.ThuongTon.TrangThai.HoThe);
+						yield return StartCoroutine(playCutSceneVoCongDonThe(attacker, victim, cfg, neDon ? 0 : ttDon.Value, team2, hoTheDon));
 				    }
 					else if (cfg.LoaiVoCong == LoaiVoCong.DaThe)
 					{
@@ -1113,7 +1118,7 @@ public class OneVSOneBattlePanel : MonoBehaviour
         if (_ketQua != null && _ketQua.Hiep1 != null)
         {
             SetDoiHinh(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2);
-            yield return StartCoroutine(NhanVatFlyIn(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2, true, true));
+            yield return StartCoroutine(NhanVatFlyIn(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2, flyInTeam1, flyInTeam2));
             yield return null;
             yield return StartCoroutine(PlayBuaChu());
             yield return StartCoroutine(PlayBuffs(flyInTeam1, flyInTeam2));
