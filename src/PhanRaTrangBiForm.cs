@@ -270,6 +270,8 @@ public class PhanRaTrangBiForm : BaseForm
             return;
 
         listSelected.Clear();
+        for (int j = 0; j < itemList.Count; j++)
+            itemList[j].SetSelected(false);
         
         bool bFoundInSelectedList = false;
         for (int i = 0; i < listTrangBiData.Count; i++)
