@@ -37,7 +37,7 @@ public class QuayThuongAnim : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		m_numberLabel.text = Random.Range(0, 9).ToString();
+		m_numberLabel.text = Random.Range(0, 10).ToString();
 	}
 	
 	// Update is called once per frame
@@ -151,7 +151,7 @@ public class QuayThuongAnim : MonoBehaviour
 		
 		// anim
 		if(m_currentPosState == EPosState.EPS_TOP)
-			m_numberLabel.text = Random.Range(0, 9).ToString();
+			m_numberLabel.text = Random.Range(0, 10).ToString();
 		if(m_nextPosState == m_posState && (m_currentLoop + 1) == NUM_LOOP)
 			m_numberLabel.text = m_myNumber.ToString();
 	}
