@@ -143,7 +143,7 @@ public class QuayXoSoGroup : MonoBehaviour {
 
 	public void OnCardOpenClick(GameObject obj)
 	{
-		if (!swithComplete) 
+		if (!swithComplete || NetworkLoadingPopup.instance != null) 
 		{
 			return;
 		}
