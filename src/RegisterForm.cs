@@ -35,6 +35,9 @@ public class RegisterForm : BaseForm {
 	}
 
 	public void OnRegisterBtnClick() {
+		if (this.password.text != this.password2.text) {
+			return;
+		}
 		HTTP.Instance.Register(HTTP.Instance.WaitForRegister, this.userName.text, this.password.text);
 	}
 
