@@ -426,8 +426,10 @@ public class SelectIntoDoiHinhForm : BaseForm
             }
             GameManager.Instance.ActiveForm = GameManager.Instance.LastForm;
         } else if ( GameManager.Instance.LastForm == FormName.VatPhamTieuThuForm ) {
-            // The id is sent even when it is -1.
-            HTTP.Instance.RequestUseVatPham("VP_TienDan", activeNhanVatId, false, HTTP.Instance.WaitForUseVatPham);
+            // The id is sent only when a character is picked, and the previous form returns either way.
+            if ( activeNhanVatId != -1 ) {
+                HTTP.Instance.RequestUseVatPham("VP_TienDan", activeNhanVatId, false, HTTP.Instance.WaitForUseVatPham);
+            }
             GameManager.Instance.ActiveForm = GameManager.Instance.LastForm;
         }
 
