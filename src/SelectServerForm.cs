@@ -115,6 +115,8 @@ public class SelectServerForm : BaseForm
 
     public int CompareServer(int id1, int id2)
     {
+        if (id1 == id2)
+            return 0;
         if (id1 > id2)
             return 1;
         return -1;
@@ -144,6 +146,7 @@ public class SelectServerForm : BaseForm
             initPosition.Set(-160, 160, -5);;
 
             int i = 0;
+            int j = 0;
             for (i = 0; i < loginedServers.Count; i++)
             {
                 int server_idx = loginedServers[i];
@@ -157,7 +160,7 @@ public class SelectServerForm : BaseForm
                 item.transform.localPosition = initPosition;
                 item.Set(server);
 
-                if (i % 2 == 0)
+                if (j % 2 == 0)
                 {
                     initPosition += new Vector3(320, 0, 0);
                 }
@@ -166,9 +169,10 @@ public class SelectServerForm : BaseForm
                     initPosition += new Vector3(0, -120, 0);
                     initPosition.x = -160;
                 }
+                j++;
             }
 
-            if (i % 2 == 1)
+            if (j % 2 == 1)
                 initPosition += new Vector3(0, -120, 0);
 
             initPosition.Set(-280, initPosition.y + 40, -5);
