@@ -1418,7 +1418,7 @@ public class TapTheBattlePanel : MonoBehaviour
 			{
 				SetDoiHinh(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2);
 				
-				yield return StartCoroutine(NhanVatFlyIn(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2, true, true));
+				yield return StartCoroutine(NhanVatFlyIn(_ketQua.Hiep1.DoiHinh1, _ketQua.Hiep1.DoiHinh2, flyInTeam1, flyInTeam2));
 				
 				yield return null;
 				yield return StartCoroutine(PlayBuaChuBiThuat());
