@@ -368,6 +368,7 @@ public class ThamNgoForm : BaseForm
         {
 
         }
+        GroupChiSoSTT.SetActive(false);
         if (voCongCfg.LoaiVoCong == LoaiVoCong.PhuTro)
         {
             if (voCongCfg.LoaiPhuTro == ChiSoCoBan.Cong)
