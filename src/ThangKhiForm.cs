@@ -118,8 +118,8 @@ public class ThangKhiForm : BaseForm
 			}
 			HTTPThangKhiRequest requestData = new HTTPThangKhiRequest();
 			requestData.AmKhiID = mAmKhiData.ID;
-			requestData.VPTinhThachID = vptinhthach.ID;
-			requestData.VPHoangKimTP = vphoangkim.ID;
+			requestData.VPTinhThachID = vptinhthach != null ? vptinhthach.ID : 0;
+			requestData.VPHoangKimTP = vphoangkim != null ? vphoangkim.ID : 0;
 			requestData.NguyenLieuID.Add(AKItemNguyenLieu1.AmKhiData.ID);
 			requestData.NguyenLieuID.Add(AKItemNguyenLieu2.AmKhiData.ID);
 			
@@ -284,6 +284,7 @@ public class ThangKhiForm : BaseForm
 		}
 		
 		AKItemCu.Set(mAmKhiData);
+		AKItemCu.OnClick -= SelectAmKhiLuyen;
 		AKItemCu.OnClick += SelectAmKhiLuyen;
 		
 		// Hang outside 1 to 4 has no next step to preview, so the materials and preview are
@@ -348,6 +349,8 @@ public class ThangKhiForm : BaseForm
 				AKItemNguyenLieu2.Set(ak2);
 			}
 				
+			AKItemNguyenLieu1.OnClick -= SelectAmKhiNguyenLieu;
+			AKItemNguyenLieu2.OnClick -= SelectAmKhiNguyenLieu;
 			AKItemNguyenLieu1.OnClick += SelectAmKhiNguyenLieu;
 			AKItemNguyenLieu2.OnClick += SelectAmKhiNguyenLieu;
 		}
