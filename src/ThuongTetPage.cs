@@ -116,5 +116,9 @@ public class ThuongTetPage : MonoBehaviour
                 HTTP.Instance.RequestNhanThuongTet(request, HTTP.Instance.WaitForNhanThuongTet);
             }
         }
+        else
+        {
+            MessagePopup.Create(string.Format("Chưởng môn chưa đủ {0} để chăm sóc đào", ConfigManager.instance.vatPhamTieuThuCfgs[m_eventInfo.VatPhamNhiemVu].TenHienThi));
+        }
     }
 }
