@@ -193,7 +193,7 @@ public class ThuyChienPage : MonoBehaviour
 				}
 				foreach(Transform child in m_itemRootXepDoiHinh.transform)
 				{
-					Destroy(child);
+					Destroy(child.gameObject);
 				}
 				m_mapXepDoiHinh = new OThuyChienItem[NUM_TILE, NUM_TILE];
 				
@@ -781,13 +781,16 @@ public class ThuyChienPage : MonoBehaviour
 			int index = 0;
 			for(int i = 0; i < m_listTauChienXDH.Count; ++i)
 			{
-				m_listTauChienXDH[i].SetNhanVatThamChien(listDdodih[index].Id, 0);
+				if(index < listDdodih.Count)
+					m_listTauChienXDH[i].SetNhanVatThamChien(listDdodih[index].Id, 0);
 				index++;
-				m_listTauChienXDH[i].SetNhanVatThamChien(listDdodih[index].Id, 1);
+				if(index < listDdodih.Count)
+					m_listTauChienXDH[i].SetNhanVatThamChien(listDdodih[index].Id, 1);
 				index++;
 				if(m_listTauChienXDH[i].GetSoKhoang() > 2)
 				{
-					m_listTauChienXDH[i].SetNhanVatThamChien(listDdodih[index].Id, 2);
+					if(index < listDdodih.Count)
+						m_listTauChienXDH[i].SetNhanVatThamChien(listDdodih[index].Id, 2);
 					index++;
 				}
 			}
@@ -1044,7 +1047,7 @@ public class ThuyChienPage : MonoBehaviour
 			StartCoroutine(PlayEffectDichBanTa(response));
 		}
 		
-		yield return new WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(waitTime);
 		
 		m_thuyChienInfo.Info = response.Info;
 		
@@ -1425,11 +1428,11 @@ public class ThuyChienPage : MonoBehaviour
 			yield return new WaitForSeconds(waitTime);
 			if (autoInfo.EAutoAction == EAutoBanTauAction.EABT_PLAYER_FIRE)
 			{
-				StartCoroutine(PlayAutoEffectTaBanDich(autoInfo.TauBan, autoInfo.ViTriNguoiChoiban, autoInfo.Dame));
+				yield return StartCoroutine(PlayAutoEffectTaBanDich(autoInfo.TauBan, autoInfo.ViTriNguoiChoiban, autoInfo.Dame));
 			}
 			else if (autoInfo.EAutoAction == EAutoBanTauAction.EABT_AI_FIRE)
 			{
-				StartCoroutine(PlayAutoEffectDichBanTa(autoInfo.TauBan, autoInfo.VitriAIBan, autoInfo.Dame));
+				yield return StartCoroutine(PlayAutoEffectDichBanTa(autoInfo.TauBan, autoInfo.VitriAIBan, autoInfo.Dame));
 			}
 			else if (autoInfo.EAutoAction == EAutoBanTauAction.EABT_PLAYER_USE_ITEM)
 			{

@@ -111,7 +111,7 @@ public class ThuyChienTests
         Engine.RunUntil(() => Info(game).State == HTTPBanTauInfo.BanTauState.FINISH, 10);
         Engine.Run(15);
         bool won = Info(game).DiemDatDuocTrongNgay == 1;
-        game.WaitFor(won ? "Chúc mừng chưởng môn tiêu diệt hết tàu địch" : "Chưởng môn đã bị trọng thương");
+        game.WaitFor(won ? "Chúc mừng chưởng môn tiêu diệt hết tàu địch" : "Chưởng môn đã bị trọng thương", 120);
         Assert.Equal(won ? 60000 : 50000, Data(game).Account.Bac);
     }
 
