@@ -96,7 +96,7 @@ public class TinhLuyenTrangBiForm : BaseForm
             trangBiAvatar.Set(m_Data.Name, false, m_Data.Level, m_currentEnhanceLevel, -1, -1, -1, -1, 0, 0, m_Data.CapHoangKim, m_Data.ChiSoThoiTrang);
         } 
 
-        if (m_currentTinhLuyenChiSo >= need)
+        if (need >= 0 && m_currentTinhLuyenChiSo >= need)
         {
             m_currentTinhLuyenChiSo -= need;
             m_currentEnhanceLevel++;            
