@@ -237,7 +237,7 @@ public class TomCuaCaPage : MonoBehaviour
 	
 	private void AddTienCuoc(int tienCuoc)
 	{
-		int so_bac = m_tienDatCuoc + tienCuoc;
+		int so_bac = (m_tienDatCuoc + tienCuoc) * 10000;
 		if( HTTP.Instance.UserInfo.Data.Account.Bac < so_bac)
 		{
 			MessagePopup.Create("Không đủ bạc đặt cược");
@@ -279,7 +279,7 @@ public class TomCuaCaPage : MonoBehaviour
 					count++;
 				}
 				
-				if(count >= 3)
+				if(count >= 3 && !m_listItem.Exists(x => x.GetItemType() == selectItem && x.GetTienDat() > 0))
 				{
 					for(int j = 0; j < m_listItem.Count; j++)
 					{
