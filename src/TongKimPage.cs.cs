@@ -45,6 +45,7 @@ public class TongKimPage : MonoBehaviour {
     {
         m_tongKimInfo = tongKimInfo;
         int level = HTTP.Instance.UserInfo.Data.Account.Level;
+        m_myBoss = null;
         for (int i = 0; i < m_tongKimInfo.ListBoss.Count; ++i)
         {
             if (level >= m_tongKimInfo.ListBoss[i].MinLevel && level <= m_tongKimInfo.ListBoss[i].MaxLevel)
