@@ -48,8 +48,7 @@ public class TrangBi
     /// </summary>
     public TrangBi()
     {
-        // No config lookup happens here, so the bonus getters return 0, and ChiSoTrangBi needs the
-        // codename constructor once Level is 1 or more.
+        // No config lookup happens here, so the bonus getters and ChiSoTrangBi return 0.
         this.CodeName = string.Empty;
         this.Level = 0;
         this.CapTinhLuyen = 0;
@@ -258,8 +257,8 @@ public class TrangBi
     /// <returns></returns>
     public float ChiSoTrangBi()
     {
-        // Below level 1, and for fashion items, the stat is 0.
-        if (Level < 1)
+        // Below level 1, without a config, and for fashion items, the stat is 0.
+        if (Level < 1 || _config == null)
             return 0;
 
         if (_config.Loai == LoaiTrangBi.ThoiTrang)
