@@ -565,6 +565,7 @@ public class TrangBiPopup : MonoBehaviour
 	public IEnumerator CuongHoaVisual()
 	{
 		GameObject visual_panel = (GameObject) Instantiate(Resources.Load("FX/Prefabs/GUI/NangCapVuKhi"));
+		Destroy(visual_panel, 1.6f);
 		
 		// Set the icons
 		UITexture texture = visual_panel.transform.FindChild("Texture").GetComponent<UITexture>();
