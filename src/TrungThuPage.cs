@@ -47,7 +47,7 @@ public class TrungThuPage : MonoBehaviour
                 {
                     m_timeLabel.text = "0 ngày 0 giờ 0 phút";
                     m_secondLabel.text = "0";
-                    m_delayEndEvent = 3f;
+                    m_delayEndEvent = DELAY_END_EVENT;
                 }
                 else
                 {
@@ -114,6 +114,7 @@ public class TrungThuPage : MonoBehaviour
         }
         else
         {
+            m_voPhaoID = -1;
             m_voPhaoAvatar.Set(VoPhaoName, false, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0);
         }
         // setup thuoc phao
@@ -125,6 +126,7 @@ public class TrungThuPage : MonoBehaviour
         }
         else
         {
+            m_thuocPhaoID = -1;
             m_thuocPhaoAvatar.Set(ThuocPhaoName, false, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0);
         }
         // setup ngoi phao
@@ -136,6 +138,7 @@ public class TrungThuPage : MonoBehaviour
         }
         else
         {
+            m_ngoiPhaoID = -1;
             m_ngoiPhaoAvatar.Set(NgoiPhaoName, false, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0);
         }
 
