@@ -234,6 +234,10 @@ public class TruyenCongLucForm : BaseForm
             MessagePopup.Create("Không có linh dược");
             return;
         }
+        if (hisinhNhanVat == null)
+        {
+            return;
+        }
 
         HTTP.Instance.TruyenNoiCongNhanVat(new HTTP.OnRequest(HTTP.Instance.WaitForTruyenNoiCongNhanVat),
             targetNhanVat.Id,
@@ -309,7 +313,7 @@ public class TruyenCongLucForm : BaseForm
         endOldThuLabel.text = ((int)nv.GetThu()).ToString();
         endOldNoiLucLabel.text = ((int)nv.GetNoiLuc()).ToString();
         endBoiDuongDanLabel.text = (hisinhNhanVat.Mau + hisinhNhanVat.Cong + hisinhNhanVat.Thu + hisinhNhanVat.Noicong).ToString();
-        endNhanSamLabel.text = Mathf.Floor(hisinhNhanVat.DanDuocTiemLuc * 0.2f * 0.8f).ToString();
+        endNhanSamLabel.text = startLinhDuocAvatar.ItemCode == "VP_TruyenCong4" ? Mathf.Floor(hisinhNhanVat.DanDuocTiemLuc * 0.2f * 0.8f).ToString() : "0";
         // Fetching the target again by Id picks up its level and exp from the current user data.
         // Assigning it also refreshes the start panel's target slot.
         HTTPGetUserInfoResponse.nhanvat new_target = HTTP.Instance.UserInfo.GetNhanVatByID(targetNhanVat.Id);
