@@ -28,7 +28,7 @@ public class TweenTitle : UITweener
     void Awake()
     {
         mPanel = GetComponent<UIPanel>();
-        if (mPanel == null) mWidget = GetComponentInChildren<UIWidget>();
+        mWidget = GetComponentInChildren<UIWidget>();
     }
 
     /// <summary>
