@@ -148,9 +148,13 @@ public class UongTraPage : MonoBehaviour
 
 	private void DaiHongBaoClick()
 	{
-		if (m_loaiTraHienTai != (int)UongTraEnum.DaiHongBao &&
-			HTTP.Instance.UserInfo.CheckVang(25))
+		if (m_loaiTraHienTai != (int)UongTraEnum.DaiHongBao)
 		{
+			if (!HTTP.Instance.UserInfo.CheckVang(25))
+			{
+				return;
+			}
+
 			HTTPChonTraRequest request = new HTTPChonTraRequest();
 			request.LoaiTra = UongTraEnum.DaiHongBao;
 			request.DaiHongBao = true;
@@ -166,7 +170,7 @@ public class UongTraPage : MonoBehaviour
 	private void ChonTraClick()
 	{
 		// Tu luot chon tra thu 7 tro di ta phai mua tra
-		if (HTTP.Instance.UserInfo.Data.Account.SoLuotChonTraMienPhi > MAX_LUOT_CHON_TRA_MIEN_PHI)
+		if (HTTP.Instance.UserInfo.Data.Account.SoLuotChonTraMienPhi >= MAX_LUOT_CHON_TRA_MIEN_PHI)
 		{
 			int price = (HTTP.Instance.UserInfo.Data.Account.SoLuotChonTraMienPhi - MAX_LUOT_CHON_TRA_MIEN_PHI + 1) * 1;
 			if (!HTTP.Instance.UserInfo.CheckVang(price))
