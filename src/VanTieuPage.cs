@@ -273,6 +273,12 @@ public class VanTieuPage : MonoBehaviour
 					this.m_traPhiCuopTieuLabel.text = this.m_cuopTieuInfo.Knb.ToString();
 				}
 			}
+			else
+			{
+				this.m_mienPhiCuopTieuLabel.text = "Chưởng môn đã hết lượt cướp tiêu trong ngày";
+				this.m_mienPhiCuopTieuLabel.gameObject.SetActive(true);
+				this.m_traPhiCuopTieuObj.SetActive(false);
+			}
 			this.m_timeCuopTieuLabel.text = this.m_cuopTieuInfo.ThoiGian;
 			this.SynChat();
 		}
