@@ -35,7 +35,8 @@ public class VatPhamTieuThuForm : BaseForm
     }
 
     /// <summary>
-    /// Rebuilds the filtered, sorted data but keeps the existing views and startItemGUI_Idx. Each
+    /// Rebuilds the filtered, sorted data but keeps the existing views and startItemGUI_Idx, unless
+    /// the number of entries changed, in which case SyncWithNetworkData rebuilds everything. Each
     /// view is refreshed by finding its ID in the full consumable list, including items now at zero
     /// quantity. A view whose ID is gone keeps its old content.
     /// </summary>
@@ -43,6 +44,7 @@ public class VatPhamTieuThuForm : BaseForm
     {
         AccountInfoGUI accountInfoGUI = this.gameObject.GetComponent<AccountInfoGUI>();
         accountInfoGUI.SyncWithNetworkData();
+        int oldCount = this.listVatPhamData.Count;
         this.listVatPhamData.Clear();
         foreach (var vp_item_data in HTTP.Instance.UserInfo.Data.VatPhamTieuThu)
         {
@@ -58,6 +60,11 @@ public class VatPhamTieuThuForm : BaseForm
             return ConfigManager.instance.CompareVatPhamTieuThu(x.Name, y.Name);
         }
         );
+        if (this.listVatPhamData.Count != oldCount)
+        {
+            SyncWithNetworkData();
+            return;
+        }
         foreach (var item in this.itemList)
         {
             int id = item.VatPham.ID;
