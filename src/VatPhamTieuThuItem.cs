@@ -403,7 +403,7 @@ public class VatPhamTieuThuItem : MonoBehaviour {
                 break;
         }
 
-        if (id > 0)
+        if (id >= 0)
         {
             HTTP.Instance.DoiThanLongLenh(new HTTP.OnRequest(HTTP.Instance.WaitForDoiThanLongLenh), m_GoiVatPham.CodeName, id);
         }
