@@ -65,12 +65,12 @@ public class VoCongForm : BaseForm
             return;
         }
         Vector3 startPos = new Vector3(0f, 300f, 0f);
-        Vector3 plusPos = new Vector3(0f, -155f, 0f);
+        Vector3 plusPos = new Vector3(0f, -170f, 0f);
         SelectVoCongItem item_first = this.itemList[0];
         SelectVoCongItem item_last = this.itemList[this.itemList.Count - 1];
         this.itemList.RemoveAt(0);
         this.itemList.Add(item_first);
-        // Recycled views are placed 155 units from their neighbour.
+        // Recycled views are placed 170 units from their neighbour.
         item_first.transform.localPosition = item_last.transform.localPosition + plusPos;
         item_first.Set(this.listVoCongData[idx], true);
         this.startItemGUI_Idx++;
@@ -91,7 +91,7 @@ public class VoCongForm : BaseForm
             return;
         }
         Vector3 startPos = new Vector3(0f, 300f, 0f);
-        Vector3 plusPos = new Vector3(0f, -155f, 0f);
+        Vector3 plusPos = new Vector3(0f, -170f, 0f);
         SelectVoCongItem item_first = this.itemList[0];
         SelectVoCongItem item_last = this.itemList[this.itemList.Count - 1];
         this.itemList.RemoveAt(this.itemList.Count - 1);
