@@ -252,6 +252,8 @@ public class VongQuayBaoRuongPopup : MonoBehaviour {
         {
             DanhSachPhanThuongPopup.Create("Vòng quay bảo rương", "Chúc mừng chưởng môn nhận được phần thưởng:", m_phanThuongMoRuong);
             m_vongQuayObj.transform.localRotation = Quaternion.identity;
+            m_startQuay = false;
+            m_delayShowPT = 0;
         }
         m_quayBtObj.SetActive(true);
     }
