@@ -42,7 +42,7 @@ public class XepHangLienMinhList : MonoBehaviour {
 		// myIndex ends as the position of HTTP.Instance.lienMinhInfo in data, or data.Count when
 		// no Id matches.
 		int myIndex = 0;
-		foreach (HTTPLienMinh info in data) {
+		foreach (HTTPLienMinh info in data ?? new List<HTTPLienMinh>()) {
 			if (info.Id == HTTP.Instance.lienMinhInfo.Id) {
 				break;
 			}
@@ -62,6 +62,7 @@ public class XepHangLienMinhList : MonoBehaviour {
 		
 		for (int i = 0; i < items.Count; i++) {
 			GameObject obj = items[i].gameObject;
+			obj.transform.localPosition = Vector3.down * 125 * i;
 			if (i < this.data.Count) {
 				obj.SetActive(true);
 				SetLienMinhItemData(obj, i);
