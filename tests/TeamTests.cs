@@ -91,6 +91,24 @@ public class TeamTests
         Assert.Contains("descLabel: Chưởng môn nghiêm nghị", Popup(game, "NhanVatPopup"));
     }
 
+    // Every open slot filled and the server keeps the seven stars locked: coming back refreshes the page in place.
+    [Fact]
+    public void TheFullLineUpShowsAgainWhereTheSevenStarsAreLocked()
+    {
+        using var game = EnterDanTran(data =>
+        {
+            HTTPGetUserInfoResponse.doihinh doiHinh = data.DoiHinh;
+            doiHinh.Slot3 = doiHinh.Slot4 = doiHinh.Slot5 = doiHinh.Slot6 = doiHinh.Slot7 = doiHinh.Slot8 = -1;
+            data.LongChau.Clear();
+            data.ServerInfo.LockTinhNang = "ThatTinhTran";
+        });
+        game.Do("click MenuGroup OnHomeBtnClick");
+        game.Do("click MenuGroup OnDanTranBtnClick");
+        Assert.Contains("nhanVatLabel: Lệnh Hồ Xung", Back(game));
+        // The menu marks the team tab once the page has shown.
+        Assert.True(GameManager.Instance.menuGroup.GetComponent<MenuGroup>().maskList[1].gameObject.activeSelf);
+    }
+
     [Fact]
     public void AHeroIntoAnEmptySlotThenTwoSlotsSwap()
     {
