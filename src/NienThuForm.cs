@@ -152,14 +152,7 @@ public class NienThuForm : BaseForm
             int respMaxId = response.QueueHits[queueCount - 1].Id;
             if (respMaxId > queueMaxId)
             {
-                queueHits = new Queue<HTTPNienThuResponse.NienThuQuanAnhHit>();
-                foreach (HTTPNienThuResponse.NienThuQuanAnhHit queuedHit in response.QueueHits)
-                {
-                    if (queuedHit.Id > lastPlayHitId)
-                    {
-                        queueHits.Enqueue(queuedHit);
-                    }
-                }
+                queueHits = new Queue<HTTPNienThuResponse.NienThuQuanAnhHit>(response.QueueHits.FindAll(queuedHit => queuedHit.Id > lastPlayHitId));
                 queueMaxId = respMaxId;
             }
         }
