@@ -131,7 +131,7 @@ public class AmKhi
 
     public float GetThu()
     {
-        var value = Config().ChiSoCong + BoTroThu;
+        var value = Config().ChiSoThu + BoTroThu;
         for (var i = 2; i <= Hang; i++)
         {
             var key = GetHangClass(i).ToString();
@@ -147,7 +147,7 @@ public class AmKhi
 
     public float GetMau()
     {
-        var value = Config().ChiSoCong + BoTroMau + DanDuocTiemLuc;
+        var value = Config().ChiSoMau + BoTroMau + DanDuocTiemLuc;
         for (var i = 2; i <= Hang; i++)
         {
             var key = GetHangClass(i).ToString();
@@ -163,7 +163,7 @@ public class AmKhi
 
     public float GetNoiLuc()
     {
-        var value = Config().ChiSoCong + BoTroNoiLuc;
+        var value = Config().ChiSoNoiLuc + BoTroNoiLuc;
         for (var i = 2; i <= Hang; i++)
         {
             var key = GetHangClass(i).ToString();

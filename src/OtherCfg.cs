@@ -152,9 +152,12 @@ public class OtherCfg
             /// </summary>
             public string MoTaDacBiet = string.Empty;
             /// <summary>
-            /// Base value of each of the four basic stats.
+            /// Base values of the four basic stats.
             /// </summary>
             public float ChiSoCong;
+            public float ChiSoThu;
+            public float ChiSoNoiLuc;
+            public float ChiSoMau;
             /// <summary>
             /// Value of the special effect at each grade (index Hang-1).
             /// </summary>

@@ -192,10 +192,16 @@ public class TreasuresTests
         Enter(game);
         game.Do("click MenuGroup OnAmKhiBtnClick");
         game.Do("click AmKhiSelectItem OnLuyenKhiClick");
-        Assert.Contains("countLabel: 12", game.Show());
+        string before = game.Show();
+        Assert.Contains("countLabel: 12", before);
+        Assert.Contains("StartThu: 20", before);
+        Assert.Contains("StartNoiLuc: 35", before);
+        Assert.Contains("StartMau: 200", before);
         game.Do("click LuyenAmKhiPopup OnNhatLuyenBtClick");
         string screen = game.WaitFor("MauBonus: +");
         Assert.Contains("countLabel: 11", screen);
+        int bonus = int.Parse(Regex.Match(screen, @"MauBonus: \+(\d+)").Groups[1].Value);
+        Assert.Contains("StartMau: " + (200 + bonus), screen);
         Assert.Contains(Daihiep(game).AmKhi, a => a.DanDuocTiemLuc > 0);
     }
 
