@@ -106,6 +106,9 @@ public class LuyenAmKhiPopup : MonoBehaviour {
 		// the other three stat labels keep their earlier values.
 		MauBonus.text = "+"+tiemLucAdd.ToString();
 		
+		// The predicate reads mAmKhiData.ID before Find returns, so the old ID is used to pick up
+		// the refreshed cached entry for the health label and later requests.
+		mAmKhiData = HTTP.Instance.UserInfo.Data.AmKhi.Find(delegate(HTTPGetUserInfoResponse.amkhi e) { return (e.ID == mAmKhiData.ID); });
 		AmKhi amKhi = new AmKhi(mAmKhiData);
 		StartMau.text = ((int)amKhi.GetMau()).ToString();
 		
@@ -114,9 +117,6 @@ public class LuyenAmKhiPopup : MonoBehaviour {
 		if (mVatPhamData != null) amount = mVatPhamData.Quantity;
 		VPAvatar.Set(VPThienThachName, true, 0, 0, 0, 0, 0, amount, 0, 0, 0, 0);
 		
-		// The predicate reads mAmKhiData.ID before Find returns, so the old ID is used to pick up
-		// the current cached entry for later requests.
-		mAmKhiData = HTTP.Instance.UserInfo.Data.AmKhi.Find(delegate(HTTPGetUserInfoResponse.amkhi e) { return (e.ID == mAmKhiData.ID); });
 	}
 
 
