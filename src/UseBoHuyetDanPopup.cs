@@ -173,10 +173,13 @@ public class UseBoHuyetDanPopup : MonoBehaviour
 	public void UpdateUseBoHuyet(int tiemLucAdd)
 	{
 		// Shows the gain as "+N", e.g. 25 gives "+25", then rebuilds only the blood figure from
-		// the cached character record; the other stat labels keep their values.
+		// the reloaded character record; the other stat labels keep their values.
 		m_mauBonus.gameObject.SetActive(true);
 		m_mauBonus.text = "+" + tiemLucAdd.ToString();
 
+		// The character record is reloaded first, so the blood figure and later calls work from the
+		// user info as it now stands.
+		m_nhanVatData  = HTTP.Instance.UserInfo.Data.NhanVat.Find(e => e.Id == m_nhanVatData.Id);
 		NhanVat nv = new NhanVat(m_nhanVatData.Name, m_nhanVatData.Level, 0);
 		
         nv.BoTroMau =  m_nhanVatData.Mau + m_nhanVatData.DanDuocTiemLuc;
@@ -197,8 +200,5 @@ public class UseBoHuyetDanPopup : MonoBehaviour
 		m_boHuyetDanAvatar.Set("VP_BoHuyetDan", true, 0,0,0,0,0,quantity,0,0,0,0);
 
 		
-		// The character record is reloaded last, so later calls work from the user info as it now
-		// stands.
-		m_nhanVatData  = HTTP.Instance.UserInfo.Data.NhanVat.Find(e => e.Id == m_nhanVatData.Id);
 	}			
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -330,9 +331,9 @@ public class HeroesTests
         game.Do("click " + Row(game, "VatPhamTieuThuItem", "vatPhamName", "Bổ Huyết Đan") + " OnSuDungClick");
         game.Do("click " + SelectHero(2) + " OnSelectNhanVat true");
         game.Do("click SelectIntoDoiHinhForm OnOkClick");
-        game.WaitFor("== popup UseBoHuyetDanPopup");
+        int blood = int.Parse(Regex.Match(game.WaitFor("== popup UseBoHuyetDanPopup"), @"m_startMau: (\d+)").Groups[1].Value);
         game.Do("click UseBoHuyetDanPopup BoHuyetBtClick");
-        game.WaitFor("m_mauBonus: +5");
+        Assert.Contains("m_startMau: " + (blood + 5), game.WaitFor("m_mauBonus: +5"));
         Assert.Equal(5, Data(game).NhanVat.Find(n => n.Id == 2).DanDuocTiemLuc);
         Assert.Equal(pills - 1, Data(game).VatPhamTieuThu.Find(v => v.Name == "VP_BoHuyetDan").Quantity);
     }
