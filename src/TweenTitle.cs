@@ -44,9 +44,9 @@ public class TweenTitle : UITweener
     /// Start the tweening operation.
     /// </summary>
 
-    static public TweenNumber Begin(GameObject go, float duration, int number)
+    static public TweenTitle Begin(GameObject go, float duration, int number)
     {
-        TweenNumber comp = UITweener.Begin<TweenNumber>(go, duration);
+        TweenTitle comp = UITweener.Begin<TweenTitle>(go, duration);
         comp.from = comp.number;
         comp.to = number;
 
