@@ -597,7 +597,7 @@ public partial class HTTP
 
     IEnumerator DirectLoginDranetec(string userName, string password, OnRequest waitFunc)
     {
-        string login_url = string.Format("https://auth.game.example/api/a/GET/auth/login?app_id=YOUR_APP_ID&email={0}&password={1}&gver=2.0.0&sdkver=0.0.0&clientname=gameclient", userName, System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(password)));
+        string login_url = string.Format("https://auth.game.example/api/a/GET/auth/login?app_id=YOUR_APP_ID&email={0}&password={1}&gver=2.0.0&sdkver=0.0.0&clientname=gameclient", WWW.EscapeURL(userName), WWW.EscapeURL(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(password))));
         
         EGDebug.Log("login user: " + userName);
         NetworkLoadingPopup.Create("Đang kết nối");
